@@ -1,0 +1,47 @@
+using System;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Windows.Data;
+using System.Windows.Media;
+using DrawingImage = System.Drawing.Bitmap;
+
+namespace Rain
+{
+    /// <summary>
+    /// The bitmap is encoded as PNG into memory and decoded by ImageSourceConverter into a WPF
+    /// image wrapped in a new brush.
+    /// </summary>
+    [ValueConversion(typeof(DrawingImage), typeof(ImageBrush))]
+    public class BitmapToImageBrushConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            // Non-bitmap input and any encode or decode failure return null.
+            try {
+                DrawingImage drawingImage = value as DrawingImage;
+                if (null == drawingImage)
+                    return null;
+
+                MemoryStream ms = new MemoryStream();
+                drawingImage.Save(ms, ImageFormat.Png);
+
+                ImageBrush ib = new ImageBrush();
+                ImageSourceConverter isc = new ImageSourceConverter();
+                ib.ImageSource = (ImageSource)isc.ConvertFrom(ms);
+                return ib;
+            } catch {
+                return null;
+            }
+        }
+        /// <summary>
+        /// One-way only; binding back throws.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

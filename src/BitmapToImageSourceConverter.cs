@@ -1,0 +1,65 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using System.Windows.Media;
+using DrawingImage = System.Drawing.Bitmap;
+
+namespace Rain
+{
+    /// <summary>
+    /// One-way WPF converter from a GDI+ Bitmap to a BitmapSource built from its HBITMAP.
+    /// </summary>
+    [ValueConversion(typeof(DrawingImage), typeof(ImageSource))]
+    public class BitmapToImageSourceConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, 
+            object parameter, CultureInfo culture)
+        {
+            // Non-bitmap input or any failure yields null, so the binding shows no image instead
+            // of throwing.
+            try {
+                DrawingImage drawingImage = value as DrawingImage;
+                if (null == drawingImage)
+                    return null;
+
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(drawingImage.GetHbitmap(), IntPtr.Zero,
+                    System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            } catch {
+                return null;
+            }
+        }
+        /// <summary>
+        /// One-way only; binding back throws.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// Returns the ImageSource held by an ImageBrush, and null for any other value.
+    /// </summary>
+    public class ImageBrushToSourceConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            try {
+                ImageBrush image = value as ImageBrush;
+                if (null == image)
+                    return null;
+
+                return image.ImageSource;
+            } catch {
+                return null;
+            }
+        }
+        public object ConvertBack(object value, Type targetType,
+            object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

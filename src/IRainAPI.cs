@@ -1,0 +1,19 @@
+namespace Rain
+{
+    /// <summary>
+    /// 对象自身特质 
+    /// </summary>
+    public interface IRainAPI
+    {
+        /// <summary>
+        /// Identity values every service call carries; implementers supply them read-only.
+        /// </summary>
+        int UserID { get; }
+
+        string Auth { get; }
+
+        string Version { get; }
+
+        string Language { get; }
+    }
+}

@@ -1,0 +1,3875 @@
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using Newtonsoft.Json;
+using Rain.Definations;
+using Rain.PaperGenerateTool;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Text;
+using FreeformBuilder = Microsoft.Office.Interop.PowerPoint.FreeformBuilder;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
+
+namespace Rain.Problem
+{
+	public abstract class PPTProblem : RainProblem
+	{
+		private const float ITEMH_DEFAULT = 50f;
+		private const float cellDefaultWidth = 150f;
+		private const float cellDefaultHeight = 30f;
+		private float remarkLeft;
+
+		private static string CURRESNAME = null;
+
+		private static float _TYPETEXT_FONTSIZE = 26f;
+
+		private static float _TIPTEXT_FONTSIZE = 20f;
+
+		protected static float TIPTEXT_TOP = 8.6f;
+
+		protected const float TITLEBACKGROUND_LEFT = 0f;
+
+		protected const float TITLEBACKGROUND_TOP = 0f;
+
+		protected const float TITLEBACKGROUND_HEIGHT = 50f;
+
+		protected const string TITLEBACKGROUND_NAME = "TitleBackground";
+
+		protected const float TYPEBLOCK_LEFT = 0f;
+
+		protected const float TYPEBLOCK_TOP = 0f;
+
+		protected const float TYPEBLOCK_WIDTH = 15f;
+
+		protected const float TYPEBLOCK_HEIGHT = 50f;
+
+		protected const string TYPEBLOCK_NAME = "ColorBlock";
+
+		protected const float TYPETEXT_LEFT = 20f;
+
+		protected const float TYPETEXT_TOP = 0f;
+
+		protected const float TYPETEXT_WIDTH = 150f;
+
+		protected const float TYPETEXT_HEIGHT = 50f;
+
+		protected const string TYPETEXT_NAME = "TypeText";
+
+		protected const string REMARKBACK_NAME = "RemarkBack";
+
+		protected const string REMARKBLOCK_NAME = "RemarkBlock";
+
+		protected const string REMARKTITLE_NAME = "RemarkTitleText";
+
+		protected const float TIPTEXT_LEFT = 90f;
+
+		protected const float TIPTEXT_WIDTH = 180f;
+
+		protected const float TIPTEXT_HEIGHT = 40f;
+
+		protected const string TIPTEXT_NAME = "TipText";
+
+		protected const float SETTINGPIC_RIGHT = 10f;
+
+		protected const float SETTINGPIC_TOP = 5f;
+
+		protected const float SETTINGPIC_WIDTH = 112f;
+
+		protected const float SETTINGPIC_HEIGHT = 40f;
+
+		protected float pageWidth;
+
+		protected float pageHeight;
+
+		protected float bodyLeft;
+
+		protected float bodyTop;
+
+		protected float bodyWidth;
+
+		protected float bodyHeight;
+
+		protected float itemsLeft;
+
+		protected float itemsWidth;
+
+		protected float itemsHeight;
+
+		protected float diam;
+
+		protected Dictionary<int, Rain.PPTalk.Shape> RemarkShapes;
+
+		private static int MinFontSize = 8;
+
+		private static int MinLineHeight = 20;
+
+		protected Presentation pres;
+
+		protected Slide problemSlide;
+
+		protected Slide afterSlide;
+
+		protected float DefaultHeight;
+
+		protected Shape bodyShape;
+
+		[JsonIgnore]
+		public Rain.PaperGenerateTool.Question question;
+
+		[JsonIgnore]
+		public Rain.CardsAI.Question question_AI;
+
+		[JsonIgnore]
+		public Shape TypeTextShape;
+
+		[JsonIgnore]
+		public Shape SettingShape;
+
+		[JsonIgnore]
+		protected Shape TitleBackgroundShape;
+
+		[JsonIgnore]
+		protected Shape TypeBlockShape;
+
+		[JsonIgnore]
+		public Shape TipShape;
+
+		[JsonIgnore]
+		public Shape RemarkBoard;
+
+		[JsonIgnore]
+		public Shape RemarkBody;
+
+		[JsonIgnore]
+		protected Shape RemarkTitleBackShape;
+
+		[JsonIgnore]
+		protected Shape RemarkBlockShape;
+
+		[JsonIgnore]
+		protected Shape RemarkTitleShape;
+
+		private bool? _isRainCourseware = null;
+
+		protected static float TYPETEXT_FONTSIZE
+		{
+			get
+			{
+				ApplyResources();
+				return _TYPETEXT_FONTSIZE;
+			}
+		}
+
+		private static void ApplyResources()
+		{
+			// Font sizes are read from the resources again only when the UI culture changes.
+			// Values that cannot be parsed, or are negative, fall back to 26 and 20.
+			if (!string.Equals(CURRESNAME, ResourcesManager.CurrentUsedCultureName, StringComparison.OrdinalIgnoreCase))
+			{
+				try
+				{
+					if (!float.TryParse(RainData.Properties.Resources.String_RAINPROBLEM_TYPEMARKER_TYPETEXT_FONTSIZE, out _TYPETEXT_FONTSIZE) || _TYPETEXT_FONTSIZE < 0f)
+					{
+						_TYPETEXT_FONTSIZE = 26f;
+					}
+				}
+				catch
+				{
+				}
+				try
+				{
+					if (!float.TryParse(RainData.Properties.Resources.String_RAINPROBLEM_TYPEMARKER_TIPTEXT_FONTSIZE, out _TIPTEXT_FONTSIZE) || _TIPTEXT_FONTSIZE < 0f)
+					{
+						_TIPTEXT_FONTSIZE = 20f;
+					}
+				}
+				catch
+				{
+				}
+				CURRESNAME = ResourcesManager.CurrentUsedCultureName;
+			}
+		}
+
+		protected static float TIPTEXT_FONTSIZE
+		{
+			get
+			{
+				ApplyResources();
+				return _TIPTEXT_FONTSIZE;
+			}
+		}
+
+		public CardsAI.Question GetQuestion_AI()
+		{
+			if (question_AI == null)
+			{
+				question_AI = new CardsAI.Question();
+				question_AI.ID = 0;
+			}
+			question_AI.ProblemType = base.ProblemType;
+			question_AI.Score = base.Score;
+			// Only Polling problems carry an option limit. All others send 0.
+			question_AI.PollingOptionLimit = ((this is Polling) ? ((this as Polling).PollingCount) : 0);
+			question_AI.Answer = base.Answer;
+			question_AI.Title = string.Empty;
+			question_AI.Options.Clear();
+			question_AI.Blanks.Clear();
+			if (question != null)
+			{
+				question_AI.Title = question.Title;
+				if (question.Options != null && question.Options.Count > 0)
+				{
+					for (int i = 0; i < question.Options.Count; i++)
+					{
+						question_AI.Options.Add(new QueOption(question.Options[i].title, question.Options[i].content));
+					}
+				}
+				if (question.Blanks != null && question.Blanks.Count > 0)
+				{
+					for (int j = 0; j < question.Blanks.Count; j++)
+					{
+						question_AI.Blanks.Add(new BlankInfo(question.Blanks[j], j + 1));
+					}
+				}
+			}
+			if (problemSlide != null)
+			{
+				// The slide index is read on the add-in's dispatcher thread. If this call comes
+				// from another thread, it is run there with Invoke and blocks until it is done.
+				if (Rain.Globals.ThisAddIn.Dispatcher.CheckAccess())
+				{
+					UpdateQuestionIndex();
+				}
+				else
+				{
+					Rain.Globals.ThisAddIn.Dispatcher.Invoke((Action)delegate
+					{
+						try
+						{
+							question_AI.Index = problemSlide.SlideIndex - 1;
+						}
+						catch
+						{
+						}
+					});
+				}
+			}
+			return question_AI;
+		}
+
+		[JsonProperty(PropertyName = "from")]
+		public override int From
+		{
+			get
+			{
+				return (int)m_from;
+			}
+			set
+			{
+				if ((int)m_from != value)
+				{
+					m_from = (ProblemFrom)value;
+					string text = "";
+					switch (m_from)
+					{
+					case ProblemFrom.NewCreate:
+						text = "NewCreate";
+						break;
+					case ProblemFrom.AI:
+						text = "AI";
+						break;
+					case ProblemFrom.XKW:
+						text = "XKW";
+						break;
+					case ProblemFrom.Library:
+						text = "Library";
+						break;
+					case ProblemFrom.AIRes_ProbList:
+						text = "AIRes_ProbList";
+						break;
+					case ProblemFrom.AIRes_GenQues:
+						text = "AIRes_GenQues";
+						break;
+					case ProblemFrom.AIInteraction_Assistant:
+						text = "AIInteraction_Assistant";
+						break;
+					default:
+						text = "";
+						break;
+					}
+					if (!string.IsNullOrEmpty(text) && ProblemSlide != null)
+					{
+						// The provider tag is written only for known sources and only once a slide
+						// exists.
+						PPTTagUtils.SetSlideTag(ProblemSlide as Slide, PPTTagUtils.PROBLEM_PROVIDER, text, base.IsRainCourseware);
+					}
+				}
+			}
+		}
+
+		[JsonIgnore]
+		public override bool ShowSubmit
+		{
+			get
+			{
+				return !Paper.PaperInfo.IsPaper(pres);
+			}
+		}
+
+		[JsonIgnore]
+		protected Shape TypeGroupShape { get; set; }
+
+		[JsonIgnore]
+		protected Shape RemarkGroupShape { get; set; }
+
+		public override float Score
+		{
+			get
+			{
+				return base.Score;
+			}
+			set
+			{
+				base.Score = value;
+				// The score tag is written only when it differs from the slide, so setting the
+				// same value does not change the slide. A slide with no score tag reads as -1, so
+				// the first set always writes it.
+				if (problemSlide != null && GetScoreFromSlide() != base.Score)
+				{
+					PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_SCORE, base.Score.ToString("F1"), base.IsRainCourseware);
+				}
+			}
+		}
+
+		public override string Remark
+		{
+			get
+			{
+				return base.Remark;
+			}
+			set
+			{
+				base.Remark = value;
+				BuildRemark();
+				if (problemSlide != null && GetRemarkFromSlide() != base.Remark)
+				{
+					PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_REMARK, base.Remark, base.IsRainCourseware);
+				}
+			}
+		}
+
+		public override bool HasRemark
+		{
+			get
+			{
+				return base.HasRemark;
+			}
+			set
+			{
+				base.HasRemark = value;
+				if (value && RemarkRich == null)
+				{
+					RemarkRich = new Rain.PPTalk.RemarkRichBoard();
+					RemarkShapes = new Dictionary<int, Rain.PPTalk.Shape>();
+				}
+				// GetHasRemarkFromSlide returns false when the tag is missing, so setting false on
+				// a slide without the tag writes nothing.
+				if (problemSlide != null && GetHasRemarkFromSlide() != base.HasRemark)
+				{
+					PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_HAS_REMARK, base.HasRemark.ToString(), base.IsRainCourseware);
+				}
+			}
+		}
+
+		public override string Body
+		{
+			get
+			{
+				if (question != null && !string.IsNullOrEmpty(question.Title))
+				{
+					return question.Title;
+				}
+				return string.Empty;
+			}
+		}
+
+		[JsonIgnore]
+		public override object ProblemSlide
+		{
+			get
+			{
+				return problemSlide;
+			}
+		}
+
+		[JsonIgnore]
+		public override object Pres
+		{
+			get
+			{
+				return pres;
+			}
+		}
+
+		public PPTProblem(Slide afterSlide, float score_ = 1f, int libraryID = 0)
+			: base(score_, libraryID)
+		{
+			remarkTop = 100f;
+			remarkMargin = 30f;
+			itemsTop = new List<float>();
+			itemCount = 4;
+			itemH = 50f;
+			if (afterSlide != null)
+			{
+				pres = afterSlide.Parent as Presentation;
+			}
+			else
+			{
+				pres = Rain.Globals.ThisAddIn.Application.ActivePresentation;
+			}
+			this.afterSlide = afterSlide;
+			NewProblemSlide();
+			Score = score_;
+		}
+
+		public PPTProblem(Slide afterSlide, PaperGenerateTool.Question question, Slide shapeSlide)
+			: base(1f, 0)
+		{
+			remarkTop = 100f;
+			remarkMargin = 30f;
+			itemsTop = new List<float>();
+			itemCount = 4;
+			itemH = 50f;
+			if (afterSlide != null)
+			{
+				pres = afterSlide.Parent as Presentation;
+			}
+			else
+			{
+				pres = Rain.Globals.ThisAddIn.Application.ActivePresentation;
+			}
+			this.afterSlide = afterSlide;
+			NewProblemSlide(question, shapeSlide);
+			this.question = question;
+		}
+
+		public PPTProblem(Slide afterSlide, PaperGenerateTool.Question question, PaperGenerateTool.HtmlParseResult htmlRes)
+			: base(1f, 0)
+		{
+			remarkTop = 100f;
+			remarkMargin = 30f;
+			itemsTop = new List<float>();
+			itemCount = 4;
+			itemH = 50f;
+			if (afterSlide != null)
+			{
+				pres = afterSlide.Parent as Presentation;
+			}
+			else
+			{
+				pres = Rain.Globals.ThisAddIn.Application.ActivePresentation;
+			}
+			this.afterSlide = afterSlide;
+			NewProblemSlide(question, htmlRes);
+			this.question = question;
+		}
+
+		public PPTProblem(Slide afterSlide, LibQuestion question, Rain.HtmlParseResult htmlRes)
+			: base(1f, 0)
+		{
+			remarkTop = 100f;
+			remarkMargin = 30f;
+			itemsTop = new List<float>();
+			itemCount = 4;
+			itemH = 50f;
+			if (afterSlide != null)
+			{
+				pres = afterSlide.Parent as Presentation;
+			}
+			else
+			{
+				pres = Rain.Globals.ThisAddIn.Application.ActivePresentation;
+			}
+			this.afterSlide = afterSlide;
+			NewProblemSlide(question, htmlRes);
+		}
+
+		public PPTProblem(Slide afterSlide, CardsAI.Question question)
+			: base(1f, 0)
+		{
+			remarkTop = 100f;
+			remarkMargin = 30f;
+			itemsTop = new List<float>();
+			itemCount = 4;
+			itemH = 50f;
+			if (afterSlide != null)
+			{
+				pres = afterSlide.Parent as Presentation;
+			}
+			else
+			{
+				pres = Rain.Globals.ThisAddIn.Application.ActivePresentation;
+			}
+			this.afterSlide = afterSlide;
+			NewProblemSlide(question);
+			question_AI = question;
+		}
+
+		private float remarkTop = 100f;
+
+		private float remarkMargin = 30f;
+
+		protected List<float> itemsTop = new List<float>();
+
+		protected int itemCount = 4;
+
+		private float itemH = 50f;
+
+		public PPTProblem(Slide slide, bool strict)
+			: base(1f, 0)
+		{
+			pres = slide.Parent as Presentation;
+			problemSlide = slide;
+			// A slide counts as Rain courseware when it has the second type tag. If it also has
+			// the first type tag, that tag is removed so only one remains.
+			base.IsRainCourseware = !string.IsNullOrEmpty(PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TYPE_TAG[1]));
+			if (base.IsRainCourseware && !string.IsNullOrEmpty(PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TYPE_TAG[0])))
+			{
+				problemSlide.Tags.Delete(PPTTagUtils.PROBLEM_TYPE_TAG[0]);
+			}
+			InitRainProblemData();
+		}
+
+		public override void InitRainProblemData()
+		{
+			itemsTop.Clear();
+			pageWidth = problemSlide.CustomLayout.Width;
+			pageHeight = problemSlide.CustomLayout.Height;
+			// Layout comes from the slide size. On a 960 × 540 slide: bodyLeft 96, bodyWidth 768,
+			// bodyHeight 168.75, itemsLeft 192, itemsWidth 672, itemsHeight 50.625, and the first
+			// item top 219.375.
+			bodyLeft = pageWidth / 10f;
+			bodyTop = 50f;
+			bodyWidth = pageWidth / 10f * 8f;
+			bodyHeight = pageHeight / 16f * 5f;
+			itemsLeft = pageWidth / 5f;
+			itemsWidth = pageWidth / 10f * 7f;
+			itemsHeight = pageHeight / 16f * 1.5f;
+			itemsTop.Add(pageHeight / 16f * 6.5f);
+			// Each later item is placed pageHeight / (2 × itemCount) below the one before. With 4
+			// items on a 540-high slide the step is 67.5, giving item tops 219.375, 286.875,
+			// 354.375 and 421.875.
+			for (int i = 1; i < itemCount; i++)
+			{
+				itemsTop.Add(itemsTop[i - 1] + pageHeight / (float)(itemCount * 2));
+			}
+			// diam is the smaller of 80% of the item height and 80% of the left margin: min(40.5,
+			// 153.6) = 40.5 on a 960 × 540 slide.
+			float num = itemsHeight * 0.8f;
+			float num2 = itemsLeft * 0.8f;
+			diam = ((num < num2) ? num : num2);
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		public override void ShowCorrectAnswer()
+		{
+			base.ShowCorrectAnswer();
+			try
+			{
+				Submit submit = base.Submit as Submit;
+				if (submit != null && submit.Shape != null)
+				{
+					submit.SetPropertiesForJsonSerialize(true);
+					if (submit.Shape.Visible == MsoTriState.msoFalse)
+					{
+						submit.Shape.Visible = MsoTriState.msoTrue;
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Rain.Globals.ThisAddIn.log("Show Submit Failed." + ex.ToString(), LogLevel.ERROR);
+			}
+			try
+			{
+				if (SettingShape != null && SettingShape.Visible == MsoTriState.msoFalse)
+				{
+					SettingShape.Visible = MsoTriState.msoTrue;
+				}
+			}
+			catch (Exception ex2)
+			{
+				Rain.Globals.ThisAddIn.log("Show SettingShape Failed." + ex2.ToString(), LogLevel.ERROR);
+			}
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		public override void HideCorrectAnswer()
+		{
+			base.HideCorrectAnswer();
+			try
+			{
+				Submit submit = base.Submit as Submit;
+				if (submit != null && submit.Shape != null)
+				{
+					submit.SetPropertiesForJsonSerialize(false);
+					if (submit.Shape.Visible == MsoTriState.msoTrue)
+					{
+						submit.Shape.Visible = MsoTriState.msoFalse;
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Rain.Globals.ThisAddIn.log("Hide Submit Failed." + ex.ToString(), LogLevel.WARNING);
+			}
+			try
+			{
+				if (SettingShape != null && SettingShape.Visible == MsoTriState.msoTrue)
+				{
+					SettingShape.Visible = MsoTriState.msoFalse;
+				}
+			}
+			catch (Exception ex2)
+			{
+				Rain.Globals.ThisAddIn.log("Hide SettingShape Failed." + ex2.ToString(), LogLevel.WARNING);
+			}
+		}
+
+		public void BuildRemark()
+		{
+			RemarkBody = null;
+			RemarkBoard = null;
+			for (int i = 1; i <= problemSlide.Shapes.Count; i++)
+			{
+				switch (PPTTagUtils.GetShapeTag(problemSlide.Shapes[i], PPTTagUtils.PROBLEM_TAG))
+				{
+				case "ProblemRemark":
+					RemarkBody = problemSlide.Shapes[i];
+					break;
+				case "ProblemRemarkBoard":
+					RemarkBoard = problemSlide.Shapes[i];
+					break;
+				}
+			}
+			List<Shape> remarkShapes = GetRemarkShapes();
+			// The board, tip and body are only created when no board exists yet. Once a board is
+			// present, only its z-order is refreshed and its contents are left as they are.
+			if (remarkShapes == null || remarkShapes.Count == 0)
+			{
+				if (RemarkBoard == null)
+				{
+					AddRemarkBoard();
+				}
+				else
+				{
+					try
+					{
+						RemarkBoard.ZOrder(MsoZOrderCmd.msoSendToBack);
+					}
+					catch
+					{
+					}
+				}
+				if (RemarkBody == null)
+				{
+					RemarkBody = AddRemarkBody();
+				}
+				// The remark is written into the body only when it differs from the text already
+				// there, so edits that match the stored value are kept.
+				if (!string.IsNullOrEmpty(Remark) && Remark != RemarkBody.TextFrame.TextRange.Text)
+				{
+					setTips(RemarkBody, Remark, 20f);
+					RemarkBody.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorTop;
+					RemarkBody.TextFrame.AutoSize = PpAutoSize.ppAutoSizeShapeToFitText;
+				}
+			}
+			// Text typed into the body, other than the placeholder, is treated as the current
+			// remark and saved to the slide tag.
+			if (RemarkBody != null && RemarkBody.TextFrame.HasText == MsoTriState.msoTrue && RemarkBody.TextFrame.TextRange.Text != RainData.Properties.Resources.String_RAINPROBLEM_BODY_REMARK_TEXT && Remark != RemarkBody.TextFrame.TextRange.Text)
+			{
+				_remark = RemarkBody.TextFrame.TextRange.Text;
+				PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_REMARK, _remark, base.IsRainCourseware);
+			}
+			RetRemarkShape();
+			SetRemarkTitle();
+		}
+
+		protected bool SlideIsRainCourseware()
+		{
+			if (!_isRainCourseware.HasValue && problemSlide != null)
+			{
+				try
+				{
+					_isRainCourseware = !string.IsNullOrEmpty(PPTTagUtils.GetSlideTag(problemSlide, "METADATA"));
+				}
+				catch
+				{
+				}
+			}
+			return _isRainCourseware.HasValue && _isRainCourseware.Value;
+		}
+
+		protected void PreprocessForRainCourseware(Shape shape)
+		{
+			try
+			{
+				if (shape != null && shape.Visible != 0 && !string.IsNullOrEmpty(PPTTagUtils.GetShapeTag(shape, "RAINCOURSEWARETIP")))
+				{
+					shape.Visible = MsoTriState.msoFalse;
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public override void BuildProblem(bool strict, ref List<string> warningMsg)
+		{
+			if (HasRemark)
+			{
+				BuildRemark();
+			}
+		}
+
+		private void RetRemarkShape()
+		{
+			// The remark board sits remarkMargin points to the right of the slide, outside the
+			// visible page. It is as high as the slide and 0.56 × the slide height wide: 302.4
+			// wide for a 540-high slide.
+			remarkLeft = pres.PageSetup.SlideWidth + remarkMargin;
+			float num = Rain.Globals.ThisAddIn.Application.ActivePresentation.PageSetup.SlideHeight;
+			float num2 = num * 0.56f;
+			float num3 = remarkLeft + num2;
+			if (RemarkBoard != null)
+			{
+				RemarkBoard.TextFrame.TextRange.Text = "";
+				if (RemarkBoard.Left != remarkLeft)
+				{
+					RemarkBoard.Left = remarkLeft;
+				}
+				if (RemarkBoard.Top != 0f)
+				{
+					RemarkBoard.Top = 0f;
+				}
+				if (RemarkBoard.Width != num2)
+				{
+					RemarkBoard.Width = num2;
+				}
+				if (RemarkBoard.Height != num)
+				{
+					RemarkBoard.Height = num;
+				}
+			}
+			if (RemarkBody != null)
+			{
+				// The remark body is pulled back inside the board when it sticks out on either
+				// side. It moves to one margin inside the board's left edge, and its width is cut
+				// to the board width only if it still overflows.
+				if (RemarkBody.Left + RemarkBody.Width > num3 || RemarkBody.Left < remarkLeft)
+				{
+					RemarkBody.Left = remarkLeft + remarkMargin;
+					if (RemarkBody.Left + RemarkBody.Width > num3)
+					{
+						RemarkBody.Width = num2;
+					}
+				}
+				if (RemarkBody.Top + RemarkBody.Height > num || RemarkBody.Top < remarkTop)
+				{
+					// Note that the body moves to 50 from the top, while the test and the height
+					// cap both use remarkTop (100).
+					RemarkBody.Top = 50f;
+					if (RemarkBody.Top + RemarkBody.Height > num)
+					{
+						RemarkBody.Height = num - remarkTop;
+					}
+				}
+			}
+		}
+
+		public void AddProblemBody()
+		{
+			bodyShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, bodyLeft, bodyTop, bodyWidth, bodyHeight);
+			bodyShape.Fill.Visible = MsoTriState.msoFalse;
+			bodyShape.Line.Visible = MsoTriState.msoFalse;
+			PPTTagUtils.SetShapeTag(bodyShape, PPTTagUtils.PROBLEM_TAG, "ProblemBody", base.IsRainCourseware);
+			setTips(bodyShape, DefaultBodyText, 26f);
+			bodyShape.TextFrame.WordWrap = MsoTriState.msoTrue;
+		}
+
+		public override void NewProblemSlide()
+		{
+			NewSlide();
+			PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TAG, TypeTag, base.IsRainCourseware);
+			AddSetting();
+			InitRainProblemData();
+			AddProblemBody();
+		}
+
+		protected void NewSlide()
+		{
+			int num = 1;
+			CustomLayout customLayout = null;
+			if (afterSlide != null)
+			{
+				num = afterSlide.SlideIndex + 1;
+				customLayout = afterSlide.CustomLayout;
+			}
+			else
+			{
+				num = 1;
+				customLayout = ((pres.SlideMaster.CustomLayouts.Count <= 0) ? pres.SlideMaster.CustomLayouts.Add(1) : pres.SlideMaster.CustomLayouts[1]);
+			}
+			problemSlide = pres.Slides.AddSlide(num, customLayout);
+			try
+			{
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					// In WPP the new slide is looked up again by its index.
+					problemSlide = pres.Slides[problemSlide.SlideIndex];
+				}
+			}
+			catch
+			{
+			}
+			problemSlide.Layout = PpSlideLayout.ppLayoutBlank;
+		}
+
+		public virtual void NewProblemSlide(PaperGenerateTool.Question question, Slide shapeSlide)
+		{
+			NewSlide();
+			PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TAG, TypeTag, base.IsRainCourseware);
+			AddSetting();
+			InitRainProblemData();
+			SetTypeMarker();
+		}
+
+		public virtual void NewProblemSlide(PaperGenerateTool.Question question, PaperGenerateTool.HtmlParseResult htmlRes)
+		{
+			NewSlide();
+			PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TAG, TypeTag, base.IsRainCourseware);
+			AddSetting();
+			InitRainProblemData();
+			SetTypeMarker();
+		}
+
+		public virtual void NewProblemSlide(LibQuestion question, Rain.HtmlParseResult htmlRes)
+		{
+			NewSlide();
+			PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TAG, TypeTag, base.IsRainCourseware);
+			AddSetting();
+			InitRainProblemData();
+			SetTypeMarker();
+			if (htmlRes != null && htmlRes.MediaPath != null && htmlRes.MediaPath.Count > 0)
+			{
+				ComputeWarningBorder(out var left, out var width, out var height, out var fontSize, out var top);
+				AddWarningTipWithoutTag(problemSlide, RainData.Properties.Resources.String_RAINPROBLEM_WARNINGTIPTEXT_MEDIAIGNORED, left, top, width, height, fontSize);
+			}
+		}
+
+		public virtual void NewProblemSlide_Remark(LibQuestion question, Rain.HtmlParseResult htmlRes)
+		{
+			if (question.HasRemark && !string.IsNullOrEmpty(question.Remark))
+			{
+				HasRemark = true;
+				AddRemarkBoard();
+				AddItem(question.Remark, htmlRes, RemarkBoard.Left + 20f, RemarkBoard.Top + 100f, RemarkBoard.Width - 40f, 150f, "ProblemRemark", System.Drawing.Color.Black);
+				// Removes the placeholder remark text when the imported content was placed into a
+				// body that still held it.
+				if (RemarkBody != null && RemarkBody.TextFrame.HasText == MsoTriState.msoTrue && RemarkBody.TextFrame.TextRange.Text == RainData.Properties.Resources.String_RAINPROBLEM_BODY_REMARK_TEXT)
+				{
+					RemarkBody.TextFrame.DeleteText();
+				}
+			}
+		}
+
+		public virtual void NewProblemSlide(CardsAI.Question question)
+		{
+			NewSlide();
+			PPTTagUtils.SetSlideTag(problemSlide, PPTTagUtils.PROBLEM_TAG, TypeTag, base.IsRainCourseware);
+			AddSetting();
+			InitRainProblemData();
+			SetTypeMarker();
+		}
+
+		public override void ScrolltoRemark()
+		{
+			Rain.Globals.ThisAddIn.Dispatcher.Invoke((Action)delegate
+			{
+				ScrollRemarkBoardIntoView();
+			});
+		}
+
+		public override void ScrollBack()
+		{
+			Rain.Globals.ThisAddIn.Dispatcher.Invoke((Action)delegate
+			{
+				ScrollTypeMarkerIntoView();
+			});
+		}
+
+		protected virtual void AddSubmitButton()
+		{
+			// The submit button sits one item step below the last item, is 3 × diam wide and 0.8 ×
+			// diam high, and ends diam short of the body's right edge. On 960 × 540 that puts it
+			// at left 702, top 489.375, size 121.5 × 32.4.
+			Shape shape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRoundedRectangle, bodyLeft + bodyWidth - 4f * diam, itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2), 3f * diam, diam * 0.8f);
+			try
+			{
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					// In WPP the shape returned by AddShape is replaced by the last shape in the
+					// collection, which is the one just added.
+					shape = problemSlide.Shapes[problemSlide.Shapes.Count];
+				}
+			}
+			catch
+			{
+			}
+			shape.Fill.Visible = MsoTriState.msoTrue;
+			shape.Fill.Solid();
+			shape.Line.Visible = MsoTriState.msoTrue;
+			shape.Line.Style = MsoLineStyle.msoLineSingle;
+			shape.Line.DashStyle = MsoLineDashStyle.msoLineSolid;
+			shape.Fill.ForeColor.RGB = 8421504;
+			shape.Line.ForeColor.RGB = 0;
+			shape.Line.Weight = 3f;
+			shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
+			shape.TextFrame.TextRange.Font.Color.RGB = 16777215;
+			shape.TextFrame.TextRange.Font.Size = 16f;
+			shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Text = SubmitText;
+			shape.TextFrame.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorCenter;
+			shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
+			shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
+			PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, "ProblemSubmit", base.IsRainCourseware);
+			PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG, TypeTag, base.IsRainCourseware);
+			base.Submit = new Submit(shape);
+		}
+
+		protected void AdjustSubmit(bool strict, List<Shape> submitShapes)
+		{
+			if (ShowSubmit)
+			{
+				// Submit rules: more than one submit shape throws 108 in every mode. When none is
+				// found, strict mode throws 103 while editing, but in slide show it only clears
+				// Submit. Non-strict mode creates a new button.
+				if (submitShapes.Count > 1)
+				{
+					throw new ProblemException(108, this);
+				}
+				if (submitShapes.Count == 0)
+				{
+					if (strict)
+					{
+						if (!Rain.Globals.ThisAddIn.IsSlideShow)
+						{
+							throw new ProblemException(103, this);
+						}
+						base.Submit = null;
+						return;
+					}
+					AddSubmitButton();
+				}
+				else
+				{
+					try
+					{
+						// A hidden submit shape is shown again only while the correct answer is
+						// being shown.
+						if (submitShapes[0].Visible != MsoTriState.msoTrue && CorrectAnswerShown)
+						{
+							submitShapes[0].Visible = MsoTriState.msoTrue;
+						}
+					}
+					catch
+					{
+					}
+					if (base.Submit == null || (base.Submit as Submit).Shape != submitShapes[0])
+					{
+						base.Submit = new Submit(submitShapes[0]);
+					}
+				}
+				return;
+			}
+			// On a paper (where submit is not shown), a single leftover submit shape is deleted.
+			if (submitShapes.Count > 1)
+			{
+				throw new ProblemException(108, this);
+			}
+			if (submitShapes.Count == 1)
+			{
+				try
+				{
+					submitShapes[0].Delete();
+				}
+				catch
+				{
+				}
+			}
+			base.Submit = null;
+		}
+
+		private void AddSetting()
+		{
+			try
+			{
+				string problemSettingsPicturePath = Rain.Globals.ThisAddIn.ProblemSettingsPicturePath;
+				if (!string.IsNullOrEmpty(problemSettingsPicturePath) && File.Exists(problemSettingsPicturePath))
+				{
+					// The picture is placed 10 points from the slide's right edge at a fixed size
+					// of 112 × 40. AddPicture is called with the first flag false, so the file is
+					// embedded in the slide rather than linked.
+					SettingShape = problemSlide.Shapes.AddPicture(problemSettingsPicturePath, MsoTriState.msoFalse, MsoTriState.msoTrue, problemSlide.CustomLayout.Width - 112f - 10f, 5f, 112f, 40f);
+					try
+					{
+						if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+						{
+							SettingShape = problemSlide.Shapes[problemSlide.Shapes.Count];
+						}
+					}
+					catch
+					{
+					}
+					PPTTagUtils.SetShapeTag(SettingShape, PPTTagUtils.PROBLEM_TAG, "ProblemSetting", base.IsRainCourseware);
+					PPTTagUtils.SetShapeTag(SettingShape, PPTTagUtils.PROBLEM_TYPE_TAG, TypeTag, base.IsRainCourseware);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		protected void ResetSettingShape()
+		{
+			try
+			{
+				if (SettingShape == null)
+				{
+					AddSetting();
+				}
+				else if (SettingShape.Width != 112f || SettingShape.Height != 40f || SettingShape.Rotation != 0f)
+				{
+					SettingShape.Delete();
+					SettingShape = null;
+					AddSetting();
+				}
+				else
+				{
+					try
+					{
+						// During a slide show of the active add-in presentation, a hidden setting
+						// picture stays hidden. In every other case it is made visible again.
+						if (SettingShape.Visible != MsoTriState.msoTrue && (!Rain.Globals.ThisAddIn.IsSlideShow || Rain.Globals.ThisAddIn.ActivePres == null || !string.Equals(Rain.Globals.ThisAddIn.ActivePres.OPres.FullName, Rain.Globals.ThisAddIn.Application.ActivePresentation.FullName)))
+						{
+							SettingShape.Visible = MsoTriState.msoTrue;
+						}
+					}
+					catch
+					{
+					}
+					RelocateShape(SettingShape, problemSlide.CustomLayout.Width - 112f - 10f, 5f, 112f, 40f);
+				}
+				// The setting picture must sit above the type banner group so it can still be
+				// clicked.
+				if (TypeGroupShape != null && SettingShape.ZOrderPosition <= TypeGroupShape.ZOrderPosition)
+				{
+					SettingShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public override void AddTipShape(string tip)
+		{
+			TipShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 90f, TIPTEXT_TOP, 180f, 40f);
+			try
+			{
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					TipShape = problemSlide.Shapes[problemSlide.Shapes.Count];
+				}
+			}
+			catch
+			{
+			}
+			SetTip(tip);
+			TipShape.Name = "TipText";
+			TipShape.TextFrame.WordWrap = MsoTriState.msoFalse;
+			PPTTagUtils.SetShapeTag(TipShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+		}
+
+		public override void SetTip(string tip)
+		{
+			if (TipShape != null)
+			{
+				setTips(TipShape, tip, TIPTEXT_FONTSIZE);
+				TipShape.TextFrame.TextRange.Font.Color.RGB = 8421504;
+			}
+		}
+
+		public override void ResetTipShape()
+		{
+			string tip = TipShapeText;
+			float num = 90f;
+			try
+			{
+				if (TypeTextShape != null)
+				{
+					float left = TypeTextShape.TextFrame.TextRange.BoundLeft;
+					float width = TypeTextShape.TextFrame.TextRange.BoundWidth;
+					float top = TypeTextShape.TextFrame.TextRange.BoundTop;
+					float height = TypeTextShape.TextFrame.TextRange.BoundHeight;
+					// The tip starts right after the type text: the text's right edge plus its
+					// right margin, and never left of 90.
+					float num2 = left + width + TypeTextShape.TextFrame.MarginRight;
+					if (num < num2)
+					{
+						num = num2;
+					}
+				}
+			}
+			catch
+			{
+			}
+			if (TipShape != null)
+			{
+				RelocateShape(TipShape, num, TIPTEXT_TOP, 0f, 0f);
+				if (!string.Equals(TipShape.TextFrame.TextRange.Text, tip, StringComparison.OrdinalIgnoreCase))
+				{
+					SetTip(tip);
+				}
+				else
+				{
+					if (TipShape.Fill.Visible != 0)
+					{
+						TipShape.Fill.Visible = MsoTriState.msoFalse;
+					}
+					if (TipShape.Line.Visible != 0)
+					{
+						TipShape.Line.Visible = MsoTriState.msoFalse;
+					}
+					if (TipShape.TextFrame.TextRange.Font.Color.RGB != 8421504)
+					{
+						TipShape.TextFrame.TextRange.Font.Color.RGB = 8421504;
+					}
+				}
+				if (TipShape.Visible != MsoTriState.msoTrue)
+				{
+					TipShape.Visible = MsoTriState.msoTrue;
+				}
+			}
+			else
+			{
+				AddTipShape(tip);
+				if (TipShape.Left < num)
+				{
+					TipShape.Left = num;
+				}
+			}
+			// The tip must stay above the title background or the background covers it.
+			if (TitleBackgroundShape != null && TipShape.ZOrderPosition <= TitleBackgroundShape.ZOrderPosition)
+			{
+				TipShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+			}
+		}
+
+		public override void DeleteTipShape()
+		{
+			if (TipShape != null)
+			{
+				// Every delete, group or ungroup on the slide is wrapped in
+				// SkipProcessingSelection and the flag is reset in finally, so the add-in's
+				// selection handling ignores the changes it makes itself.
+				Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+				try
+				{
+					TipShape.Delete();
+					TipShape = null;
+				}
+				catch
+				{
+				}
+				finally
+				{
+					Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+				}
+			}
+		}
+
+		protected virtual void ReadProblemSettings(bool strict)
+		{
+			ReadProblemScore(strict);
+			ReadProblemFrom();
+			try
+			{
+				string slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_HAS_REMARK);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					// bool.Parse throws on anything other than "True" or "False" (in any case).
+					// The catch then also skips reading the remark tag below.
+					_hasRemark = bool.Parse(slideTag);
+				}
+				slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_REMARK);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					_remark = slideTag;
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		protected virtual void ReadProblemScore(bool strict)
+		{
+			float defaultScore = DefaultScore;
+			try
+			{
+				string text;
+				if (!string.IsNullOrEmpty(text = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_SCORE)))
+				{
+					defaultScore = float.Parse(text);
+				}
+			}
+			catch
+			{
+			}
+			// In strict mode a score of zero or less (including a tag that cannot be parsed while
+			// DefaultScore is not positive) throws error 109. Otherwise the value is accepted as
+			// it is.
+			if (defaultScore <= 0f && strict)
+			{
+				throw new ProblemException(109, this);
+			}
+			Score = defaultScore;
+		}
+
+		protected void ReadProblemFrom()
+		{
+			try
+			{
+				switch (PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_PROVIDER))
+				{
+				case "AI":
+					m_from = ProblemFrom.AI;
+					break;
+				case "XKW":
+					m_from = ProblemFrom.XKW;
+					break;
+				case "Library":
+					m_from = ProblemFrom.Library;
+					break;
+				case "AIRes_ProbList":
+					m_from = ProblemFrom.AIRes_ProbList;
+					break;
+				case "AIRes_GenQues":
+					m_from = ProblemFrom.AIRes_GenQues;
+					break;
+				case "AIInteraction_Assistant":
+					m_from = ProblemFrom.AIInteraction_Assistant;
+					break;
+				case "NewCreate":
+				// Unknown or missing provider tags are read as NewCreate.
+				default:
+					m_from = ProblemFrom.NewCreate;
+					break;
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public virtual void CheckTypeMarker()
+		{
+			// In WPP this group check is skipped.
+			if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+			{
+				return;
+			}
+			try
+			{
+				if (TypeGroupShape == null)
+				{
+					// num holds the ID of the group the type block belongs to. Each other banner
+					// part must belong to that same group. If any part is in a different group,
+					// that group is ungrouped and num becomes -1, and then TypeGroupShape is
+					// ungrouped as well so SetTypeMarker can group the parts again.
+					int num = -1;
+					if (TypeBlockShape != null)
+					{
+						try
+						{
+							Shape parentGroup = TypeBlockShape.ParentGroup;
+							num = parentGroup.Id;
+							TypeGroupShape = parentGroup;
+						}
+						catch
+						{
+							num = -1;
+						}
+					}
+					if (TypeTextShape != null)
+					{
+						try
+						{
+							Shape parentGroup2 = TypeTextShape.ParentGroup;
+							if (num != parentGroup2.Id)
+							{
+								num = -1;
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+								try
+								{
+									parentGroup2.Ungroup();
+								}
+								catch
+								{
+								}
+								finally
+								{
+									Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+								}
+							}
+						}
+						catch
+						{
+							num = -1;
+						}
+						if (num < 0 && TypeGroupShape != null)
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+							try
+							{
+								TypeGroupShape.Ungroup();
+							}
+							catch
+							{
+							}
+							finally
+							{
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+							}
+							TypeGroupShape = null;
+						}
+					}
+					else if (TypeGroupShape != null)
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							TypeGroupShape.Ungroup();
+						}
+						catch
+						{
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+						TypeGroupShape = null;
+					}
+					if (TitleBackgroundShape != null)
+					{
+						try
+						{
+							Shape parentGroup3 = TitleBackgroundShape.ParentGroup;
+							if (num != parentGroup3.Id)
+							{
+								num = -1;
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+								try
+								{
+									parentGroup3.Ungroup();
+								}
+								catch
+								{
+								}
+								finally
+								{
+									Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+								}
+							}
+						}
+						catch
+						{
+							num = -1;
+						}
+						if (num < 0 && TypeGroupShape != null)
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+							try
+							{
+								TypeGroupShape.Ungroup();
+							}
+							catch
+							{
+							}
+							finally
+							{
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+							}
+							TypeGroupShape = null;
+						}
+					}
+					else if (TypeGroupShape != null)
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							TypeGroupShape.Ungroup();
+						}
+						catch
+						{
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+						TypeGroupShape = null;
+					}
+					if (TipShape != null)
+					{
+						try
+						{
+							Shape parentGroup4 = TipShape.ParentGroup;
+							if (num != parentGroup4.Id)
+							{
+								num = -1;
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+								try
+								{
+									parentGroup4.Ungroup();
+								}
+								catch
+								{
+								}
+								finally
+								{
+									Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+								}
+							}
+						}
+						catch
+						{
+							num = -1;
+						}
+						if (num < 0 && TypeGroupShape != null)
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+							try
+							{
+								TypeGroupShape.Ungroup();
+							}
+							catch
+							{
+							}
+							finally
+							{
+								Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+							}
+							TypeGroupShape = null;
+						}
+					}
+					if (TypeGroupShape != null)
+					{
+						try
+						{
+							PPTTagUtils.SetShapeTag(TypeGroupShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+						}
+						catch
+						{
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public override void SetTypeMarker()
+		{
+			try
+			{
+				if (TypeGroupShape != null)
+				{
+					if (TypeGroupShape.Type != MsoShapeType.msoGroup)
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							TypeGroupShape.Delete();
+							TypeGroupShape = null;
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+					}
+					else
+					{
+						Dictionary<int, Shape> groupIds = new Dictionary<int, Shape>();
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							try
+							{
+								foreach (Shape groupItem in TypeGroupShape.GroupItems)
+								{
+									groupIds[groupItem.Id] = groupItem;
+								}
+								// A group that lacks any of the banner parts, or lacks the tip
+								// while one exists, is ungrouped so that all the parts can be
+								// grouped again below. If reading the group fails, the group is
+								// deleted instead.
+								if (TypeBlockShape == null || !groupIds.ContainsKey(TypeBlockShape.Id) || TypeTextShape == null || !groupIds.ContainsKey(TypeTextShape.Id) || TitleBackgroundShape == null || !groupIds.ContainsKey(TitleBackgroundShape.Id) || (TipShape != null && !groupIds.ContainsKey(TipShape.Id)))
+								{
+									TypeGroupShape.Ungroup();
+									TypeGroupShape = null;
+								}
+							}
+							catch
+							{
+								try
+								{
+									TypeGroupShape.Delete();
+									TypeGroupShape = null;
+								}
+								catch
+								{
+								}
+							}
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num = 16316406;
+				if (TitleBackgroundShape == null)
+				{
+					TitleBackgroundShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, problemSlide.CustomLayout.Width, 50f);
+					TitleBackgroundShape.Fill.Visible = MsoTriState.msoTrue;
+					TitleBackgroundShape.Fill.Solid();
+					TitleBackgroundShape.Fill.ForeColor.RGB = num;
+					TitleBackgroundShape.Line.Visible = MsoTriState.msoFalse;
+					TitleBackgroundShape.Name = "TitleBackground";
+					PPTTagUtils.SetShapeTag(TitleBackgroundShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+				}
+				else
+				{
+					if (TitleBackgroundShape.Visible != MsoTriState.msoTrue)
+					{
+						TitleBackgroundShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(TitleBackgroundShape, 0f, 0f, 0f, 0f);
+					if (TitleBackgroundShape.Fill.Visible != MsoTriState.msoTrue)
+					{
+						TitleBackgroundShape.Fill.Visible = MsoTriState.msoTrue;
+					}
+					if (TitleBackgroundShape.Fill.Type != MsoFillType.msoFillSolid)
+					{
+						TitleBackgroundShape.Fill.Solid();
+					}
+					if (TitleBackgroundShape.Fill.ForeColor.RGB != num)
+					{
+						TitleBackgroundShape.Fill.ForeColor.RGB = num;
+					}
+					if (TitleBackgroundShape.Line.Visible != 0)
+					{
+						TitleBackgroundShape.Line.Visible = MsoTriState.msoFalse;
+					}
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num2 = 16031331;
+				if (TypeBlockShape == null)
+				{
+					TypeBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, 15f, 50f);
+					TypeBlockShape.Fill.Visible = MsoTriState.msoTrue;
+					TypeBlockShape.Fill.Solid();
+					TypeBlockShape.Fill.ForeColor.RGB = num2;
+					TypeBlockShape.Line.Visible = MsoTriState.msoFalse;
+					TypeBlockShape.Name = "ColorBlock";
+					PPTTagUtils.SetShapeTag(TypeBlockShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+				}
+				else
+				{
+					if (TypeBlockShape.Visible != MsoTriState.msoTrue)
+					{
+						TypeBlockShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(TypeBlockShape, 0f, 0f, 0f, 0f);
+					if (TypeBlockShape.Fill.Visible != MsoTriState.msoTrue)
+					{
+						TypeBlockShape.Fill.Visible = MsoTriState.msoTrue;
+					}
+					if (TypeBlockShape.Fill.Type != MsoFillType.msoFillSolid)
+					{
+						TypeBlockShape.Fill.Solid();
+					}
+					if (TypeBlockShape.Fill.ForeColor.RGB != num2)
+					{
+						TypeBlockShape.Fill.ForeColor.RGB = num2;
+					}
+					if (TypeBlockShape.Line.Visible != 0)
+					{
+						TypeBlockShape.Line.Visible = MsoTriState.msoFalse;
+					}
+				}
+				if (TitleBackgroundShape != null && TypeBlockShape.ZOrderPosition <= TitleBackgroundShape.ZOrderPosition)
+				{
+					TypeBlockShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num3 = 0;
+				if (TypeTextShape == null)
+				{
+					TypeTextShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 20f, 0f, 150f, 50f);
+					TypeTextShape.Fill.Visible = MsoTriState.msoFalse;
+					TypeTextShape.Line.Visible = MsoTriState.msoFalse;
+					TypeTextShape.Name = "TypeText";
+					setTips(TypeTextShape, TypeText, TYPETEXT_FONTSIZE);
+					TypeTextShape.TextFrame.WordWrap = MsoTriState.msoFalse;
+					TypeTextShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					PPTTagUtils.SetShapeTag(TypeTextShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+				}
+				else
+				{
+					if (TypeTextShape.Visible != MsoTriState.msoTrue)
+					{
+						TypeTextShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(TypeTextShape, 20f, 0f, 0f, 0f);
+					if (TypeTextShape.Fill.Visible != 0)
+					{
+						TypeTextShape.Fill.Visible = MsoTriState.msoFalse;
+					}
+					if (TypeTextShape.Line.Visible != 0)
+					{
+						TypeTextShape.Line.Visible = MsoTriState.msoFalse;
+					}
+					if (!string.Equals(TypeText, TypeTextShape.TextFrame.TextRange.Text, StringComparison.OrdinalIgnoreCase))
+					{
+						TypeTextShape.TextFrame.TextRange.Text = TypeText;
+					}
+					if (TypeTextShape.TextFrame.TextRange.Font.Color.RGB != num3)
+					{
+						TypeTextShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					}
+				}
+				if (TitleBackgroundShape != null && TypeTextShape.ZOrderPosition <= TitleBackgroundShape.ZOrderPosition)
+				{
+					TypeTextShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				ResetTipShape();
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (TypeGroupShape != null && TypeGroupShape.Visible != MsoTriState.msoTrue)
+				{
+					TypeGroupShape.Visible = MsoTriState.msoTrue;
+				}
+				if (TypeGroupShape == null)
+				{
+					List<string> list = new List<string> { "TitleBackground", "ColorBlock", "TypeText" };
+					if (TipShape != null)
+					{
+						list.Add("TipText");
+					}
+					Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+					try
+					{
+						// Shapes.Range finds the parts by name, so each banner part must keep its
+						// Name. Two shapes on the slide with the same name would both go into the
+						// range.
+						ShapeRange shapeRange = problemSlide.Shapes.Range(list.ToArray());
+						TypeGroupShape = shapeRange.Group();
+					}
+					finally
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+					}
+					try
+					{
+						// The group is looked up again in the slide's Shapes collection by ID.
+						for (int i = 1; i <= problemSlide.Shapes.Count; i++)
+						{
+							if (TypeGroupShape.Id == problemSlide.Shapes[i].Id)
+							{
+								TypeGroupShape = problemSlide.Shapes[i];
+								break;
+							}
+						}
+					}
+					catch
+					{
+					}
+					PPTTagUtils.SetShapeTag(TypeGroupShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (TypeGroupShape != null)
+				{
+					// Order matters: the background goes to the back, then the banner group comes
+					// to the front, then the setting picture above it.
+					if (TitleBackgroundShape != null && TitleBackgroundShape.ZOrderPosition > 1)
+					{
+						TitleBackgroundShape.ZOrder(MsoZOrderCmd.msoSendToBack);
+					}
+					TypeGroupShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+					if (SettingShape != null)
+					{
+						SettingShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public static void RelocateShape(Shape shape, float left, float top, float width = 0f, float height = 0f)
+		{
+			if (shape.Left != left)
+			{
+				shape.Left = left;
+			}
+			if (shape.Top != top)
+			{
+				shape.Top = top;
+			}
+			if (width > 0f && shape.Width != width)
+			{
+				shape.Width = width;
+			}
+			if (height > 0f && shape.Height != height)
+			{
+				shape.Height = height;
+			}
+		}
+
+		protected static void setTips(Shape shape, string tips, float fontSize)
+		{
+			// AutoSize is turned off before the text is set so the box keeps the size it was
+			// given.
+			shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
+			shape.TextFrame.TextRange.Text = tips;
+			shape.TextFrame.TextRange.ParagraphFormat.Bullet.Type = PpBulletType.ppBulletNone;
+			shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
+			shape.TextFrame.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorNone;
+			shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
+			shape.Fill.Visible = MsoTriState.msoFalse;
+			shape.Line.Visible = MsoTriState.msoFalse;
+			shape.TextFrame.TextRange.Font.Color.RGB = 0;
+			shape.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
+			shape.TextFrame.TextRange.IndentLevel = 1;
+			shape.TextFrame.TextRange.Font.Size = fontSize;
+			shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
+		}
+
+		public float GetScoreFromSlide()
+		{
+			float result = -1f;
+			try
+			{
+				string slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_SCORE);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					result = float.Parse(slideTag);
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		public float GetHalfScoreFromSlide()
+		{
+			float result = -1f;
+			try
+			{
+				string slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_HALFSCORE);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					result = float.Parse(slideTag);
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		public bool GetHasRemarkFromSlide()
+		{
+			bool result = false;
+			try
+			{
+				string slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_HAS_REMARK);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					result = bool.Parse(slideTag);
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		public string GetRemarkFromSlide()
+		{
+			string result = null;
+			try
+			{
+				string slideTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_REMARK);
+				if (!string.IsNullOrEmpty(slideTag))
+				{
+					result = slideTag;
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		private float newLeft;
+
+		private float newTop;
+
+		private void UpdateQuestionIndex()
+		{
+			try
+			{
+				question_AI.Index = problemSlide.SlideIndex - 1;
+			}
+			catch
+			{
+			}
+		}
+
+		public void AddItem(string content, PaperGenerateTool.HtmlParseResult htmlRes, float left, float top, float width, float height, string tag, System.Drawing.Color fontColor)
+		{
+			// Content is split into tagged pieces (Img, Txt, Table) and placed left to right from
+			// (left, top). newLeft, newTop and itemH are fields shared with AssertNewLeftTop, so a
+			// layout must not run alongside another on the same instance.
+			List<KeyValuePair<string, string>> list = TagSpliter.SplitText2MagWPair(content.Trim());
+			newLeft = left;
+			newTop = top;
+			itemH = 50f;
+			List<Shape> shapes = new List<Shape>();
+			foreach (KeyValuePair<string, string> item in list)
+			{
+				int num;
+				Shape shape = null;
+				switch (item.Key)
+				{
+				case "Img":
+					num = Convert.ToInt32(item.Value);
+					if (htmlRes != null && htmlRes.ImagePath.ContainsKey(num))
+					{
+						PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[num];
+						float width2 = Rain.Utils.ConvertToSingle(imageInfo.width);
+						float height2 = Rain.Utils.ConvertToSingle(imageInfo.height);
+						AssertNewLeftTop(width2, height2, left, top);
+						shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, newLeft, newTop, width2, height2);
+						if (shape != null)
+						{
+							newLeft += shape.Width;
+							if (shape.Height > itemH)
+							{
+								itemH = shape.Height;
+							}
+							newTop = shape.Top;
+						}
+					}
+					break;
+				case "Txt":
+					if (!string.IsNullOrEmpty(item.Value))
+					{
+						shape = AddRectText(item.Value, newLeft, newTop, width, height);
+						if (shape != null)
+						{
+							shape.TextFrame.WordWrap = MsoTriState.msoTrue;
+							if (shape.TextFrame.TextRange.BoundWidth > width)
+							{
+								shape.Width = width;
+							}
+							// Shrinks the box to its text plus margins. WordWrap is on and the
+							// width was first capped at width, so long text wraps inside that
+							// width instead of widening the box.
+							shape.Width = shape.TextFrame.TextRange.BoundWidth + shape.TextFrame.MarginLeft + shape.TextFrame.MarginRight;
+							shape.Height = shape.TextFrame.TextRange.BoundHeight + shape.TextFrame.MarginTop + shape.TextFrame.MarginBottom;
+							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							shape.Left = newLeft;
+							shape.Top = newTop;
+							// Office RGB values store red in the low byte and blue in the high
+							// byte. For Color (R 255, G 128, B 0) the value is 0x0080FF with the
+							// top byte set to 0xFF by -16777216.
+							shape.TextFrame.TextRange.Font.Color.RGB = -16777216 | (fontColor.B << 16) | (fontColor.G << 8) | fontColor.R;
+							newLeft += shape.Width;
+							if (shape.Height > itemH)
+							{
+								itemH = shape.Height;
+							}
+							newTop = shape.Top;
+						}
+					}
+					break;
+				case "Table":
+				{
+					if (htmlRes == null)
+					{
+						break;
+					}
+					num = Convert.ToInt32(item.Value);
+					if (!htmlRes.TableRectData.ContainsKey(num))
+					{
+						break;
+					}
+					List<List<PaperGenerateTool.CellInfo>> list2 = htmlRes.TableRectData[num];
+					int count = list2.Count;
+					int num2 = 0;
+					List<float> list3 = new List<float>();
+					List<float> list4 = new List<float>();
+					string text = "";
+					for (int i = 0; i < count; i++)
+					{
+						List<PaperGenerateTool.CellInfo> list5 = list2[i];
+						if (list5.Count > num2)
+						{
+							num2 = list5.Count;
+						}
+						for (int j = 0; j < list5.Count; j++)
+						{
+							// Unlike the other overload, images inside table cells are placed as
+							// separate pictures in the flow at newLeft and newTop, and the cell
+							// keeps only the text pieces.
+							if (!string.IsNullOrEmpty(list5[j].content) && list5[j].content.Contains("#Img:"))
+							{
+								List<KeyValuePair<string, string>> list6 = TagSpliter.SplitText2MagWPair(list5[j].content);
+								StringBuilder stringBuilder = new StringBuilder();
+								for (int k = 0; k < list6.Count; k++)
+								{
+									int num3;
+									switch (list6[k].Key)
+									{
+									case "Img":
+										num3 = Convert.ToInt32(list6[k].Value);
+										if (htmlRes.ImagePath.ContainsKey(num3))
+										{
+											PaperGenerateTool.ImageInfo imageInfo2 = htmlRes.ImagePath[num3];
+											float width3 = Rain.Utils.ConvertToSingle(imageInfo2.width);
+											float height3 = Rain.Utils.ConvertToSingle(imageInfo2.height);
+											AssertNewLeftTop(width3, height3, left, top);
+											shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo2.src, newLeft, newTop, width3, height3);
+											if (shape != null)
+											{
+												newLeft += shape.Width;
+												if (shape.Height > itemH)
+												{
+													itemH = shape.Height;
+												}
+												newTop = shape.Top;
+											}
+										}
+										break;
+									case "Txt":
+										stringBuilder.Append(list6[k].Value);
+										break;
+									}
+								}
+								list5[j].content = stringBuilder.ToString();
+							}
+							text += list5[j].content.Trim();
+							// Cell sizes here are bare numbers; missing ones default to 30 high or
+							// 150 wide. Text that is not a number makes Convert.ToSingle throw.
+							float num6 = (string.IsNullOrEmpty(list2[i][j].height) ? 30f : Convert.ToSingle(list2[i][j].height));
+							float num7 = (string.IsNullOrEmpty(list2[i][j].width) ? 150f : Convert.ToSingle(list2[i][j].width));
+							if (list4.Count <= i)
+							{
+								list4.Add(num6);
+							}
+							else if (num6 > list4[i])
+							{
+								list4[i] = num6;
+							}
+							if (list3.Count <= j)
+							{
+								list3.Add(num7);
+							}
+							else if (num7 > list3[j])
+							{
+								list3[j] = num7;
+							}
+						}
+					}
+					shape = null;
+					if (!string.IsNullOrWhiteSpace(text))
+					{
+						shape = AddTable(htmlRes, num, count, num2, newLeft, newTop, list4, list3);
+						if (shape != null)
+						{
+							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							shape.Left = newLeft;
+							shape.Top = newTop;
+							newLeft += shape.Width;
+							if (shape.Height > itemH)
+							{
+								itemH = shape.Height;
+							}
+							newTop = shape.Top;
+						}
+					}
+					break;
+				}
+				}
+				if (shape != null)
+				{
+					if (!string.IsNullOrEmpty(tag))
+					{
+						PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, tag, base.IsRainCourseware);
+					}
+					shapes.Add(shape);
+					shape = null;
+				}
+			}
+			float designH = height;
+			// The taller area is used only when the first shape is already taller than height.
+			if (this is SubjectiveQuestion && shapes.Count > 0 && shapes[0].Height > height)
+			{
+				designH = itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2) - top;
+			}
+			if (!string.IsNullOrEmpty(Type))
+			{
+				float lineH = DefaultHeight;
+				float fontSize = -1f;
+				float bottom = top;
+				// Retry loop. Each round lays the shapes out again with a row height 20% smaller
+				// (50, 40, 32, 25.6, ...). It stops when everything fits within designH, when the
+				// shared font has reached MinFontSize, or when lineH would fall below
+				// MinLineHeight (20).
+				do
+				{
+					bottom = RelocateShapes(shapes, lineH, ref fontSize, designH, width, left, top, null);
+					// fontSize is still -1 when no text needed shrinking, so only a size that has
+					// been set and has reached MinFontSize stops the loop here.
+					if (!(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > (float)MinFontSize)))
+					{
+						break;
+					}
+					lineH *= 0.8f;
+				}
+				while (lineH >= (float)MinLineHeight);
+				// Spreads the shapes so the vertical gaps between them are equal within top to top
+				// + designH, using the bottom from the last layout round.
+				Rain.PpUtils.MakeVerticalSpacingEqual(shapes, bottom, top, designH);
+			}
+		}
+
+		public void AddItem(string content, Rain.HtmlParseResult htmlRes, float left, float top, float width, float height, string tag, System.Drawing.Color fontColor)
+		{
+			List<KeyValuePair<string, string>> list = TagSpliter.SplitText2MagWPair(content.Trim());
+			newLeft = left;
+			newTop = top;
+			itemH = 50f;
+			List<Shape> shapes = new List<Shape>();
+			List<int> newLineIndexes = new List<int>();
+			foreach (KeyValuePair<string, string> item in list)
+			{
+				int result;
+				Shape shape = null;
+				switch (item.Key)
+				{
+				case "Img":
+					if (htmlRes != null)
+					{
+						result = Convert.ToInt32(item.Value);
+						if (htmlRes.ImagePath.TryGetValue(result, out var value) && !string.IsNullOrWhiteSpace(value.path) && File.Exists(value.path))
+						{
+							float width2 = Rain.Utils.ConvertToSingle(value.width);
+							float height2 = Rain.Utils.ConvertToSingle(value.height);
+							AssertNewLeftTop(width2, height2, left, top);
+							shape = AddPic(value.path, newLeft, newTop, width2, height2);
+							if (shape != null)
+							{
+								newLeft += shape.Width;
+								if (shape.Height > itemH)
+								{
+									itemH = shape.Height;
+								}
+								newTop = shape.Top;
+							}
+						}
+					}
+					break;
+				case "Txt":
+				{
+					if (string.IsNullOrEmpty(item.Value))
+					{
+						break;
+					}
+					// Splitting on both '\r' and '\n' turns "\r\n" into an empty piece. Empty
+					// pieces are skipped, so each non-empty line becomes its own text box.
+					string[] array = item.Value.Split(new char[2] { '\r', '\n' });
+					if (array == null || array.Length == 0)
+					{
+						break;
+					}
+					for (int i = 0; i < array.Length; i++)
+					{
+						if (string.IsNullOrEmpty(array[i]))
+						{
+							continue;
+						}
+						shape = AddRectText(array[i], newLeft, newTop, width, height);
+						if (shape != null)
+						{
+							shape.TextFrame.WordWrap = MsoTriState.msoTrue;
+							if (shape.TextFrame.TextRange.BoundWidth > width)
+							{
+								shape.Width = width;
+							}
+							shape.Width = shape.TextFrame.TextRange.BoundWidth + shape.TextFrame.MarginLeft + shape.TextFrame.MarginRight;
+							shape.Height = shape.TextFrame.TextRange.BoundHeight + shape.TextFrame.MarginTop + shape.TextFrame.MarginBottom;
+							// Records which shape index starts a new source line, so
+							// RelocateShapes keeps that break even when the shape would fit on the
+							// current row.
+							if (i > 0)
+							{
+								newLineIndexes.Add(shapes.Count);
+							}
+							// The first line of each Txt piece wraps only by width or height.
+							// Every later line is forced onto a new line.
+							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top, i > 0);
+							shape.Left = newLeft;
+							shape.Top = newTop;
+							shape.TextFrame.TextRange.Font.Color.RGB = -16777216 | (fontColor.B << 16) | (fontColor.G << 8) | fontColor.R;
+							newLeft += shape.Width;
+							if (shape.Height > itemH)
+							{
+								itemH = shape.Height;
+							}
+							newTop = shape.Top;
+							// Lines tagged here are added to shapes right away and shape is set
+							// back to null. This keeps the shared block after the switch from
+							// adding them a second time.
+							if (!string.IsNullOrEmpty(tag))
+							{
+								PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, tag, base.IsRainCourseware);
+							}
+							shapes.Add(shape);
+							shape = null;
+						}
+					}
+					break;
+				}
+				case "Table":
+				{
+					if (htmlRes == null)
+					{
+						break;
+					}
+					result = Convert.ToInt32(item.Value);
+					if (!htmlRes.TableRectData.TryGetValue(result, out var value3))
+					{
+						break;
+					}
+					int count = value3.Count;
+					int num = 0;
+					List<float> list2 = new List<float>();
+					List<float> list3 = new List<float>();
+					string text = "";
+					for (int j = 0; j < count; j++)
+					{
+						List<Rain.CellInfo> mRow = value3[j];
+						if (mRow.Count > num)
+						{
+							num = mRow.Count;
+						}
+						for (int k = 0; k < mRow.Count; k++)
+						{
+							if (!string.IsNullOrEmpty(mRow[k].content) && mRow[k].content.Contains("#Img:"))
+							{
+								List<KeyValuePair<string, string>> list4 = TagSpliter.SplitText2MagWPair(mRow[k].content);
+								StringBuilder stringBuilder = new StringBuilder();
+								for (int l = 0; l < list4.Count; l++)
+								{
+									switch (list4[l].Key)
+									{
+									case "Img":
+									{
+										int result2 = Convert.ToInt32(list4[l].Value);
+										if (htmlRes.ImagePath.TryGetValue(result2, out var value4) && !string.IsNullOrWhiteSpace(value4.path) && File.Exists(value4.path))
+										{
+											// Images in a cell are kept as "#Img:n#" markers only
+											// when their file exists. Markers for missing files
+											// are left out of the cell text.
+											stringBuilder.Append(string.Format("#Img:{0}#", list4[l].Value));
+										}
+										break;
+									}
+									case "Txt":
+										stringBuilder.Append(list4[l].Value);
+										break;
+									}
+								}
+								mRow[k].content = stringBuilder.ToString();
+							}
+							text += mRow[k].content.Trim();
+							float num2 = 0f;
+							float num3 = 0f;
+							// A cell size ending in "px" is read as a number of points. One ending
+							// in "%" is taken as a share of this item's height (or width), and
+							// values at 0 or below, or at 100 or above, use the whole size.
+							// Example: "50%" with height 150 gives 75. A missing size defaults to
+							// 30 high or 150 wide. Any other text goes to Convert.ToSingle and
+							// throws if it is not a number.
+							if (!string.IsNullOrEmpty(value3[j][k].height))
+							{
+								if (value3[j][k].height.EndsWith("px"))
+								{
+									value3[j][k].height = value3[j][k].height.Substring(0, value3[j][k].height.Length - 2);
+									num2 = Convert.ToSingle(value3[j][k].height);
+								}
+								else if (value3[j][k].height.EndsWith("%"))
+								{
+									value3[j][k].height = value3[j][k].height.Substring(0, value3[j][k].height.Length - 1);
+									num2 = Convert.ToSingle(value3[j][k].height);
+									if (num2 >= 100f || num2 <= 0f)
+									{
+										num2 = height;
+									}
+									else
+									{
+										num2 = num2 * height / 100f;
+									}
+									// The computed value is written back to the cell without its
+									// unit, so a later read of the same cell data parses it as a
+									// plain number.
+									value3[j][k].height = num2.ToString();
+								}
+								else
+								{
+									num2 = Convert.ToSingle(value3[j][k].height);
+								}
+							}
+							else
+							{
+								num2 = 30f;
+							}
+							if (!string.IsNullOrEmpty(value3[j][k].width))
+							{
+								if (value3[j][k].width.EndsWith("px"))
+								{
+									value3[j][k].width = value3[j][k].width.Substring(0, value3[j][k].width.Length - 2);
+									num3 = Convert.ToSingle(value3[j][k].width);
+								}
+								else if (value3[j][k].width.EndsWith("%"))
+								{
+									value3[j][k].width = value3[j][k].width.Substring(0, value3[j][k].width.Length - 1);
+									num3 = Convert.ToSingle(value3[j][k].width);
+									if (num3 >= 100f || num3 <= 0f)
+									{
+										num3 = width;
+									}
+									else
+									{
+										num3 = num3 * width / 100f;
+									}
+									value3[j][k].width = num3.ToString();
+								}
+								else
+								{
+									num3 = Convert.ToSingle(value3[j][k].width);
+								}
+							}
+							else
+							{
+								num3 = 150f;
+							}
+							// Row heights take the largest cell in each row and column widths the
+							// largest cell in each column. Rows with fewer cells only count toward
+							// the columns they have, and the column count is the widest row.
+							if (list2.Count <= j)
+							{
+								list2.Add(num2);
+							}
+							else if (num2 > list2[j])
+							{
+								list2[j] = num2;
+							}
+							if (list3.Count <= k)
+							{
+								list3.Add(num3);
+							}
+							else if (num3 > list3[k])
+							{
+								list3[k] = num3;
+							}
+						}
+					}
+					shape = null;
+					// A table whose cells hold only whitespace is not created.
+					if (!string.IsNullOrWhiteSpace(text))
+					{
+						shape = AddTable(htmlRes, result, count, num, newLeft, newTop, list2, list3);
+						if (shape != null)
+						{
+							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							shape.Left = newLeft;
+							shape.Top = newTop;
+							newLeft += shape.Width;
+							if (shape.Height > itemH)
+							{
+								itemH = shape.Height;
+							}
+							newTop = shape.Top;
+						}
+					}
+					break;
+				}
+				}
+				if (shape != null)
+				{
+					if (!string.IsNullOrEmpty(tag))
+					{
+						PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_TAG, tag, base.IsRainCourseware);
+					}
+					shapes.Add(shape);
+					shape = null;
+				}
+			}
+			float designH = height;
+			// When left is past the page width, the content goes to the remark board to the right
+			// of the slide. Its area may grow to the page height minus remarkTop and a 60-point
+			// strip kept for the remark tip at the bottom of the board.
+			if (left > pageWidth)
+			{
+				float remarkAreaHeight = pageHeight - remarkTop - 60f;
+				if (designH < remarkAreaHeight)
+				{
+					designH = remarkAreaHeight;
+				}
+			}
+			else if (this is SubjectiveQuestion && shapes.Count > 0)
+			{
+				designH = itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2) - top;
+			}
+			if (!string.IsNullOrEmpty(Type))
+			{
+				float lineH = DefaultHeight;
+				float fontSize = -1f;
+				float bottom = top;
+				float lastBottom = -1f;
+				do
+				{
+					lastBottom = bottom;
+					bottom = RelocateShapes(shapes, lineH, ref fontSize, designH, width, left, top, newLineIndexes);
+					// As in the other overload, but this version also stops once a round no longer
+					// lowers the bottom edge (lastBottom <= bottom), since shrinking lineH further
+					// gains nothing.
+					if ((lastBottom > top && lastBottom <= bottom) || !(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > (float)MinFontSize)))
+					{
+						break;
+					}
+					lineH *= 0.8f;
+				}
+				while (lineH >= (float)MinLineHeight);
+				Rain.PpUtils.MakeVerticalSpacingEqual(shapes, bottom, top, designH);
+			}
+		}
+
+		/// <summary>
+		/// Decides whether the next shape starts a new line, which moves newTop down by the current
+		/// itemH and resets itemH to 50. A new line is taken only when something is already on this
+		/// line (newLeft &gt; designLeft) and one of these holds: forceNL is set, the shape would
+		/// reach the slide width, or the shape is more than twice the current line height.
+		/// Otherwise the line height grows to fit the shape. Example: with itemH 50, a shape 120
+		/// high after other content wraps because 120 &gt; 100.
+		/// </summary>
+		private void AssertNewLeftTop(float shapeWidth, float shapeHeight, float designLeft, float designTop, bool forceNL = false)
+		{
+			if (newLeft > designLeft && (forceNL || newLeft + shapeWidth >= (Pres as Presentation).PageSetup.SlideWidth || shapeHeight > itemH * 2f))
+			{
+				newLeft = designLeft;
+				newTop += itemH;
+				itemH = 50f;
+			}
+			else if (shapeHeight > itemH)
+			{
+				itemH = shapeHeight;
+			}
+		}
+
+		/// <summary>
+		/// Lays the shapes out in rows from left to right, starting at (left, top), and returns the
+		/// lowest bottom edge it placed. Text boxes are shrunk a point at a time until they fit
+		/// designH and lineH, but never below MinFontSize. Pictures are scaled toward the row
+		/// height. If a later shape needed a smaller font than the earlier ones, the whole list is
+		/// laid out a second time (num9 goes 0 to 1 to 2) so every shape uses the same size. An
+		/// empty or null list returns top unchanged.
+		/// </summary>
+		public virtual float RelocateShapes(List<Shape> shapeList, float lineH, ref float fontSize, float designH, float designW, float left, float top, List<int> newLineShapeIndexes = null)
+		{
+			if (shapeList == null || shapeList.Count == 0)
+			{
+				return top;
+			}
+			float num = left;
+			float num2 = lineH;
+			float num3 = 0f;
+			foreach (Shape shape in shapeList)
+			{
+				if (num3 < shape.Top + shape.Height)
+				{
+					num3 = shape.Top + shape.Height;
+				}
+			}
+			// num4 is the height the shapes take up now, capped at designH. The block is then
+			// centred vertically: with top 100, designH 300 and num4 120, the first row starts at
+			// 100 + (300 - 120) / 2 = 190.
+			float num4 = num3 - top;
+			if (num4 > designH)
+			{
+				num4 = designH;
+			}
+			float num5 = top + (designH - num4) / 2f;
+			float num6 = num5;
+			// A single shape may use up to 80% of designH as its row height. With more than one
+			// shape, each row is limited to lineH.
+			float num7 = designH * 0.8f;
+			if (shapeList.Count > 1)
+			{
+				num7 = lineH;
+			}
+			float num8 = num5;
+			bool flag = false;
+			int num9 = 0;
+			int num10 = 0;
+			while (num10 < shapeList.Count)
+			{
+				if (shapeList[num10].Height > 0f && shapeList[num10].Width > 0f)
+				{
+					// Pictures (shapes without text) shorter than 0.75 × lineH are scaled up to
+					// that height, keeping their ratio. With lineH 50, a 20 × 30 picture becomes
+					// 37.5 high and 56.25 wide.
+					if (shapeList[num10].Height < lineH * 0.75f && shapeList[num10].TextFrame.HasText == MsoTriState.msoFalse)
+					{
+						float num11 = lineH * 0.75f / shapeList[num10].Height;
+						float num12 = shapeList[num10].Width * num11;
+						shapeList[num10].Height = lineH * 0.75f;
+						shapeList[num10].Width = num12;
+					}
+					flag = false;
+					if (shapeList[num10].TextFrame.HasText == MsoTriState.msoTrue && !string.IsNullOrEmpty(shapeList[num10].TextFrame.TextRange.Text))
+					{
+						if (shapeList[num10].Width > designW)
+						{
+							shapeList[num10].Width = designW;
+						}
+						// Shrinking only starts while the font is above MinFontSize. The first
+						// text box that needs shrinking sets the shared fontSize, and later boxes
+						// larger than it by more than half a point are brought down to it first.
+						if ((shapeList[num10].TextFrame.TextRange.BoundHeight > designH || shapeList[num10].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH) && shapeList[num10].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+						{
+							if (fontSize < 0f)
+							{
+								fontSize = shapeList[num10].TextFrame.TextRange.Font.Size;
+							}
+							else if (shapeList[num10].TextFrame.TextRange.Font.Size - fontSize > 0.5f)
+							{
+								shapeList[num10].TextFrame.TextRange.Font.Size = fontSize;
+							}
+							if (shapeList[num10].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+							{
+								// Each pass takes one point off the font. The loop stops once the
+								// text fits or the size reaches MinFontSize, so it always ends.
+								while (shapeList[num10].TextFrame.TextRange.BoundHeight > designH || shapeList[num10].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH)
+								{
+									shapeList[num10].TextFrame.TextRange.Font.Size -= 1f;
+									if (shapeList[num10].TextFrame.TextRange.Font.Size <= (float)MinFontSize)
+									{
+										break;
+									}
+								}
+								float num14 = shapeList[num10].TextFrame.TextRange.BoundWidth + shapeList[num10].TextFrame.MarginLeft + shapeList[num10].TextFrame.MarginRight;
+								if (shapeList[num10].Width > num14)
+								{
+									shapeList[num10].Width = num14;
+								}
+								// If this box had to go smaller than the shared size after earlier
+								// shapes were already placed, num9 = 1 asks for a second pass at
+								// the new size.
+								if (fontSize - shapeList[num10].TextFrame.TextRange.Font.Size > 0.5f)
+								{
+									fontSize = shapeList[num10].TextFrame.TextRange.Font.Size;
+									if (num10 > 0)
+									{
+										num9 = 1;
+									}
+								}
+							}
+						}
+					}
+					else if (shapeList[num10].Height > num7 && shapeList[num10].Type != MsoShapeType.msoTable && num9 < 2)
+					{
+						if (shapeList[num10].Height > designH)
+						{
+							float num16 = shapeList[num10].Width * designH / shapeList[num10].Height;
+							shapeList[num10].Height = designH;
+							shapeList[num10].Width = num16;
+						}
+						else if (shapeList[num10].Height > num7 * 2f)
+						{
+							float num17 = shapeList[num10].Height * 0.8f;
+							float num18 = shapeList[num10].Width * 0.8f;
+							shapeList[num10].Height = num17;
+							shapeList[num10].Width = num18;
+							// In a multiple-choice body, a last picture that is not wide (ratio
+							// under 2:1) and comes after other shapes is moved to the right edge
+							// of its own row. The check on left < pageWidth leaves the off-slide
+							// remark board out of this.
+							if (left < pageWidth && this is MultipleChoice && num10 > 0 && num10 == shapeList.Count - 1 && num18 / num17 < 2f)
+							{
+								flag = true;
+							}
+						}
+						else
+						{
+							float num19 = shapeList[num10].Width * num7 / shapeList[num10].Height;
+							shapeList[num10].Height = num7;
+							shapeList[num10].Width = num19;
+						}
+					}
+					// Start a new row when the shape was marked as the start of a source line, or
+					// when it would run past left + designW. The first shape in a row never wraps,
+					// so a shape wider than designW still gets placed.
+					if (num > left && ((newLineShapeIndexes != null && newLineShapeIndexes.Contains(num10)) || num + shapeList[num10].Width > left + designW))
+					{
+						num = left;
+						num5 += num2;
+						num6 += num2;
+						num2 = lineH;
+					}
+					// The right-alignment only applies when the picture opens a row. If it follows
+					// other shapes on the same row, it is dropped.
+					if (flag && num - left > 0.5)
+					{
+						flag = false;
+					}
+					// Text boxes and other shapes keep separate row tops (num5 and num6). They
+					// start out equal and always advance by the same amount.
+					if (shapeList[num10].TextFrame.HasText == MsoTriState.msoTrue)
+					{
+						shapeList[num10].Left = num;
+						shapeList[num10].Top = num5;
+					}
+					else
+					{
+						shapeList[num10].Left = num;
+						shapeList[num10].Top = num6;
+					}
+					if (shapeList[num10].Height > num2)
+					{
+						num2 = shapeList[num10].Height;
+					}
+					num += shapeList[num10].Width;
+					// Reaching the right edge exactly also closes the row, so the next shape
+					// starts at left.
+					if (num >= left + designW)
+					{
+						num = left;
+						num5 += num2;
+						num6 += num2;
+						num2 = lineH;
+					}
+					else if (flag)
+					{
+						// Moves the shape right by the space left in the row, which puts it flush
+						// with the right edge, and then closes the row.
+						shapeList[num10].Left = shapeList[num10].Left + (left + designW - num);
+						num = left;
+						num5 += num2;
+						num6 += num2;
+						num2 = lineH;
+					}
+					if (num8 < shapeList[num10].Top + shapeList[num10].Height)
+					{
+						num8 = shapeList[num10].Top + shapeList[num10].Height;
+					}
+					// At the end of the first pass, if num9 was set to 1, reset every running
+					// value and lay the list out again from index 0. num9 = 2 makes sure this
+					// happens only once.
+					if (num10 >= shapeList.Count - 1 && num9 == 1)
+					{
+						num9 = 2;
+						num10 = 0;
+						num = left;
+						num5 = top + (designH - num4) / 2f;
+						num6 = num5;
+						num2 = lineH;
+						num8 = num5;
+						continue;
+					}
+				}
+				num10++;
+			}
+			return num8;
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		public Shape AddMedia(string filepath, float left, float top, float width, float height)
+		{
+			Shape shape = null;
+			try
+			{
+				// Media is added only in WPP or in host versions numbered 14 and up. Otherwise the
+				// method returns null.
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP || (int)Rain.Globals.ThisAddIn.AppVersion >= 14)
+				{
+					shape = problemSlide.Shapes.AddMediaObject2(filepath, MsoTriState.msoFalse, MsoTriState.msoTrue, left, top);
+				}
+			}
+			catch
+			{
+				shape = null;
+			}
+			if (shape != null && width > 0f && height > 0f && (shape.Width > width || shape.Height > height))
+			{
+				shape.Width = width;
+				shape.Height = height;
+			}
+			return shape;
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		public Shape AddPic(string filepath, float left, float top, float width, float height)
+		{
+			Shape shape = null;
+			try
+			{
+				// SVG files are not inserted and return null, so callers skip them.
+				if (Path.GetExtension(filepath).ToLower() != ".svg")
+				{
+					shape = problemSlide.Shapes.AddPicture(filepath, MsoTriState.msoFalse, MsoTriState.msoTrue, left, top);
+				}
+			}
+			catch
+			{
+				shape = null;
+			}
+			// Only pictures bigger than the requested box are resized, and to exactly that box, so
+			// their aspect ratio may change. Smaller pictures keep their natural size.
+			if (shape != null && width > 0f && height > 0f && (shape.Width > width || shape.Height > height))
+			{
+				shape.Width = width;
+				shape.Height = height;
+			}
+			return shape;
+		}
+
+		public Shape AddRectText(string text, float left, float top, float width, float height)
+		{
+			// The text box is created with a single space and then cleared. Each tagged piece is
+			// then appended, so <sub> and <sup> pieces get their own subscript or superscript
+			// formatting.
+			Shape shape = AddRect(left, top, width, height, " ");
+			shape.TextFrame.TextRange.Text = "";
+			TextRange textRange = shape.TextFrame.TextRange;
+			TagSpliter tagSpliter = new TagSpliter();
+			List<KeyValuePair<string, string>> list = tagSpliter.Split2(text);
+			for (int i = 0; i < list.Count; i++)
+			{
+				TextRange textRange2 = textRange.InsertAfter(list[i].Value);
+				switch (list[i].Key)
+				{
+				case "<sub>":
+					textRange2.Font.Subscript = MsoTriState.msoTrue;
+					break;
+				case "<sup>":
+					textRange2.Font.Superscript = MsoTriState.msoTrue;
+					break;
+				default:
+					textRange2.Font.Subscript = MsoTriState.msoFalse;
+					textRange2.Font.Superscript = MsoTriState.msoFalse;
+					break;
+				}
+			}
+			return shape;
+		}
+
+		public Shape AddTable(PaperGenerateTool.HtmlParseResult htmlRes, int ID, int nRs, int nCs, float left, float top, List<float> rowH, List<float> colW)
+		{
+			List<List<PaperGenerateTool.CellInfo>> list = htmlRes.TableRectData[ID];
+			float num = 0f;
+			float num2 = 0f;
+			for (int i = 0; i < rowH.Count; i++)
+			{
+				num += rowH[i];
+			}
+			for (int j = 0; j < colW.Count; j++)
+			{
+				num2 += colW[j];
+			}
+			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, num2, num);
+			Microsoft.Office.Interop.PowerPoint.Table table = shape.Table;
+			// The table style is applied before the sizes are set, and the sizes are then set
+			// again so the style does not change the total size.
+			table.ApplyStyle("{5940675A-B579-460E-94D1-54222C63F5DA}", true);
+			shape.Height = num;
+			shape.Width = num2;
+			for (int k = 0; k < nRs; k++)
+			{
+				for (int l = 0; l < nCs; l++)
+				{
+					// Row heights and column widths are set once for every cell visited, which is
+					// nCs times per row and nRs times per column. rowH and colW must have at least
+					// nRs and nCs entries.
+					table.Rows[k + 1].Height = rowH[k];
+					table.Columns[l + 1].Width = colW[l];
+					Cell cell = table.Cell(k + 1, l + 1);
+					if (k >= list.Count || l >= list[k].Count || string.IsNullOrEmpty(list[k][l].content))
+					{
+						continue;
+					}
+					string text = list[k][l].content.Trim();
+					if (string.IsNullOrEmpty(text))
+					{
+						continue;
+					}
+					List<KeyValuePair<string, string>> list2 = TagSpliter.SplitText2MagWPair(text);
+					StringBuilder stringBuilder = new StringBuilder();
+					for (int m = 0; m < list2.Count; m++)
+					{
+						float top2;
+						switch (list2[m].Key)
+						{
+						case "Img":
+						{
+							int result = Convert.ToInt32(list2[m].Value);
+							if (!htmlRes.ImagePath.ContainsKey(result))
+							{
+								break;
+							}
+							PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[result];
+							// Finds the cell's top-left corner by adding up the widths of the
+							// columns before it and the heights of the rows before it. The picture
+							// is then placed there as a separate shape over the table.
+							float left2 = shape.Left;
+							top2 = shape.Top;
+							for (int n = 0; n < l; n++)
+							{
+								left2 += table.Columns[n + 1].Width;
+							}
+							for (int num3 = 0; num3 < k; num3++)
+							{
+								top2 += table.Rows[num3 + 1].Height;
+							}
+							float num4 = Convert.ToSingle(imageInfo.height);
+							float num5 = Convert.ToSingle(imageInfo.width);
+							if (num4 > rowH[k])
+							{
+								// These discard statements have no effect: the picture keeps its
+								// own size even when it is larger than the cell.
+								_ = rowH[k];
+							}
+							if (num5 > colW[l])
+							{
+								_ = colW[l];
+							}
+							AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, left2, top2, num5, num4);
+							break;
+						}
+						case "Txt":
+							stringBuilder.Append(list2[m].Value);
+							break;
+						}
+					}
+					cell.Shape.TextFrame.MarginTop = 0f;
+					cell.Shape.TextFrame.MarginRight = 0f;
+					cell.Shape.TextFrame.MarginLeft = 0f;
+					cell.Shape.TextFrame.MarginBottom = 0f;
+					if (!string.IsNullOrEmpty(stringBuilder.ToString()))
+					{
+						cell.Shape.TextFrame.TextRange.Text = stringBuilder.ToString();
+					}
+					// The width is set again after each cell because changing a column width can
+					// change the table's total width.
+					shape.Width = num2;
+				}
+			}
+			return shape;
+		}
+
+		public Shape AddTable(Rain.HtmlParseResult htmlRes, int ID, int nRs, int nCs, float left, float top, List<float> rowH, List<float> colW)
+		{
+			List<List<Rain.CellInfo>> list = htmlRes.TableRectData[ID];
+			float num = 0f;
+			float num2 = 0f;
+			for (int i = 0; i < rowH.Count; i++)
+			{
+				num += rowH[i];
+			}
+			for (int j = 0; j < colW.Count; j++)
+			{
+				num2 += colW[j];
+			}
+			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, num2, num);
+			Microsoft.Office.Interop.PowerPoint.Table table = shape.Table;
+			table.ApplyStyle("{5940675A-B579-460E-94D1-54222C63F5DA}", true);
+			shape.Height = num;
+			shape.Width = num2;
+			for (int k = 0; k < nRs; k++)
+			{
+				for (int l = 0; l < nCs; l++)
+				{
+					table.Rows[k + 1].Height = rowH[k];
+					table.Columns[l + 1].Width = colW[l];
+					Cell cell = table.Cell(k + 1, l + 1);
+					if (k >= list.Count || l >= list[k].Count || string.IsNullOrEmpty(list[k][l].content))
+					{
+						continue;
+					}
+					string text = list[k][l].content.Trim();
+					if (string.IsNullOrEmpty(text))
+					{
+						continue;
+					}
+					List<KeyValuePair<string, string>> list2 = TagSpliter.SplitText2MagWPair(text);
+					StringBuilder stringBuilder = new StringBuilder();
+					for (int m = 0; m < list2.Count; m++)
+					{
+						float top2;
+						switch (list2[m].Key)
+						{
+						case "Img":
+						{
+							int result = Convert.ToInt32(list2[m].Value);
+							if (!htmlRes.ImagePath.ContainsKey(result))
+							{
+								break;
+							}
+							Rain.ImageInfo imageInfo = htmlRes.ImagePath[result];
+							float left2 = shape.Left;
+							top2 = shape.Top;
+							for (int n = 0; n < l; n++)
+							{
+								left2 += table.Columns[n + 1].Width;
+							}
+							for (int num3 = 0; num3 < k; num3++)
+							{
+								top2 += table.Rows[num3 + 1].Height;
+							}
+							float num4 = Rain.Utils.ConvertToSingle(imageInfo.height);
+							float num5 = Rain.Utils.ConvertToSingle(imageInfo.width);
+							if (num4 > rowH[k])
+							{
+								_ = rowH[k];
+							}
+							if (num5 > colW[l])
+							{
+								_ = colW[l];
+							}
+							cell.Shape.Fill.Visible = MsoTriState.msoTrue;
+							cell.Shape.Fill.Transparency = 0f;
+							// In this overload, a cell image fills the cell background instead of
+							// being placed as a separate picture.
+							cell.Shape.Fill.UserPicture(imageInfo.path);
+							break;
+						}
+						case "Txt":
+							stringBuilder.Append(list2[m].Value);
+							break;
+						}
+					}
+					cell.Shape.TextFrame.MarginTop = 0f;
+					cell.Shape.TextFrame.MarginRight = 0f;
+					cell.Shape.TextFrame.MarginLeft = 0f;
+					cell.Shape.TextFrame.MarginBottom = 0f;
+					if (!string.IsNullOrEmpty(stringBuilder.ToString()))
+					{
+						cell.Shape.TextFrame.TextRange.Text = stringBuilder.ToString();
+					}
+					shape.Width = num2;
+				}
+			}
+			return shape;
+		}
+
+		public override void AddRemark()
+		{
+			if (RemarkBoard != null)
+			{
+				SetRemarkVisible(visible: true);
+			}
+			else
+			{
+				AddRemarkBoard();
+			}
+		}
+
+		protected Shape AddRemarkBoard()
+		{
+			remarkLeft = pres.PageSetup.SlideWidth + remarkMargin;
+			// The board width is 0.56 × the slide height, the same as RetRemarkShape uses, so the
+			// two stay in step.
+			RemarkBoard = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, remarkLeft, 0f, pres.PageSetup.SlideHeight * 0.56f, pres.PageSetup.SlideHeight);
+			RemarkBoard.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
+			RemarkBoard.Fill.Solid();
+			RemarkBoard.Fill.ForeColor.RGB = 16777215;
+			RemarkBoard.Fill.Visible = MsoTriState.msoTrue;
+			RemarkBoard.Line.Visible = MsoTriState.msoTrue;
+			RemarkBoard.Line.Style = MsoLineStyle.msoLineSingle;
+			RemarkBoard.Line.DashStyle = MsoLineDashStyle.msoLineSolid;
+			RemarkBoard.Line.ForeColor.RGB = 10197915;
+			RemarkBoard.Line.Weight = 1f;
+			RemarkBoard.TextFrame.TextRange.Font.Color.RGB = 16777215;
+			RemarkBoard.Height = pres.PageSetup.SlideHeight;
+			// The board goes to the back so the remark body and title drawn on it show above it.
+			RemarkBoard.ZOrder(MsoZOrderCmd.msoSendToBack);
+			PPTTagUtils.SetShapeTag(RemarkBoard, PPTTagUtils.PROBLEM_TAG, "ProblemRemarkBoard", base.IsRainCourseware);
+			SetRemarkTitle();
+			AddRemarkTip();
+			AddRemarkBody();
+			return RemarkBoard;
+		}
+
+		public override void HideRemarks()
+		{
+			SetRemarkVisible(visible: false);
+		}
+
+		private void SetRemarkVisible(bool visible)
+		{
+			if (RemarkBoard != null)
+			{
+				for (int i = 1; i <= problemSlide.Shapes.Count; i++)
+				{
+					float left = problemSlide.Shapes[i].Left;
+					float num = problemSlide.Shapes[i].Left + problemSlide.Shapes[i].Width;
+					float top = problemSlide.Shapes[i].Top;
+					float num2 = problemSlide.Shapes[i].Top + problemSlide.Shapes[i].Height;
+					float left2 = RemarkBoard.Left;
+					float num3 = RemarkBoard.Left + RemarkBoard.Width;
+					float top2 = RemarkBoard.Top;
+					float num4 = RemarkBoard.Top + RemarkBoard.Height;
+					// Uses the same rectangle overlap test as GetRemarkShapes: every shape
+					// touching the board, including its title, tip and body, is shown or hidden
+					// with it.
+					if (left < num3 && num > left2 && top < num4 && num2 > top2)
+					{
+						if (visible)
+						{
+							problemSlide.Shapes[i].Visible = MsoTriState.msoTrue;
+						}
+						else
+						{
+							problemSlide.Shapes[i].Visible = MsoTriState.msoFalse;
+						}
+					}
+				}
+				try
+				{
+					RemarkBoard.ZOrder(MsoZOrderCmd.msoSendToBack);
+				}
+				catch
+				{
+				}
+				if (visible)
+				{
+					RemarkBoard.Visible = MsoTriState.msoTrue;
+				}
+				else
+				{
+					RemarkBoard.Visible = MsoTriState.msoFalse;
+				}
+			}
+		}
+
+		protected Shape AddRemarkBody()
+		{
+			// The body starts remarkTop (100) below the board's top, 20 in from each side, and is
+			// 150 high. It holds placeholder text until a remark is set.
+			RemarkBody = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, RemarkBoard.Left + 20f, RemarkBoard.Top + remarkTop, RemarkBoard.Width - 40f, 150f);
+			PPTTagUtils.SetShapeTag(RemarkBody, PPTTagUtils.PROBLEM_TAG, "ProblemRemark", base.IsRainCourseware);
+			setTips(RemarkBody, RainData.Properties.Resources.String_RAINPROBLEM_BODY_REMARK_TEXT, 20f);
+			RemarkBody.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorTop;
+			RemarkBody.TextFrame.AutoSize = PpAutoSize.ppAutoSizeShapeToFitText;
+			RemarkBody.Height = 150f;
+			return RemarkBody;
+		}
+
+		private void AddRemarkTip()
+		{
+			// The tip strip sits 60 above the bottom of the board. This is the strip AddItem keeps
+			// free when it works out the remark area.
+			Shape shape = AddRect(RemarkBoard.Left + 7f, pres.PageSetup.SlideHeight - 60f, RemarkBoard.Width - 14f, 40f, RainData.Properties.Resources.String_RAINPROBLEM_REMARKTIP, 12f);
+			shape.Fill.Solid();
+			shape.Fill.ForeColor.RGB = 15727355;
+			shape.Fill.Visible = MsoTriState.msoTrue;
+			shape.Line.Visible = MsoTriState.msoFalse;
+			shape.Line.ForeColor.RGB = 16777215;
+			shape.TextFrame.TextRange.Font.Color.RGB = 4280312;
+			PPTTagUtils.SetShapeTag(shape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTip", base.IsRainCourseware);
+		}
+
+		private void SetRemarkTitle()
+		{
+			try
+			{
+				if (RemarkGroupShape != null)
+				{
+					if (RemarkGroupShape.Type != MsoShapeType.msoGroup)
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							RemarkGroupShape.Delete();
+							RemarkGroupShape = null;
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+					}
+					else
+					{
+						Dictionary<int, Shape> groupIds = new Dictionary<int, Shape>();
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+						try
+						{
+							try
+							{
+								foreach (Shape groupItem in RemarkGroupShape.GroupItems)
+								{
+									groupIds[groupItem.Id] = groupItem;
+								}
+								if (RemarkBlockShape == null || !groupIds.ContainsKey(RemarkBlockShape.Id) || RemarkTitleShape == null || !groupIds.ContainsKey(RemarkTitleShape.Id) || RemarkTitleBackShape == null || !groupIds.ContainsKey(RemarkTitleBackShape.Id))
+								{
+									RemarkGroupShape.Ungroup();
+									RemarkGroupShape = null;
+									RemarkTitleBackShape = null;
+									RemarkBlockShape = null;
+									RemarkTitleShape = null;
+								}
+							}
+							catch
+							{
+								try
+								{
+									RemarkGroupShape.Delete();
+									RemarkGroupShape = null;
+									RemarkTitleBackShape = null;
+									RemarkBlockShape = null;
+									RemarkTitleShape = null;
+								}
+								catch
+								{
+								}
+							}
+						}
+						finally
+						{
+							Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num = 16316406;
+				if (RemarkTitleBackShape == null)
+				{
+					RemarkTitleBackShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, remarkLeft + 1f, 1f, RemarkBoard.Width - 2f, 50f);
+					RemarkTitleBackShape.Fill.Visible = MsoTriState.msoTrue;
+					RemarkTitleBackShape.Fill.Solid();
+					RemarkTitleBackShape.Fill.ForeColor.RGB = num;
+					RemarkTitleBackShape.Line.Visible = MsoTriState.msoFalse;
+					RemarkTitleBackShape.Name = "RemarkBack";
+					PPTTagUtils.SetShapeTag(RemarkTitleBackShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
+				}
+				else
+				{
+					if (RemarkTitleBackShape.Visible != MsoTriState.msoTrue)
+					{
+						RemarkTitleBackShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(RemarkTitleBackShape, remarkLeft + 1f, 1f, 0f, 0f);
+					if (RemarkTitleBackShape.Fill.Visible != MsoTriState.msoTrue)
+					{
+						RemarkTitleBackShape.Fill.Visible = MsoTriState.msoTrue;
+					}
+					if (RemarkTitleBackShape.Fill.Type != MsoFillType.msoFillSolid)
+					{
+						RemarkTitleBackShape.Fill.Solid();
+					}
+					if (RemarkTitleBackShape.Fill.ForeColor.RGB != num)
+					{
+						RemarkTitleBackShape.Fill.ForeColor.RGB = num;
+					}
+					if (RemarkTitleBackShape.Line.Visible != 0)
+					{
+						RemarkTitleBackShape.Line.Visible = MsoTriState.msoFalse;
+					}
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num2 = 16031331;
+				if (RemarkBlockShape == null)
+				{
+					RemarkBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, remarkLeft + 1f + 0f, 1f, 15f, 50f);
+					RemarkBlockShape.Fill.Visible = MsoTriState.msoTrue;
+					RemarkBlockShape.Fill.Solid();
+					RemarkBlockShape.Fill.ForeColor.RGB = num2;
+					RemarkBlockShape.Line.Visible = MsoTriState.msoFalse;
+					RemarkBlockShape.Name = "RemarkBlock";
+					PPTTagUtils.SetShapeTag(RemarkBlockShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
+				}
+				else
+				{
+					if (RemarkBlockShape.Visible != MsoTriState.msoTrue)
+					{
+						RemarkBlockShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(RemarkBlockShape, remarkLeft + 1f + 0f, 1f, 0f, 0f);
+					if (RemarkBlockShape.Fill.Visible != MsoTriState.msoTrue)
+					{
+						RemarkBlockShape.Fill.Visible = MsoTriState.msoTrue;
+					}
+					if (RemarkBlockShape.Fill.Type != MsoFillType.msoFillSolid)
+					{
+						RemarkBlockShape.Fill.Solid();
+					}
+					if (RemarkBlockShape.Fill.ForeColor.RGB != num2)
+					{
+						RemarkBlockShape.Fill.ForeColor.RGB = num2;
+					}
+					if (RemarkBlockShape.Line.Visible != 0)
+					{
+						RemarkBlockShape.Line.Visible = MsoTriState.msoFalse;
+					}
+				}
+				if (RemarkTitleBackShape != null && RemarkBlockShape.ZOrderPosition <= RemarkTitleBackShape.ZOrderPosition)
+				{
+					RemarkBlockShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				int num3 = 0;
+				if (RemarkTitleShape == null)
+				{
+					RemarkTitleShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, remarkLeft + 20f, 0f, 150f, 50f);
+					RemarkTitleShape.Fill.Visible = MsoTriState.msoFalse;
+					RemarkTitleShape.Line.Visible = MsoTriState.msoFalse;
+					RemarkTitleShape.Name = "RemarkTitleText";
+					setTips(RemarkTitleShape, RainData.Properties.Resources.String_RAINPROBLEM_REMARKTITLE, 18f);
+					RemarkTitleShape.TextFrame.WordWrap = MsoTriState.msoFalse;
+					RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					PPTTagUtils.SetShapeTag(RemarkTitleShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
+				}
+				else
+				{
+					if (RemarkTitleShape.Visible != MsoTriState.msoTrue)
+					{
+						RemarkTitleShape.Visible = MsoTriState.msoTrue;
+					}
+					RelocateShape(RemarkTitleShape, remarkLeft + 20f, 0f, 0f, 0f);
+					if (RemarkTitleShape.Fill.Visible != 0)
+					{
+						RemarkTitleShape.Fill.Visible = MsoTriState.msoFalse;
+					}
+					if (RemarkTitleShape.Line.Visible != 0)
+					{
+						RemarkTitleShape.Line.Visible = MsoTriState.msoFalse;
+					}
+					// The remark title is compared with TypeText but reset to the remark-title
+					// resource, so the text is rewritten whenever it differs from TypeText.
+					if (!string.Equals(TypeText, RemarkTitleShape.TextFrame.TextRange.Text, StringComparison.OrdinalIgnoreCase))
+					{
+						RemarkTitleShape.TextFrame.TextRange.Text = RainData.Properties.Resources.String_RAINPROBLEM_REMARKTITLE;
+					}
+					if (RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB != num3)
+					{
+						RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					}
+				}
+				if (RemarkTitleBackShape != null && RemarkTitleShape.ZOrderPosition <= RemarkTitleBackShape.ZOrderPosition)
+				{
+					RemarkTitleShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (RemarkGroupShape != null && RemarkGroupShape.Visible != MsoTriState.msoTrue)
+				{
+					RemarkGroupShape.Visible = MsoTriState.msoTrue;
+				}
+				if (RemarkGroupShape == null)
+				{
+					List<string> list = new List<string> { "RemarkBack", "RemarkBlock", "RemarkTitleText" };
+					Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
+					try
+					{
+						ShapeRange shapeRange = problemSlide.Shapes.Range(list.ToArray());
+						// Grouping happens only when at least one title part was found by name.
+						if (shapeRange.Count > 0)
+						{
+							RemarkGroupShape = shapeRange.Group();
+						}
+					}
+					finally
+					{
+						Rain.Globals.ThisAddIn.SkipProcessingSelection = false;
+					}
+					try
+					{
+						for (int i = 1; i <= problemSlide.Shapes.Count; i++)
+						{
+							if (RemarkGroupShape.Id == problemSlide.Shapes[i].Id)
+							{
+								RemarkGroupShape = problemSlide.Shapes[i];
+								break;
+							}
+						}
+					}
+					catch
+					{
+					}
+					PPTTagUtils.SetShapeTag(RemarkGroupShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
+				}
+			}
+			catch
+			{
+			}
+			try
+			{
+				if (RemarkGroupShape != null)
+				{
+					if (RemarkTitleBackShape != null)
+					{
+						// The title background goes to the back of the slide before the group is
+						// brought forward, matching the order used for the type banner.
+						RemarkTitleBackShape.ZOrder(MsoZOrderCmd.msoSendToBack);
+					}
+					RemarkGroupShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+					if (SettingShape != null)
+					{
+						SettingShape.ZOrder(MsoZOrderCmd.msoBringToFront);
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		private void findRemarks(Shape shape)
+		{
+			try
+			{
+				if (shape.Type == MsoShapeType.msoGroup)
+				{
+					bool flag = false;
+					try
+					{
+						// Only groups tagged as the remark title are searched inside. Other groups
+						// are not searched for remark shapes. The matching group is stored in
+						// TypeGroupShape, not RemarkGroupShape.
+						if (string.Equals(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_REMARK_TITLE), "ProblemRemarkBoardTitle"))
+						{
+							TypeGroupShape = shape;
+							flag = true;
+						}
+					}
+					catch
+					{
+					}
+					if (flag)
+					{
+						foreach (Shape groupItem in shape.GroupItems)
+						{
+							findRemarks(groupItem);
+						}
+					}
+					return;
+				}
+				string shapeTag = PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_REMARK_TITLE);
+				if (shapeTag == "ProblemRemarkBoardTitle" || shapeTag == "ProblemRemarkBoardTip")
+				{
+					switch (shape.Name)
+					{
+					case "RemarkBack":
+						RemarkTitleBackShape = shape;
+						break;
+					case "RemarkBlock":
+						RemarkBlockShape = shape;
+						break;
+					case "RemarkTitleText":
+						RemarkTitleShape = shape;
+						break;
+					}
+				}
+				shapeTag = PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TAG);
+				if (!(shapeTag == "ProblemRemarkBoard"))
+				{
+					if (shapeTag == "ProblemRemark")
+					{
+						RemarkBody = shape;
+					}
+				}
+				else
+				{
+					RemarkBoard = shape;
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public List<Shape> GetRemarkShapes()
+		{
+			// Both references are cleared first so the findRemarks scan only picks up shapes on
+			// this slide. Returns null when there is no board.
+			RemarkBoard = null;
+			RemarkBody = null;
+			for (int i = 1; i <= problemSlide.Shapes.Count; i++)
+			{
+				findRemarks(problemSlide.Shapes[i]);
+			}
+			if (RemarkBoard != null)
+			{
+				List<Shape> list = new List<Shape>();
+				for (int j = 1; j <= problemSlide.Shapes.Count; j++)
+				{
+					string shapeTag = PPTTagUtils.GetShapeTag(problemSlide.Shapes[j], PPTTagUtils.PROBLEM_REMARK_TITLE);
+					if (shapeTag == "ProblemRemarkBoardTitle" || shapeTag == "ProblemRemarkBoardTip")
+					{
+						continue;
+					}
+					shapeTag = PPTTagUtils.GetShapeTag(problemSlide.Shapes[j], PPTTagUtils.PROBLEM_TAG);
+					if (!(shapeTag == "ProblemRemarkBoard"))
+					{
+						float left = problemSlide.Shapes[j].Left;
+						float num = problemSlide.Shapes[j].Left + problemSlide.Shapes[j].Width;
+						float top = problemSlide.Shapes[j].Top;
+						float num2 = problemSlide.Shapes[j].Top + problemSlide.Shapes[j].Height;
+						float left2 = RemarkBoard.Left;
+						float num3 = RemarkBoard.Left + RemarkBoard.Width;
+						float top2 = RemarkBoard.Top;
+						float num4 = RemarkBoard.Top + RemarkBoard.Height;
+						if (left < num3 && num > left2 && top < num4 && num2 > top2)
+						{
+							list.Add(problemSlide.Shapes[j]);
+						}
+					}
+				}
+				// The board is moved back to its expected position at (remarkLeft, 0). Every shape
+				// that overlaps it, apart from the title and tip parts, is moved by the same
+				// offset so the remark content stays where it was on the board.
+				remarkLeft = pres.PageSetup.SlideWidth + remarkMargin;
+				float num5 = RemarkBoard.Left - remarkLeft;
+				float num6 = RemarkBoard.Top;
+				RemarkBoard.Left = RemarkBoard.Left - num5;
+				RemarkBoard.Top = RemarkBoard.Top - num6;
+				for (int k = 0; k < list.Count; k++)
+				{
+					try
+					{
+						list[k].Left = list[k].Left - num5;
+						list[k].Top = list[k].Top - num6;
+						continue;
+					}
+					catch
+					{
+						continue;
+					}
+				}
+				return list;
+			}
+			return null;
+		}
+
+		public override void SetRemarkRich()
+		{
+			if (HasRemark)
+			{
+				if (RemarkRich == null)
+				{
+					// Assigning HasRemark to itself runs the setter, which creates RemarkRich and
+					// RemarkShapes when they are missing.
+					HasRemark = HasRemark;
+				}
+				GetRemarkRich();
+			}
+		}
+
+		public override bool ContainRemarkShape(string shapeId)
+		{
+			if (RemarkShapes != null && !string.IsNullOrEmpty(shapeId))
+			{
+				int result = 0;
+				if (int.TryParse(shapeId, out result) && RemarkShapes.ContainsKey(result))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public override Rain.PPTalk.ShapeBase GetRemarkShape(string shapeId)
+		{
+			if (RemarkShapes != null && !string.IsNullOrEmpty(shapeId))
+			{
+				int result = 0;
+				if (int.TryParse(shapeId, out result) && RemarkShapes.ContainsKey(result))
+				{
+					return RemarkShapes[result];
+				}
+			}
+			return null;
+		}
+
+		public List<Shape> GetRemarkRich()
+		{
+			List<Shape> remarkShapes = GetRemarkShapes();
+			if (RemarkRich != null)
+			{
+				RemarkRich.Width = RemarkBoard.Width;
+				RemarkRich.Height = RemarkBoard.Height;
+				if (RemarkRich is Rain.PPTalk.RemarkRichBoard)
+				{
+					(RemarkRich as Rain.PPTalk.RemarkRichBoard).Shapes.Clear();
+				}
+			}
+			if (RemarkShapes != null)
+			{
+				RemarkShapes.Clear();
+			}
+			if (remarkShapes != null)
+			{
+				for (int i = 0; i < remarkShapes.Count; i++)
+				{
+					Shape shape = remarkShapes[i];
+					Rain.PPTalk.Shape shape2 = new Rain.PPTalk.Shape(shape, null, false);
+					try
+					{
+						if (shape.TextFrame.HasText == MsoTriState.msoTrue && shape.Type == MsoShapeType.msoTextBox && shape.TextFrame.TextRange != null && shape.TextFrame.TextRange.Font.Name != "Cambria Math" && shape.TextFrame.TextRange.Font.Name != null)
+						{
+							float fontSize = 0f;
+							List<Rain.PPTalk.Paragraph> paragraph = Rain.HtmlUtils.GetParagraph(shape.TextFrame.TextRange, shape2, ref fontSize, false);
+							if (paragraph != null && paragraph.Count > 0)
+							{
+								shape2.Paragraphs = paragraph;
+							}
+							shape2.FontSize = fontSize;
+							shape2.Text = shape.TextFrame.TextRange.Text;
+						}
+					}
+					catch
+					{
+					}
+					// The rich board grows downward to hold any shape that reaches below its
+					// current height, measured before the shape is moved to board-relative
+					// coordinates.
+					if (shape2.Top + shape2.Height > RemarkRich.Height)
+					{
+						RemarkRich.Height = shape2.Top + shape2.Height;
+					}
+					// Remark shape positions are turned into board-relative values: remarkLeft is
+					// subtracted from the left and 50 (the title strip height) from the top.
+					shape2.Left = shape2.Left - remarkLeft;
+					shape2.Top = shape2.Top - 50f;
+					(RemarkRich as Rain.PPTalk.RemarkRichBoard).Shapes.Add(shape2);
+					// Keys are the shape IDs. A second shape with the same ID makes Add throw and
+					// ends the loop.
+					RemarkShapes.Add(shape2.ID, shape2);
+				}
+			}
+			return remarkShapes;
+		}
+
+		private void ScrollRemarkBoardIntoView()
+		{
+			try
+			{
+				if (RemarkBoard != null)
+				{
+					if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+					{
+						Rain.Globals.ThisAddIn.Application.ActiveWindow.View.Zoom = 70;
+						return;
+					}
+					RemarkBoard.Select(MsoTriState.msoTrue);
+					Rain.Globals.ThisAddIn.Application.ActiveWindow.ScrollIntoView(RemarkBoard.Left, RemarkBoard.Top, RemarkBoard.Width, RemarkBoard.Height, MsoTriState.msoFalse);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		private void ScrollTypeMarkerIntoView()
+		{
+			try
+			{
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					Rain.Globals.ThisAddIn.Application.ActiveWindow.View.Zoom = 100;
+				}
+				else
+				{
+					// TypeGroupShape is null on WPP and whenever the group could not be built. The
+					// catch absorbs the error in that case.
+					TypeGroupShape.Select(MsoTriState.msoTrue);
+					Rain.Globals.ThisAddIn.Application.ActiveWindow.ScrollIntoView(TypeGroupShape.Left, TypeGroupShape.Top, TypeGroupShape.Width, TypeGroupShape.Height, MsoTriState.msoTrue);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		protected Shape AddRect(float left, float top, float width, float height, string tagText, float fontSize = 26f)
+		{
+			Shape shape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, left, top, width, height);
+			try
+			{
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					shape = problemSlide.Shapes[problemSlide.Shapes.Count];
+				}
+			}
+			catch
+			{
+			}
+			shape.TextFrame.TextRange.Text = tagText;
+			shape.TextFrame.TextRange.ParagraphFormat.Bullet.Type = PpBulletType.ppBulletNone;
+			shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeShapeToFitText;
+			shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
+			shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
+			// Transparent.ToArgb() is written first, but the fill and line are then hidden, so
+			// that value does not show.
+			shape.Fill.ForeColor.RGB = System.Drawing.Color.Transparent.ToArgb();
+			shape.Line.ForeColor.RGB = System.Drawing.Color.Transparent.ToArgb();
+			shape.Fill.Visible = MsoTriState.msoFalse;
+			shape.Line.Weight = 1f;
+			shape.Line.Visible = MsoTriState.msoFalse;
+			shape.TextFrame.TextRange.Font.Color.RGB = 0;
+			shape.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
+			shape.TextFrame.TextRange.IndentLevel = 1;
+			shape.TextFrame.TextRange.Font.Size = fontSize;
+			shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
+			return shape;
+		}
+
+		protected void ComputeWarningBorder(out float left, out float width, out float height, out float fontSize, out float top)
+		{
+			left = 0f;
+			width = problemSlide.CustomLayout.Width;
+			height = 50f;
+			fontSize = 18f;
+			if (problemSlide.CustomLayout.Width < problemSlide.CustomLayout.Height)
+			{
+				height = problemSlide.CustomLayout.Width / 12f;
+				fontSize = problemSlide.CustomLayout.Width / 30f;
+			}
+			else
+			{
+				height = problemSlide.CustomLayout.Width / 25f;
+				fontSize = problemSlide.CustomLayout.Width / 60f;
+			}
+			// The warning bar sits 5/6 of its height above the bottom edge. On a 960 × 540
+			// landscape slide: height 960 / 25 = 38.4, font 16, top 540 - 70.4 = 469.6. If it
+			// would overlap the submit button, it moves just above or just below it.
+			top = problemSlide.CustomLayout.Height - height * 11f / 6f;
+			Submit submit = base.Submit as Submit;
+			if (submit != null && submit.Shape != null)
+			{
+				if (top < submit.Shape.Top && top + height > submit.Shape.Top)
+				{
+					top = submit.Shape.Top - height;
+				}
+				else if (top > submit.Shape.Top && top < submit.Shape.Top + submit.Shape.Height)
+				{
+					top = submit.Shape.Top + submit.Shape.Height;
+				}
+			}
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		public static void AddExportExceptionShape(Slide slide)
+		{
+			try
+			{
+				float num;
+				// The marker is a quarter of the width on landscape slides and a third on portrait
+				// ones, with a height of a third of that: on a 960-wide slide, 240 × 80.
+				if (slide.CustomLayout.Height > slide.CustomLayout.Width)
+				{
+					num = slide.CustomLayout.Width / 3f;
+				}
+				else
+				{
+					num = slide.CustomLayout.Width / 4f;
+				}
+				float num2 = num / 3f;
+				Shape shape = null;
+				bool flag = false;
+				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
+				{
+					// WPP draws the manual-input shape rotated 270°. The offset num3 shifts it so
+					// that after rotation it covers the same top-right area.
+					float num3 = (num - num2) / 2f;
+					try
+					{
+						shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeFlowchartManualInput, slide.CustomLayout.Width - num2 - num3, 0f - num3, num2, num);
+						shape.Rotation = 270f;
+						flag = true;
+					}
+					catch (Exception ex)
+					{
+						Rain.Globals.ThisAddIn.log("WPP adds msoShapeFlowchartManualInput failed. " + ex.ToString(), LogLevel.ERROR);
+					}
+				}
+				else if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.PPT2007)
+				{
+					try
+					{
+						float num4 = slide.CustomLayout.Width - num;
+						float left = 0f;
+						float num5 = slide.CustomLayout.Width;
+						float num6 = num2;
+						// 1.732 is √3. The bottom-left node is moved num2 / √3 to the right, which
+						// gives a 60° slanted left edge. The text margin uses the same amount so
+						// the text clears the slant.
+						float num7 = num4 + num2 / 1.732f;
+						FreeformBuilder freeformBuilder = slide.Shapes.BuildFreeform(MsoEditingType.msoEditingAuto, num4, left);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num5, left);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num5, num6);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num7, num6);
+						shape = freeformBuilder.ConvertToShape();
+						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - num + num2 / 1.732f, num2);
+					}
+					catch (Exception ex2)
+					{
+						Rain.Globals.ThisAddIn.log("PowerPoint 2007 builds Freeform failed. " + ex2.ToString(), LogLevel.ERROR);
+					}
+				}
+				if (shape == null)
+				{
+					shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, slide.CustomLayout.Width - num, 0f, num, num2);
+					try
+					{
+						// An autoshape rectangle may have no editable nodes. Failure is only
+						// logged and the plain rectangle is kept.
+						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - num + num2 / 1.732f, num2);
+					}
+					catch (Exception ex3)
+					{
+						Rain.Globals.ThisAddIn.log("msoShapeRectangle edits Nodes failed. " + ex3.ToString(), LogLevel.ERROR);
+					}
+				}
+				shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
+				shape.TextFrame.TextRange.Text = RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_ERRORTIPSHAPE_TEXT;
+				shape.TextFrame.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorCenter;
+				shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
+				if (flag)
+				{
+					shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationDownward;
+					shape.TextFrame.MarginTop = 0f;
+					shape.TextFrame.MarginLeft = 0f;
+				}
+				else
+				{
+					shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
+					shape.TextFrame.MarginLeft = num2 / 1.732f;
+					shape.TextFrame.MarginTop = 0f;
+				}
+				shape.TextFrame.MarginRight = 0f;
+				shape.TextFrame.MarginBottom = 0f;
+				shape.Fill.Visible = MsoTriState.msoTrue;
+				shape.Fill.Solid();
+				shape.Fill.ForeColor.RGB = 255;
+				shape.Line.Visible = MsoTriState.msoFalse;
+				shape.TextFrame.TextRange.Font.Color.RGB = 16777215;
+				shape.TextFrame.TextRange.Font.Size = num2 / 2f;
+				shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
+				shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
+				shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
+				shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
+			}
+			catch (Exception ex4)
+			{
+				Rain.Globals.ThisAddIn.log("AddExportExceptionShape Failed. " + ex4.ToString(), LogLevel.ERROR);
+			}
+		}
+
+		public static void AddWarningTipWithoutTag(Slide slide, string text, float left, float top, float width, float height, float fontSize)
+		{
+			Shape shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, left, top, width, height);
+			shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
+			shape.TextFrame.TextRange.Font.Size = fontSize;
+			shape.TextFrame.TextRange.Text = text;
+			shape.TextFrame.TextRange.ParagraphFormat.Bullet.Type = PpBulletType.ppBulletNone;
+			shape.Left = left;
+			shape.Top = top;
+			shape.Width = width;
+			shape.Height = height;
+			shape.TextFrame.WordWrap = MsoTriState.msoFalse;
+			shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
+			shape.TextFrame.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorCenter;
+			shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
+			shape.Fill.Visible = MsoTriState.msoTrue;
+			shape.Fill.Solid();
+			shape.Fill.ForeColor.RGB = 15727355;
+			shape.Line.Visible = MsoTriState.msoFalse;
+			shape.TextFrame.TextRange.Font.Color.RGB = 4280312;
+			shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
+			shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
+			shape.TextFrame.TextRange.ParagraphFormat.Alignment = PpParagraphAlignment.ppAlignLeft;
+			shape.TextFrame.TextRange.IndentLevel = 1;
+		}
+
+		internal static void FindShapes(Slide slide, string tag, string name, ref List<Shape> result)
+		{
+			for (int i = 1; i <= slide.Shapes.Count; i++)
+			{
+				try
+				{
+					FindShapes(slide.Shapes[i], tag, name, ref result);
+					continue;
+				}
+				catch
+				{
+					continue;
+				}
+			}
+		}
+
+		internal static void FindShapes(Shape shape, string tag, string name, ref List<Shape> result)
+		{
+			try
+			{
+				if (shape.Type == MsoShapeType.msoGroup)
+				{
+					bool flag = false;
+					if (tag == "ProblemTypeMarker")
+					{
+						try
+						{
+							if (string.Equals(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG), "ProblemTypeMarker"))
+							{
+								if (result == null)
+								{
+									result = new List<Shape>();
+								}
+								result.Add(shape);
+								flag = true;
+							}
+						}
+						catch
+						{
+						}
+					}
+					// Groups with more than 50 items are not searched unless they are themselves
+					// the type marker, which keeps large groups from being walked.
+					if (!flag && shape.GroupItems.Count > 50)
+					{
+						return;
+					}
+					foreach (Shape groupItem in shape.GroupItems)
+					{
+						FindShapes(groupItem, tag, name, ref result);
+					}
+					return;
+				}
+				// A shape matches the tag through its problem tag or either of the two version-tip
+				// tags. A name match counts only when the shape also has a type tag. A shape that
+				// matches both is added twice.
+				if (!string.IsNullOrEmpty(tag) && (tag == PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TAG) || tag == PPTTagUtils.GetShapeTag(shape, "PRODUCTVERSIONTIP") || tag == PPTTagUtils.GetShapeTag(shape, "PRODUCTVERSIONTIP3")))
+				{
+					if (result == null)
+					{
+						result = new List<Shape>();
+					}
+					result.Add(shape);
+				}
+				if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_TYPE_TAG)) && name == shape.Name)
+				{
+					if (result == null)
+					{
+						result = new List<Shape>();
+					}
+					result.Add(shape);
+				}
+			}
+			catch
+			{
+			}
+		}
+	}
+}

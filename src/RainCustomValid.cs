@@ -1,0 +1,23 @@
+using Microsoft.CSharp;
+using System;
+using System.CodeDom;
+using System.CodeDom.Compiler;
+using System.Windows;
+using System.Windows.Controls;
+using Newtonsoft.Json;
+using GUID = System.Guid;
+
+namespace Rain
+{
+    public class RainCustomValid
+    {
+        public string valid;
+        public bool CheckValidation()
+        {
+            // Convert.ToBoolean accepts only "True"/"False" (any case, trimmed); null gives false,
+            // other text throws FormatException.
+            bool flag = Convert.ToBoolean(valid);
+            return flag;
+        }
+    }
+}
