@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using AngleSharp;
 using AngleSharp.Dom;
-using AngleSharp.Dom.Html;
-using AngleSharp.Dom.Svg;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Dom;
+using AngleSharp.Html.Parser;
 
 namespace Rain.PaperGenerateTool
 {
@@ -42,8 +41,8 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
             htmlParseResult.Clear();
             if (doc == null)
             {
-                var parser = new HtmlParser();
-                doc = parser.Parse(_text);
+                var parser = new AngleSharp.Html.Parser.HtmlParser();
+                doc = parser.ParseDocument(_text);
             }
         }
 
@@ -486,8 +485,8 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
         /// </summary>
         public HtmlParseResult parseWordHtmlStrToResult(string HtmlStr)
         {
-            var parser = new HtmlParser();
-            var doc = parser.Parse(HtmlStr);
+            var parser = new AngleSharp.Html.Parser.HtmlParser();
+            var doc = parser.ParseDocument(HtmlStr);
             
             var bodyRootInDoc = doc.QuerySelector("body");
             htmlParseResult.TextContent = ParseWordBody(bodyRootInDoc);
