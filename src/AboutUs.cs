@@ -11,7 +11,6 @@ using RainUtils;
 using RainData;
 using RainForms;
 using Newtonsoft.Json;
-using Definations = Rain.Data.Definations;
 
 namespace Rain
 {
@@ -333,7 +332,7 @@ namespace Rain
                         //以下仅处理成功的请求,请求失败静默处理
                         try
                         {
-                            Rain.Data.CallRet getRet = AboutUs.GetVersionCallRet(false, 1);
+                            Rain.Data.CallRet getRet = LoginUtils.GetVersionCallRet(false, 1);
                             // The form may have closed during the blocking request. Returning here
                             // avoids calling Invoke on a disposed form.
                             if (this._closed)

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Drawing.Imaging;
 using System.IO;
-using Utils;
+using static Rain.Utils;
 
 namespace Rain
 {
@@ -104,7 +104,7 @@ namespace Rain
                 }
                 else
                 {
-                    Globals.ThisAddIn.log("Put Tencent COS Error. LocalFile: " + localFile, Definations.LogLevel.ERROR);
+                    Globals.ThisAddIn.log("Put Aliyun OSS Error. LocalFile: " + localFile, Definations.LogLevel.ERROR);
                     if (upToken != null)
                     {
                         Globals.ThisAddIn.log("Token: " + JsonConvert.SerializeObject(new { upToken.bucket, upToken.upload_dir, upToken.cdn_host }), Definations.LogLevel.ERROR);

@@ -10,6 +10,10 @@ namespace Rain
         
         private static global::Microsoft.Office.Tools.Factory _factory;
         
+        private static ThisAddIn _ThisAddIn;
+        
+        private static ThisRibbonCollection _ThisRibbonCollection;
+        
         private Globals()
         {
         }

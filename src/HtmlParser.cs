@@ -1,7 +1,7 @@
 using AngleSharp.Dom;
 using AngleSharp.Dom.Events;
-using AngleSharp.Dom.Html;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Dom;
+using AngleSharp.Html.Parser;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,7 +89,7 @@ namespace Rain
             {
                 if (s_doc == null)
                 {
-                    s_doc = (new AngleSharp.Parser.Html.HtmlParser()).Parse(C_Text);
+                    s_doc = (new AngleSharp.Html.Parser.HtmlParser()).ParseDocument(C_Text);
                 }
                 return s_doc;
             }
@@ -145,7 +145,7 @@ namespace Rain
 
             try
             {
-                var doc = (new AngleSharp.Parser.Html.HtmlParser()).Parse(html);
+                var doc = (new AngleSharp.Html.Parser.HtmlParser()).ParseDocument(html);
                 if (doc != null)
                 {
                     var body = doc.QuerySelector("body");

@@ -502,7 +502,7 @@ namespace Rain
             }
         }
 
-        internal static List<Paragraph> GetParagraph(Microsoft.Office.Interop.PowerPoint.TextRange textRange, Rain.PPTalk.Shape shape, ref float fontSize, bool textFirst)
+        internal static List<Paragraph> GetParagraph(Microsoft.Office.Interop.PowerPoint.TextRange textRange, Rain.PPTalk.Shape shape, ref float fontSize, bool textFirst = false)
         {
             List<Paragraph> paraList = new List<Paragraph>();
             // Only filled, unrotated shapes are converted. Otherwise an empty list is returned.

@@ -8,7 +8,7 @@ namespace Rain
         /// <summary>
         /// Identity values every service call carries; implementers supply them read-only.
         /// </summary>
-        int UserID { get; }
+        long UserID { get; }
 
         string Auth { get; }
 

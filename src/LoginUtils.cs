@@ -4,9 +4,6 @@ using Rain.Data;
 using RainForms;
 using RainUtils;
 using System.Net;
-using static Rain.Data.LoginMsgCode;
-using static Rain.Conf.ConfResource;
-using static Rain.Conf.GlobalFuncStatus;
 using WindowsFC = System.Windows.Forms;
 
 namespace Rain

@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Rain.AIAssistant;
 
 namespace Rain

@@ -5,9 +5,10 @@ using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using AngleSharp.Dom;
-using AngleSharp.Parser.Html;
+using AngleSharp.Html.Parser;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Rain.Remote.Net;
 
 namespace Rain
@@ -286,8 +287,8 @@ namespace Rain
         public static void AddItemFromHtml(string html, Slide slide, float left, float top, float width, float height, System.Drawing.Color defaultFontColor, Dictionary<string, string> shapeTagDict = null)
         {
             //记录力工具生成的图形对象，将图形携带key-value值
-            HtmlParser hp = new HtmlParser();
-            var doc = hp.Parse(html);
+            AngleSharp.Html.Parser.HtmlParser hp = new AngleSharp.Html.Parser.HtmlParser();
+            var doc = hp.ParseDocument(html);
             var sw = (slide.Parent as Presentation).PageSetup.SlideWidth;
             float newLeft = left, newTop = top, itemH = ITEMH_DEFAULT;
             Shape tmpShape = null;
@@ -394,7 +395,8 @@ namespace Rain
                             {
                                 var cVal = styleProp["color"];
                                 int colorVal = HtmlUtils.GetRGBValueFromHtmlAttr(cVal);
-                                subFont.RGB = colorVal;
+                                // Office colours are 0x00BBGGRR, the parsed value is ARGB.
+                                subFont.RGB = ColorTranslator.ToOle(Color.FromArgb(colorVal));
                             }
                             if (styleProp.ContainsKey("font-size"))
                             {
@@ -716,7 +718,7 @@ namespace Rain
                                     PpUtils.AssertNewLeftTop(ref newLeft, ref newTop, ref itemH, ITEMH_DEFAULT, sw, ori_w, ori_h, left, top);
 
                                     // 图片
-                                    tmpShape = PpUtils.AddPic(slide, imginfo.src, newLeft, newTop, ori_w, ori_h); // AddImage
+                                    tmpShape = PpUtils.AddPic(slide, imginfo.path, newLeft, newTop, ori_w, ori_h); // AddImage
                                     if (tmpShape != null)
                                     {
                                         newLeft = newLeft + tmpShape.Width;

@@ -7,7 +7,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
 using RainUtils;
 using RainData;
-using RainWindows;
 using Rain.Problem;
 
 namespace Rain

@@ -62,7 +62,7 @@ namespace Rain
             string strInput = string.Format("#{0}#RainCourseware#", Globals.ThisAddIn.ActiveUser.UserId);
             try
             {
-                return Utils.GetEncryptString(strInput, Definations.RAINPASSWORD, out exOut);
+                return Utils.GetEncryptString(strInput, Definations.Constants.RAINPASSWORD, out exOut);
             }
             catch (Exception ex)
             {
@@ -205,7 +205,7 @@ namespace Rain
             else
             {
                 //向服务器发送请求
-                CallRet rej = Utils.PostJSON_Proxy(Definations.API_RAIN_COURSEWARE_VERIFY, Globals.ThisAddIn.ActiveUser.Cookie,
+                CallRet rej = Utils.PostJSON_Proxy(Definations.Constants.API_RAIN_COURSEWARE_VERIFY, Globals.ThisAddIn.ActiveUser.Cookie,
                     null, new
                     {
                         user_id = Globals.ThisAddIn.ActiveUser.UserIdInt,

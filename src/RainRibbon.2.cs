@@ -13,12 +13,10 @@ using System.Windows.Forms;
 using _PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using _Office = Microsoft.Office.Core;
 using Ppt = Microsoft.Office.Interop.PowerPoint;
-using Rain.Lesson;
 using RainData;
 using Rain.Data;
 using Rain.Definations;
 using Rain.Conf;
-using Rain.Data.Account;
 using Rain.Logs;
 using Newtonsoft.Json.Linq;
 using Rain.Data.Lesson;
@@ -93,7 +91,7 @@ namespace Rain
                     // ProblemTable is keyed by the slide that the problem object produced, not by
                     // curSlide. The constructor may have made a new slide, so the new slide is
                     // what gets registered and selected.
-                    Globals.ThisAddIn.ProblemTable[multiChoice.ProblemSlide] = multiChoice;
+                    Globals.ThisAddIn.ProblemTable[multiChoice.ProblemSlide as Slide] = multiChoice;
                     (multiChoice.ProblemSlide as Slide).Select();
                     #region BuildProblem
                     try
@@ -103,7 +101,7 @@ namespace Rain
                         if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                         {
                             List<string> mciInfo = null;
-                            multiChoice.BuildProblem(false, out mciInfo);
+                            multiChoice.BuildProblem(false, ref mciInfo);
                         }
                     }
                     catch { }
@@ -150,7 +148,7 @@ namespace Rain
                     catch { }
 
                     Rain.Problem.MultipleChoiceMA multiChoice = new Rain.Problem.MultipleChoiceMA(curSlide);
-                    Globals.ThisAddIn.ProblemTable[multiChoice.ProblemSlide] = multiChoice;
+                    Globals.ThisAddIn.ProblemTable[multiChoice.ProblemSlide as Slide] = multiChoice;
                     (multiChoice.ProblemSlide as Slide).Select();
 
                     #region BuildProblem
@@ -159,7 +157,7 @@ namespace Rain
                         if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                         {
                             List<string> mciInfo = null;
-                            multiChoice.BuildProblem(false, out mciInfo);
+                            multiChoice.BuildProblem(false, ref mciInfo);
                         }
                     }
                     catch { }
@@ -201,7 +199,7 @@ namespace Rain
                     catch { }
 
                     Rain.Problem.Polling polling = new Rain.Problem.Polling(curSlide);
-                    Globals.ThisAddIn.ProblemTable[polling.ProblemSlide] = polling;
+                    Globals.ThisAddIn.ProblemTable[polling.ProblemSlide as Slide] = polling;
                     (polling.ProblemSlide as Slide).Select();
                     #region BuildProblem
                     try
@@ -209,7 +207,7 @@ namespace Rain
                         if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                         {
                             List<string> mciInfo = null;
-                            polling.BuildProblem(false, out mciInfo);
+                            polling.BuildProblem(false, ref mciInfo);
                         }
                     }
                     catch { }
@@ -247,7 +245,7 @@ namespace Rain
                     // The numbers 10 and 0 are passed through to FillBlank unchanged. The
                     // open-answer handler passes the same pair to SubjectiveQuestion.
                     Rain.Problem.FillBlank fball = new Rain.Problem.FillBlank(curSlide, 10, 0);
-                    Globals.ThisAddIn.ProblemTable[fball.ProblemSlide] = fball;
+                    Globals.ThisAddIn.ProblemTable[fball.ProblemSlide as Slide] = fball;
                     (fball.ProblemSlide as Slide).Select();
                     #region BuildProblem
                     try
@@ -255,7 +253,7 @@ namespace Rain
                         if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                         {
                             List<string> mciInfo = null;
-                            fball.BuildProblem(false, out mciInfo);
+                            fball.BuildProblem(false, ref mciInfo);
                         }
                     }
                     catch { }
@@ -297,7 +295,7 @@ namespace Rain
                     catch { }
 
                     Rain.Problem.SubjectiveQuestion answerQ = new Rain.Problem.SubjectiveQuestion((curSlide as Slide), 10, 0);
-                    Globals.ThisAddIn.ProblemTable[answerQ.ProblemSlide] = answerQ;
+                    Globals.ThisAddIn.ProblemTable[answerQ.ProblemSlide as Slide] = answerQ;
                     (answerQ.ProblemSlide as Slide).Select();
                     #region BuildProblem
                     try
@@ -305,7 +303,7 @@ namespace Rain
                         if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                         {
                             List<string> mciInfo = null;
-                            answerQ.BuildProblem(false, out mciInfo);
+                            answerQ.BuildProblem(false, ref mciInfo);
                         }
                     }
                     catch { }

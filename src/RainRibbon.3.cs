@@ -9,17 +9,13 @@ using Rain.Problem;
 using System.IO;
 using Newtonsoft.Json;
 using Word = Microsoft.Office.Interop.Word;
-using Rain.ResourceMgr;
-using RainData.Services;
 using Rain.Logs;
-using Rain.RainWindows;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using System.Net.Http;
 using System.Drawing.Imaging;
 using System.Diagnostics.PerformanceData;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Web.WebView2.Core;
-using Rain.RainAPI;
 using RainForms;
 using RainUtils;
 
@@ -40,7 +36,7 @@ namespace Rain
                     {
                         // The end request is only queued on the socket. The lesson state is not
                         // cleared here.
-                        Globals.ThisAddIn.RainMessager.WSSendQ(new dp<string, string>("endlesson", Globals.ThisAddIn.ActiveLesson.Id), false);
+                        Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "endlesson", id = Globals.ThisAddIn.ActiveLesson.Id }, false);
                     }
                     else
                     {
@@ -73,7 +69,7 @@ namespace Rain
 
         private void newWebPaper_Click(object sender, RibbonControlEventArgs e)
         {
-            this.loginRequired(RainData.Properties.Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_NEWWEBPAPER, false, delegate (Microsoft.Office.Interop.PowerPoint.Presentation pres)
+            loginRequired(RainData.Properties.Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_NEWWEBPAPER, false, delegate (Microsoft.Office.Interop.PowerPoint.Presentation pres)
             {
                 // Behaviour 407 is opened here and closed with the same id only after the browser
                 // is launched. An encryption error returns early and leaves it open.
@@ -104,7 +100,7 @@ namespace Rain
 
         private void UploadBtn_Click(object sender, RibbonControlEventArgs e)
         {
-            this.loginRequired(RainData.Properties.Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_UPLOAD, true, delegate (Microsoft.Office.Interop.PowerPoint.Presentation pres)
+            loginRequired(RainData.Properties.Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_UPLOAD, true, delegate (Microsoft.Office.Interop.PowerPoint.Presentation pres)
             {
                 // An empty presentation is rejected before the active-presentation check and any
                 // network work.
@@ -139,7 +135,7 @@ namespace Rain
                             string appVerInt = null;
                             Globals.ThisAddIn.GetAppVersionInfo(out appVer, out appVerInt);
 
-                            Globals.ThisAddIn.RainMessager.WSSendQ(new dq<string, string, string, string>("addinreport", appVer, appVerInt, "upload"), false);
+                            Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "addinreport", appVer, appVerInt, action = "upload" }, false);
                         }
                         catch(Exception ex)
                         {
@@ -191,7 +187,7 @@ namespace Rain
             });
         }
 
-        private HtmlParseResult ReadMsWord2Html(string filePath)
+        private PaperGenerateTool.HtmlParseResult ReadMsWord2Html(string filePath)
         {
             string tempDir = Utils.GetTemporaryDirectory();
             Object oTempFileName = tempDir + @"\temp";
@@ -229,7 +225,7 @@ namespace Rain
 
                     // SaveAs2 is used for WPP and Office 2010 or later, and SaveAs otherwise. Both
                     // save filtered HTML in the document's own text encoding.
-                    if ((Globals.ThisAddIn.AppVersion == global::Rain.ThisAddIn.ApplicationVersion.WPP) || Globals.ThisAddIn.AppVersion >= global::Rain.ThisAddIn.ApplicationVersion.Office2010)
+                    if ((Globals.ThisAddIn.AppVersion == global::Rain.ThisAddIn.ApplicationVersion.WPP) || Globals.ThisAddIn.AppVersion >= global::Rain.ThisAddIn.ApplicationVersion.PPT2010)
                     {
                         wordDoc.SaveAs2(fn, Microsoft.Office.Interop.Word.WdSaveFormat.wdFormatFilteredHTML, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, wordDoc.TextEncoding, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing);
                     }

@@ -8,20 +8,20 @@ using System.Windows.Controls;
 using Microsoft.Office.Tools.Ribbon;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
-using Rain.Globals;
 using Rain.Logs;
 using Rain.Paper;
 using Rain.PaperGenerateTool;
 using Rain.PPTalk;
 using Rain.Problem;
-using Rain.Requests;
 
-using RainData.Mapping;
 
 namespace Rain
 {
     public partial class RainRibbon : RibbonBase
     {
+        // This part writes ThisAddIn.X for Globals.ThisAddIn.X.
+        private static ThisAddIn ThisAddIn => Globals.ThisAddIn;
+
         private void ApplyResourcesBtn_Click()
         {
             ApplyResources();
@@ -85,11 +85,11 @@ namespace Rain
             {
                 // The presentation's full path goes with the request so the reply can be tied back
                 // to this deck.
-                ThisAddIn.RainMessager.WSSendQ(new Op3<string, string, string>("newlesson", pres.FullName, title), true);
+                ThisAddIn.RainMessager.WSSendQ(new { op = "newlesson", filepath = pres.FullName, title }, true);
             }
             else
             {
-                ThisAddIn.RainMessager.WSSendQ(new Op2<string, string>("newlesson", pres.FullName), true);
+                ThisAddIn.RainMessager.WSSendQ(new { op = "newlesson", filepath = pres.FullName }, true);
             }
         }
         
@@ -134,7 +134,7 @@ namespace Rain
             // code, 0x193.
             var blid = BehaviorLogManager.Log(-1, 0x193, DateTime.UtcNow);
             ThisAddIn.ShowVideoChooser(false);
-            BehaviorLogManager.Log(blid, 0x193, etime: DateTime.UtcNow, isDone: true);
+            BehaviorLogManager.Log(blid, 0x193, null, DateTime.UtcNow, true);
         }
 
         void WebPaperAction(PowerPoint.Presentation pres)
@@ -167,7 +167,7 @@ namespace Rain
 
             ThisAddIn.log("New WebPaper Link opened.", Definations.LogLevel.Info);
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(blid, 0x197, etime: DateTime.UtcNow, isDone: true);
+            BehaviorLogManager.Log(blid, 0x197, null, DateTime.UtcNow, true);
         }
 
         void UploadAction(PowerPoint.Presentation pres)
@@ -217,7 +217,7 @@ namespace Rain
                 ThisAddIn.GetAppVersionInfo(out appversion, out codename);
                 // The "addinreport" op is sent as a side report. Any failure is only logged, so
                 // the upload still goes ahead.
-                ThisAddIn.RainMessager.WSSendQ(new Op4<string, string, string, string>("addinreport", appversion, codename, "upload"), false);
+                ThisAddIn.RainMessager.WSSendQ(new { op = "addinreport", appVer = appversion, appVerInt = codename, action = "upload" }, false);
             }
             catch (Exception e)
             {
@@ -284,7 +284,7 @@ namespace Rain
 
             ThisAddIn.log("Share Link opened.", Definations.LogLevel.Info);
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(blid, 0x197, etime: DateTime.UtcNow, isDone: true);
+            BehaviorLogManager.Log(blid, 0x197, null, DateTime.UtcNow, true);
         }
 
         void ImportProblemBtnPressedAction(PowerPoint.Presentation pres)
@@ -437,11 +437,11 @@ namespace Rain
                 return;
             try
             {
-                ThisAddIn.RainMessager.WSSendQ(new Op1<string>("feedback"), true);
+                ThisAddIn.RainMessager.WSSendQ(new { op = "feedback" }, true);
             }
             catch { }
         }
-        void UpdateUserInfo(RainData.Models.vUser user)
+        void UpdateUserInfo(RainUser user)
         {
             // The login button is updated on the dispatcher thread, because this can be called
             // from the socket thread. Invoke blocks until the update is done.

@@ -9,18 +9,14 @@ using Rain.Conf;
 using Rain.Data;
 using Rain.Definations;
 using Rain.Login;
-using Rain.Net;
-using Rain.Prep;
 using Rain.Video;
 using Rain.Logs;
 using System.Threading;
 using Rain.Oss;
 using RainData.Properties;
-using Rain.Resource;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Newtonsoft.Json.Linq;
-using Rain.Conf.Public_Resource_Hub;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Newtonsoft.Json;
 using Win32 = Microsoft.Win32;
@@ -469,7 +465,7 @@ namespace Rain
                     // Tab activation is attempted only for the WPP host and for version 2010 or
                     // newer. Failure is logged as a warning and does not stop the load.
                     if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP
-                        || Globals.ThisAddIn.AppVersion >= ThisAddIn.ApplicationVersion.v2010)
+                        || Globals.ThisAddIn.AppVersion >= ThisAddIn.ApplicationVersion.PPT2010)
                     {
                         blTab.RibbonUI.ActivateTab(Config_Addin.RIBBON_ID);
                     }
@@ -533,7 +529,8 @@ namespace Rain
         {
             try
             {
-                Prompt PromptForm = new Prompt();
+                SoftwareConflictPromptForm PromptForm = new SoftwareConflictPromptForm();
+                PromptForm.SetPrompt();
                 // HasForm stays true only while the modal dialog is open. If ShowDialog throws, it
                 // is not reset.
                 Globals.ThisAddIn.HasForm = true;
@@ -880,7 +877,7 @@ namespace Rain
                         else
                         {
                             PrepAssistantBtn.Visible = false;
-                            Globals.ThisAddIn.RainMessager.WSSend(new bb<string, string>("prepassistantpermission", Globals.ThisAddIn.ActiveUser.UserId), false);
+                            Globals.ThisAddIn.RainMessager.WSSend(new { op = "prepassistantpermission", userId = Globals.ThisAddIn.ActiveUser.UserId }, false);
                         }
                     }
                     else
@@ -918,7 +915,7 @@ namespace Rain
                         else
                         {
                             AIResourcesBtn.Visible = false;
-                            Globals.ThisAddIn.RainMessager.WSSend(new bb<string, string>("airesourcepermission", Globals.ThisAddIn.ActiveUser.UserId), false);
+                            Globals.ThisAddIn.RainMessager.WSSend(new { op = "airesourcepermission", userId = Globals.ThisAddIn.ActiveUser.UserId }, false);
                         }
                     }
                     else
@@ -950,7 +947,7 @@ namespace Rain
             // time to go out before the WebSocket is closed on exit.
             if (Globals.ThisAddIn.RainMessager != null)
             {
-                Globals.ThisAddIn.RainMessager.WSSend(new bb<string, string>("logoff", Globals.ThisAddIn.ActiveUser.UserId), false);//登出这里只管发个一次请求，不阻塞者等待响应，不做重连后自动发送（多个登出应该没影响）
+                Globals.ThisAddIn.RainMessager.WSSend(new { op = "logoff", userId = Globals.ThisAddIn.ActiveUser.UserId }, false);//登出这里只管发个一次请求，不阻塞者等待响应，不做重连后自动发送（多个登出应该没影响）
                 Thread.Sleep(500);        //稍微等一下再执行下面退出前的WebSocket断连，防止某些情况下退出程序后数据发送不成功                           
             }
         }

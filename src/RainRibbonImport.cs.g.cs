@@ -300,7 +300,7 @@ namespace Rain {
                             BehaviorLogType = 310;
                             BehaviorLogId = Logs.BehaviorLogManager.Log(BehaviorLogId, BehaviorLogType, DateTime.UtcNow, null, null);
                             if (Globals.ThisAddIn.IsLogin && (!bool.TryParse(Properties.Settings.Default.IMPROVEMENTPLAN, out bool islogging) || islogging)) {
-                                ImportItem = new ProblemImport.ImportLogItem(BehaviorLogType, DateTime.UtcNow);
+                                ImportItem = new ProblemImport.ImportLogItem(BehaviorLogType, DateTime.UtcNow, null, null);
                             }
                             if (ImportRF != null && ImportRF.NotifyProgress != null) ImportRF.NotifyProgress(1, RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_PROGRESS_READINGCONTEXTFROMDOC);
                             string word_name = "";

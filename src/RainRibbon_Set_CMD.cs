@@ -74,54 +74,10 @@ namespace Rain
             string defaultTitle = GetDefaultTitle(pres);
             if (!string.IsNullOrEmpty(defaultTitle))
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new cn<string, string, string>("newlesson", pres.FullName, defaultTitle), true);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "newlesson", filepath = pres.FullName, title = defaultTitle }, true);
                 return;
             }
-            Globals.ThisAddIn.RainMessager.WSSendQ(new co<string, string>("newlesson", pres.FullName), true);
-        }
-
-        /// <summary>
-        /// The login button is updated first, and the avatar is then fetched on a background task
-        /// so the ribbon is not blocked by the download.
-        /// </summary>
-        void InitAvatarBtn(RainUser user)
-        {
-            ResourcesManager.Dispatcher.Invoke(() => { updateLoginBtn(user); });
-
-            new Task(() => {
-                try
-                {
-                    var imageData = Utils.DownloadData(user.Avatar);
-                    // The stream stays open until the dispatcher callback returns, because Invoke
-                    // is synchronous and Image.FromStream needs its stream while the image is
-                    // built.
-                    using (System.IO.MemoryStream ms = new System.IO.MemoryStream(imageData))
-                    {
-                        Globals.ThisAddIn.Dispatcher.Invoke(() =>
-                        {
-                            try
-                            {
-                                // The download can finish after the user has changed, so the
-                                // avatar is applied only if it still belongs to the active user.
-                                if (user.UserId == Globals.ThisAddIn.ActiveUser.UserId)
-                                {
-                                    Globals.ThisAddIn.ActiveUser.avatarImage = Image.FromStream(ms);
-                                    if (Globals.ThisAddIn.ActiveUser.avatarImage != null)
-                                    {
-                                        RefreshUserInfo(Globals.ThisAddIn.ActiveUser.avatarImage);
-                                    }
-                                }
-                            }
-                            catch
-                            {
-                            }
-                        });
-                    }
-                }
-                catch
-                {
-                }
-            }).Start();
+            Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "newlesson", filepath = pres.FullName }, true);
         }
 
         /// <summary>
@@ -162,7 +118,7 @@ namespace Rain
                                 Globals.ThisAddIn.ActiveUser.avatarLocalPath = localPath;
                                 // This is sent only after the file has been saved, so the receiver
                                 // can read the image from the path.
-                                Globals.ThisAddIn.RainMessager.WSSendQ(new cm<string, string, string>("updateavatar", localPath, Globals.ThisAddIn.ActiveUser.UserId), false);
+                                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "updateavatar", localPath, userId = Globals.ThisAddIn.ActiveUser.UserId }, false);
                             }
                         });
                     }

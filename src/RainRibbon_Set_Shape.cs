@@ -12,11 +12,6 @@ using Newtonsoft.Json;
 using Rain.Problem;
 using DocumentFormat.OpenXml.Drawing;
 using Rain.Conf;
-using Qiniu.Http;
-using Qiniu.Storage;
-using Qiniu.Util;
-using Rain.Download;
-using Rain.Download.Events;
 using System.Security.Cryptography;
 using Rain.Properties;
 using Rain.Logs;
@@ -25,8 +20,6 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using System.IO.Packaging;
 using System.Windows.Interop;
 using RainData.Properties;
-using AngleSharp.Dom.Html;
-using AngleSharp.Parser.Html;
 using Rain.Definations;
 using static Rain.Problem.Polling;
 using Rain.Data;
@@ -108,7 +101,7 @@ namespace Rain
                 Globals.ThisAddIn.GetAppVersionInfo(out counter, out version);
                 // The usage report is optional, so a failure is logged as a warning and the upload
                 // still goes ahead.
-                Globals.ThisAddIn.RainMessager.WSSendQ(new cv<string, string, string, string>("addinreport", counter, version, "upload"), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "addinreport", appVer = counter, appVerInt = version, action = "upload" }, false);
             }
             catch (Exception ex)
             {
@@ -339,7 +332,7 @@ namespace Rain
             }
             try
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new a<string>("feedback"), true);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "feedback" }, true);
             }
             catch { }
         }

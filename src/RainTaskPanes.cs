@@ -10,13 +10,13 @@ using Microsoft.Office.Interop.PowerPoint;
 using Rain;
 using RainData;
 using RainForms;
-using RainUtils.Net;
-using WndUtils;
+using RainUtils;
 
 namespace Rain
 {
     public partial class RainTaskPanes
     {
+        private ThisAddIn app;
         private Microsoft.Office.Interop.PowerPoint.Presentation pres;
         private VideoPreview videoPreview;
         private VideoChooser videoChooser;
@@ -924,7 +924,7 @@ namespace Rain
                 {
                     // A failed send is ignored, and the handle is cleared either way, so the
                     // window is never reported as shown again.
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeprepassistantwnd", (long)(IntPtr)_prepAssistantHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeprepassistantwnd", hwnd = (long)(IntPtr)_prepAssistantHwnd }, false);
                 }
                 catch
                 {
@@ -936,7 +936,7 @@ namespace Rain
             {
                 try
                 {
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeaiinteractionwnd", (long)(IntPtr)_aiAssistantHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeaiinteractionwnd", hwnd = (long)(IntPtr)_aiAssistantHwnd }, false);
                 }
                 catch
                 {
@@ -948,7 +948,7 @@ namespace Rain
             {
                 try
                 {
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeairesourcewnd", (long)(IntPtr)_aiResourceHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeairesourcewnd", hwnd = (long)(IntPtr)_aiResourceHwnd }, false);
                 }
                 catch
                 {
@@ -1151,15 +1151,15 @@ namespace Rain
             int m = (int)Globals.ThisAddIn.GetActiveHwnd();
             if (info == null)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, int, int, int, int, int, bool>("prepassistantwnd",
-                    monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "prepassistantwnd",
+                    left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
             else
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, string, string, int, int, int, int, int, bool>("prepassistantwnd",
-                    info.Name, info.Path, monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "prepassistantwnd",
+                    name = info.Name, path = info.Path, left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
         }
 
@@ -1196,15 +1196,15 @@ namespace Rain
             int m = (int)Globals.ThisAddIn.GetActiveHwnd();
             if (info == null)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, int, int, int, int, int, bool>("openinteraction",
-                    monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "openinteraction",
+                    left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
             else
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, string, string, int, int, int, int, int, bool>("openinteraction",
-                    info.Name, info.Path, monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "openinteraction",
+                    name = info.Name, path = info.Path, left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
         }
         /// <summary>
@@ -1240,15 +1240,15 @@ namespace Rain
             int m = (int)Globals.ThisAddIn.GetActiveHwnd();
             if (info == null)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, int, int, int, int, int, bool>("openairesource",
-                    monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "openairesource",
+                    left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
             else
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, string, string, int, int, int, int, int, bool>("openairesource",
-                    info.Name, info.Path, monitor.rcMonitor.Left, monitor.rcMonitor.Top, monitor.rcMonitor.Right, monitor.rcMonitor.Bottom, m,
-                    reportUse), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "openairesource",
+                    name = info.Name, path = info.Path, left = monitor.rcMonitor.Left, top = monitor.rcMonitor.Top, right = monitor.rcMonitor.Right, bottom = monitor.rcMonitor.Bottom, hwnd = m,
+                    reportUse }, false);
             }
         }
         /// <summary>
@@ -1288,7 +1288,7 @@ namespace Rain
                 {
                     // The handle is sent as a long, the same form used by DestroyTaskPanes and
                     // HideHwnd.
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeprepassistantwnd", (long)(IntPtr)_prepAssistantHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeprepassistantwnd", hwnd = (long)(IntPtr)_prepAssistantHwnd }, false);
                     _prepAssistantHwnd = IntPtr.Zero;
                 }
             }
@@ -1296,7 +1296,7 @@ namespace Rain
             {
                 if (_aiAssistantHwnd != IntPtr.Zero)
                 {
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeaiinteractionwnd", (long)(IntPtr)_aiAssistantHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeaiinteractionwnd", hwnd = (long)(IntPtr)_aiAssistantHwnd }, false);
                     _aiAssistantHwnd = IntPtr.Zero;
                 }
             }
@@ -1304,7 +1304,7 @@ namespace Rain
             {
                 if (_aiResourceHwnd != IntPtr.Zero)
                 {
-                    Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeairesourcewnd", (long)(IntPtr)_aiResourceHwnd), false);
+                    Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeairesourcewnd", hwnd = (long)(IntPtr)_aiResourceHwnd }, false);
                     _aiResourceHwnd = IntPtr.Zero;
                 }
             }
@@ -1339,17 +1339,17 @@ namespace Rain
         {
             if (_prepAssistantHwnd != IntPtr.Zero)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeprepassistantwnd", (long)(IntPtr)_prepAssistantHwnd), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeprepassistantwnd", hwnd = (long)(IntPtr)_prepAssistantHwnd }, false);
                 _prepAssistantHwnd = IntPtr.Zero;
             }
             if (_aiAssistantHwnd != IntPtr.Zero)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeaiinteractionwnd", (long)(IntPtr)_aiAssistantHwnd), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeaiinteractionwnd", hwnd = (long)(IntPtr)_aiAssistantHwnd }, false);
                 _aiAssistantHwnd = IntPtr.Zero;
             }
             if (_aiResourceHwnd != IntPtr.Zero)
             {
-                Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeairesourcewnd", (long)(IntPtr)_aiResourceHwnd), false);
+                Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeairesourcewnd", hwnd = (long)(IntPtr)_aiResourceHwnd }, false);
                 _aiResourceHwnd = IntPtr.Zero;
             }
         }
@@ -1389,7 +1389,7 @@ namespace Rain
                 {
                     if (closedByExe == false)
                     {
-                        Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeprepassistantwnd", (long)(IntPtr)_prepAssistantHwnd), false);
+                        Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeprepassistantwnd", hwnd = (long)(IntPtr)_prepAssistantHwnd }, false);
                     }
                     _prepAssistantHwnd = IntPtr.Zero;
                 }
@@ -1400,7 +1400,7 @@ namespace Rain
                 {
                     if (closedByExe == false)
                     {
-                        Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeaiinteractionwnd", (long)(IntPtr)_aiAssistantHwnd), false);
+                        Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeaiinteractionwnd", hwnd = (long)(IntPtr)_aiAssistantHwnd }, false);
                     }
                     _aiAssistantHwnd = IntPtr.Zero;
                 }
@@ -1411,7 +1411,7 @@ namespace Rain
                 {
                     if (closedByExe == false)
                     {
-                        Globals.ThisAddIn.RainMessager.WSSendQ(new val_RainMessage<string, long>("closeairesourcewnd", (long)(IntPtr)_aiResourceHwnd), false);
+                        Globals.ThisAddIn.RainMessager.WSSendQ(new { op = "closeairesourcewnd", hwnd = (long)(IntPtr)_aiResourceHwnd }, false);
                     }
                     _aiResourceHwnd = IntPtr.Zero;
                 }

@@ -1,4 +1,4 @@
-using Definations;
+using Rain.Definations;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Rain.Conf;

@@ -5,9 +5,7 @@ using System.Windows;
 using System.Drawing;
 using System.Reflection;
 using RainForms;
-using RainWindows;
 using Rain.Conf;
-using Rain.Serv;
 using RainUtils;
 using RainData;
 
@@ -36,7 +34,7 @@ namespace Rain
      // Resources are read for SettingForm's type using the culture from ResourcesManager, not the
      // thread culture. The thread culture is never changed here.
      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Rain.SettingForm));
-     System.Globalization.CultureInfo resources_culture = RainData.ResourcesManager.CurrentResourcesCulture;
+     System.Globalization.CultureInfo resources_culture = ResourcesManager.CurrentResourcesCulture;
      // Every container is suspended before any resource is applied, so the many size and location
      // changes cause one layout pass at the end instead of one per control.
      this.tabPage_Danmaku.SuspendLayout();
@@ -939,19 +937,18 @@ namespace Rain
      this.ServerCheckBox_AliCloud2.Visible = _;
      }};
      // 
-     // ServerCheckBox_Yudou
+     // ServerCheckBox_Talreria
      // 
-     {var _ = this.ServerCheckBox_Yudou.Visible;
-     ServerCheckBox_old_Checked = this.ServerCheckBox_Yudou.Checked;
-     // The resource key here differs in form from the control name used in every other call.
-     resources.ApplyResources(this.ServerCheckBox_Yudou, "Yudou",resources_culture);
-     if (this.ServerCheckBox_Yudou.Checked != ServerCheckBox_old_Checked)
+     {var _ = this.ServerCheckBox_Talreria.Visible;
+     ServerCheckBox_old_Checked = this.ServerCheckBox_Talreria.Checked;
+     resources.ApplyResources(this.ServerCheckBox_Talreria, "ServerCheckBox_Talreria",resources_culture);
+     if (this.ServerCheckBox_Talreria.Checked != ServerCheckBox_old_Checked)
      {
-     this.ServerCheckBox_Yudou.Checked = ServerCheckBox_old_Checked;
+     this.ServerCheckBox_Talreria.Checked = ServerCheckBox_old_Checked;
      }
-     if (this.ServerCheckBox_Yudou.Visible != _)
+     if (this.ServerCheckBox_Talreria.Visible != _)
      {
-     this.ServerCheckBox_Yudou.Visible = _;
+     this.ServerCheckBox_Talreria.Visible = _;
      }};
      // 
      // tabControl_Settings

@@ -188,7 +188,7 @@ namespace Rain
             ServerRadioBtn_Guangcai.Click -= new EventHandler(this.ServerRadioBtn_Guangcai_Click);
 
             ServerCheckBox_Guangcai.Visible = false;
-            ServerCheckBox_Yudou.Visible = false;
+            ServerCheckBox_Talreria.Visible = false;
             ServerCheckBox_Thunder.Visible = false;
             ServerCheckBox_Cloud.Visible = false;
             ServerCheckBox_Global.Visible = false;
@@ -223,7 +223,7 @@ namespace Rain
 
             ServerCheckBox_AliCloud1.Checked = false;
             ServerCheckBox_AliCloud2.Checked = false;
-            ServerCheckBox_Yudou.Checked = false;
+            ServerCheckBox_Talreria.Checked = false;
 
             ServerRadioBtn_Hetang.Visible = false;
             ServerRadioBtn_Changjiang.Visible = false;

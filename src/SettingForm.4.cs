@@ -4,13 +4,9 @@ using System.Windows.Forms;
 using System.Net;
 using System.Threading;
 using Newtonsoft.Json;
-using RainWindows;
 using Utils = Rain.Data.Utils;
 using Rain.Data;
-using Rain.Sync.Models;
 using RainData.Properties;
-using Rain.UI;
-using static Rain.Ribbon1;
 
 // 课件设置窗口 业务逻辑 文件
 namespace Rain
@@ -72,7 +68,7 @@ namespace Rain
         {
             // Leaving the comment tab must close the preview, otherwise comments keep scrolling
             // over the other tabs.
-            if (_lastTabIndex == (int)SETTINGS_TABINDEX.DANMAKU && tabControl_Settings.SelectedIndex != (int)SETTINGS_TABINDEX.DANMAKU)
+            if (_lastTabIndex == DANMAKU_TABINDEX && tabControl_Settings.SelectedIndex != DANMAKU_TABINDEX)
                 CloseDanmakuPreview();
 
             // Leaving the servers tab commits its choices at once, since that tab has no save
@@ -85,8 +81,8 @@ namespace Rain
             // A disabled panel means the user config was never loaded, which happens when nobody
             // is logged in; both slide panels must be enabled for the slides tab to count as
             // ready.
-            if ((tabControl_Settings.SelectedIndex == (int)SETTINGS_TABINDEX.DANMAKU && !panel_Danmaku.Enabled)
-                || (tabControl_Settings.SelectedIndex == (int)SETTINGS_TABINDEX.LECTURESLIDES &&
+            if ((tabControl_Settings.SelectedIndex == DANMAKU_TABINDEX && !panel_Danmaku.Enabled)
+                || (tabControl_Settings.SelectedIndex == LECTURESLIDES_TABINDEX &&
                 (!panel_SendingSlides.Enabled || !panel_SlidesResolution.Enabled)))
             {
                 // 未登录，需要登录
@@ -429,7 +425,7 @@ namespace Rain
                                     if (_showDanmuPreview)
                                     {
                                         _showDanmuPreview = false;
-                                        if (tabControl_Settings.SelectedIndex == (int)SETTINGS_TABINDEX.DANMAKU)
+                                        if (tabControl_Settings.SelectedIndex == DANMAKU_TABINDEX)
                                             ShowPreview_Danmaku();
                                     }
 

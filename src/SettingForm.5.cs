@@ -33,11 +33,11 @@ namespace Rain
         {
             if (radioButton_BtnType_Rect.Checked)
             {
-                _tempLocalConfig.BoardConfig.PotBtnType_Display = 推舟wUI.组件编.方条类型.方;
+                _tempLocalConfig.BoardConfig.PotBtnType_Display = 0;
             }
             else if (radioButton_BtnType_Pie.Checked)
             {
-                _tempLocalConfig.BoardConfig.PotBtnType_Display = 推舟wUI.组件编.方条类型.扇;
+                _tempLocalConfig.BoardConfig.PotBtnType_Display = 1;
             }
 
             ResetFrameAngle();

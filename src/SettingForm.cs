@@ -5,17 +5,13 @@ using System.Windows;
 using System.IO;
 using System.Drawing;
 using Rain.Conf;
-using Rain.CacheData;
-using static RainUtils.Logger;
 using static RainUtils.Utils;
-using RainWind = RainWindows;
 
 using Path = System.IO.Path;
 using File = System.IO.File;
 using Color = System.Drawing.Color;
 using Point = System.Drawing.Point;
 using Office = Microsoft.Office.Core;
-using static RainWindows.RainWindowsPInvokeHelper;
 using Rain.Data.Conf;
 
 namespace Rain
@@ -241,27 +237,27 @@ namespace Rain
         private System.Windows.Forms.CheckBox ServerCheckBox_Global;
         private System.Windows.Forms.CheckBox ServerCheckBox_Cloud;
         private System.Windows.Forms.CheckBox ServerCheckBox_Thunder;
-        private System.Windows.Forms.CheckBox ServerCheckBox_Renbevik;
-        private System.Windows.Forms.CheckBox ServerCheckBox_Evrerix;
-        private System.Windows.Forms.CheckBox ServerCheckBox_Vellavik;
+        private System.Windows.Forms.CheckBox ServerCheckBox_Hetang;
+        private System.Windows.Forms.CheckBox ServerCheckBox_Changjiang;
+        private System.Windows.Forms.CheckBox ServerCheckBox_Huanghe;
         private System.Windows.Forms.Label TipsLabel_Servers;
         private System.Windows.Forms.CheckBox ServerCheckBox_Rain;
         private System.Windows.Forms.Label label_SelectConfigIndexes;
         private System.Windows.Forms.CheckBox ServerCheckBox_Wind;
         private System.Windows.Forms.CheckBox ServerCheckBox_Banana;
         private System.Windows.Forms.CheckBox ServerCheckBox_AliCloudDev;
-        private System.Windows.Forms.CheckBox ServerCheckBox_VellavikEKS;
-        private System.Windows.Forms.CheckBox ServerCheckBox_EvrerixEKS;
-        private System.Windows.Forms.CheckBox ServerCheckBox_RenbevikEKS;
+        private System.Windows.Forms.CheckBox ServerCheckBox_HuangheEKS;
+        private System.Windows.Forms.CheckBox ServerCheckBox_ChangjiangEKS;
+        private System.Windows.Forms.CheckBox ServerCheckBox_HetangEKS;
         private System.Windows.Forms.CheckBox ServerCheckBox_GuangcaiEKS;
         private System.Windows.Forms.CheckBox ServerCheckBox_Guangcai;
         private System.Windows.Forms.CheckBox ServerCheckBox_AliCloud1;
         private System.Windows.Forms.CheckBox ServerCheckBox_AliCloud2;
-        private System.Windows.Forms.CheckBox ServerCheckBox_Yudou;
+        private System.Windows.Forms.CheckBox ServerCheckBox_Talreria;
         private System.Windows.Forms.RadioButton ServerRadioBtn_GuangcaiEKS;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_RenbevikEKS;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_EvrerixEKS;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_VellavikEKS;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_HetangEKS;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_ChangjiangEKS;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_HuangheEKS;
         private System.Windows.Forms.RadioButton ServerRadioBtn_AliCloudDev;
         private System.Windows.Forms.RadioButton ServerRadioBtn_Banana;
         private System.Windows.Forms.RadioButton ServerRadioBtn_Wind;
@@ -269,9 +265,9 @@ namespace Rain
         private System.Windows.Forms.RadioButton ServerRadioBtn_Cloud;
         private System.Windows.Forms.RadioButton ServerRadioBtn_Thunder;
         private System.Windows.Forms.RadioButton ServerRadioBtn_Guangcai;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_Renbevik;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_Evrerix;
-        private System.Windows.Forms.RadioButton ServerRadioBtn_Vellavik;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_Hetang;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_Changjiang;
+        private System.Windows.Forms.RadioButton ServerRadioBtn_Huanghe;
         private System.Windows.Forms.RadioButton ServerRadioBtn_Rain;
         private System.Windows.Forms.Label label_SelectServerTitle;
     }

@@ -2,16 +2,11 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Net;
-using RainWindows;
 using Utils = Rain.Data.Utils;
 using Rain.Data;
 using Rain.Data.Conf;
-using Rain.Sync.Models;
 using RainData.Properties;
-using System.Windows.Ink;
-using static System.Net.WebRequestMethods;
 using System.Windows;
-using AngleSharp.Css;
 
 namespace Rain
 {

@@ -4,7 +4,6 @@ using Rain.Data;
 using Rain.Data.Conf;
 using RainData.Properties;
 using Newtonsoft.Json;
-using DocumentFormat.OpenXml.Presentation;
 
 namespace Rain
 {

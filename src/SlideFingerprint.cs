@@ -796,7 +796,7 @@ namespace Rain
                                 if (!string.IsNullOrEmpty(range.Text) && !string.IsNullOrEmpty(range.Text.Trim()))
                                 {
                                     float fondSize = 0;
-                                    var paragraphs = HtmlUtils.GetParagraph(range, shape, out fondSize);
+                                    var paragraphs = HtmlUtils.GetParagraph(range, shape, ref fondSize);
                                     if (null != paragraphs && paragraphs.Count > 0)
                                     {
                                         shape.FontSize = fondSize;

@@ -231,6 +231,12 @@ namespace Rain
             ApplyResources();
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            ResourcesManager.CultureChanged -= ResourcesManager_CultureChanged;
+            base.OnFormClosed(e);
+        }
+
         /// <summary>
         /// Marshalled with Invoke because CultureChanged may be raised off the UI thread. Only the
         /// localisable texts are reapplied, so the colours set in InitializeComponent are kept.

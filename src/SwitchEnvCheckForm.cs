@@ -47,6 +47,12 @@ namespace Rain
             this.ApplyResources();
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            ResourcesManager.CultureChanged -= ResourcesManager_CultureChanged;
+            base.OnFormClosed(e);
+        }
+
         private void btnSend_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;

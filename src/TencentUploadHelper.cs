@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 using System;
 using System.Drawing.Imaging;
 using System.IO;
-using Utils;
+using static Rain.Utils;
 
 namespace Rain
 {

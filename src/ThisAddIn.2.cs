@@ -10,33 +10,17 @@ using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using Rain.Globals;
-using Rain.Entities;
-using Rain.Chat.rain;
-using Rain.Controller;
-using Rain.Globals;
 using Rain.Lesson;
-using Rain.Upload;
 using Rain.Video;
-using Rain.Navigation.PreviewNavigation;
-using Rain.Storage;
-using Rain.Server;
-using Rain.Service;
-using Rain.Video.Live;
-using Rain.Quiz.Ppt;
-using ActiveDebug;
-using Rain.Effect.Animate;
-using Rain.Network;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using Rain.Entities.Task;
-using Rain.Service.AI;
 using Presentation = Microsoft.Office.Interop.PowerPoint.Presentation;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
 
 namespace Rain
 {
-    [StartupObject(0)]
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
@@ -415,6 +399,8 @@ namespace Rain
 
             RainMessager.ClearData();
         }
+
+        bool clearingSlideShowTable;
 
         public void ClearSlideShowTableData()
         {

@@ -13,40 +13,25 @@ using System.IO;
 using System.Collections.Generic;
 using Rain.PaperGenerateTool;
 using Point = System.Drawing.Point;
-using Rain.QCloud;
-using Rain.Aliyun;
-using Rain.Huawei;
-using Rain.Utility;
 using Rain.AIAssistant;
 using System.Text.RegularExpressions;
 using System.Windows.Media;
-using Rain.Utility.Core;
 using Rain.Definations;
 using System.ComponentModel;
-using Rain.HikVU;
 using System.Diagnostics;
 using Rain.CardsAI;
 using Rain.Problem;
 using System.Media;
-using LibCore = Rain.QCloud.LibCore;
 using System.Linq;
 using System.Windows;
 using RainData;
 using RainData.Properties;
-using Microsoft.Web.WebView2.Core;
-using RainShareData;
-using RainShareData.RainShareDataDefinitions;
-using Rain.AI;
-using Rain.GroundRecognition;
-using WMPLib;
 using System.Runtime.CompilerServices;
 using Rain.Video;
-using Rain.Evaluation;
 
 namespace Rain
 {
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
-    [global::Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObject(0)]
     public sealed partial class ThisAddIn
     {
         /// <summary>

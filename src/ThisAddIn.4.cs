@@ -11,7 +11,6 @@ using System.Diagnostics.Eventing.Reader;
 using Microsoft.Win32;
 using Office = Microsoft.Office.Core;
 using System.Runtime.CompilerServices;
-using Microsoft.Web.WebView2.Core;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Newtonsoft.Json;
@@ -338,7 +337,7 @@ namespace Rain
             catch { }
             // hwnd insert-after is passed through unchanged; SetShowWndPos passes zero, which is
             // HWND_TOP.
-            WndUtils.SetWindowPos(hwnd, wndInsertAfter, x, y, cx, cy, uFlags);
+            WndUtils.SetWindowPos(hwnd, wndInsertAfter, x, y, cx, cy, (uint)uFlags);
         }
 
         internal void SetSlideShowWndParentTimer_Tick(object state)

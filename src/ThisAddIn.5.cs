@@ -16,20 +16,14 @@ using Microsoft.Office.Tools.Ribbon;
 using Newtonsoft.Json;
 
 using Newtonsoft.Json.Linq;
-using Rain.Data.UHomework;
 
 using Rain.Definations;
-using Rain.OneKey;
-using Rain.PrepAssistant;
 using Rain.Problem;
-using Rain.Schedule;
-using Rain.UHomework;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
-using CellValues = DocumentFormat.OpenXml.Spreadsheet.CellValues;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace Rain
 {   
-    [Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObject(0)]
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
@@ -449,7 +443,7 @@ namespace Rain
 
         private void SlideNavToExe(bool im)
         {
-            RainMessager.WSSendQ(new ei<string, string, int, bool>("slidenav", ActiveLesson.Id, CurrentSlideIndex, im), false);
+            RainMessager.WSSendQ(new { act = "slidenav", lesson_id = ActiveLesson.Id, index = CurrentSlideIndex, im }, false);
         }
 
         private void SlideNavToServer(bool im)
@@ -458,13 +452,13 @@ namespace Rain
             // sent, and that message is also reported as an exception for collection.
             if (!String.IsNullOrEmpty(ActivePres.Slides[CurrentSlideIndex - 1].SlideId))
             {
-                RainMessager.WSSendQ(new ej<string, string, string, int, string, int, int, bool>("slidenav", ActiveLesson.Id, ActivePres.PresentationId, CurrentSlideIndex, ActivePres.Slides[CurrentSlideIndex - 1].SlideId, _slideSequences, _slideSequenceStep, im), false);
+                RainMessager.WSSendQ(new { act = "slidenav", lesson_id = ActiveLesson.Id, pre_id = ActivePres.PresentationId, index = CurrentSlideIndex, slide_id = ActivePres.Slides[CurrentSlideIndex - 1].SlideId, slide_sequences = _slideSequences, slide_sequence_step = _slideSequenceStep, im }, false);
             }
             else
             {
-                ek<string, string, string, int, int, int, bool> nmsg = new ek<string, string, string, int, int, int, bool>("slidenav", ActiveLesson.Id, ActivePres.PresentationId, CurrentSlideIndex, _slideSequences, _slideSequenceStep, im);
+                var nmsg = new { act = "slidenav", lesson_id = ActiveLesson.Id, pre_id = ActivePres.PresentationId, index = CurrentSlideIndex, slide_sequences = _slideSequences, slide_sequence_step = _slideSequenceStep, im };
                 RainMessager.WSSendQ(nmsg, false);
-                Utils.ReportCollect(JsonConvert.SerializeObject(nmsg), ReportTypes.PPTMessageException);
+                Utils.ReportCollect(JsonConvert.SerializeObject(nmsg), (int)ReportTypes.PPTMessageException);
             }
         }
 
@@ -546,7 +540,7 @@ namespace Rain
                         {
                             // The black page is sent once, because the timer stops right after
                             // sending it.
-                            RainMessager.WSSendQ(new ac<string>("blackpage"), false);
+                            RainMessager.WSSendQ(new { act = "blackpage" }, false);
                             _slideShowDoneTimer.Stop();
                         }
                     }
@@ -808,7 +802,7 @@ namespace Rain
             {
                 // The close notice is sent last. Pres.FullName may throw on a closing
                 // presentation, and that is ignored.
-                RainMessager.WSSend(new dg<string, string>("presentationclosed", Pres.FullName), true);
+                RainMessager.WSSend(new { act = "presentationclosed", filepath = Pres.FullName }, true);
             }
             catch
             {
@@ -1044,7 +1038,7 @@ namespace Rain
                         }
                         else
                         {
-                            HideShapesAISideBox();
+                            HideShapesAISideBox(null);
                         }
 
                         break;
@@ -1063,9 +1057,9 @@ namespace Rain
                             }
                             else
                             {
-                                HideRainVedioButtons();
-                                HideInteractionButtons();
-                                HideProblemSideBox();
+                                HideRainVedioButtons(null);
+                                HideInteractionButtons(null);
+                                HideProblemSideBox(null);
                             }
 
                             if (lastShapeRange != null)
@@ -1073,7 +1067,7 @@ namespace Rain
                                 selectedShapeRangeTable[Pres] = null;
                             }
 
-                            HideShapesAISideBox();
+                            HideShapesAISideBox(null);
 
                             //试卷总分
                             if (Paper.PaperInfo.IsPaper(Pres) && Sel.SlideRange.SlideIndex == 1)

@@ -15,7 +15,6 @@ using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 namespace Rain
 {
     // 注意: 如果更改此类的名称，则必须更新与该类关联的所有 XML 文件和 .resx 文件中的引用 ("ThisAddin")。
-    [global::Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObjectAttribute(0)]
     [global::System.Security.Permissions.PermissionSetAttribute(global::System.Security.Permissions.SecurityAction.Demand, Name="FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
@@ -677,7 +676,7 @@ namespace Rain
                 // Login with service
                 Globals.ThisAddIn.ShowLoginRequired = true;
                 Globals.ThisAddIn.RainMessager.initConnection(true);
-                Task task = Globals.ThisAddIn.ShowStartingRCMask();
+                Globals.ThisAddIn.ShowStartingRCMask();
             }
             else if (Globals.ThisAddIn.RainMessager.RetryConnExe)
             {
@@ -685,7 +684,7 @@ namespace Rain
                 // Restart the reconnection to enter ShowLogin
                 Globals.ThisAddIn.ShowLoginRequired = true;
                 Globals.ThisAddIn.RainMessager.Reconnect();
-                Task task = Globals.ThisAddIn.ShowStartingRCMask();
+                Globals.ThisAddIn.ShowStartingRCMask();
             }
             else
             {
@@ -715,8 +714,8 @@ namespace Rain
             BluetoothLoginDialog = null;
             LoginByShowLogin = true;
             int logID;
-            int action = isSwitch ? BehaviorLogAction.Action.switchAccount : BehaviorLogAction.Action.login;
-            logID = BehaviorLogManager.Log(-1, action, DateTime.UtcNow);
+            int action = isSwitch ? BehaviorLog.ACTION_SWITCHLOGIN : BehaviorLog.ACTION_LOGIN;
+            logID = BehaviorLogManager.Log(-1, action, DateTime.UtcNow, null, null);
             try
             {
                 Application.ActiveWindow.Activate();

@@ -1,20 +1,13 @@
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Tools;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
-using Microsoft.Web.WebView2.Core;
-using Must;
 using Newtonsoft.Json;
 using Rain.Conf;
 using Rain.Data;
 using Rain.Definations;
 using Rain.Definations.Delegate;
-using Rain.IPad;
-using Rain.IPhone;
 using Rain.Login;
-using Rain.Login.SMS;
-using Rain.PSystem;
-using Rain.Report;
-using Rain.Share;
+using RainData;
 using RainUtils;
 using System;
 using System.Collections.Concurrent;
@@ -36,7 +29,6 @@ using Office = Microsoft.Office.Core;
 
 namespace Rain
 {
-    [StartupObject(0)]
     [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : AddInBase
     {

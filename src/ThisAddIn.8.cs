@@ -16,22 +16,13 @@ using static System.Net.Mime.MediaTypeNames;
 
 using System.Reflection;
 
-using HttpUtil = Rain.HttpUtils;
-using Rain.Actions;
 using Rain.Conf;
-using Rain.Biz;
-using Rain.Action;
 using RainUtils;
-using static Rain.Definations;
-using PPTSlideData;
-using t = PPTSlideData.ThisAddIn;
+using Rain.Definations;
 using r = RainData.Properties.Resources;
 using RainData;
 using Rain.Debug;
-using Microsoft.Web.WebView2.WinForms;
-using Microsoft.Web.WebView2.Core;
 using System.Runtime.InteropServices.ComTypes;
-using RainData.RainWebView2;
 
 namespace Rain
 {
@@ -127,7 +118,7 @@ namespace Rain
                         else
                         {
                             SwitchingConfigIndexTo = -1;
-                            RainMessager.WSSendQ(new bd<string, int, string>("switchconfigindex", newIndex, Conf.ConfigHelper.CurConfigIndexesStr), false);
+                            RainMessager.WSSendQ(new { type = "switchconfigindex", configIndex = newIndex, configIndexes = Conf.ConfigHelper.CurConfigIndexesStr }, false);
                         }
                     }
                 }
@@ -159,7 +150,7 @@ namespace Rain
                     // the messager.
                     if(!isInit && RainMessager != null)
                     {
-                        RainMessager.WSSendQ(new bd<string, int, string>("switchconfigindex", newIndex, Conf.ConfigHelper.CurConfigIndexesStr), false);
+                        RainMessager.WSSendQ(new { type = "switchconfigindex", configIndex = newIndex, configIndexes = Conf.ConfigHelper.CurConfigIndexesStr }, false);
                     }
                     //更新下用户设置
                     var userIndyStr = Config.CONFIG_INDEX.ToString();
@@ -187,7 +178,7 @@ namespace Rain
                         CResources.SetDefault(true);
                         if(RainMessager != null)
                         {
-                            Globals.ThisAddIn.RainMessager.WSSend(new fe<string, bool>("customlogo", CResources.useDefault), true);
+                            Globals.ThisAddIn.RainMessager.WSSend(new { act = "customlogo", custom = CResources.useDefault }, true);
                         }
                     }
                     else if(Config.CONFIG_INDEX == 4 || Config.CONFIG_INDEX == 10)
@@ -195,7 +186,7 @@ namespace Rain
                         CResources.SetDefault(false);
                         if (RainMessager != null)
                         {
-                            Globals.ThisAddIn.RainMessager.WSSend(new fe<string, bool>("customlogo", true), true);
+                            Globals.ThisAddIn.RainMessager.WSSend(new { act = "customlogo", custom = true }, true);
                         }
                     }
                     else
@@ -460,7 +451,7 @@ namespace Rain
             {
                 if(!callFromBG)
                 { 
-                    Globals.ThisAddIn.RainMessager?.WSSendQ(new fg<string, int, bool, bool>("aiassistantparseprogress", 80, pluginEditing, fromDraft), false);
+                    Globals.ThisAddIn.RainMessager?.WSSendQ(new { msgType = "aiassistantparseprogress", progressState = 80, pluginEditing, fromDraft }, false);
                 }
                 return;
             }

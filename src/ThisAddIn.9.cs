@@ -57,11 +57,11 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 
 	public RainLocalConfig LocalConfig = new RainLocalConfig();
 
-	private int updateInterval = 10000;
+	internal int updateInterval = 10000;
 
-	private int LocalSlideNavInterval = 2500;
+	internal int LocalSlideNavInterval = 2500;
 
-	private int LocalSlideWidth4Export = 1280;
+	internal int LocalSlideWidth4Export = 1280;
 
 	public bool LocalShowDanmuAnim = true;
 
@@ -118,10 +118,6 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 	private string _kwaiUpdateResult;
 
 	private bool _kwaiUpdateWaiting;
-
-	private string logFileName = "addin.debug.log";
-
-	private StringBuilder logs = new StringBuilder();
 
 	private string[] _sendHeartBeat = new string[2];
 
@@ -515,7 +511,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 		{
 			if (n != null && n.SlideShowWnd != null && n.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
 			{
-				RainMessager.WSSendQ(new HashtableArrayMessages<string>("blackpage"), false);
+				RainMessager.WSSendQ(new { act = "blackpage" }, false);
 				_slideShowDoneTimer.Stop();
 			}
 		}
@@ -534,23 +530,23 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 				{
 					if (ActiveLesson != null && !string.IsNullOrEmpty(ActiveLesson.Id))
 					{
-						RainMessager.WSSendQ(new HashtableArrayMessages<string, string, string, string>("showfinished", ActiveLesson.Id, ActivePres.PresentationId, ActivePres.Title), false);
+						RainMessager.WSSendQ(new { act = "showfinished", lessonid = ActiveLesson.Id, sid = ActivePres.PresentationId, title = ActivePres.Title }, false);
 					}
 					else
 					{
-						RainMessager.WSSendQ(new HashtableArrayMessages<string, string, string>("showfinished", ActivePres.PresentationId, ActivePres.Title), false);
+						RainMessager.WSSendQ(new { act = "showfinished", sid = ActivePres.PresentationId, title = ActivePres.Title }, false);
 					}
 					ActivePres = null;
 				}
 				else
 				{
-					RainMessager.WSSendQ(new ExeHashtableArrayMessages<string, string, string>("showfinished", "exe", ActivePres.PresGUID), false);
+					RainMessager.WSSendQ(new { act = "showfinished", by = "exe", sid = ActivePres.PresGUID }, false);
 					ActivePres = null;
 				}
 			}
 			else
 			{
-				RainMessager.WSSendQ(new HashtableArrayMessages<string, string>("showfinished", "exe"), false);
+				RainMessager.WSSendQ(new { act = "showfinished", by = "exe" }, false);
 			}
 		}
 		catch
@@ -625,7 +621,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 						return;
 					}
 					bool resolved = false;
-					CallRet tokenCallRet = Utils.PostJSON("/pc/ks_token", Globals.ThisAddIn.ActiveUser.Cookie, new UserIDBaseRet<long, string>(Globals.ThisAddIn.ActiveUser.UserIdInt, Globals.ThisAddIn.ActiveUser.Auth), 8000, 0, 0, null, null);
+					CallRet tokenCallRet = Utils.PostJSON("/pc/ks_token", Globals.ThisAddIn.ActiveUser.Cookie, new { uid = Globals.ThisAddIn.ActiveUser.UserIdInt, auth = Globals.ThisAddIn.ActiveUser.Auth }, 8000, 0, 0, null, null);
 					if (tokenCallRet != null && tokenCallRet.OK)
 					{
 						KwaiTokenRet kwaiTokenRet = new KwaiTokenRet();

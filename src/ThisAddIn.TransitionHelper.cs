@@ -6,7 +6,6 @@ namespace Rain
 	using System;
 	using System.IO;
 	using System.Windows.Forms;
-	using WMPLib;
 	using Path = System.IO.Path;
 	using PHandle = System.IntPtr;
 
@@ -138,6 +137,17 @@ namespace Rain
                 catch { }
             }
             _audioBackgroundPicturePaths.Clear();
+
+            foreach (var item in _toolkitBackgroundPicturePaths)
+            {
+                try
+                {
+                    if (!string.IsNullOrEmpty(item.Value) && File.Exists(item.Value))
+                        File.Delete(item.Value);
+                }
+                catch { }
+            }
+            _toolkitBackgroundPicturePaths.Clear();
 
             if (Conf.Config.IS_DEBUG)
 			{

@@ -20,7 +20,6 @@ using System.Windows.Threading;
 using Microsoft.Office.Interop.PowerPoint;
 
 using RainData;
-using RainWindows;
 using RainUtils;
 using Rain.Conf;
 using Rain.Definations;
@@ -413,8 +412,8 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
                 {
                     try
                     {
-                        RainMessager.WSSendQ(new dv<string, string, string>
-                            ("updatelesson", "addin", Newtonsoft.Json.JsonConvert.SerializeObject(_lesson)), false);
+                        RainMessager.WSSendQ(new
+                            { type = "updatelesson", from = "addin", data = Newtonsoft.Json.JsonConvert.SerializeObject(_lesson) }, false);
                     }
                     catch
                     {
@@ -427,7 +426,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
                 try
                 {
                     // Clearing the lesson sends the update with no lesson payload.
-                    RainMessager.WSSendQ(new ao<string, string>("updatelesson", "addin"), false);
+                    RainMessager.WSSendQ(new { type = "updatelesson", from = "addin" }, false);
                 }
                 catch
                 {
@@ -831,12 +830,12 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
         if (RainMessager != null)
         {
-            RainMessager.WSSendQ(new dw<string, string>("updatelang", ResourcesManager.CurrentUsedCultureName), false);
+            RainMessager.WSSendQ(new { type = "updatelang", lang = ResourcesManager.CurrentUsedCultureName }, false);
         }
     }
 
     /// <summary>
-    /// Runs only on hosts whose version is Office_2010 or later; WPS sorts below that in the
+    /// Runs only on hosts whose version is PPT2010 or later; WPS sorts below that in the
     /// comparison. A new polling thread starts only if the last one has ended, so repeated lesson
     /// changes never run two loops at once.
     /// </summary>
@@ -844,7 +843,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
         try
         {
-            if (AppVersion >= ApplicationVersion.Office_2010)
+            if (AppVersion >= ApplicationVersion.PPT2010)
             {
                 if (_thread_AdjustSlideSettings == null ||
                         !_thread_AdjustSlideSettings.IsAlive)

@@ -133,54 +133,6 @@ namespace Rain
             return "{" + "bevelbottomdepth:" + d3.BevelBottomDepth + ",bevelbottominset:" + d3.BevelBottomInset + ",bevelbottomtype:" + d3.BevelBottomType + ",beveltopdepth:" + d3.BevelTopDepth + ",beveltopinset:" + d3.BevelTopInset + ",beveltoptype:" + d3.BevelTopType + ",contourcolor:" + GetColorString(d3.ContourColor) + ",contourwidth:" + d3.ContourWidth + ",depth:" + d3.Depth + ",extrusioncolor:" + GetColorString(d3.ExtrusionColor) + ",extrusioncolortype:" + d3.ExtrusionColorType + ",lightangle:" + d3.LightAngle + ",perspective:" + d3.Perspective + ",presetcamera:" + d3.PresetCamera + ",presetextrusiondirection:" + d3.PresetExtrusionDirection + ",presetlighting:" + d3.PresetLighting + ",presetlightingdirection:" + d3.PresetLightingDirection + ",presetmaterial:" + d3.PresetMaterial + ",preset3dformat:" + d3.PresetThreeDFormat + ",projecttext:" + d3.ProjectText + ",rotationx:" + d3.RotationX + ",rotationy:" + d3.RotationY + ",rotationz:" + d3.RotationZ + ",visible:" + d3.Visible + ",z:" + d3.Z + "}";
         }
 
-        /// <summary>
-        /// The PowerPoint overload has no catch, while the Office Core one returns null on any
-        /// failure. The raw text is embedded unescaped, so commas or braces inside it blur the
-        /// field boundaries.
-        /// </summary>
-        static string GetTextFrame2String(Microsoft.Office.Interop.PowerPoint.TextFrame2 tf)
-        {
-            return "{ autosize:" + tf.AutoSize +
-            ",horizontalanchor:" + tf.HorizontalAnchor +
-            ",verticleanchor:" + tf.VerticalAnchor +
-            ",marginleft:" + tf.MarginLeft +
-            ",margintop:" + tf.MarginTop +
-            ",marginright:" + tf.MarginRight +
-            ",marginbottom:" + tf.MarginBottom +
-            ",orientation:" + tf.Orientation +
-            ",wordwrap:" + tf.WordWrap +
-            ",textrange:{" +
-            "text:" + tf.TextRange.Text +
-            ",boundleft:" + tf.TextRange.BoundLeft +
-            ",boundtop:" + tf.TextRange.BoundTop +
-            ",boundwidth:" + tf.TextRange.BoundWidth +
-            ",boundheight:" + tf.TextRange.BoundHeight +
-            ",count:" + tf.TextRange.Count +
-            ",Font:" + GetFont2String(tf.TextRange.Font) +
-            ",length: " + tf.TextRange.Length +
-            ",paragraphformat: { alignment: " + tf.TextRange.ParagraphFormat.Alignment +
-            ",bullet: { character: " + tf.TextRange.ParagraphFormat.Bullet.Character +
-            ",font: " + GetFont2String(tf.TextRange.ParagraphFormat.Bullet.Font) +
-            ",number: " + tf.TextRange.ParagraphFormat.Bullet.Number +
-            ",relativesize: " + tf.TextRange.ParagraphFormat.Bullet.RelativeSize +
-            ",startvalue: " + tf.TextRange.ParagraphFormat.Bullet.StartValue +
-            ",style: " + tf.TextRange.ParagraphFormat.Bullet.Style +
-            ",type: " + tf.TextRange.ParagraphFormat.Bullet.Type +
-            ",usetextcolor: " + tf.TextRange.ParagraphFormat.Bullet.UseTextColor +
-            ",usetextfont: " + tf.TextRange.ParagraphFormat.Bullet.UseTextFont +
-            ",visible: " + tf.TextRange.ParagraphFormat.Bullet.Visible +
-            "},,hangingpunctuation: " + tf.TextRange.ParagraphFormat.HangingPunctuation +
-            ",lineruleafter: " + tf.TextRange.ParagraphFormat.LineRuleAfter +
-            ",linerulebefore: " + tf.TextRange.ParagraphFormat.LineRuleBefore +
-            ",linerulewithin: " + tf.TextRange.ParagraphFormat.LineRuleWithin +
-            ",spaceafter: " + tf.TextRange.ParagraphFormat.SpaceAfter +
-            ",spacebefore: " + tf.TextRange.ParagraphFormat.SpaceBefore +
-            ",spacewithin: " + tf.TextRange.ParagraphFormat.SpaceWithin +
-            ",textdirection: " + tf.TextRange.ParagraphFormat.TextDirection +
-            ",wordwrap: " + tf.TextRange.ParagraphFormat.WordWrap +
-            "}}}";
-        }
-
         static string GetTextFrame2String(Microsoft.Office.Core.TextFrame2 tf)
         {
             try

@@ -10,7 +10,6 @@ using Microsoft.CSharp.RuntimeBinder;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
-using Microsoft.Web.WebView2.Core;
 
 namespace Rain
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using P = Microsoft.Office.Interop.PowerPoint;
-using Common;
 using Newtonsoft.Json;
 namespace Rain
 {

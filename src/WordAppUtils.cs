@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using WindowsForms = System.Windows.Forms;
 using System.IO;
 using Word = Microsoft.Office.Interop.Word;
-using Rain_Classroom.Properties;
 
 namespace Rain
 {

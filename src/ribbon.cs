@@ -509,7 +509,7 @@ namespace Rain
             }
         }
 
-        private void PreviewResourceVideo(Presentation pres, string envId, string videoType, string videoId)
+        internal void PreviewResourceVideo(Presentation pres, string envId, string videoType, string videoId)
         {
             try
             {

@@ -1,4 +1,3 @@
-using Rain.Service;
 using Microsoft.Office.Interop.PowerPoint;
 
 namespace Rain.AIAssistant

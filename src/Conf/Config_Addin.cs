@@ -9,7 +9,7 @@ namespace Rain.Conf
     public class Config_Addin
     {
         /// <summary>
-        /// Upper-cases the name only when the add-in is loaded and the host is xlExcel15 or newer.
+        /// Upper-cases the name only when the add-in is loaded and the host is PowerPoint 2013 or newer.
         /// Otherwise the name is returned as Config gives it.
         /// </summary>
         internal static string productName(int productId)
@@ -17,7 +17,7 @@ namespace Rain.Conf
             string __productName = Config.productName(productId);
             if (Globals.ThisAddIn != null)
             {
-                if (Globals.ThisAddIn.AppVersion >= Microsoft.Office.Interop.Excel.XlApplicationVersion.xlExcel15)
+                if (Globals.ThisAddIn.AppVersion >= ThisAddIn.ApplicationVersion.PPT2013)
                 {
                     __productName = __productName.ToUpper();
                 }

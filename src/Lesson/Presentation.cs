@@ -29,6 +29,11 @@ namespace Rain.Lesson
             : base(lesson)
         {
             this.oPres = oPres;
+            this._slides = new List<Slide>();
+            this._masters = new List<PPTalk.Master>();
+            this.LayoutTable = new Dictionary<object, PPTalk.Layout>();
+            this.MasterTable = new Dictionary<object, PPTalk.Master>();
+            this.BackgroundTable = new Dictionary<object, PPTalk.Background>();
             // A fresh GUID on every construction, so two wrappers of the same file never share a
             // PresGUID.
             this.PresGUID = System.Guid.NewGuid().ToString();
@@ -159,8 +164,6 @@ namespace Rain.Lesson
 
         public void AddSlide(Slide slide)
         {
-            // These throw when _slides has not been set, since this class never creates the list
-            // itself.
             this._slides.Add(slide);
         }
 

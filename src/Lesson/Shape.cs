@@ -174,7 +174,7 @@ namespace Rain.Lesson
             try
             {
                 PPTalk.Border oBorder = new PPTalk.Border();
-                LineFormat oLineFormat = shape.Line;
+                Microsoft.Office.Interop.PowerPoint.LineFormat oLineFormat = shape.Line;
                 int lineColor = oLineFormat.ForeColor.RGB;
                 oBorder.BackColor = ColorTranslator.ToHtml(HtmlUtils.Translate(lineColor));
                 oBorder.Visible = oLineFormat.Visible != MsoTriState.msoFalse;
@@ -193,7 +193,7 @@ namespace Rain.Lesson
             try
             {
                 Shadow oShadow = new Shadow();
-                ShadowFormat oShadowFormat = shape.Shadow;
+                Microsoft.Office.Interop.PowerPoint.ShadowFormat oShadowFormat = shape.Shadow;
                 if (oShadowFormat.Size > 0F && oShadowFormat.Style != MsoShadowStyle.msoShadowStyleMixed)
                 {
                     oShadow.Style = oShadowFormat.Style.ToString();
@@ -221,7 +221,7 @@ namespace Rain.Lesson
             try
             {
                 Fill oFill = new Fill();
-                FillFormat oFillFormat = shape.Fill;
+                Microsoft.Office.Interop.PowerPoint.FillFormat oFillFormat = shape.Fill;
                 // Type 0, solid and mixed fills are recorded as a single colour; any other fill
                 // type, or any COM error, yields null and no Fill is written.
                 if (oFillFormat.Type == 0 || oFillFormat.Type == MsoFillType.msoFillSolid || oFillFormat.Type == MsoFillType.msoFillMixed)

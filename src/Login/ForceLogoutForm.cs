@@ -1,4 +1,3 @@
-using Library;
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -27,7 +26,7 @@ namespace Rain.Login
                 {
                     System.Globalization.CultureInfo UICultureinfo = ResourcesManager.CurrentResourcesCulture;
                     System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ForceLogoutForm));
-                    this.WarningPicBox.BeginInit();
+                    ((ISupportInitialize)this.WarningPicBox).BeginInit();
                     // Layout is suspended while resources are applied, in the same order as
                     // InitializeComponent.
                     this.SuspendLayout();
@@ -36,7 +35,7 @@ namespace Rain.Login
                     resources.ApplyResources(this, "$this", UICultureinfo);
                     // Set after "$this" is applied, because that call would overwrite the title.
                     this.Text = LangRes.String_GENERAL_WARNING;
-                    this.WarningPicBox.EndInit();
+                    ((ISupportInitialize)this.WarningPicBox).EndInit();
                     this.ResumeLayout(false);
                     this.PerformLayout();
                 }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.PowerPoint;
 using Rain.Data;
-using RainData = Rain.Data;
 using Newtonsoft.Json;
 using System.Threading;
 using System.Windows.Threading;
@@ -347,7 +346,7 @@ namespace Rain.Login
                     if (!ReSendButton.Visible &&
                         !countDownTimer.Enabled)
                     {
-                        Text = Rain.Data.Properties.Resources.String_LOGIN_FORM_TEXT;
+                        Text = RainData.Properties.Resources.String_LOGIN_FORM_TEXT;
                     }
                 }
                 catch { }
@@ -453,7 +452,7 @@ namespace Rain.Login
             if (!IsQRCodeLogin) { return; }
 
 
-            QRCodePicBox.Image = Rain.RainData.QRCodeUtils.JPCreateQRCode(codeStr);
+            QRCodePicBox.Image = RainData.QRCodeUtils.JPCreateQRCode(codeStr);
             QRCodePicBox.SizeMode = PictureBoxSizeMode.Zoom;
             ResetCodeInput(false, false);
 
@@ -474,7 +473,7 @@ namespace Rain.Login
             WaitingTipsPanel.Visible = false;
 
             RememberMeCheckBox.Enabled = true;
-            Text = Rain.Data.Properties.Resources.String_LOGIN_FORM_TEXT;
+            Text = RainData.Properties.Resources.String_LOGIN_FORM_TEXT;
             // The refresh fires 5 s before the code expires, scaled by INITQRCODESTEPINTERVAL. If
             // that constant is 1000, a 60 s code gives (60 - 5) * 1000 = 55000 ms for both the due
             // time and the period. An expireSeconds of 5 or less gives zero or a negative value;
@@ -676,7 +675,7 @@ namespace Rain.Login
                     }
 
                     Globals.ThisAddIn.StartGetKwaiVersionInfo();
-                    cs<string, string, string, string> updateUserMsg = new cs<string, string, string, string>("updateuser", "addin", JsonConvert.SerializeObject(Globals.ThisAddIn.ActiveUser), RainRibbon.GetAvaterPath());
+                    var updateUserMsg = new { type = "updateuser", from = "addin", data = JsonConvert.SerializeObject(Globals.ThisAddIn.ActiveUser), avatar = RainRibbon.GetAvaterPath() };
                     Globals.ThisAddIn.RainMessager.WSSendQ(updateUserMsg, false);
                     Globals.Ribbons.RainRibbon.updateLoginBtn(Globals.ThisAddIn.ActiveUser);
 
@@ -688,8 +687,8 @@ namespace Rain.Login
                     // method stops. LoginSucceeded stays unset and the remember-me step is
                     // skipped.
                     Globals.ThisAddIn.ReportException(ex, "Update user (and login button) Failed.", Definations.LogLevel.Error);
-                    System.Windows.Forms.MessageBoxManager.Show_InvokeRequired(this, Rain.Data.Properties.Resources.String_SERVER_ERRORMSG_COMMUNICATEFAILED_LOGIN,
-                        Rain.Data.Properties.Resources.String_GENERAL_ERROR,
+                    System.Windows.Forms.MessageBoxManager.Show_InvokeRequired(this, RainData.Properties.Resources.String_SERVER_ERRORMSG_COMMUNICATEFAILED_LOGIN,
+                        RainData.Properties.Resources.String_GENERAL_ERROR,
                         MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                     return;
                 }
@@ -816,7 +815,7 @@ namespace Rain.Login
                     }
                 default:
                     {
-                        img = Rain.RainData.CResources.LoginTitleLogo;
+                        img = RainData.CResources.LoginTitleLogo;
                         break;
                     }
             }

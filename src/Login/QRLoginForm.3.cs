@@ -1,7 +1,6 @@
 using RainData;
 using RainForms;
 using RainUtils;
-using RainWindows;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -13,7 +12,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Class = Rain.Data.Class;
 using Config = Rain.Conf.Config;
 using TextBox = System.Windows.Forms.TextBox;
 using Timer = System.Windows.Forms.Timer;
@@ -61,7 +59,7 @@ namespace Rain.Login
             {
                 this._curUser = null;
             }
-            else if (this._curUser.LoginMode >= 0 && this._curUser.LoginMode != LoginMode.EMail && !String.IsNullOrEmpty(this._curUser.Username))
+            else if (this._curUser.LoginMode >= 0 && this._curUser.LoginMode != LoginMode.EmailPwd && !String.IsNullOrEmpty(this._curUser.Username))
             {
                 this._curUser = null;
             }
@@ -361,14 +359,14 @@ namespace Rain.Login
             _gettingCustomerServiceWeChat = true;
             try
             {
-                if (this.CustomerServiceWeChat == null)
+                if (CustomerServiceWeChat == null)
                 {
                     if (Globals.ThisAddIn.RainMessager.IsNetworkOK)
                     {
                         try
                         {
                             RainWebClient client = new RainWebClient();
-                            Uri uri = new Uri(this.NoQRCodeCSWeChat);
+                            Uri uri = new Uri(NoQRCodeCSWeChat);
                             // When the IE proxy is not to be used and the URI would go through the
                             // default proxy, an empty WebProxy is set in its place.
                             if (client.Proxy != null && !client.Proxy.IsBypassed(uri) && !Config.USEIEPROXY)
@@ -406,7 +404,7 @@ namespace Rain.Login
                     {
                         // The bitmap is kept, so the next error shows it without downloading
                         // again.
-                        this.CustomerServiceWeChat = new Bitmap(stream);
+                        CustomerServiceWeChat = new Bitmap(stream);
                         ShowNoQRCodeCSTips();
                     }
                 }
@@ -443,7 +441,7 @@ namespace Rain.Login
                 this.label_NoQRCodeHelp2.Left = left + label_NoQRCodeHelp1.Width + 3;
 
                 this.panel_NoQRCodeContactCS.Visible = false;
-                this.pictureBox_NoQRCodeCS.Image = this.CustomerServiceWeChat;
+                this.pictureBox_NoQRCodeCS.Image = CustomerServiceWeChat;
                 this.pictureBox_NoQRCodeCS.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             }
             catch
@@ -1056,7 +1054,7 @@ namespace Rain.Login
                     this.countDownTimer.Stop();
                 if (this._BluetoothLoginTimer.Enabled)
                     this._BluetoothLoginTimer.Stop();
-                if (this.CurLoginMode == LoginMode.EMail)
+                if (this.CurLoginMode == LoginMode.EmailPwd)
                 {
                     this.InitLoginTabWidth();
                     this.SwitchLoginTab(LoginMode.PhonePwd);

@@ -4,12 +4,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using static Rain.Login.ThreadEntity;
 using Newtonsoft.Json;
 using Rain.Properties;
 using Rain.Controls;
 using RainUtils;
-using Rain.Service;
 
 namespace Rain.Login
 {

@@ -1,13 +1,11 @@
 using RainForms;
 using RainData;
 using RainUtils;
-using RainWindows;
 using System;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using RainWindows.Controller.TipMsg0;
 
 namespace Rain.Login
 {
@@ -65,6 +63,8 @@ namespace Rain.Login
         public bool BluetoothLogin;
 
         private LoginPrompt LoginPrompt;
+
+        public event Rain.Definations.Delegate.LogDelegate RainLog;
 
         private TextBox _TextBox;
         private bool _gettingCustomerServiceWeChat;

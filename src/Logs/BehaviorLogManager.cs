@@ -1,4 +1,3 @@
-using DocumentFormat.OpenXml.Drawing.Charts;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -25,6 +24,8 @@ namespace Rain.Logs
 
         static BehaviorLogManager()
         {
+            NetworkChange.NetworkAvailabilityChanged += NetworkChange_NetworkAvailabilityChanged;
+            Initialize();
         }
 
         private static void NetworkChange_NetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
@@ -34,22 +35,61 @@ namespace Rain.Logs
             // Monitor.Wait even after the network returns.
             if (IsNetworkOK && _uploadSeek < _logList.Count)
             {
-                try
+                if (Monitor.TryEnter(_uploadLocker))
                 {
-                    if (Monitor.TryEnter(_uploadLocker))
+                    try
                     {
                         Monitor.PulseAll(_uploadLocker);
                     }
-                }
-                finally
-                {
-                    Monitor.Exit(_uploadLocker);
+                    finally
+                    {
+                        Monitor.Exit(_uploadLocker);
+                    }
                 }
             }
         }
 
-        public static int Log(int index, int action, DateTime? start, DateTime? end, bool? success)
+        /// <summary>
+        /// With index INDEX_NEWCREATE (-1) a new entry is added and its index returned; otherwise
+        /// the entry at index gets the times and result that are given (a written entry is left
+        /// alone). The writer thread is woken either way. A failure is only logged, so recording
+        /// never stops the action being recorded.
+        /// </summary>
+        public static int Log(int index, int action, DateTime? start, DateTime? end = null, bool? success = null)
         {
+            try
+            {
+                BehaviorItem newItem = index == BehaviorLog.INDEX_NEWCREATE ? new BehaviorItem(action, start, end, success) : null;
+                lock (_uploadLocker)
+                {
+                    if (newItem != null)
+                    {
+                        _logList.Add(newItem);
+                        index = _logList.Count - 1;
+                    }
+                    else if (index >= _uploadSeek && index < _logList.Count && _logList[index] != null)
+                    {
+                        BehaviorItem item = _logList[index];
+                        if (start.HasValue)
+                        {
+                            item.SetStart(start.Value);
+                        }
+                        if (end.HasValue)
+                        {
+                            item.SetEnd(end.Value);
+                        }
+                        if (success.HasValue)
+                        {
+                            item.Success = success;
+                        }
+                    }
+                    Monitor.PulseAll(_uploadLocker);
+                }
+            }
+            catch (Exception ex)
+            {
+                Globals.ThisAddIn.log("BehaviorLogManager Log Error: " + ex.ToString(), Definations.LogLevel.Warn, null);
+            }
             return index;
         }
 

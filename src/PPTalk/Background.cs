@@ -22,7 +22,7 @@ namespace Rain.PPTalk
         /// Any fill other than solid, including gradients and textures, is treated as a picture and
         /// must be exported as an image.
         /// </summary>
-        public Background(FillFormat background, Microsoft.Office.Interop.PowerPoint.Slide sample)
+        public Background(Microsoft.Office.Interop.PowerPoint.FillFormat background, Microsoft.Office.Interop.PowerPoint.Slide sample)
         {
             sampleSlide = sample;
             _hasBackground = true;

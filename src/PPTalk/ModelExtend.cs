@@ -1210,15 +1210,14 @@ namespace Rain.PPTalk
         {
             get
             {
-                // The cast goes through Rain.Data.ShapeBase by full name; with no wrapped object
-                // the geometry reads as 0.
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).Width;
+                // With no wrapped object the geometry reads as 0.
+                return _shapeBase == null ? 0 : _shapeBase.Width;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Width = value;
+                    _shapeBase.Width = value;
                 }
             }
         }
@@ -1226,13 +1225,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).Height;
+                return _shapeBase == null ? 0 : _shapeBase.Height;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Height = value;
+                    _shapeBase.Height = value;
                 }
             }
         }
@@ -1240,13 +1239,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).Left;
+                return _shapeBase == null ? 0 : _shapeBase.Left;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Left = value;
+                    _shapeBase.Left = value;
                 }
             }
         }
@@ -1254,13 +1253,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).Top;
+                return _shapeBase == null ? 0 : _shapeBase.Top;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Top = value;
+                    _shapeBase.Top = value;
                 }
             }
         }
@@ -1268,13 +1267,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).ZOrderPosition;
+                return _shapeBase == null ? 0 : _shapeBase.ZOrderPosition;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).ZOrderPosition = value;
+                    _shapeBase.ZOrderPosition = value;
                 }
             }
         }
@@ -1282,13 +1281,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? 0 : ((Rain.Data.ShapeBase)_shapeBase).Rotation;
+                return _shapeBase == null ? 0 : _shapeBase.Rotation;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Rotation = value;
+                    _shapeBase.Rotation = value;
                 }
             }
         }
@@ -1301,13 +1300,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? null : ((Rain.Data.ShapeBase)_shapeBase).URL;
+                return _shapeBase == null ? null : _shapeBase.URL;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).URL = value;
+                    _shapeBase.URL = value;
                 }
             }
         }
@@ -1316,13 +1315,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? null : ((Rain.Data.ShapeBase)_shapeBase).Html;
+                return _shapeBase == null ? null : _shapeBase.Html;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).Html = value;
+                    _shapeBase.Html = value;
                 }
             }
         }
@@ -1331,13 +1330,13 @@ namespace Rain.PPTalk
         {
             get
             {
-                return _shapeBase == null ? null : ((Rain.Data.ShapeBase)_shapeBase).FontSize;
+                return _shapeBase == null ? null : _shapeBase.FontSize;
             }
             set
             {
                 if (_shapeBase != null)
                 {
-                    ((Rain.Data.ShapeBase)_shapeBase).FontSize = value;
+                    _shapeBase.FontSize = value;
                 }
             }
         }
@@ -1410,8 +1409,8 @@ namespace Rain.PPTalk
         [JsonIgnore]
         public string LocalPath
         {
-            get { return _shapeBase == null ? null : ((Rain.Data.ShapeBase)_shapeBase).LocalPath; }
-            set { if (_shapeBase != null) ((Rain.Data.ShapeBase)_shapeBase).LocalPath = value; }
+            get { return _shapeBase == null ? null : _shapeBase.LocalPath; }
+            set { if (_shapeBase != null) _shapeBase.LocalPath = value; }
         }
         [JsonIgnore]
         public string Text

@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Threading;
 using System.ComponentModel;
 using Newtonsoft.Json;
-using Qiniu.Storage;
 using Rain.Data;
 using RainData;
 using System.Collections.Concurrent;
@@ -66,7 +65,7 @@ namespace Rain.PPTalk
             (int)MsoAnimEffect.msoAnimEffectRiseUp, (int)MsoAnimEffect.msoAnimEffectCenterRevolve, (int)MsoAnimEffect.msoAnimEffectBounce, (int)MsoAnimEffect.msoAnimEffectFloat, (int)MsoAnimEffect.msoAnimEffectSwivel, (int)MsoAnimEffect.msoAnimEffectSpiral, (int)MsoAnimEffect.msoAnimEffectPinwheel, (int)MsoAnimEffect.msoAnimEffectCredits, (int)MsoAnimEffect.msoAnimEffectWipe, (int)MsoAnimEffect.msoAnimEffectFly,
             (int)MsoAnimEffect.msoAnimEffectStrips, (int)MsoAnimEffect.msoAnimEffectWheel, (int)MsoAnimEffect.msoAnimEffectCheckerboard, (int)MsoAnimEffect.msoAnimEffectPlus, (int)MsoAnimEffect.msoAnimEffectDissolve, (int)MsoAnimEffect.msoAnimEffectCircle, (int)MsoAnimEffect.msoAnimEffectFadedZoom, (int)MsoAnimEffect.msoAnimEffectExpand,
             (int)MsoAnimEffect.msoAnimEffectSpinner, (int)MsoAnimEffect.msoAnimEffectAscend, (int)MsoAnimEffect.msoAnimEffectDescend, (int)MsoAnimEffect.msoAnimEffectBoomerang, (int)MsoAnimEffect.msoAnimEffectArcUp, (int)MsoAnimEffect.msoAnimEffectWhip, (int)MsoAnimEffect.msoAnimEffectFlip};
-        List<int> Animation_EmphasisList = new List<int>{(int)MsoAnimEffect.msoAnimEffectGrowShrink, (int)MsoAnimEffect.msoAnimEffectTransparency, (int)MsoAnimEffect.msoAnimEffectChangeLineColor, (int)MsoAnimEffect.msoAnimEffectLighten, (int)MsoAnimEffect.msoAnimEffectComplementaryColor2, (int)MsoAnimEffect.msoAnimEffectContrastingColor, (int)MsoAnimEffect.msoAnimEffectBrushOnColor, (int)MsoAnimEffect.msoAnimEffectDarken,
+        internal static List<int> Animation_EmphasisList = new List<int>{(int)MsoAnimEffect.msoAnimEffectGrowShrink, (int)MsoAnimEffect.msoAnimEffectTransparency, (int)MsoAnimEffect.msoAnimEffectChangeLineColor, (int)MsoAnimEffect.msoAnimEffectLighten, (int)MsoAnimEffect.msoAnimEffectComplementaryColor2, (int)MsoAnimEffect.msoAnimEffectContrastingColor, (int)MsoAnimEffect.msoAnimEffectBrushOnColor, (int)MsoAnimEffect.msoAnimEffectDarken,
             (int)MsoAnimEffect.msoAnimEffectBrushOnUnderline, (int)MsoAnimEffect.msoAnimEffectFlicker, (int)MsoAnimEffect.msoAnimEffectTeeter, (int)MsoAnimEffect.msoAnimEffectWave, (int)MsoAnimEffect.msoAnimEffectChangeFillColor, (int)MsoAnimEffect.msoAnimEffectSpin, (int)MsoAnimEffect.msoAnimEffectChangeFontColor, (int)MsoAnimEffect.msoAnimEffectComplementaryColor,
             (int)MsoAnimEffect.msoAnimEffectDesaturate, (int)MsoAnimEffect.msoAnimEffectColorBlend, (int)MsoAnimEffect.msoAnimEffectBoldFlash, (int)MsoAnimEffect.msoAnimEffectFlashBulb, (int)MsoAnimEffect.msoAnimEffectGrowWithColor, (int)MsoAnimEffect.msoAnimEffectShimmer, (int)MsoAnimEffect.msoAnimEffectBoldReveal};
         private string _preDetails;

@@ -13,9 +13,7 @@ using Rain.Conf;
 using Rain.Data;
 using Rain.PPTalk;
 using Rain.Problem;
-using Utils = RainUtils.Utils;
 using Shape = Rain.PPTalk.Shape;
-using Respping;
 using RainData.Properties;
 using System.Globalization;
 
@@ -1178,18 +1176,19 @@ namespace Rain.Paper
             // stays at -1 when no post succeeded.
             if (this.TargetID > 0 && this.PaperID > 0)
             {
-                // Positional request arguments are passed as they stand; 2 and 0 are values the
-                // endpoint expects and are not named here.
-                var call = new cz<long, string, string, string, string, int, int[], int, int>
-                    ((long)(Globals.ThisAddIn.ActiveUser.UserIdInt),
-                    Globals.ThisAddIn.ActiveUser.Auth,
-                    "5.7",
-                    ResourcesManager.CurrentUsedCultureName,
-                    "move",
-                    2,
-                    new int[] { this.PaperID },
-                    0,
-                    TargetID);
+                // The same move request as the lesson upload's (PPTalk/UploadForm.cs), with type 2 for a paper.
+                var call = new
+                {
+                    user_id = (long)(Globals.ThisAddIn.ActiveUser.UserIdInt),
+                    auth = Globals.ThisAddIn.ActiveUser.Auth,
+                    version = "5.7",
+                    lang = ResourcesManager.CurrentUsedCultureName,
+                    op = "move",
+                    type = 2,
+                    ids = new int[] { this.PaperID },
+                    source_id = 0,
+                    target_id = TargetID
+                };
 
                 var ret2 = Utils.PostJSON_Proxy(
                     "/api/cop/ppt_change_directory"

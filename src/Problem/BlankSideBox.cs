@@ -24,6 +24,70 @@ namespace Rain.Problem
         private ImageButton addBtn;
         private ImageButton editBtn;
 
+        /// <summary>
+        /// The box belongs to one presentation window; its two buttons insert a blank and open the
+        /// options pane. PowerPoint events hide it or make it follow its shape.
+        /// </summary>
+        public BlankSideBox(DocumentWindow parentWnd)
+        {
+            _parentWnd = parentWnd;
+            try
+            {
+                _hParentWnd = new IntPtr(parentWnd.HWND);
+                new System.Windows.Interop.WindowInteropHelper(this).Owner = _hParentWnd;
+            }
+            catch { }
+            this.ShowInTaskbar = false;
+            this.WindowStyle = WindowStyle.None;
+            this.ResizeMode = ResizeMode.NoResize;
+            this.SizeToContent = SizeToContent.WidthAndHeight;
+
+            this.addBtn = new ImageButton();
+            this.addBtn.Click += this.InsertBlankBtn_Click;
+            this.panel.Children.Add(this.addBtn);
+            this.editBtn = new ImageButton();
+            this.editBtn.Click += this.ShowTaskPane_Click;
+            this.panel.Children.Add(this.editBtn);
+
+            this.Loaded += this.SideBox_Loaded;
+            this.Closed += this.SideBox_Closed;
+
+            var app = Rain.Globals.ThisAddIn.Application;
+            app.SlideShowBegin += this.Application_SlideShowBegin;
+            app.WindowDeactivate += this.Application_WindowDeactivate;
+            app.WindowActivate += this.Application_WindowActivate;
+            app.AfterShapeSizeChange += this.Application_AfterShapeSizeChange;
+            app.CommandBars.OnUpdate += this.ApplicationCommandBars_OnUpdate;
+            this.Closed += (sender, e) =>
+            {
+                app.SlideShowBegin -= this.Application_SlideShowBegin;
+                app.WindowDeactivate -= this.Application_WindowDeactivate;
+                app.WindowActivate -= this.Application_WindowActivate;
+                app.AfterShapeSizeChange -= this.Application_AfterShapeSizeChange;
+                app.CommandBars.OnUpdate -= this.ApplicationCommandBars_OnUpdate;
+            };
+        }
+
+        /// <summary>
+        /// Binds the box to a shape; a shape that can no longer be read (deleted) leaves it unbound.
+        /// </summary>
+        private void TrySetShape(Shape shape)
+        {
+            _shapeRange = null;
+            try
+            {
+                if (shape != null)
+                {
+                    int id = shape.Id;
+                }
+                _shape = shape;
+            }
+            catch
+            {
+                _shape = null;
+            }
+        }
+
         private void ShowTaskPane_Click(object sender, RoutedEventArgs e)
         {
             Rain.Globals.ThisAddIn.ShowMultipleChoiceOptions(this.Problem);

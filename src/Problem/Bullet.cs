@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using Rain.PPTDLL;
-using Rain.PPTDLL.PPTOLE;
-using Rain.PPTDLL.PPTWin32;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace Rain.Problem
 {

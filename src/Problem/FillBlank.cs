@@ -6,16 +6,12 @@ using System.Drawing;
 
 using Word = Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.PowerPoint;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Rain.PaperGenerateTool;
 using System.Linq;
 using System.Text;
 using RainData.Properties;
-using Rain.Analysis.Knowledge;
-using Rain.AddLocalQuestionPageUI;
 using Newtonsoft.Json;
-using Rain.Data.Utils;
-using Qiniu.Processing;
-using System.Windows.Automation;
 using Point = System.Drawing.Point;
 
 namespace Rain.Problem

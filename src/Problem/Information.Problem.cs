@@ -5,7 +5,6 @@ using System.Drawing;
 using Rain.PPTalk;
 using MSOPPT = Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
-using Aliyun.OSS;
 using Rain.CardsAI;
 using Rain.PaperGenerateTool;
 

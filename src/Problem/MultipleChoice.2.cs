@@ -1,5 +1,3 @@
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
-using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Rain.Data;

@@ -4,26 +4,18 @@ using System.Drawing;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using stdole;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using System.Windows.Forms;
-using Microsoft.Vbe.Interop;
 using Ppt = Microsoft.Office.Interop.PowerPoint;
 using Word = Microsoft.Office.Interop.Word;
-using MSXML2;
 using System.Xml.XPath;
 using System.Drawing.Imaging;
 using Rain.Definations;
-using Rain.Network;
 using System.Diagnostics.Eventing.Reader;
-using Rain.Feature;
 using Rain.Problem;
-using Rain.Structure;
-using Rain.Forms;
-using Rain.Localization;
 using System.Runtime.ExceptionServices;
 using Rain.CardsAI;
 using Newtonsoft.Json;
-using Rain.Globals;
 using Rain.PaperGenerateTool;
 
 namespace Rain.Problem
@@ -97,7 +89,7 @@ namespace Rain.Problem
             base(afterSlide, question, htmlRes)
         { }
 
-        public MultipleChoice(Slide afterSlide, Rain.LibQuestion question, Rain.HtmlParseResult htmlRes) :
+        public MultipleChoice(Slide afterSlide, LibQuestion question, Rain.HtmlParseResult htmlRes) :
             base(afterSlide, question, htmlRes)
         { }
 
@@ -218,7 +210,7 @@ namespace Rain.Problem
                 Shape item = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, itemsLeft, itemsTop[i], itemsWidth, itemsHeight);
                 item.Fill.Visible = MsoTriState.msoFalse;
                 item.Line.Visible = MsoTriState.msoFalse;
-                Rain.PPTTagUtils.SetShapeTag(item, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemItem", isRainCourseware: IsRainCourseware);
+                Rain.PPTTagUtils.SetShapeTag(item, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemItem", convertToRainCourseware: IsRainCourseware);
                 // New option boxes start with the default prompt at 26 point.
                 setTips(item, DefaultItemTips, 26);
             }
@@ -294,8 +286,8 @@ namespace Rain.Problem
             // The shape type is set again after styling, with the same type it was created with.
             bullet.AutoShapeType = type;
 
-            Rain.PPTTagUtils.SetShapeTag(bullet, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemBullet", isRainCourseware: isRainCourseware);
-            Rain.PPTTagUtils.SetShapeTag(bullet, Rain.PPTTagUtils.PROBLEM_TYPE_TAG, problemType, isRainCourseware: isRainCourseware);
+            Rain.PPTTagUtils.SetShapeTag(bullet, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemBullet", convertToRainCourseware: isRainCourseware);
+            Rain.PPTTagUtils.SetShapeTag(bullet, Rain.PPTTagUtils.PROBLEM_TYPE_TAG, problemType, convertToRainCourseware: isRainCourseware);
 
             try
             {
@@ -303,7 +295,7 @@ namespace Rain.Problem
                 bullet.TextFrame2.TextRange.ParagraphFormat.FirstLineIndent = 0;
                 // Right indent and indent level are reset only outside PowerPoint. Failures here
                 // are logged and the bullet is still returned.
-                if (Globals.ThisAddIn.AppVersion != ThisAddIn.ApplicationVersion.PPT)
+                if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                 {
                     bullet.TextFrame2.TextRange.ParagraphFormat.RightIndent = 0;
                     if (bullet.TextFrame2.TextRange.ParagraphFormat.IndentLevel > 1)
@@ -312,7 +304,7 @@ namespace Rain.Problem
             }
             catch (Exception e)
             {
-                Globals.ThisAddIn.log("Clear indent of Bullet failed. " + e.ToString(), level: LogLevel.SIGNIFICANT);
+                Globals.ThisAddIn.log("Clear indent of Bullet failed. " + e.ToString(), LogLevel.SIGNIFICANT);
             }
 
             return bullet;
@@ -951,7 +943,7 @@ namespace Rain.Problem
                 }
                 catch { }
 
-                PPTTagUtils.SetShapeTag(WarningTipShape, PPTTagUtils.PROBLEM_TAG, "ProblemWarning", isRainCourseware: IsRainCourseware);
+                PPTTagUtils.SetShapeTag(WarningTipShape, PPTTagUtils.PROBLEM_TAG, "ProblemWarning", convertToRainCourseware: IsRainCourseware);
             }
 
             WarningTipShape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
@@ -1029,9 +1021,9 @@ namespace Rain.Problem
             List<Shape> submitShapes = new List<Shape>();
             List<Shape> itemsShapes = new List<Shape>();
 
-            foreach (Shape shape in problemSlide.Shapes)
+            foreach (Shape s in problemSlide.Shapes)
             {
-                findBulletsAndSubmit(shape, ref bodyShapes, ref bulletShapes, ref submitShapes, ref itemsShapes);
+                findBulletsAndSubmit(s, ref bodyShapes, ref bulletShapes, ref submitShapes, ref itemsShapes);
             }
             // One row more than the larger of the item and bullet counts, so the layout leaves
             // room for the option being added.
@@ -1058,7 +1050,7 @@ namespace Rain.Problem
             //new一个新选项
             //选项
             Shape item = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, itemsLeft, itemsTop[itemsShapes.Count], itemsWidth, itemsHeight);
-            Rain.PPTTagUtils.SetShapeTag(item, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemItem", isRainCourseware: IsRainCourseware);
+            Rain.PPTTagUtils.SetShapeTag(item, Rain.PPTTagUtils.PROBLEM_TAG, "ProblemItem", convertToRainCourseware: IsRainCourseware);
             setTips(item, DefaultItemTips, 26);
             itemsShapes.Add(item);
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using Rain.RainPPT;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace Rain.Problem
 {

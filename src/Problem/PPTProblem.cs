@@ -208,11 +208,11 @@ namespace Rain.Problem
 				question_AI = new CardsAI.Question();
 				question_AI.ID = 0;
 			}
-			question_AI.ProblemType = base.ProblemType;
+			question_AI.ProblemType = ProblemType;
 			question_AI.Score = base.Score;
 			// Only Polling problems carry an option limit. All others send 0.
 			question_AI.PollingOptionLimit = ((this is Polling) ? ((this as Polling).PollingCount) : 0);
-			question_AI.Answer = base.Answer;
+			question_AI.Answer = Answer;
 			question_AI.Title = string.Empty;
 			question_AI.Options.Clear();
 			question_AI.Blanks.Clear();

@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.PowerPoint;
 using Rain.Problem;
-using Rain.Utils;
 using RainData.Properties;
 using System;
 using System.Drawing;

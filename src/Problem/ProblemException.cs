@@ -51,6 +51,31 @@ namespace Rain.Problem
         /// </summary>
         public const int PROBLEM_SCORE_IS_ZERO = 109;
 
+        /// <summary>
+        /// 选择题结构错误的原因，值与上面的错误码相同
+        /// </summary>
+        public enum Reason
+        {
+            MoreThanOneRightOption = REDUNDANT_CORRECT_ITEM,
+            NoRightOptions = CORRECT_ITEM_NOT_EXISTED,
+            NoBullet = PROBLEM_NOT_EXISTED,
+            OnlyOneBullet = ITEM_COUNT_LESS_THEN_TWO,
+            BulletLabelDuplicated = REDUNDANT_ITEM_LABEL,
+        }
+
+        public enum ErrorCode
+        {
+            Error109 = PROBLEM_SCORE_IS_ZERO,
+        }
+
+        /// <summary>
+        /// 不是错误的状态：该页不再作为习题处理
+        /// </summary>
+        public static class StatusDescription
+        {
+            public const int IgnoreSlide = 110;
+        }
+
         public DateTime TimeStamp;
 
         private int _status;
@@ -79,6 +104,14 @@ namespace Rain.Problem
         {
             _status = status;
             _problem = problem;
+        }
+
+        public ProblemException(Reason reason, RainProblem problem) : this((int)reason, problem)
+        {
+        }
+
+        public ProblemException(ErrorCode code, RainProblem problem) : this((int)code, problem)
+        {
         }
 
         private string _Message()

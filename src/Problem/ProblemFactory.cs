@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using PPT = Microsoft.Office.Interop.PowerPoint;
-using Rain.Service;
-using Rain.Utils;
 using RainData.Properties;
 using System.Collections.Generic;
 using Microsoft.Office.Core;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
-using RainWindows;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
 using Newtonsoft.Json;
@@ -542,7 +541,7 @@ namespace Rain.Problem
                                                 catch { }
                                             }));
                                             // From is passed through unchanged to slide creation.
-                                            slide = Globals.ThisAddIn.LibQue2ProblemSlide_Create(quesObj, afterSlide, parseResult, From);
+                                            slide = Globals.ThisAddIn.LibQue2ProblemSlide_Create(quesObj, afterSlide, parseResult, (ProblemFrom)From);
                                         }
                                         catch (ThreadAbortException ex)
                                         {

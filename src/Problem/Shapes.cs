@@ -1,6 +1,4 @@
 using System.Runtime.CompilerServices;
-using Microsoft.Office.Core;
-using PP = Microsoft.Office.Interop.PowerPoint;
 
 namespace Rain.Problem
 {

@@ -1,6 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using Rain.PPTDLL;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,9 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Newtonsoft.Json;
-using Rain.Service;
-using Rain.Utils;
-using RainData.Definition;
 using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace Rain.Problem

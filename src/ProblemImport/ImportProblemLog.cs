@@ -1,4 +1,3 @@
-using DocumentFormat.OpenXml.Drawing.Charts;
 using Newtonsoft.Json;
 using Rain.Logs;
 using System;

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using Microsoft.Office.Interop.PowerPoint;
+using Newtonsoft.Json;
+using Rain.Controls.ButtonStripBox;
+using Rain.Data;
+
+namespace Rain
+{
+    /// <summary>
+    /// The AI side box: one small button strip per presentation beside the selected text shapes;
+    /// its button opens the preparation assistant for that presentation.
+    /// </summary>
+    internal static class ShapesAISideBoxHelper
+    {
+        private static readonly Dictionary<Presentation, ShapesAISideBox> s_boxes = new Dictionary<Presentation, ShapesAISideBox>();
+
+        public static void Show(ShapeRange shapeRange, Presentation pres)
+        {
+            if (pres == null)
+            {
+                return;
+            }
+            ShapesAISideBox box;
+            if (!s_boxes.TryGetValue(pres, out box) || box == null)
+            {
+                box = new ShapesAISideBox(Globals.ThisAddIn.Application.ActiveWindow, pres);
+                s_boxes[pres] = box;
+            }
+            box.ShowWindow(shapeRange);
+        }
+
+        public static void Hide(Presentation pres)
+        {
+            ShapesAISideBox box;
+            if (pres != null && s_boxes.TryGetValue(pres, out box) && box != null)
+            {
+                box.CollapseWindow();
+            }
+        }
+
+        public static void Destroy(Presentation pres)
+        {
+            ShapesAISideBox box;
+            if (pres != null && s_boxes.TryGetValue(pres, out box))
+            {
+                s_boxes.Remove(pres);
+                if (box != null)
+                {
+                    box.Close();
+                }
+            }
+        }
+    }
+
+    internal class ShapesAISideBox : ButtonStripWindow
+    {
+        private readonly Presentation _pres;
+
+        private readonly ImageButton _aiBtn;
+
+        public ShapesAISideBox(DocumentWindow parentWnd, Presentation pres)
+        {
+            _pres = pres;
+            _parentWnd = parentWnd;
+            try
+            {
+                _hParentWnd = new IntPtr(parentWnd.HWND);
+                new System.Windows.Interop.WindowInteropHelper(this).Owner = _hParentWnd;
+            }
+            catch { }
+            this.ShowInTaskbar = false;
+            this.WindowStyle = WindowStyle.None;
+            this.ResizeMode = ResizeMode.NoResize;
+            this.SizeToContent = SizeToContent.WidthAndHeight;
+
+            _aiBtn = new ImageButton();
+            _aiBtn.Text = RainData.Properties.Resources.String_AI_TITLE_PREPASSISTANT;
+            _aiBtn.Click += this.AIBtn_Click;
+            this.panel.Children.Add(_aiBtn);
+        }
+
+        private void AIBtn_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Globals.ThisAddIn.ShowPrepAssistantCtrl(_pres, true);
+            }
+            catch { }
+        }
+
+        public void ShowWindow(ShapeRange shapeRange)
+        {
+            _shape = null;
+            _shapeRange = shapeRange;
+            if (this.Visibility != Visibility.Visible)
+            {
+                Show();
+            }
+            if (!Relocate())
+            {
+                Hide();
+            }
+            if (_parentWnd != null)
+            {
+                _parentWnd.Activate();
+            }
+        }
+
+        public void CollapseWindow()
+        {
+            if (IsLoaded && Visibility == Visibility.Visible)
+            {
+                Hide();
+            }
+            _shapeRange = null;
+        }
+    }
+
+    /// <summary>
+    /// The branding file of the install folder ("custom"): its text is the id the branding check
+    /// sends as file_id.
+    /// </summary>
+    internal static class StreamFileUtils
+    {
+        public static string ID { get; private set; }
+
+        public static void GetStream(string fileName)
+        {
+            ID = File.ReadAllText(fileName).Trim();
+        }
+    }
+
+    /// <summary>
+    /// Categories of the collected reports (Utils.ReportCollect).
+    /// </summary>
+    internal enum ReportTypes
+    {
+        Installation = 1,
+        // A slide message without a slide id (showpresentation and slidenav).
+        PPTMessageException = 21,
+    }
+
+    /// <summary>
+    /// Reports the use of the add-in by a user after each login.
+    /// </summary>
+    internal static class InstallationReporter
+    {
+        public static void Report(string userId, string action, string clientVersion)
+        {
+            Utils.ReportCollect(JsonConvert.SerializeObject(new
+            {
+                user_id = userId,
+                action,
+                client_version = clientVersion,
+                addin_version = Conf.Config.PRODUCT_VERSION
+            }), (int)ReportTypes.Installation);
+        }
+    }
+
+    /// <summary>
+    /// A reply whose data is read again as another type (the branding check).
+    /// </summary>
+    public class RainDataRet : RainRet
+    {
+        [JsonProperty("data")]
+        public object Data { get; set; }
+    }
+
+    /// <summary>
+    /// Reply of /api/v3/lesson/presentation/new: the presentation id and the slide ids in slide
+    /// order.
+    /// </summary>
+    public class NewPresentationRet_V3 : RainRet_V3
+    {
+        public NewPresentationData data;
+
+        public class NewPresentationData
+        {
+            public string id;
+
+            public List<string> slides;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Rain
+{
+    public sealed partial class ThisAddIn
+    {
+        private void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+        }
+    }
+}

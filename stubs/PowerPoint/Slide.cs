@@ -1,0 +1,339 @@
+// Stand-in for PowerPoint's object model (Microsoft.Office.Interop.PowerPoint): not the real library.
+// Slides, slide ranges, notes pages, transitions and the animation timeline. Export writes a blank
+// picture of the asked size.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using Microsoft.Office.Core;
+
+namespace Microsoft.Office.Interop.PowerPoint
+{
+    public class Slides : IEnumerable
+    {
+        internal readonly Presentation Presentation;
+        internal readonly List<Slide> List = new List<Slide>();
+
+        internal Slides(Presentation pres)
+        {
+            Presentation = pres;
+        }
+
+        public int Count => List.Count;
+
+        /// <summary>By 1-based index or by name.</summary>
+        public Slide this[object Index]
+        {
+            get
+            {
+                if (Index is string name) return List.Find(s => s.Name == name) ?? throw new ArgumentException("No slide named " + name);
+                int i = Convert.ToInt32(Index);
+                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
+                return List[i - 1];
+            }
+        }
+
+        public IEnumerator GetEnumerator() => new List<Slide>(List).GetEnumerator();
+
+        /// <summary>Inserts a new slide using the layout at the 1-based index; the slides after it move up one.</summary>
+        public Slide AddSlide(int Index, CustomLayout pCustomLayout)
+        {
+            Slide s = new Slide(Presentation, pCustomLayout);
+            foreach (Shape p in pCustomLayout.Shapes.List)
+            {
+                if (p.PlaceholderFormat == null) continue;
+                Shape c = p.CloneTo(s.Shapes);
+                c.TextFrame.DeleteText();
+                s.Shapes.Insert(c);
+            }
+            Insert(Index, s);
+            return s;
+        }
+
+        internal void Insert(int index, Slide s)
+        {
+            List.Insert(Math.Max(0, Math.Min(index - 1, List.Count)), s);
+            Presentation.Saved = MsoTriState.msoFalse;
+        }
+    }
+
+    public class Slide
+    {
+        internal readonly Presentation Presentation;
+        private CustomLayout _layout;
+        private SlideRange _notes;
+
+        internal Slide(Presentation pres, CustomLayout layout)
+        {
+            Presentation = pres;
+            _layout = layout;
+            SlideID = pres != null ? pres.NewSlideId() : 0;
+            Name = "Slide" + SlideID;
+            Shapes = new Shapes(this);
+            Background = new ShapeRange(new List<Shape> { new Shape(null, MsoShapeType.msoAutoShape, 0, 0, 0, 0) { Name = "Background" } });
+        }
+
+        public int SlideID { get; }
+        internal string Name { get; set; }
+        public Shapes Shapes { get; }
+        public Tags Tags { get; private set; } = new Tags();
+        public ShapeRange Background { get; }
+        public MsoTriState FollowMasterBackground { get; set; } = MsoTriState.msoTrue;
+        public MsoTriState DisplayMasterShapes { get; set; } = MsoTriState.msoTrue;
+        public SlideShowTransition SlideShowTransition { get; private set; } = new SlideShowTransition();
+        public TimeLine TimeLine { get; } = new TimeLine();
+        private PpSlideLayout _layoutType;
+
+        /// <summary>Setting ppLayoutBlank removes the slide's empty placeholders.</summary>
+        public PpSlideLayout Layout
+        {
+            get => _layoutType;
+            set
+            {
+                _layoutType = value;
+                ApplyLayout(value);
+            }
+        }
+
+        internal Application Application => Presentation?.Application;
+
+        /// <summary>The presentation (for a notes page: the slide it belongs to).</summary>
+        public object Parent => (object)NotesOf ?? Presentation;
+
+        internal Slide NotesOf;
+
+        /// <summary>1-based position in the presentation.</summary>
+        public int SlideIndex => NotesOf != null ? NotesOf.SlideIndex : Presentation.Slides.List.IndexOf(this) + 1;
+
+        public CustomLayout CustomLayout
+        {
+            get => _layout;
+            set => _layout = value;
+        }
+
+        public Master Master => _layout.Master;
+
+        public MsoTriState HasNotesPage => NotesOf == null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+
+        /// <summary>The notes page: one slide with a body placeholder for the notes text.</summary>
+        public SlideRange NotesPage
+        {
+            get
+            {
+                if (_notes == null)
+                {
+                    Slide n = new Slide(null, _layout) { NotesOf = this, Name = "Notes" };
+                    n.Shapes.AddPlaceholder(PpPlaceholderType.ppPlaceholderBody, 54, 400, 432, 324);
+                    _notes = new SlideRange(new List<Slide> { n });
+                }
+                return _notes;
+            }
+        }
+
+        public void Select()
+        {
+            Application?.SelectSlides(new List<Slide> { this });
+        }
+
+        public void Delete()
+        {
+            Presentation.Slides.List.Remove(this);
+            Presentation.Saved = MsoTriState.msoFalse;
+            foreach (DocumentWindow w in Presentation.Application.WindowList)
+            {
+                if (w.Presentation == Presentation) w.OnSlideDeleted(this);
+            }
+        }
+
+        /// <summary>Writes a blank white picture; without a size, the slide's size in pixels at 96 dpi.</summary>
+        public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
+        {
+            float sw = Presentation.PageSetup.SlideWidth, sh = Presentation.PageSetup.SlideHeight;
+            int w = ScaleWidth > 0 ? ScaleWidth : (int)Math.Round(sw * 96f / 72f);
+            int h = ScaleHeight > 0 ? ScaleHeight : (ScaleWidth > 0 ? (int)Math.Round(ScaleWidth * sh / sw) : (int)Math.Round(sh * 96f / 72f));
+            using (Bitmap bmp = new Bitmap(Math.Max(1, w), Math.Max(1, h)))
+            {
+                using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
+                bmp.Save(FileName, Format(FilterName));
+            }
+        }
+
+        private static ImageFormat Format(string filter)
+        {
+            switch ((filter ?? "").ToUpperInvariant())
+            {
+                case "JPG":
+                case "JPEG": return ImageFormat.Jpeg;
+                case "BMP": return ImageFormat.Bmp;
+                case "GIF": return ImageFormat.Gif;
+                default: return ImageFormat.Png;
+            }
+        }
+
+        /// <summary>Empty placeholders go when the slide becomes blank.</summary>
+        internal void ApplyLayout(PpSlideLayout layout)
+        {
+            if (layout != PpSlideLayout.ppLayoutBlank) return;
+            foreach (Shape s in new List<Shape>(Shapes.List))
+            {
+                if (s.PlaceholderFormat != null && s.HasTextFrame == MsoTriState.msoTrue && s.TextFrame.HasText == MsoTriState.msoFalse) s.Delete();
+            }
+        }
+
+        internal Slide CopyFor(Presentation pres, CustomLayout layout)
+        {
+            Slide s = new Slide(pres, layout);
+            s.Tags = Tags.Clone();
+            s.FollowMasterBackground = FollowMasterBackground;
+            s.DisplayMasterShapes = DisplayMasterShapes;
+            s.SlideShowTransition = SlideShowTransition.Clone();
+            s._layoutType = _layoutType;
+            foreach (Shape sh in Shapes.List) s.Shapes.Insert(sh.CloneTo(s.Shapes));
+            if (_notes != null)
+            {
+                Slide n = s.NotesPage[1];
+                n.Shapes.List.Clear();
+                foreach (Shape sh in _notes[1].Shapes.List) n.Shapes.Insert(sh.CloneTo(n.Shapes));
+            }
+            return s;
+        }
+    }
+
+    public class SlideRange : IEnumerable
+    {
+        internal readonly List<Slide> List;
+
+        internal SlideRange(List<Slide> list)
+        {
+            List = list;
+        }
+
+        public int Count => List.Count;
+
+        public Slide this[object Index]
+        {
+            get
+            {
+                if (Index is string name) return List.Find(s => s.Name == name) ?? throw new ArgumentException("No slide named " + name);
+                int i = Convert.ToInt32(Index);
+                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
+                return List[i - 1];
+            }
+        }
+
+        public IEnumerator GetEnumerator() => new List<Slide>(List).GetEnumerator();
+
+        private Slide First => List.Count > 0 ? List[0] : throw new InvalidOperationException("The range is empty.");
+
+        public int SlideIndex => First.SlideIndex;
+    }
+
+    public class SlideShowTransition
+    {
+        public MsoTriState Hidden { get; set; } = MsoTriState.msoFalse;
+        public PpEntryEffect EntryEffect { get; set; } = PpEntryEffect.ppEffectNone;
+        public float Duration { get; set; }
+
+        internal SlideShowTransition Clone() => (SlideShowTransition)MemberwiseClone();
+    }
+
+    public class TimeLine
+    {
+        internal TimeLine() { }
+
+        public Sequence MainSequence { get; } = new Sequence();
+        public Sequences InteractiveSequences { get; } = new Sequences();
+    }
+
+    public class Sequences : IEnumerable
+    {
+        internal readonly List<Sequence> List = new List<Sequence>();
+
+        internal Sequences() { }
+
+        public int Count => List.Count;
+        public Sequence this[int Index] => List[Index - 1];
+        public IEnumerator GetEnumerator() => List.GetEnumerator();
+    }
+
+    /// <summary>Animation effects of a slide, in the order they play.</summary>
+    public class Sequence : IEnumerable
+    {
+        internal readonly List<Effect> List = new List<Effect>();
+
+        internal Sequence() { }
+
+        public int Count => List.Count;
+        public Effect this[int Index] => List[Index - 1];
+        public IEnumerator GetEnumerator() => List.GetEnumerator();
+
+        public Effect AddEffect(Shape Shape, MsoAnimEffect effectId, int Level = 0, MsoAnimTriggerType trigger = MsoAnimTriggerType.msoAnimTriggerOnPageClick, int Index = -1)
+        {
+            Effect e = new Effect(this, Shape, effectId);
+            e.Timing.TriggerType = trigger;
+            if (Index < 1 || Index > List.Count) List.Add(e);
+            else List.Insert(Index - 1, e);
+            return e;
+        }
+
+        /// <summary>Number of clicks the sequence takes (effects started on a click).</summary>
+        internal int ClickCount()
+        {
+            int n = 0;
+            foreach (Effect e in List) if (e.Timing.TriggerType == MsoAnimTriggerType.msoAnimTriggerOnPageClick) n++;
+            return n;
+        }
+
+        /// <summary>The first effect of the given click (1-based).</summary>
+        internal Effect EffectOfClick(int click)
+        {
+            int n = 0;
+            foreach (Effect e in List)
+            {
+                if (e.Timing.TriggerType == MsoAnimTriggerType.msoAnimTriggerOnPageClick) n++;
+                if (n == click) return e;
+            }
+            return null;
+        }
+    }
+
+    public class Effect
+    {
+        private readonly Sequence _sequence;
+
+        internal Effect(Sequence sequence, Shape shape, MsoAnimEffect type)
+        {
+            _sequence = sequence;
+            Shape = shape;
+            EffectType = type;
+        }
+
+        public Shape Shape { get; }
+        public MsoAnimEffect EffectType { get; set; }
+        public int Index => _sequence.List.IndexOf(this) + 1;
+        public string DisplayName => (Shape?.Name ?? "") + ": " + EffectType.ToString().Replace("msoAnimEffect", "");
+        public int Paragraph { get; set; }
+        public MsoTriState Exit { get; set; } = MsoTriState.msoFalse;
+        public Timing Timing { get; } = new Timing();
+        public EffectParameters EffectParameters { get; } = new EffectParameters();
+    }
+
+    public class Timing
+    {
+        internal Timing() { }
+
+        public MsoAnimTriggerType TriggerType { get; set; } = MsoAnimTriggerType.msoAnimTriggerOnPageClick;
+        public float Duration { get; set; } = 0.5f;
+        public int RepeatCount { get; set; } = 1;
+        public MsoTriState AutoReverse { get; set; } = MsoTriState.msoFalse;
+        public int Speed { get; set; }
+    }
+
+    public class EffectParameters
+    {
+        internal EffectParameters() { }
+
+        public int Direction { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the VSTO runtime (Microsoft.VisualStudio.Tools.Applications.Runtime): not the real library.
+using System;
+
+namespace Microsoft.VisualStudio.Tools.Applications.Runtime
+{
+    /// <summary>
+    /// Marks the add-in's start-up class; the number orders several of them.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class StartupObjectAttribute : Attribute
+    {
+        public StartupObjectAttribute(int number)
+        {
+            Number = number;
+        }
+
+        public int Number { get; private set; }
+    }
+}
