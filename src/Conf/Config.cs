@@ -28,7 +28,7 @@ namespace Rain.Conf
         /// </summary>
         private static readonly string[] PRODUCT_NAMES = new string[]
         {
-            "Rain Classroom", "Thunder", "Cloud", "Global", "Hetang", "Changjiang", "Huanghe", "Wind", "Banana",
+            "Standard", "Thunder", "Cloud", "Global", "Hetang", "Changjiang", "Huanghe", "Wind", "Banana",
             "AliCloudDev", "HetangEKS", "ChangjiangEKS", "HuangheEKS", "GuangcaiEKS", "Guangcai",
             "Calrevex Weike", "Guangzhou HWS", "Yudou",
         };

@@ -1,0 +1,99 @@
+// The short host example: it does PowerPoint's part for the add-in. It creates the PowerPoint
+// stand-in with one open presentation, the VSTO factory and the add-in, runs the VSTO start-up
+// order, creates the ribbon, and shows a window with the ribbon's buttons (a click raises the
+// control's Click) and the active presentation's slides and shapes as text.
+using System;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Microsoft.Office.Tools;
+using Microsoft.Office.Tools.Ribbon;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+static class Program
+{
+    class Services : IServiceProvider
+    {
+        public PowerPoint.Application App;
+        public object GetService(Type type) => type == typeof(PowerPoint.Application) ? App : null;
+    }
+
+    [STAThread]
+    static void Main()
+    {
+        var app = new PowerPoint.Application();
+        var pres = app.Presentations.Add();
+        pres.Slides.AddSlide(1, pres.SlideMaster.CustomLayouts[1]);
+
+        IEntryPoint addIn = new Rain.ThisAddIn(new Factory(), new Services { App = app });
+        addIn.Initialize();
+        addIn.InitializeDataBindings();
+        RibbonBase[] ribbons = addIn.CreateRibbonObjects();
+        Try("Startup", addIn.FinishInitialization);
+        foreach (var ribbon in ribbons) Try("Load", ribbon.PerformLoad);
+
+        var text = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = false };
+        var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+        var form = new Form { Text = "PowerPoint (host example)", Width = 1100, Height = 700 };
+        form.Controls.Add(text);
+        form.Controls.Add(buttons);
+        Action refresh = () => text.Text = Describe(app);
+        foreach (var group in ribbons.SelectMany(r => r.Tabs).SelectMany(t => t.Groups))
+        {
+            var box = new FlowLayoutPanel { AutoSize = true, BorderStyle = BorderStyle.FixedSingle };
+            box.Controls.Add(new Label { Text = group.Label, AutoSize = true });
+            foreach (var control in group.Items) AddButton(box, control, refresh);
+            buttons.Controls.Add(box);
+        }
+        refresh();
+        form.FormClosed += (s, e) =>
+        {
+            foreach (var ribbon in ribbons) Try("Close", ribbon.PerformClose);
+            Try("Shutdown", addIn.OnShutdown);
+        };
+        Application.Run(form);
+    }
+
+    static void AddButton(Control box, RibbonControl control, Action refresh)
+    {
+        if (!control.Visible) return;
+        Action click = control is RibbonButton b ? b.PerformClick : control is RibbonSplitButton s ? s.PerformClick : (Action)null;
+        if (click != null)
+        {
+            var button = new Button { Text = control.Label, AutoSize = true, Enabled = control.Enabled };
+            button.Click += (o, e) =>
+            {
+                Try(control.Name, click);
+                refresh();
+            };
+            box.Controls.Add(button);
+        }
+        var items = control is RibbonSplitButton sp ? sp.Items : control is RibbonMenu m ? m.Items : null;
+        if (items != null) foreach (var item in items) AddButton(box, item, refresh);
+    }
+
+    // Office reports an add-in's failing event handler and goes on; so does this host.
+    static void Try(string what, Action action)
+    {
+        try { action(); } catch (Exception ex) { Console.Error.WriteLine(what + ": " + ex.GetType().Name + ": " + ex.Message); }
+    }
+
+    static string Describe(PowerPoint.Application app)
+    {
+        var sb = new StringBuilder();
+        foreach (PowerPoint.Presentation pres in app.Presentations)
+        {
+            sb.AppendLine("Presentation " + pres.Name);
+            foreach (PowerPoint.Slide slide in pres.Slides)
+            {
+                sb.AppendLine($"  Slide {slide.SlideIndex} (id {slide.SlideID})");
+                foreach (PowerPoint.Shape shape in slide.Shapes)
+                {
+                    string t = shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue ? shape.TextFrame.TextRange.Text : "";
+                    sb.AppendLine($"    {shape.Name} [{shape.Left:0},{shape.Top:0} {shape.Width:0}x{shape.Height:0}] {t.Replace("\r", " / ")}");
+                }
+            }
+        }
+        return sb.ToString().Replace("\n", Environment.NewLine);
+    }
+}
