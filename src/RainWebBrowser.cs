@@ -13,14 +13,12 @@ namespace Rain
         public string Url { get; private set; }
         public string Frame { get; private set; }
         public int StatusCode { get; private set; }
-        public bool Cancel { get; set; }
 
-        public WebBrowserNavigateErrorEventArgs(string url, string frame, int statusCode, bool cancel)
+        public WebBrowserNavigateErrorEventArgs(string url, string frame, int statusCode)
         {
             Url = url;
             Frame = frame;
             StatusCode = statusCode;
-            Cancel = cancel;
         }
 
         public override string ToString()
@@ -96,9 +94,7 @@ namespace Rain
 
             public void NavigateError(object pDisp, ref object url, ref object frame, ref object statusCode, ref bool cancel)
             {
-                var e = new WebBrowserNavigateErrorEventArgs(url as string, frame as string, statusCode is int ? (int)statusCode : 0, cancel);
-                _browser.OnNavigateError(e);
-                cancel = e.Cancel;
+                _browser.OnNavigateError(new WebBrowserNavigateErrorEventArgs(url as string, frame as string, statusCode is int ? (int)statusCode : 0));
             }
         }
 

@@ -12,8 +12,6 @@ namespace Rain
     /// </summary>
     public class RainWebView : WebView2
     {
-        private string _documentText = "";
-
         public bool? InitSucceeded { get; private set; }
 
         public RainWebView()
@@ -25,10 +23,7 @@ namespace Rain
         /// <summary>
         /// HTML of the page as it was when its last navigation completed.
         /// </summary>
-        public string DocumentText
-        {
-            get { return _documentText; }
-        }
+        public string DocumentText { get; private set; } = "";
 
         public void Navigate(string url)
         {
@@ -70,11 +65,11 @@ namespace Rain
             {
                 // The script result is JSON, here a JSON string.
                 string json = await this.CoreWebView2.ExecuteScriptAsync("document.documentElement.outerHTML");
-                _documentText = JsonConvert.DeserializeObject<string>(json) ?? "";
+                DocumentText = JsonConvert.DeserializeObject<string>(json) ?? "";
             }
             catch
             {
-                _documentText = "";
+                DocumentText = "";
             }
         }
     }

@@ -24,7 +24,7 @@ namespace Rain
                 return;
             }
             ShapesAISideBox box;
-            if (!s_boxes.TryGetValue(pres, out box) || box == null)
+            if (!s_boxes.TryGetValue(pres, out box))
             {
                 box = new ShapesAISideBox(Globals.ThisAddIn.Application.ActiveWindow, pres);
                 s_boxes[pres] = box;
@@ -35,7 +35,7 @@ namespace Rain
         public static void Hide(Presentation pres)
         {
             ShapesAISideBox box;
-            if (pres != null && s_boxes.TryGetValue(pres, out box) && box != null)
+            if (pres != null && s_boxes.TryGetValue(pres, out box))
             {
                 box.CollapseWindow();
             }
@@ -47,39 +47,23 @@ namespace Rain
             if (pres != null && s_boxes.TryGetValue(pres, out box))
             {
                 s_boxes.Remove(pres);
-                if (box != null)
-                {
-                    box.Close();
-                }
+                box.Close();
             }
         }
     }
 
-    internal class ShapesAISideBox : ButtonStripWindow
+    internal class ShapesAISideBox : ShapeButtonStrip
     {
         private readonly Presentation _pres;
 
-        private readonly ImageButton _aiBtn;
-
         public ShapesAISideBox(DocumentWindow parentWnd, Presentation pres)
+            : base(parentWnd)
         {
             _pres = pres;
-            _parentWnd = parentWnd;
-            try
-            {
-                _hParentWnd = new IntPtr(parentWnd.HWND);
-                new System.Windows.Interop.WindowInteropHelper(this).Owner = _hParentWnd;
-            }
-            catch { }
-            this.ShowInTaskbar = false;
-            this.WindowStyle = WindowStyle.None;
-            this.ResizeMode = ResizeMode.NoResize;
-            this.SizeToContent = SizeToContent.WidthAndHeight;
-
-            _aiBtn = new ImageButton();
-            _aiBtn.Text = RainData.Properties.Resources.String_AI_TITLE_PREPASSISTANT;
-            _aiBtn.Click += this.AIBtn_Click;
-            this.panel.Children.Add(_aiBtn);
+            ImageButton aiBtn = new ImageButton();
+            aiBtn.Text = RainData.Properties.Resources.String_AI_TITLE_PREPASSISTANT;
+            aiBtn.Click += this.AIBtn_Click;
+            this.panel.Children.Add(aiBtn);
         }
 
         private void AIBtn_Click(object sender, RoutedEventArgs e)
@@ -93,29 +77,7 @@ namespace Rain
 
         public void ShowWindow(ShapeRange shapeRange)
         {
-            _shape = null;
-            _shapeRange = shapeRange;
-            if (this.Visibility != Visibility.Visible)
-            {
-                Show();
-            }
-            if (!Relocate())
-            {
-                Hide();
-            }
-            if (_parentWnd != null)
-            {
-                _parentWnd.Activate();
-            }
-        }
-
-        public void CollapseWindow()
-        {
-            if (IsLoaded && Visibility == Visibility.Visible)
-            {
-                Hide();
-            }
-            _shapeRange = null;
+            ShowBeside(null, shapeRange);
         }
     }
 

@@ -138,17 +138,6 @@ namespace Rain
             }
             _audioBackgroundPicturePaths.Clear();
 
-            foreach (var item in _toolkitBackgroundPicturePaths)
-            {
-                try
-                {
-                    if (!string.IsNullOrEmpty(item.Value) && File.Exists(item.Value))
-                        File.Delete(item.Value);
-                }
-                catch { }
-            }
-            _toolkitBackgroundPicturePaths.Clear();
-
             if (Conf.Config.IS_DEBUG)
 			{
 				if (_logsTimer != null) _logsTimer.Change(-1, -1);

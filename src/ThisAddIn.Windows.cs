@@ -13,11 +13,15 @@ namespace Rain
     /// </summary>
     internal class MessageWindow : Window
     {
-        private readonly TextBlock _text = new TextBlock();
+        protected readonly TextBlock _text = new TextBlock();
 
         private readonly Button _button = new Button();
 
-        private readonly DispatcherTimer _closeTimer = new DispatcherTimer();
+        protected readonly StackPanel _panel = new StackPanel { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(48) };
+
+        protected readonly DispatcherTimer _closeTimer = new DispatcherTimer();
+
+        protected int _secondsLeft;
 
         public event Action<object> Clicked;
 
@@ -37,15 +41,12 @@ namespace Rain
             _button.Padding = new Thickness(24, 6, 24, 6);
             _button.HorizontalAlignment = HorizontalAlignment.Center;
             _button.Click += (sender, e) => Clicked?.Invoke(this);
-            var panel = new StackPanel { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(48) };
-            panel.Children.Add(_text);
-            panel.Children.Add(_button);
-            this.Content = panel;
+            _panel.Children.Add(_text);
+            _panel.Children.Add(_button);
+            this.Content = _panel;
             _closeTimer.Interval = TimeSpan.FromSeconds(1);
             _closeTimer.Tick += CloseTimer_Tick;
         }
-
-        private int _secondsLeft;
 
         /// <summary>
         /// Shows msg; the button carries btnText (the close text when empty) and is shown only
@@ -53,25 +54,37 @@ namespace Rain
         /// </summary>
         public void SetMessage(string msg, string btnText, bool showOK, int closeCountDown)
         {
+            ShowMessage(msg, string.IsNullOrEmpty(btnText) ? RainData.Properties.Resources.String_GENERAL_CLOSE : btnText, showOK, closeCountDown);
+            Activate();
+        }
+
+        protected void ShowMessage(string msg, string btnText, bool showButton, int countDown)
+        {
             _closeTimer.Stop();
             _text.Text = msg;
-            _button.Content = string.IsNullOrEmpty(btnText) ? RainData.Properties.Resources.String_GENERAL_CLOSE : btnText;
-            _button.Visibility = showOK ? Visibility.Visible : Visibility.Collapsed;
+            _button.Content = btnText;
+            _button.Visibility = showButton ? Visibility.Visible : Visibility.Collapsed;
+            _secondsLeft = countDown;
+            UpdateCountDown();
             if (this.Visibility != Visibility.Visible)
             {
                 Show();
             }
-            Activate();
-            if (closeCountDown > 0)
+            if (countDown > 0)
             {
-                _secondsLeft = closeCountDown;
                 _closeTimer.Start();
             }
+        }
+
+        // The network message shows the seconds left on its close button.
+        protected virtual void UpdateCountDown()
+        {
         }
 
         private void CloseTimer_Tick(object sender, EventArgs e)
         {
             _secondsLeft--;
+            UpdateCountDown();
             if (_secondsLeft <= 0)
             {
                 _closeTimer.Stop();
@@ -85,83 +98,30 @@ namespace Rain
     /// reconnects on it) and a close text that hides the window, with an optional count-down in
     /// seconds after which it hides itself.
     /// </summary>
-    internal class MessageNetWindow : Window
+    internal class MessageNetWindow : MessageWindow
     {
-        private readonly TextBlock _text = new TextBlock();
-
-        private readonly Button _button = new Button();
-
         private readonly Button _closeButton = new Button();
-
-        private readonly DispatcherTimer _closeTimer = new DispatcherTimer();
 
         private string _closeText;
 
-        private int _secondsLeft;
-
-        public event Action<object> Clicked;
-
         public MessageNetWindow()
         {
-            this.WindowStyle = WindowStyle.None;
-            this.ResizeMode = ResizeMode.NoResize;
-            this.ShowInTaskbar = false;
-            this.Topmost = true;
-            this.AllowsTransparency = true;
-            this.Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(0xb0, 0, 0, 0));
-            _text.Foreground = System.Windows.Media.Brushes.White;
             _text.FontSize = 20;
-            _text.TextWrapping = TextWrapping.Wrap;
-            _text.HorizontalAlignment = HorizontalAlignment.Center;
-            _button.Margin = new Thickness(0, 24, 0, 0);
-            _button.Padding = new Thickness(24, 6, 24, 6);
-            _button.HorizontalAlignment = HorizontalAlignment.Center;
-            _button.Click += (sender, e) => Clicked?.Invoke(this);
             _closeButton.Margin = new Thickness(0, 12, 0, 0);
             _closeButton.HorizontalAlignment = HorizontalAlignment.Center;
             _closeButton.Click += (sender, e) => { _closeTimer.Stop(); Hide(); };
-            var panel = new StackPanel { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(48) };
-            panel.Children.Add(_text);
-            panel.Children.Add(_button);
-            panel.Children.Add(_closeButton);
-            this.Content = panel;
-            _closeTimer.Interval = TimeSpan.FromSeconds(1);
-            _closeTimer.Tick += CloseTimer_Tick;
+            _panel.Children.Add(_closeButton);
         }
 
         public void SetMessage(string msg, string btnTxt, string closeText, int secCount)
         {
-            _closeTimer.Stop();
-            _text.Text = msg;
-            _button.Content = btnTxt;
-            _button.Visibility = string.IsNullOrEmpty(btnTxt) ? Visibility.Collapsed : Visibility.Visible;
             _closeText = string.IsNullOrEmpty(closeText) ? RainData.Properties.Resources.String_GENERAL_CLOSE : closeText;
-            _secondsLeft = secCount;
-            UpdateCloseText();
-            if (this.Visibility != Visibility.Visible)
-            {
-                Show();
-            }
-            if (secCount > 0)
-            {
-                _closeTimer.Start();
-            }
+            ShowMessage(msg, btnTxt, !string.IsNullOrEmpty(btnTxt), secCount);
         }
 
-        private void UpdateCloseText()
+        protected override void UpdateCountDown()
         {
             _closeButton.Content = _secondsLeft > 0 ? string.Format("{0} ({1})", _closeText, _secondsLeft) : _closeText;
-        }
-
-        private void CloseTimer_Tick(object sender, EventArgs e)
-        {
-            _secondsLeft--;
-            UpdateCloseText();
-            if (_secondsLeft <= 0)
-            {
-                _closeTimer.Stop();
-                Hide();
-            }
         }
     }
 
@@ -198,11 +158,30 @@ namespace Rain
     /// Asked when the last presentation closes during a lesson: Yes ends the lesson, No keeps it,
     /// and Cancel (only offered where the host can still cancel the close) keeps the deck open.
     /// </summary>
-    internal class EndClassForm : WinForms.Form
+    internal class EndClassForm : PromptForm
     {
         public EndClassForm(bool canCancel)
+            : base(RainData.Properties.Resources.String_GENERAL_PROMPT, RainData.Properties.Resources.String_ENDCLASS_PROMPT)
         {
-            this.Text = RainData.Properties.Resources.String_GENERAL_PROMPT;
+            this.AcceptButton = AddButton(RainData.Properties.Resources.String_ENDCLASS_ENDBTN, WinForms.DialogResult.Yes);
+            AddButton(RainData.Properties.Resources.String_ENDCLASS_KEEPBTN, WinForms.DialogResult.No);
+            if (canCancel)
+            {
+                this.CancelButton = AddButton(RainData.Properties.Resources.String_GENERAL_CANCEL, WinForms.DialogResult.Cancel);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A small fixed dialog: a prompt over a row of buttons.
+    /// </summary>
+    internal class PromptForm : WinForms.Form
+    {
+        private readonly WinForms.FlowLayoutPanel _buttons = new WinForms.FlowLayoutPanel { FlowDirection = WinForms.FlowDirection.LeftToRight, AutoSize = true };
+
+        protected PromptForm(string title, string prompt)
+        {
+            this.Text = title;
             this.FormBorderStyle = WinForms.FormBorderStyle.FixedDialog;
             this.StartPosition = WinForms.FormStartPosition.CenterScreen;
             this.MinimizeBox = false;
@@ -211,24 +190,17 @@ namespace Rain
             this.AutoSize = true;
             this.AutoSizeMode = WinForms.AutoSizeMode.GrowAndShrink;
             this.Padding = new WinForms.Padding(16);
-
             var layout = new WinForms.FlowLayoutPanel { FlowDirection = WinForms.FlowDirection.TopDown, AutoSize = true };
-            var label = new WinForms.Label { Text = RainData.Properties.Resources.String_ENDCLASS_PROMPT, AutoSize = true, MaximumSize = new System.Drawing.Size(360, 0), Margin = new WinForms.Padding(0, 0, 0, 16) };
-            var buttons = new WinForms.FlowLayoutPanel { FlowDirection = WinForms.FlowDirection.LeftToRight, AutoSize = true };
-            var endBtn = new WinForms.Button { Text = RainData.Properties.Resources.String_ENDCLASS_ENDBTN, DialogResult = WinForms.DialogResult.Yes, AutoSize = true };
-            var keepBtn = new WinForms.Button { Text = RainData.Properties.Resources.String_ENDCLASS_KEEPBTN, DialogResult = WinForms.DialogResult.No, AutoSize = true };
-            buttons.Controls.Add(endBtn);
-            buttons.Controls.Add(keepBtn);
-            if (canCancel)
-            {
-                var cancelBtn = new WinForms.Button { Text = RainData.Properties.Resources.String_GENERAL_CANCEL, DialogResult = WinForms.DialogResult.Cancel, AutoSize = true };
-                buttons.Controls.Add(cancelBtn);
-                this.CancelButton = cancelBtn;
-            }
-            layout.Controls.Add(label);
-            layout.Controls.Add(buttons);
+            layout.Controls.Add(new WinForms.Label { Text = prompt, AutoSize = true, MaximumSize = new System.Drawing.Size(360, 0), Margin = new WinForms.Padding(0, 0, 0, 16) });
+            layout.Controls.Add(_buttons);
             this.Controls.Add(layout);
-            this.AcceptButton = endBtn;
+        }
+
+        protected WinForms.Button AddButton(string text, WinForms.DialogResult result)
+        {
+            var button = new WinForms.Button { Text = text, DialogResult = result, AutoSize = true };
+            _buttons.Controls.Add(button);
+            return button;
         }
     }
 
@@ -262,18 +234,13 @@ namespace Rain
             _logs.AppendText(logText);
         }
     }
-}
 
-namespace Rain
-{
     /// <summary>
     /// The add-in's own window over the slide show, with numbered pages; page 3 is the danmaku
     /// page, where dc sends the comments across the window.
     /// </summary>
     internal class NTWin : Window
     {
-        public const int DanmakuPage = 3;
-
         public Microsoft.Office.Interop.PowerPoint.SlideShowWindow SlideShowWnd { get; set; }
 
         public int ActivePageIndex { get; private set; } = -1;
@@ -293,20 +260,19 @@ namespace Rain
         }
 
         /// <summary>
-        /// Shows the page; the danmaku page shows the canvas. A non-negative slideIndex is the
-        /// slide the page belongs to.
+        /// Shows the page; the danmaku page (3) shows the canvas.
         /// </summary>
         public void ShowWin(int pageIndex, int slideIndex)
         {
             ActivePageIndex = pageIndex;
-            dc.Visibility = pageIndex == DanmakuPage ? Visibility.Visible : Visibility.Collapsed;
+            dc.Visibility = pageIndex == 3 ? Visibility.Visible : Visibility.Collapsed;
             dc.Clear();
         }
     }
 
     /// <summary>
     /// Comments sent over the slides: each one flies from the right edge to the left in its own
-    /// line, or, without animation, stays a few seconds at the top.
+    /// line.
     /// </summary>
     internal class DanmakuCanvas : Canvas
     {
@@ -336,19 +302,9 @@ namespace Rain
             int lines = Math.Max(1, (int)(this.ActualHeight / 2 / lineHeight));
             SetTop(block, (_line++ % lines) * lineHeight);
             this.Children.Add(block);
-            if (animate)
-            {
-                var fly = new System.Windows.Media.Animation.DoubleAnimation(this.ActualWidth, -block.DesiredSize.Width, TimeSpan.FromSeconds(8));
-                fly.Completed += (sender, e) => this.Children.Remove(block);
-                block.BeginAnimation(LeftProperty, fly);
-            }
-            else
-            {
-                SetLeft(block, (this.ActualWidth - block.DesiredSize.Width) / 2);
-                var timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(3) };
-                timer.Tick += (sender, e) => { timer.Stop(); this.Children.Remove(block); };
-                timer.Start();
-            }
+            var fly = new System.Windows.Media.Animation.DoubleAnimation(this.ActualWidth, -block.DesiredSize.Width, TimeSpan.FromSeconds(8));
+            fly.Completed += (sender, e) => this.Children.Remove(block);
+            block.BeginAnimation(LeftProperty, fly);
         }
     }
 
@@ -356,15 +312,13 @@ namespace Rain
     /// Sign-in by a phone paired over Bluetooth: the companion program does the pairing; the form
     /// waits until the sign-in arrives (SetLoginSuccess) or the user cancels.
     /// </summary>
-    internal class BluetoothLoginForm : WinForms.Form
+    internal class BluetoothLoginForm : PromptForm
     {
         /// <summary>
         /// The user signed in over Bluetooth, with the avatar bytes when the user has one.
         /// </summary>
         internal class BluetoothUser
         {
-            public string UserId { get; set; }
-
             public byte[] UserHead { get; set; }
         }
 
@@ -375,23 +329,10 @@ namespace Rain
         public BluetoothUser CurrentUser { get; private set; }
 
         public BluetoothLoginForm(bool isSwitch)
+            : base(RainData.Properties.Resources.String_LOGIN_FORM_TEXT, RainData.Properties.Resources.String_LOGIN_TIPS_RAINCLASSROOMCONNECTING)
         {
             _isSwitch = isSwitch;
-            this.Text = RainData.Properties.Resources.String_LOGIN_FORM_TEXT;
-            this.FormBorderStyle = WinForms.FormBorderStyle.FixedDialog;
-            this.StartPosition = WinForms.FormStartPosition.CenterScreen;
-            this.MinimizeBox = false;
-            this.MaximizeBox = false;
-            this.ShowInTaskbar = false;
-            this.AutoSize = true;
-            this.AutoSizeMode = WinForms.AutoSizeMode.GrowAndShrink;
-            this.Padding = new WinForms.Padding(16);
-            var layout = new WinForms.FlowLayoutPanel { FlowDirection = WinForms.FlowDirection.TopDown, AutoSize = true };
-            layout.Controls.Add(new WinForms.Label { Text = RainData.Properties.Resources.String_LOGIN_TIPS_RAINCLASSROOMCONNECTING, AutoSize = true, MaximumSize = new System.Drawing.Size(360, 0), Margin = new WinForms.Padding(0, 0, 0, 16) });
-            var cancelBtn = new WinForms.Button { Text = RainData.Properties.Resources.String_GENERAL_CANCEL, DialogResult = WinForms.DialogResult.Cancel, AutoSize = true };
-            layout.Controls.Add(cancelBtn);
-            this.Controls.Add(layout);
-            this.CancelButton = cancelBtn;
+            this.CancelButton = AddButton(RainData.Properties.Resources.String_GENERAL_CANCEL, WinForms.DialogResult.Cancel);
             this.Shown += BluetoothLoginForm_Shown;
         }
 
@@ -413,7 +354,7 @@ namespace Rain
                 }
             }
             catch { }
-            CurrentUser = new BluetoothUser { UserId = userId, UserHead = userHead };
+            CurrentUser = new BluetoothUser { UserHead = userHead };
             if (this.IsHandleCreated)
             {
                 this.BeginInvoke(new Action(() =>

@@ -298,17 +298,6 @@ namespace Rain
             public string token { get; set; }
             public string prefix { get; set; }
             public string cdn_host { get; set; }
-
-            public QiniuToken()
-            {
-            }
-
-            public QiniuToken(QiniuToken other)
-            {
-                token = other.token;
-                prefix = other.prefix;
-                cdn_host = other.cdn_host;
-            }
         }
 
         /// <summary>

@@ -32,14 +32,6 @@ namespace Rain
             return Request("GET", path, cookie, token, null, timeout, retryTimes, retryInterval, requestHost, false);
         }
 
-        /// <summary>
-        /// POST without the session cookie.
-        /// </summary>
-        public static CallRet PostJSON(string path, object data, int timeout = DEFAULT_TIMEOUT)
-        {
-            return Request("POST", path, null, null, data, timeout, 0, 0, null, false);
-        }
-
         public static CallRet PostJSON(string path, string cookie, object data, int timeout = DEFAULT_TIMEOUT, int retryTimes = 0, int retryInterval = 0, System.Windows.Forms.IWin32Window owner = null, string requestHost = null)
         {
             return Request("POST", path, cookie, null, data, timeout, retryTimes, retryInterval, requestHost, false);

@@ -41,15 +41,10 @@ namespace Rain.Conf
             "http://127.0.0.1:5380",
         };
 
-        private static int _configIndex = 0;
         /// <summary>
         /// 当前使用的配置索引。
         /// </summary>
-        public static int CONFIG_INDEX
-        {
-            get { return _configIndex; }
-            set { _configIndex = value; }
-        }
+        public static int CONFIG_INDEX { get; set; }
 
         private static int[] _configIndexes = null;
         /// <summary>

@@ -68,10 +68,6 @@ namespace Rain.Data
         /// </summary>
         public List<UserOnLesson> User_On_Lessons { get; set; } = new List<UserOnLesson>();
 
-        public RainUserBase()
-        {
-        }
-
         public virtual void update(string json)
         {
             JsonConvert.PopulateObject(json, this);

@@ -25,12 +25,6 @@ namespace Rain.Lesson
         public string Title { get; set; }
 
         /// <summary>
-        /// 演示文稿副本上传后的地址
-        /// </summary>
-        [JsonProperty(NullValueHandling = NullValueHandling.Ignore, PropertyName = "saveAsURL")]
-        public string SaveAsURL { get; set; }
-
-        /// <summary>
         /// 导出文件的临时目录
         /// </summary>
         [JsonIgnore]

@@ -23,14 +23,12 @@ namespace Rain.Messager
     /// </summary>
     public class RainMessager
     {
-        public const string DefaultUrl = "ws://127.0.0.1:5381/";
-
         // Between two connection attempts, and between heartbeats while nothing else is sent.
         private const int RetryInterval = 2000;
 
         private const int HeartBeatInterval = 30000;
 
-        private readonly Uri _uri;
+        private readonly Uri _uri = new Uri("ws://127.0.0.1:5381/");
 
         private readonly object _sendLock = new object();
 
@@ -57,12 +55,6 @@ namespace Rain.Messager
         /// </summary>
         public event Action<JObject> MessageReceived;
 
-        public RainMessager(string url = DefaultUrl)
-        {
-            _uri = new Uri(url);
-            RainUsers = new Dictionary<string, RainUser>();
-        }
-
         public bool ConnectionThreadIsAlive
         {
             get { return _connThread != null && _connThread.IsAlive; }
@@ -76,26 +68,12 @@ namespace Rain.Messager
 
         public bool IsConnected
         {
-            get
-            {
-                ClientWebSocket ws = _ws;
-                return ws != null && ws.State == WebSocketState.Open;
-            }
+            get { return _ws?.State == WebSocketState.Open; }
         }
 
         public bool IsNetworkOK
         {
-            get
-            {
-                try
-                {
-                    return NetworkInterface.GetIsNetworkAvailable();
-                }
-                catch
-                {
-                    return true;
-                }
-            }
+            get { return NetworkInterface.GetIsNetworkAvailable(); }
         }
 
         /// <summary>
@@ -107,7 +85,7 @@ namespace Rain.Messager
         /// <summary>
         /// The users signed in through the companion program, by user id.
         /// </summary>
-        public Dictionary<string, RainUser> RainUsers { get; private set; }
+        public Dictionary<string, RainUser> RainUsers { get; private set; } = new Dictionary<string, RainUser>();
 
         /// <summary>
         /// Starts the connection thread, which connects and keeps reconnecting until
@@ -139,15 +117,11 @@ namespace Rain.Messager
         /// </summary>
         public void Reconnect()
         {
-            ClientWebSocket ws = _ws;
-            if (ws != null && ws.State == WebSocketState.Open)
+            try
             {
-                try
-                {
-                    ws.Abort();
-                }
-                catch { }
+                _ws?.Abort();
             }
+            catch { }
             _retrySignal.Set();
             if (!ConnectionThreadIsAlive)
             {
@@ -178,25 +152,11 @@ namespace Rain.Messager
         }
 
         /// <summary>
-        /// Ends the connection thread. Graceful waits (up to a second) for the queued messages and
-        /// closes the socket with the close handshake; otherwise it is dropped at once.
+        /// Ends the connection thread. Graceful closes the socket with the close handshake;
+        /// otherwise it is dropped at once.
         /// </summary>
-        public void CloseConnection(bool graceful = false)
+        public void CloseConnection(bool graceful)
         {
-            if (graceful)
-            {
-                for (int i = 0; i < 10 && IsConnected; i++)
-                {
-                    lock (_queue)
-                    {
-                        if (_queue.Count == 0)
-                        {
-                            break;
-                        }
-                    }
-                    Thread.Sleep(100);
-                }
-            }
             _closing = true;
             ClientWebSocket ws = _ws;
             if (ws != null)
@@ -444,14 +404,7 @@ namespace Rain.Messager
             {
                 ConnectedServer = (bool?)msg["connected"] ?? false;
             }
-            try
-            {
-                MessageReceived?.Invoke(msg);
-            }
-            catch (Exception ex)
-            {
-                Log("Handle message " + cmd + " Failed. " + ex.ToString(), LogLevel.Error);
-            }
+            MessageReceived?.Invoke(msg);
         }
 
         /// <summary>

@@ -38,17 +38,11 @@ namespace Rain.PPTalk
         public List<Bound> Bounds { get; set; }
 
         /// <summary>
-        /// 两个链接指向同一目标即相等；显示文本和区域不参与比较
+        /// 比较与<see cref="Hyperlink16.Equals(Hyperlink16)"/>相同：指向同一目标即相等
         /// </summary>
         public override bool Equals(object obj)
         {
-            Hyperlink other = obj as Hyperlink;
-            if (other == null)
-                return false;
-            return Address == other.Address &&
-                SlideId == other.SlideId &&
-                SlideIndex == other.SlideIndex &&
-                SlideDes == other.SlideDes;
+            return obj is Hyperlink && new Hyperlink16(this).Equals(new Hyperlink16((Hyperlink)obj));
         }
 
         public override int GetHashCode()

@@ -4,7 +4,6 @@ using System.Linq;
 using AngleSharp;
 using AngleSharp.Dom;
 using AngleSharp.Html.Dom;
-using AngleSharp.Html.Parser;
 
 namespace Rain.PaperGenerateTool
 {

@@ -30,12 +30,7 @@ namespace Rain
         /// </summary>
         public static string GetExePath()
         {
-            string dir = RegistryHelpers.GetInstallPath() ?? RainUtils.Utils.GetAssemblyPath();
-            if (string.IsNullOrEmpty(dir))
-            {
-                return null;
-            }
-            string path = Path.Combine(dir, EXEPROCESSNAME + ".exe");
+            string path = Path.Combine(RegistryHelpers.GetInstallPath() ?? RainUtils.Utils.GetAssemblyPath(), EXEPROCESSNAME + ".exe");
             return File.Exists(path) ? path : null;
         }
     }

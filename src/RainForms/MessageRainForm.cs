@@ -5,14 +5,14 @@ namespace Rain
 {
     /// <summary>
     /// The add-in's own message box: a message, a smaller tips line under it, and OK and/or
-    /// Cancel.
+    /// Cancel. The base of ManualStartForm and MessageRainFormSmall.
     /// </summary>
     public class MessageRainForm : RainForms.ShadowForm
     {
-        private Label MessageLabel;
-        private Label TipsLabel;
-        private Button OKButton;
-        private Button CancelBtn;
+        protected Label MessageLabel;
+        protected Label TipsLabel;
+        protected Button OKButton;
+        protected Button CancelBtn;
 
         public MessageRainForm(string message, string tips, bool showCancel, bool showOK)
         {
@@ -20,13 +20,18 @@ namespace Rain
             MessageLabel.Text = message;
             TipsLabel.Text = tips;
             TipsLabel.Visible = !string.IsNullOrEmpty(tips);
+            ShowBtns(showCancel, showOK);
+            SkinMobile = true;
+        }
+
+        /// <summary>
+        /// Cancel takes OK's place when OK is hidden.
+        /// </summary>
+        public void ShowBtns(bool showCancel, bool showOK)
+        {
             CancelBtn.Visible = showCancel;
             OKButton.Visible = showOK;
-            if (!showOK)
-            {
-                CancelBtn.Left = OKButton.Left;
-            }
-            SkinMobile = true;
+            CancelBtn.Left = showOK ? OKButton.Right + 10 : OKButton.Left;
         }
 
         /// <summary>

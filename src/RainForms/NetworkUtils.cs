@@ -13,14 +13,9 @@ namespace Rain
         /// </summary>
         public static bool CheckInternet()
         {
-            string host = Rain.Conf.Config.SERVER_HOST;
-            if (string.IsNullOrEmpty(host))
-            {
-                return false;
-            }
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(host);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Rain.Conf.Config.SERVER_HOST);
                 request.Method = "HEAD";
                 request.Timeout = CHECKTIMEOUT;
                 using (request.GetResponse())

@@ -48,7 +48,6 @@ namespace RainForms
         /// </summary>
         public void Show(Control control)
         {
-            Size = _content.Size;
             Show(control, new Point(0, control.Height));
         }
 

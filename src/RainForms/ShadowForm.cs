@@ -31,15 +31,10 @@ namespace RainForms
             get { return _skinMobile; }
             set
             {
-                if (_skinMobile == value) return;
                 _skinMobile = value;
                 if (_skinMobile)
                 {
                     HookDrag(this);
-                }
-                else
-                {
-                    UnhookDrag(this);
                 }
             }
         }
@@ -69,9 +64,6 @@ namespace RainForms
         {
             if (c == this || c is Label || c is PictureBox || c is Panel)
             {
-                c.MouseDown -= Drag_MouseDown;
-                c.MouseMove -= Drag_MouseMove;
-                c.MouseUp -= Drag_MouseUp;
                 c.MouseDown += Drag_MouseDown;
                 c.MouseMove += Drag_MouseMove;
                 c.MouseUp += Drag_MouseUp;
@@ -82,17 +74,6 @@ namespace RainForms
                 {
                     HookDrag(child);
                 }
-            }
-        }
-
-        private void UnhookDrag(Control c)
-        {
-            c.MouseDown -= Drag_MouseDown;
-            c.MouseMove -= Drag_MouseMove;
-            c.MouseUp -= Drag_MouseUp;
-            foreach (Control child in c.Controls)
-            {
-                UnhookDrag(child);
             }
         }
 

@@ -20,16 +20,12 @@ namespace RainUtils
         }
 
         /// <summary>
-        /// 名称拆成基本名与序号："课件 (2)" 为 ("课件", 2)，没有序号时序号为 0。
+        /// 名称去掉序号后的基本名："课件 (2)" 为 "课件"。
         /// </summary>
         public static NameString CalcNameString(string name)
         {
             Match m = Regex.Match(name, @"^(.*) \((\d+)\)$");
-            if (m.Success)
-            {
-                return new NameString { Base = m.Groups[1].Value, Index = int.Parse(m.Groups[2].Value) };
-            }
-            return new NameString { Base = name, Index = 0 };
+            return new NameString { Base = m.Success ? m.Groups[1].Value : name };
         }
 
         /// <summary>
@@ -57,7 +53,6 @@ namespace RainUtils
         public class NameString
         {
             public string Base { get; set; }
-            public int Index { get; set; }
         }
     }
 }

@@ -38,11 +38,8 @@ namespace RainUtils
         public enum SWP : uint
         {
             NOSIZE = 0x0001,
-            NOMOVE = 0x0002,
             NOZORDER = 0x0004,
             NOACTIVATE = 0x0010,
-            SHOWWINDOW = 0x0040,
-            ASYNCWINDOWPOS = 0x4000,
         }
 
         private const int LOGPIXELSX = 88;
@@ -51,7 +48,6 @@ namespace RainUtils
         private const int DESKTOPVERTRES = 117;
         private const int HORZRES = 8;
         private const int VERTRES = 10;
-        private const uint MONITOR_DEFAULTTONEAREST = 2;
 
         [DllImport("user32.dll")]
         private static extern IntPtr GetForegroundWindow();
@@ -67,10 +63,6 @@ namespace RainUtils
         private static extern bool GetWindowRect(IntPtr hWnd, out Rect lpRect);
         [DllImport("user32.dll")]
         private static extern bool ClientToScreen(IntPtr hWnd, ref Point lpPoint);
-        [DllImport("user32.dll")]
-        private static extern IntPtr MonitorFromWindow(IntPtr hwnd, uint dwFlags);
-        [DllImport("user32.dll")]
-        private static extern bool GetMonitorInfo(IntPtr hMonitor, ref MONITORINFO lpmi);
         [DllImport("user32.dll")]
         private static extern IntPtr GetDC(IntPtr hWnd);
         [DllImport("user32.dll")]
@@ -133,30 +125,24 @@ namespace RainUtils
         {
             try
             {
-                Rect r;
-                if (GetClientRect(hWnd, out r))
-                {
-                    rect = r;
-                    return true;
-                }
+                return GetClientRect(hWnd, out rect);
             }
-            catch { }
-            return false;
+            catch
+            {
+                return false;
+            }
         }
 
         public static bool GetWindowRectSafe(IntPtr hWnd, ref Rect rect)
         {
             try
             {
-                Rect r;
-                if (GetWindowRect(hWnd, out r))
-                {
-                    rect = r;
-                    return true;
-                }
+                return GetWindowRect(hWnd, out rect);
             }
-            catch { }
-            return false;
+            catch
+            {
+                return false;
+            }
         }
 
         /// <summary>
@@ -191,16 +177,6 @@ namespace RainUtils
         /// </summary>
         public static Rectangle GetScreenBounds(IntPtr hWnd)
         {
-            try
-            {
-                MONITORINFO mi = new MONITORINFO();
-                mi.cbSize = Marshal.SizeOf(typeof(MONITORINFO));
-                if (GetMonitorInfo(MonitorFromWindow(hWnd, MONITOR_DEFAULTTONEAREST), ref mi))
-                {
-                    return Rectangle.FromLTRB(mi.rcMonitor.Left, mi.rcMonitor.Top, mi.rcMonitor.Right, mi.rcMonitor.Bottom);
-                }
-            }
-            catch { }
             return System.Windows.Forms.Screen.FromHandle(hWnd).Bounds;
         }
 

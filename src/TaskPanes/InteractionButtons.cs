@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows;
 using Microsoft.Office.Interop.PowerPoint;
 using Rain.Controls.ButtonStripBox;
@@ -10,55 +9,23 @@ namespace Rain.AIAssistant
     /// Button strip beside a selected interaction shape. Its button opens the interaction in the
     /// AI assistant window to edit it.
     /// </summary>
-    public class InteractionButtons : ButtonStripWindow
+    public class InteractionButtons : ShapeButtonStrip
     {
-        [DllImport("user32.dll")]
-        private static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
-
         private readonly ImageButton editBtn = new ImageButton();
         private Presentation _pres;
 
         public InteractionButtons(DocumentWindow wnd)
+            : base(wnd)
         {
-            _parentWnd = wnd;
-            _hParentWnd = new IntPtr(wnd.HWND);
             editBtn.Click += EditBtn_Click;
             panel.Children.Add(editBtn);
-            Loaded += (sender, e) =>
-            {
-                SetParent(_hWnd, _hParentWnd);
-                editBtn.Text = RainData.Properties.Resources.edititem;
-            };
+            Loaded += (sender, e) => editBtn.Text = RainData.Properties.Resources.edititem;
         }
 
         public void ShowWindow(InteractionType interType, Shape shape, Presentation pres)
         {
             _pres = pres;
-            if (Visibility != Visibility.Visible)
-            {
-                Show();
-            }
-            _shape = shape;
-            if (!Relocate())
-            {
-                Hide();
-            }
-            if (_parentWnd != null)
-            {
-                _parentWnd.Activate();
-            }
-        }
-
-        /// <summary>
-        /// Hides the strip and drops its shape.
-        /// </summary>
-        public void CollapseWindow()
-        {
-            if (IsLoaded && Visibility == Visibility.Visible)
-            {
-                Hide();
-            }
-            _shape = null;
+            ShowBeside(shape, null);
         }
 
         private void EditBtn_Click(object sender, RoutedEventArgs e)

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows;
 using Microsoft.Office.Interop.PowerPoint;
 using Rain.Controls.ButtonStripBox;
@@ -10,11 +9,8 @@ namespace Rain.Video
     /// Button strip beside a selected video shape. Its button previews the video: a MOOC video in
     /// the video preview pane, an AI resource video in the companion program.
     /// </summary>
-    public class MOOCVideoButtons : ButtonStripWindow
+    public class MOOCVideoButtons : ShapeButtonStrip
     {
-        [DllImport("user32.dll")]
-        private static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
-
         private readonly ImageButton previewBtn = new ImageButton();
         private string _videoID;
         private string _envId;
@@ -22,16 +18,11 @@ namespace Rain.Video
         private string _resourceId;
 
         public MOOCVideoButtons(DocumentWindow wnd)
+            : base(wnd)
         {
-            _parentWnd = wnd;
-            _hParentWnd = new IntPtr(wnd.HWND);
             previewBtn.Click += PreviewBtn_Click;
             panel.Children.Add(previewBtn);
-            Loaded += (sender, e) =>
-            {
-                SetParent(_hWnd, _hParentWnd);
-                ApplyResources();
-            };
+            Loaded += (sender, e) => ApplyResources();
         }
 
         private void ApplyResources()
@@ -51,7 +42,7 @@ namespace Rain.Video
         {
             _videoID = videoID;
             _envId = null;
-            ShowBeside(shape);
+            ShowBeside(shape, null);
         }
 
         /// <summary>
@@ -63,36 +54,7 @@ namespace Rain.Video
             _envId = envId;
             _mediaType = mediaType;
             _resourceId = resourceId;
-            ShowBeside(shape);
-        }
-
-        private void ShowBeside(Shape shape)
-        {
-            if (Visibility != Visibility.Visible)
-            {
-                Show();
-            }
-            _shape = shape;
-            if (!Relocate())
-            {
-                Hide();
-            }
-            if (_parentWnd != null)
-            {
-                _parentWnd.Activate();
-            }
-        }
-
-        /// <summary>
-        /// Hides the strip and drops its shape.
-        /// </summary>
-        public void CollapseWindow()
-        {
-            if (IsLoaded && Visibility == Visibility.Visible)
-            {
-                Hide();
-            }
-            _shape = null;
+            ShowBeside(shape, null);
         }
 
         private void PreviewBtn_Click(object sender, RoutedEventArgs e)

@@ -1,35 +1,15 @@
-using System;
-using System.Windows.Forms;
-
 namespace Rain.Video
 {
     /// <summary>
     /// Task pane with the MOOC video library page. A video chosen there opens in the video
     /// preview, ready to be inserted.
     /// </summary>
-    public class VideoChooser : UserControl
+    public class VideoChooser : LibraryPane
     {
-        private readonly RainWebControl web = new RainWebControl(false);
-        private bool loaded;
-
         public VideoChooser()
+            : base("/v2/web/repository/videolib")
         {
-            web.Dock = DockStyle.Fill;
             web.Navigating += Web_Navigating;
-            Controls.Add(web);
-        }
-
-        /// <summary>
-        /// Opens the library page; with stay, a page already open is kept as it is.
-        /// </summary>
-        public void LoadPage(bool stay)
-        {
-            if (stay && loaded)
-            {
-                return;
-            }
-            web.LoadPage(WebLinks.LoginLink("/v2/web/repository/videolib"));
-            loaded = true;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Rain
 {
@@ -17,6 +18,36 @@ namespace Rain
                 throw ex;
             }
             return string.Format(Conf.Config.PPT_LINKS, Globals.ThisAddIn.ActiveUser.UserIdInt.ToString(), Uri.EscapeDataString(pass).Replace("%20", "+"), "5.7", ResourcesManager.CurrentUsedCultureName, path);
+        }
+    }
+
+    /// <summary>
+    /// Task pane with a library page of the web site.
+    /// </summary>
+    public class LibraryPane : UserControl
+    {
+        protected readonly RainWebControl web = new RainWebControl(false);
+        private readonly string _path;
+        private bool loaded;
+
+        public LibraryPane(string path)
+        {
+            _path = path;
+            web.Dock = DockStyle.Fill;
+            Controls.Add(web);
+        }
+
+        /// <summary>
+        /// Opens the library page; with stay, a page already open is kept as it is.
+        /// </summary>
+        public void LoadPage(bool stay)
+        {
+            if (stay && loaded)
+            {
+                return;
+            }
+            web.LoadPage(WebLinks.LoginLink(_path));
+            loaded = true;
         }
     }
 }

@@ -6,9 +6,6 @@ using Stubs.Cloud;
 
 namespace Aliyun.OSS.Common
 {
-    /// <summary>
-    /// Client options.
-    /// </summary>
     public class ClientConfiguration
     {
         public SignatureVersion SignatureVersion { get; set; } = SignatureVersion.V1;
@@ -25,9 +22,6 @@ namespace Aliyun.OSS
 {
     using Aliyun.OSS.Common;
 
-    /// <summary>
-    /// Object storage client for one endpoint.
-    /// </summary>
     public class OssClient
     {
         private readonly string _folder;

@@ -1,5 +1,5 @@
-// Shared by the cloud-storage stand-ins in this folder (Aliyun OSS, Tencent COS, Qiniu): where an
-// object is stored on this machine. Not part of any real library.
+// Shared by the cloud-storage stand-ins in this folder (Aliyun OSS, Tencent COS): where an object
+// is stored on this machine. Not part of any real library.
 using System;
 using System.IO;
 using System.Linq;

@@ -12,32 +12,25 @@ using Stubs.Cloud;
 namespace COSXML
 {
     /// <summary>
-    /// Client options, made with <see cref="Builder"/>.
+    /// Client options, made with <see cref="Builder"/>; only the region matters to this stand-in.
     /// </summary>
     public class CosXmlConfig
     {
-        public int ConnectionTimeoutMs { get; private set; }
-        public int ReadWriteTimeoutMs { get; private set; }
-        public string Appid { get; private set; }
         public string Region { get; private set; }
-        public bool IsHttps { get; private set; }
 
         public class Builder
         {
             private readonly CosXmlConfig _config = new CosXmlConfig();
 
-            public Builder SetConnectionTimeoutMs(int ms) { _config.ConnectionTimeoutMs = ms; return this; }
-            public Builder SetReadWriteTimeoutMs(int ms) { _config.ReadWriteTimeoutMs = ms; return this; }
-            public Builder SetAppid(string appid) { _config.Appid = appid; return this; }
+            public Builder SetConnectionTimeoutMs(int ms) { return this; }
+            public Builder SetReadWriteTimeoutMs(int ms) { return this; }
+            public Builder SetAppid(string appid) { return this; }
             public Builder SetRegion(string region) { _config.Region = region; return this; }
-            public Builder IsHttps(bool isHttps) { _config.IsHttps = isHttps; return this; }
+            public Builder IsHttps(bool isHttps) { return this; }
             public CosXmlConfig Build() { return _config; }
         }
     }
 
-    /// <summary>
-    /// Object storage client for the configured region.
-    /// </summary>
     public class CosXmlServer
     {
         private readonly string _folder;
@@ -72,14 +65,8 @@ namespace COSXML
 
 namespace COSXML.Auth
 {
-    /// <summary>
-    /// Gives the credentials that sign a request.
-    /// </summary>
     public abstract class QCloudCredentialProvider
     {
-        /// <summary>
-        /// The credentials can no longer be used.
-        /// </summary>
         public abstract bool IsExpired();
     }
 
@@ -140,9 +127,6 @@ namespace COSXML.Model.Object
         public int httpCode;
         public string httpMessage;
 
-        /// <summary>
-        /// The key the object was stored under.
-        /// </summary>
         public string Key { get; internal set; }
 
         public bool IsSuccessful()

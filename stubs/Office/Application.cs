@@ -1,6 +1,6 @@
 // Stand-in for Office core's object model (Microsoft.Office.Core): not the real library.
-// What the host application exposes through Office core: COM add-ins, language settings and the
-// command bars' update event.
+// What the host application exposes through Office core: COM add-ins (the model loads none),
+// language settings and the command bars' update event.
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -30,13 +30,8 @@ namespace Microsoft.Office.Core
 
     public class COMAddIn
     {
-        internal COMAddIn(string progId)
-        {
-            ProgId = progId;
-        }
-
         public string ProgId { get; }
-        public bool Connect { get; set; }
+        public bool Connect { get; }
     }
 
     public class LanguageSettings

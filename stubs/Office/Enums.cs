@@ -117,10 +117,7 @@ namespace Microsoft.Office.Core
 
     public enum MsoCTPDockPosition
     {
-        msoCTPDockPositionLeft = 0,
-        msoCTPDockPositionTop = 1,
         msoCTPDockPositionRight = 2,
-        msoCTPDockPositionBottom = 3,
         msoCTPDockPositionFloating = 4
     }
 
@@ -201,7 +198,6 @@ namespace Microsoft.Office.Core
 
     public enum RibbonControlSize
     {
-        RibbonControlSizeRegular = 0,
         RibbonControlSizeLarge = 1
     }
 }

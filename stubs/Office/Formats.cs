@@ -11,7 +11,7 @@ namespace Microsoft.Office.Core
         private readonly Func<MsoColorType> _type;
         private int _rgb;
 
-        public ColorFormat() { }
+        internal ColorFormat() { }
 
         internal ColorFormat(Func<int> get, Action<int> set, Func<MsoColorType> type = null)
         {
@@ -28,15 +28,15 @@ namespace Microsoft.Office.Core
         }
 
         public MsoColorType Type => _type != null ? _type() : MsoColorType.msoColorTypeRGB;
-        public float Brightness { get; set; }
-        public float TintAndShade { get; set; }
+        public float Brightness { get; }
+        public float TintAndShade { get; }
     }
 
     public class FillFormat
     {
-        public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;
-        public ColorFormat ForeColor { get; } = new ColorFormat { RGB = 0xFFFFFF };
-        public ColorFormat BackColor { get; } = new ColorFormat { RGB = 0xFFFFFF };
+        public MsoTriState Visible { get; }
+        public ColorFormat ForeColor { get; }
+        public ColorFormat BackColor { get; }
         public MsoFillType Type => MsoFillType.msoFillSolid;
         public int GradientColorType => 0;
         public int GradientStyle => 0;
@@ -49,14 +49,14 @@ namespace Microsoft.Office.Core
 
     public class ShadowFormat
     {
-        public int Type { get; set; }
-        public MsoTriState Visible { get; set; } = MsoTriState.msoFalse;
-        public float Size { get; set; }
-        public MsoShadowStyle Style { get; set; } = MsoShadowStyle.msoShadowStyleMixed;
-        public float Blur { get; set; }
-        public float OffsetX { get; set; }
-        public float OffsetY { get; set; }
-        public float Transparency { get; set; }
+        public int Type { get; }
+        public MsoTriState Visible { get; } = MsoTriState.msoFalse;
+        public float Size { get; }
+        public MsoShadowStyle Style { get; } = MsoShadowStyle.msoShadowStyleMixed;
+        public float Blur { get; }
+        public float OffsetX { get; }
+        public float OffsetY { get; }
+        public float Transparency { get; }
         public ColorFormat ForeColor { get; } = new ColorFormat();
         public MsoTriState Obscured => MsoTriState.msoFalse;
         public MsoTriState RotateWithShape => MsoTriState.msoFalse;
@@ -64,8 +64,8 @@ namespace Microsoft.Office.Core
 
     public class GlowFormat
     {
-        public float Radius { get; set; }
-        public float Transparency { get; set; }
+        public float Radius { get; }
+        public float Transparency { get; }
         public ColorFormat Color { get; private set; } = new ColorFormat();
 
         internal GlowFormat Clone()
@@ -78,19 +78,16 @@ namespace Microsoft.Office.Core
 
     public class ReflectionFormat
     {
-        public MsoReflectionType Type { get; set; } = MsoReflectionType.msoReflectionTypeNone;
-        public float Transparency { get; set; }
-        public float Offset { get; set; }
-        public float Size { get; set; }
-        public float Blur { get; set; }
-
-        internal ReflectionFormat Clone() => (ReflectionFormat)MemberwiseClone();
+        public MsoReflectionType Type { get; } = MsoReflectionType.msoReflectionTypeNone;
+        public float Transparency { get; }
+        public float Offset { get; }
+        public float Size { get; }
+        public float Blur { get; }
     }
 
     public class SoftEdgeFormat
     {
-        public float Radius { get; set; }
-        public int Type { get; set; }
-
+        public float Radius { get; }
+        public int Type { get; }
     }
 }

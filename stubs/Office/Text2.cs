@@ -49,11 +49,7 @@ namespace Microsoft.Office.Core
             public TextRange2 this[int Start = -1, int Length = -1] => new TextRange2(_pick(Start, Length));
         }
 
-        public string Text
-        {
-            get => Range.Text;
-            set => Range.Text = value;
-        }
+        public string Text => Range.Text;
 
         public int Length => Range.Length;
         public int Count => Range.Count;
@@ -105,16 +101,8 @@ namespace Microsoft.Office.Core
         public float BaselineOffset => First.BaselineOffset;
         public MsoTriState Subscript => Tri(First.BaselineOffset < 0);
         public MsoTriState Superscript => Tri(First.BaselineOffset > 0);
-        public MsoTriState StrikeThrough
-        {
-            get => Tri(First.Strike);
-            set => Set(c => c.Strike = value == MsoTriState.msoTrue);
-        }
-        public MsoTriState DoubleStrikeThrough
-        {
-            get => Tri(First.DoubleStrike);
-            set => Set(c => c.DoubleStrike = value == MsoTriState.msoTrue);
-        }
+        public MsoTriState StrikeThrough => MsoTriState.msoFalse;
+        public MsoTriState DoubleStrikeThrough => MsoTriState.msoFalse;
         public int Caps => 0;
         public MsoTriState Embeddable => MsoTriState.msoTrue;
         public MsoTriState Embedded => MsoTriState.msoFalse;

@@ -78,8 +78,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (WindowState == PpWindowState.ppWindowMinimized) WindowState = PpWindowState.ppWindowNormal;
         }
 
-        // ---- windows and selection ----
-
         internal void AddWindow(DocumentWindow wnd)
         {
             WindowList.Add(wnd);
@@ -171,27 +169,13 @@ namespace Microsoft.Office.Interop.PowerPoint
             CommandBars.RaiseOnUpdate();
         }
 
-        // ---- presentations ----
+        internal void OnNewPresentation(Presentation pres) => NewPresentation?.Invoke(pres);
 
-        internal void OnNewPresentation(Presentation pres)
-        {
-            NewPresentation?.Invoke(pres);
-        }
+        internal void OnAfterNewPresentation(Presentation pres) => AfterNewPresentation?.Invoke(pres);
 
-        internal void OnAfterNewPresentation(Presentation pres)
-        {
-            AfterNewPresentation?.Invoke(pres);
-        }
+        internal void OnPresentationOpen(Presentation pres) => PresentationOpen?.Invoke(pres);
 
-        internal void OnPresentationOpen(Presentation pres)
-        {
-            PresentationOpen?.Invoke(pres);
-        }
-
-        internal void OnAfterPresentationOpen(Presentation pres)
-        {
-            AfterPresentationOpen?.Invoke(pres);
-        }
+        internal void OnAfterPresentationOpen(Presentation pres) => AfterPresentationOpen?.Invoke(pres);
 
         /// <summary>PresentationBeforeClose (a handler may cancel), then PresentationClose; true when it may close.</summary>
         internal bool OnPresentationClosing(Presentation pres)
@@ -203,38 +187,19 @@ namespace Microsoft.Office.Interop.PowerPoint
             return true;
         }
 
-        internal void OnAfterShapeSizeChange(Shape shape)
-        {
-            AfterShapeSizeChange?.Invoke(shape);
-        }
+        internal void OnAfterShapeSizeChange(Shape shape) => AfterShapeSizeChange?.Invoke(shape);
 
-        // ---- slide show ----
+        internal void OnSlideShowBegin(SlideShowWindow wnd) => SlideShowBegin?.Invoke(wnd);
 
-        internal void OnSlideShowBegin(SlideShowWindow wnd)
-        {
-            SlideShowBegin?.Invoke(wnd);
-        }
+        internal void OnSlideShowNextSlide(SlideShowWindow wnd) => SlideShowNextSlide?.Invoke(wnd);
 
-        internal void OnSlideShowNextSlide(SlideShowWindow wnd)
-        {
-            SlideShowNextSlide?.Invoke(wnd);
-        }
+        internal void OnSlideShowNextClick(SlideShowWindow wnd, Effect effect) => SlideShowNextClick?.Invoke(wnd, effect);
 
-        internal void OnSlideShowNextClick(SlideShowWindow wnd, Effect effect)
-        {
-            SlideShowNextClick?.Invoke(wnd, effect);
-        }
-
-        internal void OnSlideShowEnd(SlideShowWindow wnd)
-        {
-            SlideShowEnd?.Invoke(wnd.Presentation);
-        }
+        internal void OnSlideShowEnd(SlideShowWindow wnd) => SlideShowEnd?.Invoke(wnd.Presentation);
     }
 
     public class ProtectedViewWindow
     {
-        internal ProtectedViewWindow() { }
-
         public MsoTriState Active => MsoTriState.msoFalse;
     }
 }

@@ -1,362 +1,260 @@
 // Stand-in for PowerPoint's object model (Microsoft.Office.Interop.PowerPoint): not the real library.
 // The chart object model, as far as the add-in's shape-describing code reads it. The model never
-// creates charts (Shape.HasChart is always msoFalse, Shape.Chart throws), so these only hold values.
+// creates charts (Shape.HasChart is always msoFalse, Shape.Chart throws), so these are only types.
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
     public class Chart
     {
-        internal Chart() { }
+        public string AlternativeText { get; }
+        public ChartGroup Area3DGroup { get; }
+        public bool AutoScaling { get; }
+        public Walls BackWall { get; }
+        public ChartGroup Bar3DGroup { get; }
+        public int BarShape { get; }
+        public int CategoryLabelLevel { get; }
+        public ChartArea ChartArea { get; }
+        public object ChartColor { get; }
+        public object ChartData { get; }
+        public object ChartStyle { get; }
+        public ChartTitle ChartTitle { get; }
+        public int ChartType { get; }
+        public ChartGroup Column3DGroup { get; }
+        public Corners Corners { get; }
+        public object DataTable { get; }
+        public int DepthPercent { get; }
+        public int DisplayBlanksAs { get; }
+        public int Elevation { get; }
+        public Floor Floor { get; }
+        public ChartFormat Format { get; }
+        public int GapDepth { get; }
+        public bool HasDataTable { get; }
+        public bool HasHiddenContent { get; }
+        public bool HasLegend { get; }
+        public bool HasPivotFields { get; }
+        public bool HasTitle { get; }
+        public int HeightPercent { get; }
+        public Legend Legend { get; }
+        public ChartGroup Line3DGroup { get; }
+        public string Name { get; }
+        public int Perspective { get; }
+        public ChartGroup Pie3DGroup { get; }
+        public PlotArea PlotArea { get; }
+        public int PlotBy { get; }
+        public bool PlotVisibleOnly { get; }
+        public object RightAngleAxes { get; }
+        public object Rotation { get; }
+        public int SeriesNameLevel { get; }
+        public Shapes Shapes { get; }
+        public bool ShowAllFieldButtons { get; }
+        public bool ShowAxisFieldButtons { get; }
+        public bool ShowDataLabelsOverMaximum { get; }
+        public bool ShowLegendFieldButtons { get; }
+        public bool ShowReportFilterFieldButtons { get; }
+        public bool ShowValueFieldButtons { get; }
+        public Walls SideWall { get; }
+        public int Subtype { get; }
+        public ChartGroup SurfaceGroup { get; }
+        public string Title { get; }
+        public int Type { get; }
+        public Walls Walls { get; }
+    }
 
-        public string AlternativeText { get; internal set; }
-        public ChartGroup Area3DGroup { get; internal set; }
-        public bool AutoScaling { get; internal set; }
-        public Walls BackWall { get; internal set; }
-        public ChartGroup Bar3DGroup { get; internal set; }
-        public int BarShape { get; internal set; }
-        public int CategoryLabelLevel { get; internal set; }
-        public ChartArea ChartArea { get; internal set; }
-        public object ChartColor { get; internal set; }
-        public object ChartData { get; internal set; }
-        public object ChartStyle { get; internal set; }
-        public ChartTitle ChartTitle { get; internal set; }
-        public int ChartType { get; internal set; }
-        public ChartGroup Column3DGroup { get; internal set; }
-        public Corners Corners { get; internal set; }
-        public object DataTable { get; internal set; }
-        public int DepthPercent { get; internal set; }
-        public int DisplayBlanksAs { get; internal set; }
-        public int Elevation { get; internal set; }
-        public Floor Floor { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public int GapDepth { get; internal set; }
-        public bool HasDataTable { get; internal set; }
-        public bool HasHiddenContent { get; internal set; }
-        public bool HasLegend { get; internal set; }
-        public bool HasPivotFields { get; internal set; }
-        public bool HasTitle { get; internal set; }
-        public int HeightPercent { get; internal set; }
-        public Legend Legend { get; internal set; }
-        public ChartGroup Line3DGroup { get; internal set; }
-        public string Name { get; internal set; }
-        public int Perspective { get; internal set; }
-        public ChartGroup Pie3DGroup { get; internal set; }
-        public PlotArea PlotArea { get; internal set; }
-        public int PlotBy { get; internal set; }
-        public bool PlotVisibleOnly { get; internal set; }
-        public object RightAngleAxes { get; internal set; }
-        public object Rotation { get; internal set; }
-        public int SeriesNameLevel { get; internal set; }
-        public Shapes Shapes { get; internal set; }
-        public bool ShowAllFieldButtons { get; internal set; }
-        public bool ShowAxisFieldButtons { get; internal set; }
-        public bool ShowDataLabelsOverMaximum { get; internal set; }
-        public bool ShowLegendFieldButtons { get; internal set; }
-        public bool ShowReportFilterFieldButtons { get; internal set; }
-        public bool ShowValueFieldButtons { get; internal set; }
-        public Walls SideWall { get; internal set; }
-        public int Subtype { get; internal set; }
-        public ChartGroup SurfaceGroup { get; internal set; }
-        public string Title { get; internal set; }
-        public int Type { get; internal set; }
-        public Walls Walls { get; internal set; }
+    /// <summary>What the chart's parts have in common.</summary>
+    public class ChartItem
+    {
+        public ChartBorder Border { get; }
+        public ChartFormat Format { get; }
+        public string Name { get; }
+    }
+
+    public class ChartFilledItem : ChartItem
+    {
+        public ChartFillFormat Fill { get; }
+        public Interior Interior { get; }
+    }
+
+    public class ChartBoxItem : ChartFilledItem
+    {
+        public double Height { get; }
+        public double Left { get; }
+        public double Top { get; }
+        public double Width { get; }
     }
 
     public class Corners
     {
-        internal Corners() { }
-
-        public string Name { get; internal set; }
+        public string Name { get; }
     }
 
-    public class ChartArea
+    public class ChartArea : ChartBoxItem
     {
-        internal ChartArea() { }
-
-        public object AutoScaleFont { get; internal set; }
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFont Font { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public double Height { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public double Left { get; internal set; }
-        public string Name { get; internal set; }
-        public bool Shadow { get; internal set; }
-        public double Top { get; internal set; }
-        public double Width { get; internal set; }
+        public object AutoScaleFont { get; }
+        public ChartFont Font { get; }
+        public bool Shadow { get; }
     }
 
-    public class ChartTitle
+    public class ChartTitle : ChartBoxItem
     {
-        internal ChartTitle() { }
-
-        public object AutoScaleFont { get; internal set; }
-        public ChartBorder Border { get; internal set; }
-        public string Caption { get; internal set; }
-        public object Characters { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFont Font { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public string Formula { get; internal set; }
-        public string FormulaLocal { get; internal set; }
-        public string FormulaR1C1 { get; internal set; }
-        public string FormulaR1C1Local { get; internal set; }
-        public double Height { get; internal set; }
-        public object HorizontalAlignment { get; internal set; }
-        public bool IncludeInLayout { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public double Left { get; internal set; }
-        public string Name { get; internal set; }
-        public object Orientation { get; internal set; }
-        public int Position { get; internal set; }
-        public int ReadingOrder { get; internal set; }
-        public bool Shadow { get; internal set; }
-        public string Text { get; internal set; }
-        public double Top { get; internal set; }
-        public object VerticalAlignment { get; internal set; }
-        public double Width { get; internal set; }
+        public object AutoScaleFont { get; }
+        public string Caption { get; }
+        public object Characters { get; }
+        public ChartFont Font { get; }
+        public string Formula { get; }
+        public string FormulaLocal { get; }
+        public string FormulaR1C1 { get; }
+        public string FormulaR1C1Local { get; }
+        public object HorizontalAlignment { get; }
+        public bool IncludeInLayout { get; }
+        public object Orientation { get; }
+        public int Position { get; }
+        public int ReadingOrder { get; }
+        public bool Shadow { get; }
+        public string Text { get; }
+        public object VerticalAlignment { get; }
     }
 
     public class ChartGroup
     {
-        internal ChartGroup() { }
-
-        public int AxisGroup { get; internal set; }
-        public int BubbleScale { get; internal set; }
-        public int DoughnutHoleSize { get; internal set; }
-        public DownBars DownBars { get; internal set; }
-        public DropLines DropLines { get; internal set; }
-        public int FirstSliceAngle { get; internal set; }
-        public int GapWidth { get; internal set; }
-        public bool Has3DShading { get; internal set; }
-        public bool HasDropLines { get; internal set; }
-        public bool HasHiLoLines { get; internal set; }
-        public bool HasRadarAxisLabels { get; internal set; }
-        public bool HasSeriesLines { get; internal set; }
-        public bool HasUpDownBars { get; internal set; }
-        public HiLoLines HiLoLines { get; internal set; }
-        public int Index { get; internal set; }
-        public int Overlap { get; internal set; }
-        public TickLabels RadarAxisLabels { get; internal set; }
-        public int SecondPlotSize { get; internal set; }
-        public SeriesLines SeriesLines { get; internal set; }
-        public bool ShowNegativeBubbles { get; internal set; }
-        public int SizeRepresents { get; internal set; }
-        public int SplitType { get; internal set; }
-        public object SplitValue { get; internal set; }
-        public int Subtype { get; internal set; }
-        public int Type { get; internal set; }
-        public UpBars UpBars { get; internal set; }
-        public bool VaryByCategories { get; internal set; }
+        public int AxisGroup { get; }
+        public int BubbleScale { get; }
+        public int DoughnutHoleSize { get; }
+        public DownBars DownBars { get; }
+        public DropLines DropLines { get; }
+        public int FirstSliceAngle { get; }
+        public int GapWidth { get; }
+        public bool Has3DShading { get; }
+        public bool HasDropLines { get; }
+        public bool HasHiLoLines { get; }
+        public bool HasRadarAxisLabels { get; }
+        public bool HasSeriesLines { get; }
+        public bool HasUpDownBars { get; }
+        public HiLoLines HiLoLines { get; }
+        public int Index { get; }
+        public int Overlap { get; }
+        public TickLabels RadarAxisLabels { get; }
+        public int SecondPlotSize { get; }
+        public SeriesLines SeriesLines { get; }
+        public bool ShowNegativeBubbles { get; }
+        public int SizeRepresents { get; }
+        public int SplitType { get; }
+        public object SplitValue { get; }
+        public int Subtype { get; }
+        public int Type { get; }
+        public UpBars UpBars { get; }
+        public bool VaryByCategories { get; }
     }
 
     public class ChartFormat
     {
-        internal ChartFormat() { }
-
-        public MsoAutoShapeType AutoShapeType { get; internal set; }
-        public Microsoft.Office.Core.FillFormat Fill { get; internal set; }
-        public GlowFormat Glow { get; internal set; }
-        public LineFormat Line { get; internal set; }
-        public Microsoft.Office.Core.ShadowFormat Shadow { get; internal set; }
-        public SoftEdgeFormat SoftEdge { get; internal set; }
-        public Microsoft.Office.Core.TextFrame2 TextFrame2 { get; internal set; }
-        public ThreeDFormat ThreeD { get; internal set; }
+        public MsoAutoShapeType AutoShapeType { get; }
+        public Microsoft.Office.Core.FillFormat Fill { get; }
+        public GlowFormat Glow { get; }
+        public LineFormat Line { get; }
+        public Microsoft.Office.Core.ShadowFormat Shadow { get; }
+        public SoftEdgeFormat SoftEdge { get; }
+        public Microsoft.Office.Core.TextFrame2 TextFrame2 { get; }
+        public ThreeDFormat ThreeD { get; }
     }
 
     public class ChartFillFormat
     {
-        internal ChartFillFormat() { }
-
-        public ChartColorFormat BackColor { get; internal set; }
-        public ChartColorFormat ForeColor { get; internal set; }
-        public int GradientColorType { get; internal set; }
-        public int GradientStyle { get; internal set; }
-        public int GradientVariant { get; internal set; }
-        public int Pattern { get; internal set; }
-        public int PresetGradientType { get; internal set; }
-        public int PresetTexture { get; internal set; }
-        public int TextureType { get; internal set; }
-        public int Type { get; internal set; }
-        public MsoTriState Visible { get; internal set; }
+        public ChartColorFormat BackColor { get; }
+        public ChartColorFormat ForeColor { get; }
+        public int GradientColorType { get; }
+        public int GradientStyle { get; }
+        public int GradientVariant { get; }
+        public int Pattern { get; }
+        public int PresetGradientType { get; }
+        public int PresetTexture { get; }
+        public int TextureType { get; }
+        public int Type { get; }
+        public MsoTriState Visible { get; }
     }
 
     public class ChartColorFormat
     {
-        internal ChartColorFormat() { }
-
-        public int RGB { get; internal set; }
+        public int RGB { get; }
     }
 
     public class ChartBorder
     {
-        internal ChartBorder() { }
-
-        public object Color { get; internal set; }
-        public object LineStyle { get; internal set; }
-        public object Weight { get; internal set; }
+        public object Color { get; }
+        public object LineStyle { get; }
+        public object Weight { get; }
     }
 
     public class ChartFont
     {
-        internal ChartFont() { }
-
-        public object Background { get; internal set; }
-        public object Bold { get; internal set; }
-        public object Color { get; internal set; }
-        public object FontStyle { get; internal set; }
-        public object Italic { get; internal set; }
-        public object Name { get; internal set; }
-        public object OutlineFont { get; internal set; }
-        public object Shadow { get; internal set; }
-        public object Size { get; internal set; }
-        public object Strikethrough { get; internal set; }
-        public object Subscript { get; internal set; }
-        public object Superscript { get; internal set; }
-        public object Underline { get; internal set; }
+        public object Background { get; }
+        public object Bold { get; }
+        public object Color { get; }
+        public object FontStyle { get; }
+        public object Italic { get; }
+        public object Name { get; }
+        public object OutlineFont { get; }
+        public object Shadow { get; }
+        public object Size { get; }
+        public object Strikethrough { get; }
+        public object Subscript { get; }
+        public object Superscript { get; }
+        public object Underline { get; }
     }
 
-    public class Legend
+    public class Legend : ChartBoxItem
     {
-        internal Legend() { }
-
-        public object AutoScaleFont { get; internal set; }
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFont Font { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public double Height { get; internal set; }
-        public bool IncludeInLayout { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public double Left { get; internal set; }
-        public string Name { get; internal set; }
-        public int Position { get; internal set; }
-        public bool Shadow { get; internal set; }
-        public double Top { get; internal set; }
-        public double Width { get; internal set; }
+        public object AutoScaleFont { get; }
+        public ChartFont Font { get; }
+        public bool IncludeInLayout { get; }
+        public int Position { get; }
+        public bool Shadow { get; }
     }
 
-    public class PlotArea
+    public class PlotArea : ChartBoxItem
     {
-        internal PlotArea() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public double Height { get; internal set; }
-        public double InsideHeight { get; internal set; }
-        public double InsideLeft { get; internal set; }
-        public double InsideTop { get; internal set; }
-        public double InsideWidth { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public double Left { get; internal set; }
-        public string Name { get; internal set; }
-        public int Position { get; internal set; }
-        public double Top { get; internal set; }
-        public double Width { get; internal set; }
+        public double InsideHeight { get; }
+        public double InsideLeft { get; }
+        public double InsideTop { get; }
+        public double InsideWidth { get; }
+        public int Position { get; }
     }
 
-    public class Walls
+    public class Walls : ChartFilledItem
     {
-        internal Walls() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public string Name { get; internal set; }
-        public object PictureType { get; internal set; }
-        public object PictureUnit { get; internal set; }
-        public int Thickness { get; internal set; }
+        public object PictureType { get; }
+        public object PictureUnit { get; }
+        public int Thickness { get; }
     }
 
-    public class Floor
-    {
-        internal Floor() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public string Name { get; internal set; }
-    }
-
-    public class UpBars
-    {
-        internal UpBars() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public string Name { get; internal set; }
-    }
-
-    public class DownBars
-    {
-        internal DownBars() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFillFormat Fill { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public Interior Interior { get; internal set; }
-        public string Name { get; internal set; }
-    }
-
-    public class DropLines
-    {
-        internal DropLines() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public string Name { get; internal set; }
-    }
-
-    public class HiLoLines
-    {
-        internal HiLoLines() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public string Name { get; internal set; }
-    }
-
-    public class SeriesLines
-    {
-        internal SeriesLines() { }
-
-        public ChartBorder Border { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public string Name { get; internal set; }
-    }
+    public class Floor : ChartFilledItem { }
+    public class UpBars : ChartFilledItem { }
+    public class DownBars : ChartFilledItem { }
+    public class DropLines : ChartItem { }
+    public class HiLoLines : ChartItem { }
+    public class SeriesLines : ChartItem { }
 
     public class Interior
     {
-        internal Interior() { }
-
-        public object Color { get; internal set; }
-        public object InvertIfNegative { get; internal set; }
-        public object Pattern { get; internal set; }
-        public object PatternColor { get; internal set; }
+        public object Color { get; }
+        public object InvertIfNegative { get; }
+        public object Pattern { get; }
+        public object PatternColor { get; }
     }
 
     public class TickLabels
     {
-        internal TickLabels() { }
-
-        public int Alignment { get; internal set; }
-        public int Depth { get; internal set; }
-        public ChartFont Font { get; internal set; }
-        public ChartFormat Format { get; internal set; }
-        public bool MultiLevel { get; internal set; }
-        public string Name { get; internal set; }
-        public string NumberFormat { get; internal set; }
-        public bool NumberFormatLinked { get; internal set; }
-        public object NumberFormatLocal { get; internal set; }
-        public int Offset { get; internal set; }
-        public int Orientation { get; internal set; }
-        public int ReadingOrder { get; internal set; }
+        public int Alignment { get; }
+        public int Depth { get; }
+        public ChartFont Font { get; }
+        public ChartFormat Format { get; }
+        public bool MultiLevel { get; }
+        public string Name { get; }
+        public string NumberFormat { get; }
+        public bool NumberFormatLinked { get; }
+        public object NumberFormatLocal { get; }
+        public int Offset { get; }
+        public int Orientation { get; }
+        public int ReadingOrder { get; }
     }
 }

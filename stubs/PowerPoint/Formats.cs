@@ -22,7 +22,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public ColorFormat BackColor { get; private set; } = new ColorFormat { RGB = 0xFFFFFF };
         public float Transparency { get; set; }
         public MsoFillType Type { get; private set; } = MsoFillType.msoFillSolid;
-        internal string PicturePath;
 
         public int GradientColorType => 0;
         public int GradientStyle => 0;
@@ -36,14 +35,12 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             Type = MsoFillType.msoFillSolid;
             _visible = MsoTriState.msoTrue;
-            PicturePath = null;
         }
 
         /// <summary>Fills the shape with the picture in the file.</summary>
         public void UserPicture(string PictureFile)
         {
             if (!System.IO.File.Exists(PictureFile)) throw new System.IO.FileNotFoundException("Picture not found.", PictureFile);
-            PicturePath = PictureFile;
             Type = MsoFillType.msoFillPicture;
             _visible = MsoTriState.msoTrue;
         }
@@ -65,7 +62,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public float Weight { get; set; } = 0.75f;
         public MsoLineDashStyle DashStyle { get; set; } = MsoLineDashStyle.msoLineSolid;
         public MsoLineStyle Style { get; set; } = MsoLineStyle.msoLineSingle;
-        public float Transparency { get; set; }
+        public float Transparency { get; }
         public int BeginArrowheadLength => 0;
         public int BeginArrowheadStyle => 0;
         public int BeginArrowheadWidth => 0;
@@ -87,14 +84,14 @@ namespace Microsoft.Office.Interop.PowerPoint
     public class ShadowFormat
     {
         /// <summary>0 when the shape has no shadow.</summary>
-        public int Type { get; set; }
-        public MsoTriState Visible { get; set; } = MsoTriState.msoFalse;
-        public float Size { get; set; }
-        public MsoShadowStyle Style { get; set; } = MsoShadowStyle.msoShadowStyleMixed;
-        public float Blur { get; set; }
-        public float OffsetX { get; set; }
-        public float OffsetY { get; set; }
-        public float Transparency { get; set; }
+        public int Type { get; }
+        public MsoTriState Visible { get; } = MsoTriState.msoFalse;
+        public float Size { get; }
+        public MsoShadowStyle Style { get; } = MsoShadowStyle.msoShadowStyleMixed;
+        public float Blur { get; }
+        public float OffsetX { get; }
+        public float OffsetY { get; }
+        public float Transparency { get; }
         public ColorFormat ForeColor { get; private set; } = new ColorFormat();
         public MsoTriState Obscured => MsoTriState.msoFalse;
         public MsoTriState RotateWithShape => MsoTriState.msoFalse;
@@ -115,10 +112,10 @@ namespace Microsoft.Office.Interop.PowerPoint
         public float BevelTopDepth => 0;
         public float BevelTopInset => 0;
         public int BevelTopType => 0;
-        public ColorFormat ContourColor { get; } = new ColorFormat();
+        public ColorFormat ContourColor { get; }
         public float ContourWidth => 0;
         public float Depth => 0;
-        public ColorFormat ExtrusionColor { get; } = new ColorFormat();
+        public ColorFormat ExtrusionColor { get; }
         public int ExtrusionColorType => 0;
         public float LightAngle => 0;
         public MsoTriState Perspective => MsoTriState.msoFalse;
@@ -134,6 +131,5 @@ namespace Microsoft.Office.Interop.PowerPoint
         public float RotationZ => 0;
         public MsoTriState Visible => MsoTriState.msoFalse;
         public float Z => 0;
-
     }
 }

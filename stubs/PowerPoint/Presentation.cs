@@ -1,44 +1,23 @@
 // Stand-in for PowerPoint's object model (Microsoft.Office.Interop.PowerPoint): not the real library.
 // Presentations, their page setup, master, designs and layouts. Nothing is read from or written to
-// a file: Save/SaveAs/SaveCopyAs keep a copy of the model under the path, and Open gives that copy
-// back (or an empty presentation named after an unknown path).
+// a file: SaveCopyAs keeps a copy of the model under the path, and Open gives that copy back (or an
+// empty presentation named after an unknown path).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
-    public class Presentations : IEnumerable
+    public class Presentations : ModelCollection<Presentation>
     {
         private readonly Application _app;
-        internal readonly List<Presentation> List = new List<Presentation>();
         private static readonly Dictionary<string, Presentation> Kept = new Dictionary<string, Presentation>(StringComparer.OrdinalIgnoreCase);
         private int _untitled;
 
-        internal Presentations(Application app)
+        internal Presentations(Application app) : base(new List<Presentation>(), (p, n) => p.Name == n || p.FullName == n)
         {
             _app = app;
         }
-
-        public int Count => List.Count;
-
-        /// <summary>By 1-based index or by name.</summary>
-        public Presentation this[object Index]
-        {
-            get
-            {
-                if (Index is string name)
-                {
-                    return List.Find(p => p.Name == name || p.FullName == name) ?? throw new ArgumentException("No presentation named " + name);
-                }
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Presentation>(List).GetEnumerator();
 
         /// <summary>A new presentation (one master with its layouts, no slides): NewPresentation, its window (WindowActivate), then AfterNewPresentation.</summary>
         public Presentation Add(MsoTriState WithWindow = MsoTriState.msoTrue)
@@ -152,22 +131,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             Application.AddWindow(w);
         }
 
-        public void Save()
-        {
-            if (string.IsNullOrEmpty(Path)) throw new InvalidOperationException("The presentation has never been saved; use SaveAs.");
-            Presentations.Keep(FullName, this);
-            Saved = MsoTriState.msoTrue;
-        }
-
-        /// <summary>Keeps a copy under the path and takes the path as the presentation's name.</summary>
-        public void SaveAs(string FileName, PpSaveAsFileType FileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState EmbedTrueTypeFonts = MsoTriState.msoTriStateMixed)
-        {
-            string full = System.IO.Path.GetFullPath(FileName);
-            SetName(System.IO.Path.GetFileName(full), System.IO.Path.GetDirectoryName(full));
-            Presentations.Keep(full, this);
-            Saved = MsoTriState.msoTrue;
-        }
-
         /// <summary>Keeps a copy under the path; the presentation keeps its own name.</summary>
         public void SaveCopyAs(string FileName, PpSaveAsFileType FileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState EmbedTrueTypeFonts = MsoTriState.msoTriStateMixed)
         {
@@ -218,7 +181,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         private PpSlideSizeType _size = PpSlideSizeType.ppSlideSizeOnScreen;
 
         public float SlideWidth { get => _width; set => _width = value; }
-        public float SlideHeight { get => _height; set => _height = value; }
+        public float SlideHeight => _height;
 
         /// <summary>Turning the page swaps width and height.</summary>
         public MsoOrientation SlideOrientation
@@ -250,18 +213,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal PageSetup Clone() => (PageSetup)MemberwiseClone();
     }
 
-    public class Designs : IEnumerable
+    public class Designs : ModelCollection<Design>
     {
-        private readonly List<Design> _list;
-
-        internal Designs(List<Design> list)
-        {
-            _list = list;
-        }
-
-        public int Count => _list.Count;
-        public Design this[object Index] => Index is string n ? _list.Find(d => d.Name == n) : _list[Convert.ToInt32(Index) - 1];
-        public IEnumerator GetEnumerator() => new List<Design>(_list).GetEnumerator();
+        internal Designs(List<Design> list) : base(list, (d, n) => d.Name == n) { }
     }
 
     public class Design
@@ -311,30 +265,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class CustomLayouts : IEnumerable
+    public class CustomLayouts : ModelCollection<CustomLayout>
     {
         private readonly Master _master;
-        internal readonly List<CustomLayout> List = new List<CustomLayout>();
 
-        internal CustomLayouts(Master master)
+        internal CustomLayouts(Master master) : base(new List<CustomLayout>(), (l, n) => l.Name == n)
         {
             _master = master;
         }
-
-        public int Count => List.Count;
-
-        public CustomLayout this[object Index]
-        {
-            get
-            {
-                if (Index is string n) return List.Find(l => l.Name == n) ?? throw new ArgumentException("No layout named " + n);
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<CustomLayout>(List).GetEnumerator();
 
         /// <summary>A new layout at the 1-based index, with a title and a body placeholder from the master.</summary>
         public CustomLayout Add(int Index)

@@ -2,10 +2,10 @@
 // Shapes in memory: text boxes, auto shapes, pictures, media, tables, freeforms, placeholders and
 // groups, with their tags and formats. Export writes a blank picture of the asked size.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Linq;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
@@ -155,14 +155,23 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         internal RectangleF GroupBounds()
         {
-            if (Items.Count == 0) return new RectangleF(_left, _top, _width, _height);
+            return Items.Count == 0 ? new RectangleF(_left, _top, _width, _height) : Bounds(Items);
+        }
+
+        /// <summary>The smallest rectangle holding the points, or the shapes.</summary>
+        internal static RectangleF Bounds(IEnumerable<PointF> points)
+        {
             float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (Shape s in Items)
+            foreach (PointF p in points)
             {
-                l = Math.Min(l, s.Left); t = Math.Min(t, s.Top);
-                r = Math.Max(r, s.Left + s.Width); b = Math.Max(b, s.Top + s.Height);
+                l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y);
             }
             return new RectangleF(l, t, r - l, b - t);
+        }
+
+        internal static RectangleF Bounds(List<Shape> shapes)
+        {
+            return Bounds(shapes.SelectMany(s => new[] { new PointF(s.Left, s.Top), new PointF(s.Left + s.Width, s.Top + s.Height) }));
         }
 
         /// <summary>1-based place in the z-order of the slide (group items share their group's place).</summary>
@@ -193,7 +202,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public LineFormat Line { get; private set; } = new LineFormat();
         public ShadowFormat Shadow { get; private set; } = new ShadowFormat();
         public GlowFormat Glow { get; private set; } = new GlowFormat();
-        public ReflectionFormat Reflection { get; private set; } = new ReflectionFormat();
+        public ReflectionFormat Reflection { get; } = new ReflectionFormat();
         public Adjustments Adjustments { get; private set; } = new Adjustments();
         public ShapeNodes Nodes => new ShapeNodes(this);
 
@@ -288,7 +297,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             c.Line = Line.Clone();
             c.Shadow = Shadow.Clone();
             c.Glow = Glow.Clone();
-            c.Reflection = Reflection.Clone();
             c.Adjustments = Adjustments.Clone();
             c._clickLink.Address = _clickLink.Address;
             c._clickLink.SubAddress = _clickLink.SubAddress;
@@ -316,13 +324,12 @@ namespace Microsoft.Office.Interop.PowerPoint
     }
 
     /// <summary>The shapes of a slide, layout, master or notes page.</summary>
-    public class Shapes : IEnumerable
+    public class Shapes : ModelCollection<Shape>
     {
-        internal readonly List<Shape> List = new List<Shape>();
         internal readonly object Owner;
         private int _nextId = 2;
 
-        internal Shapes(object owner)
+        internal Shapes(object owner) : base(new List<Shape>(), (s, n) => s.Name == n)
         {
             Owner = owner;
         }
@@ -344,27 +351,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 return null;
             }
         }
-
-        public int Count => List.Count;
-
-        /// <summary>A shape by 1-based index or by name.</summary>
-        public Shape this[object Index]
-        {
-            get
-            {
-                if (Index is string name)
-                {
-                    Shape s = List.Find(x => x.Name == name);
-                    if (s == null) throw new ArgumentException("No shape named " + name);
-                    return s;
-                }
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Shape>(List).GetEnumerator();
 
         private Shape Add(Shape s, string kind)
         {
@@ -414,10 +400,10 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         /// <summary>A media (audio or video) object from a file.</summary>
-        public Shape AddMediaObject2(string FileName, MsoTriState LinkToFile = MsoTriState.msoFalse, MsoTriState SaveWithDocument = MsoTriState.msoTrue, float Left = 0, float Top = 0, float Width = -1, float Height = -1)
+        public Shape AddMediaObject2(string FileName, MsoTriState LinkToFile = MsoTriState.msoFalse, MsoTriState SaveWithDocument = MsoTriState.msoTrue, float Left = 0, float Top = 0)
         {
             if (!System.IO.File.Exists(FileName)) throw new System.IO.FileNotFoundException("Media not found.", FileName);
-            Shape s = new Shape(this, MsoShapeType.msoMedia, Left, Top, Width < 0 ? 320 : Width, Height < 0 ? 180 : Height);
+            Shape s = new Shape(this, MsoShapeType.msoMedia, Left, Top, 320, 180);
             s.PicturePath = FileName;
             s.Fill.Visible = MsoTriState.msoFalse;
             s.Line.Visible = MsoTriState.msoFalse;
@@ -442,12 +428,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         internal Shape AddFreeform(List<PointF> points)
         {
-            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (PointF p in points)
-            {
-                l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y);
-            }
-            Shape s = new Shape(this, MsoShapeType.msoFreeform, l, t, r - l, b - t);
+            RectangleF r = Shape.Bounds(points);
+            Shape s = new Shape(this, MsoShapeType.msoFreeform, r.Left, r.Top, r.Width, r.Height);
             s.Points = points;
             return Add(s, "Freeform");
         }
@@ -523,7 +505,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         /// <summary>Pastes the copied shapes as one picture each (a blank image file of their size).</summary>
-        public ShapeRange PasteSpecial(PpPasteDataType DataType = PpPasteDataType.ppPasteDefault, MsoTriState DisplayAsIcon = MsoTriState.msoFalse, string IconFileName = "", int IconIndex = 0, string IconLabel = "", MsoTriState Link = MsoTriState.msoFalse)
+        public ShapeRange PasteSpecial(PpPasteDataType DataType = PpPasteDataType.ppPasteDefault, MsoTriState DisplayAsIcon = MsoTriState.msoFalse)
         {
             if (DataType != PpPasteDataType.ppPastePNG || OfficeClipboard.Shapes == null) return Paste();
             List<Shape> pasted = new List<Shape>();
@@ -580,79 +562,26 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Placeholders Placeholders => new Placeholders(List.FindAll(s => s.PlaceholderFormat != null));
     }
 
-    public class Placeholders : IEnumerable
+    public class Placeholders : ModelCollection<Shape>
     {
-        private readonly List<Shape> _list;
-
-        internal Placeholders(List<Shape> list)
-        {
-            _list = list;
-        }
-
-        public int Count => _list.Count;
-        public Shape this[int Index] => _list[Index - 1];
-        public IEnumerator GetEnumerator() => _list.GetEnumerator();
+        internal Placeholders(List<Shape> list) : base(list) { }
     }
 
-    public class GroupShapes : IEnumerable
+    public class GroupShapes : ModelCollection<Shape>
     {
-        private readonly List<Shape> _list;
-
-        internal GroupShapes(List<Shape> list)
-        {
-            _list = list;
-        }
-
-        public int Count => _list.Count;
-
-        public Shape this[object Index]
-        {
-            get
-            {
-                if (Index is string name) return _list.Find(s => s.Name == name) ?? throw new ArgumentException("No shape named " + name);
-                return _list[Convert.ToInt32(Index) - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Shape>(_list).GetEnumerator();
+        internal GroupShapes(List<Shape> list) : base(list, (s, n) => s.Name == n) { }
     }
 
     /// <summary>Several shapes of one slide, worked on together.</summary>
-    public class ShapeRange : IEnumerable
+    public class ShapeRange : ModelCollection<Shape>
     {
-        internal readonly List<Shape> List;
-
-        internal ShapeRange(List<Shape> list)
-        {
-            List = list;
-        }
-
-        public int Count => List.Count;
-
-        public Shape this[object Index]
-        {
-            get
-            {
-                if (Index is string name) return List.Find(s => s.Name == name) ?? throw new ArgumentException("No shape named " + name);
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Shape>(List).GetEnumerator();
+        internal ShapeRange(List<Shape> list) : base(list, (s, n) => s.Name == n) { }
 
         private Shape First => List.Count > 0 ? List[0] : throw new InvalidOperationException("The range is empty.");
 
         private RectangleF Bounds()
         {
-            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (Shape s in List)
-            {
-                l = Math.Min(l, s.Left); t = Math.Min(t, s.Top);
-                r = Math.Max(r, s.Left + s.Width); b = Math.Max(b, s.Top + s.Height);
-            }
-            return List.Count == 0 ? RectangleF.Empty : new RectangleF(l, t, r - l, b - t);
+            return List.Count == 0 ? RectangleF.Empty : Shape.Bounds(List);
         }
 
         public float Left
@@ -667,23 +596,11 @@ namespace Microsoft.Office.Interop.PowerPoint
             set { float d = value - Top; foreach (Shape s in List) s.Top += d; }
         }
 
-        public float Width
-        {
-            get => Bounds().Width;
-            set { if (List.Count == 1) List[0].Width = value; }
-        }
+        public float Width => Bounds().Width;
 
-        public float Height
-        {
-            get => Bounds().Height;
-            set { if (List.Count == 1) List[0].Height = value; }
-        }
+        public float Height => Bounds().Height;
 
-        public string Name
-        {
-            get => First.Name;
-            set => First.Name = value;
-        }
+        public string Name => First.Name;
 
         public FillFormat Fill => First.Fill;
 
@@ -815,7 +732,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             _points.Add(new PointF(x, y));
         }
 
-        public void AddNodes(MsoSegmentType SegmentType, MsoEditingType EditingType, float X1, float Y1, float X2 = 0, float Y2 = 0, float X3 = 0, float Y3 = 0)
+        public void AddNodes(MsoSegmentType SegmentType, MsoEditingType EditingType, float X1, float Y1)
         {
             _points.Add(new PointF(X1, Y1));
         }
@@ -840,15 +757,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             if (_shape.Points == null) throw new InvalidOperationException("This shape has no nodes.");
             _shape.Points[Index - 1] = new PointF(X1, Y1);
-            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
-            foreach (PointF p in _shape.Points)
-            {
-                l = Math.Min(l, p.X); t = Math.Min(t, p.Y); r = Math.Max(r, p.X); b = Math.Max(b, p.Y);
-            }
-            _shape.Left = l;
-            _shape.Top = t;
-            _shape.Width = r - l;
-            _shape.Height = b - t;
+            RectangleF r = Shape.Bounds(_shape.Points);
+            _shape.Left = r.Left;
+            _shape.Top = r.Top;
+            _shape.Width = r.Width;
+            _shape.Height = r.Height;
         }
     }
 

@@ -2,7 +2,6 @@
 // Slides, slide ranges, notes pages, transitions and the animation timeline. Export writes a blank
 // picture of the asked size.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -10,31 +9,14 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
-    public class Slides : IEnumerable
+    public class Slides : ModelCollection<Slide>
     {
         internal readonly Presentation Presentation;
-        internal readonly List<Slide> List = new List<Slide>();
 
-        internal Slides(Presentation pres)
+        internal Slides(Presentation pres) : base(new List<Slide>(), (s, n) => s.Name == n)
         {
             Presentation = pres;
         }
-
-        public int Count => List.Count;
-
-        /// <summary>By 1-based index or by name.</summary>
-        public Slide this[object Index]
-        {
-            get
-            {
-                if (Index is string name) return List.Find(s => s.Name == name) ?? throw new ArgumentException("No slide named " + name);
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Slide>(List).GetEnumerator();
 
         /// <summary>Inserts a new slide using the layout at the 1-based index; the slides after it move up one.</summary>
         public Slide AddSlide(int Index, CustomLayout pCustomLayout)
@@ -61,13 +43,12 @@ namespace Microsoft.Office.Interop.PowerPoint
     public class Slide
     {
         internal readonly Presentation Presentation;
-        private CustomLayout _layout;
         private SlideRange _notes;
 
         internal Slide(Presentation pres, CustomLayout layout)
         {
             Presentation = pres;
-            _layout = layout;
+            CustomLayout = layout;
             SlideID = pres != null ? pres.NewSlideId() : 0;
             Name = "Slide" + SlideID;
             Shapes = new Shapes(this);
@@ -106,13 +87,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// <summary>1-based position in the presentation.</summary>
         public int SlideIndex => NotesOf != null ? NotesOf.SlideIndex : Presentation.Slides.List.IndexOf(this) + 1;
 
-        public CustomLayout CustomLayout
-        {
-            get => _layout;
-            set => _layout = value;
-        }
+        public CustomLayout CustomLayout { get; }
 
-        public Master Master => _layout.Master;
+        public Master Master => CustomLayout.Master;
 
         public MsoTriState HasNotesPage => NotesOf == null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
 
@@ -123,7 +100,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             {
                 if (_notes == null)
                 {
-                    Slide n = new Slide(null, _layout) { NotesOf = this, Name = "Notes" };
+                    Slide n = new Slide(null, CustomLayout) { NotesOf = this, Name = "Notes" };
                     n.Shapes.AddPlaceholder(PpPlaceholderType.ppPlaceholderBody, 54, 400, 432, 324);
                     _notes = new SlideRange(new List<Slide> { n });
                 }
@@ -200,29 +177,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class SlideRange : IEnumerable
+    public class SlideRange : ModelCollection<Slide>
     {
-        internal readonly List<Slide> List;
-
-        internal SlideRange(List<Slide> list)
-        {
-            List = list;
-        }
-
-        public int Count => List.Count;
-
-        public Slide this[object Index]
-        {
-            get
-            {
-                if (Index is string name) return List.Find(s => s.Name == name) ?? throw new ArgumentException("No slide named " + name);
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > List.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return List[i - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<Slide>(List).GetEnumerator();
+        internal SlideRange(List<Slide> list) : base(list, (s, n) => s.Name == n) { }
 
         private Slide First => List.Count > 0 ? List[0] : throw new InvalidOperationException("The range is empty.");
 
@@ -246,27 +203,15 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Sequences InteractiveSequences { get; } = new Sequences();
     }
 
-    public class Sequences : IEnumerable
+    public class Sequences : ModelCollection<Sequence>
     {
-        internal readonly List<Sequence> List = new List<Sequence>();
-
-        internal Sequences() { }
-
-        public int Count => List.Count;
-        public Sequence this[int Index] => List[Index - 1];
-        public IEnumerator GetEnumerator() => List.GetEnumerator();
+        internal Sequences() : base(new List<Sequence>()) { }
     }
 
     /// <summary>Animation effects of a slide, in the order they play.</summary>
-    public class Sequence : IEnumerable
+    public class Sequence : ModelCollection<Effect>
     {
-        internal readonly List<Effect> List = new List<Effect>();
-
-        internal Sequence() { }
-
-        public int Count => List.Count;
-        public Effect this[int Index] => List[Index - 1];
-        public IEnumerator GetEnumerator() => List.GetEnumerator();
+        internal Sequence() : base(new List<Effect>()) { }
 
         public Effect AddEffect(Shape Shape, MsoAnimEffect effectId, int Level = 0, MsoAnimTriggerType trigger = MsoAnimTriggerType.msoAnimTriggerOnPageClick, int Index = -1)
         {
@@ -313,8 +258,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         public MsoAnimEffect EffectType { get; set; }
         public int Index => _sequence.List.IndexOf(this) + 1;
         public string DisplayName => (Shape?.Name ?? "") + ": " + EffectType.ToString().Replace("msoAnimEffect", "");
-        public int Paragraph { get; set; }
-        public MsoTriState Exit { get; set; } = MsoTriState.msoFalse;
+        public int Paragraph { get; }
+        public MsoTriState Exit { get; } = MsoTriState.msoFalse;
         public Timing Timing { get; } = new Timing();
         public EffectParameters EffectParameters { get; } = new EffectParameters();
     }
@@ -324,16 +269,16 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal Timing() { }
 
         public MsoAnimTriggerType TriggerType { get; set; } = MsoAnimTriggerType.msoAnimTriggerOnPageClick;
-        public float Duration { get; set; } = 0.5f;
-        public int RepeatCount { get; set; } = 1;
-        public MsoTriState AutoReverse { get; set; } = MsoTriState.msoFalse;
-        public int Speed { get; set; }
+        public float Duration { get; } = 0.5f;
+        public int RepeatCount { get; } = 1;
+        public MsoTriState AutoReverse { get; } = MsoTriState.msoFalse;
+        public int Speed { get; }
     }
 
     public class EffectParameters
     {
         internal EffectParameters() { }
 
-        public int Direction { get; set; }
+        public int Direction { get; }
     }
 }

@@ -148,7 +148,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         /// <summary>Shows the slide at the 1-based index from its first click (SlideShowNextSlide).</summary>
-        public void GotoSlide(int Index, MsoTriState ResetSlide = MsoTriState.msoTrue)
+        public void GotoSlide(int Index)
         {
             if (Index < 1 || Index > Slides.Count) throw new ArgumentOutOfRangeException(nameof(Index));
             Show(Slides[Index - 1], 0);

@@ -1,7 +1,7 @@
 // Stand-in for PowerPoint's object model (Microsoft.Office.Interop.PowerPoint): not the real library.
 // Tables: rows and columns of cells, each cell with a text shape laid out on the grid.
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
@@ -31,14 +31,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Columns Columns => new Columns(this);
         public TableBackground Background { get; } = new TableBackground();
         public TableStyle Style { get; private set; } = new TableStyle("", "");
-        public bool FirstRow { get; set; } = true;
-        public bool FirstCol { get; set; }
-        public bool LastRow { get; set; }
-        public bool LastCol { get; set; }
-        public bool HorizBanding { get; set; } = true;
-        public bool VertBanding { get; set; }
-        public int TableDirection { get; set; } = 1;
-        public string Title { get; set; } = "";
+        public bool FirstRow { get; } = true;
+        public bool FirstCol { get; }
+        public bool LastRow { get; }
+        public bool LastCol { get; }
+        public bool HorizBanding { get; } = true;
+        public bool VertBanding { get; }
+        public int TableDirection { get; } = 1;
+        public string Title { get; } = "";
 
         public Cell Cell(int Row, int Column) => Grid[Row - 1][Column - 1];
 
@@ -105,32 +105,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Borders Borders { get; } = new Borders();
     }
 
-    public class Borders : IEnumerable
+    public class Borders : ModelCollection<LineFormat>
     {
-        private readonly List<LineFormat> _list = new List<LineFormat> { new LineFormat(), new LineFormat(), new LineFormat(), new LineFormat() };
-
-        internal Borders() { }
-
-        public int Count => _list.Count;
-        public IEnumerator GetEnumerator() => _list.GetEnumerator();
+        internal Borders() : base(new List<LineFormat> { new LineFormat(), new LineFormat(), new LineFormat(), new LineFormat() }) { }
     }
 
-    public class Rows : IEnumerable
+    public class Rows : ModelCollection<Row>
     {
-        private readonly Table _table;
-
-        internal Rows(Table table)
-        {
-            _table = table;
-        }
-
-        public int Count => _table.RowHeights.Count;
-        public Row this[int Index] => new Row(_table, Index - 1);
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 1; i <= Count; i++) yield return this[i];
-        }
+        internal Rows(Table table) : base(table.RowHeights.Select((h, i) => new Row(table, i)).ToList()) { }
     }
 
     public class Row
@@ -153,22 +135,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         public CellRange Cells => new CellRange(_table.Grid[_index]);
     }
 
-    public class Columns : IEnumerable
+    public class Columns : ModelCollection<Column>
     {
-        private readonly Table _table;
-
-        internal Columns(Table table)
-        {
-            _table = table;
-        }
-
-        public int Count => _table.ColumnWidths.Count;
-        public Column this[int Index] => new Column(_table, Index - 1);
-
-        public IEnumerator GetEnumerator()
-        {
-            for (int i = 1; i <= Count; i++) yield return this[i];
-        }
+        internal Columns(Table table) : base(table.ColumnWidths.Select((w, i) => new Column(table, i)).ToList()) { }
     }
 
     public class Column
@@ -189,18 +158,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class CellRange : IEnumerable
+    public class CellRange : ModelCollection<Cell>
     {
-        private readonly List<Cell> _cells;
-
-        internal CellRange(List<Cell> cells)
-        {
-            _cells = cells;
-        }
-
-        public int Count => _cells.Count;
-        public Cell this[int Index] => _cells[Index - 1];
-        public IEnumerator GetEnumerator() => _cells.GetEnumerator();
+        internal CellRange(List<Cell> cells) : base(cells) { }
     }
 
     public class TableBackground

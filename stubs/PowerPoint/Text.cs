@@ -338,8 +338,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         public MsoTriState Bold { get => Tri(c => c.Bold); set => Set(c => c.Bold = value); }
         public MsoTriState Italic { get => Tri(c => c.Italic); set => Set(c => c.Italic = value); }
         public MsoTriState Underline { get => Tri(c => c.Underline); set => Set(c => c.Underline = value); }
-        public MsoTriState Shadow { get => Tri(c => c.Shadow); set => Set(c => c.Shadow = value); }
-        public MsoTriState Emboss { get => Tri(c => c.Emboss); set => Set(c => c.Emboss = value); }
+        public MsoTriState Shadow => MsoTriState.msoFalse;
+        public MsoTriState Emboss => MsoTriState.msoFalse;
         public MsoTriState Subscript
         {
             get => Tri(c => c.BaselineOffset < 0 ? MsoTriState.msoTrue : MsoTriState.msoFalse);
@@ -350,13 +350,13 @@ namespace Microsoft.Office.Interop.PowerPoint
             get => Tri(c => c.BaselineOffset > 0 ? MsoTriState.msoTrue : MsoTriState.msoFalse);
             set => Set(c => c.BaselineOffset = value == MsoTriState.msoTrue ? 0.3f : (c.BaselineOffset > 0 ? 0 : c.BaselineOffset));
         }
-        public float BaselineOffset { get => First.BaselineOffset; set => Set(c => c.BaselineOffset = value); }
-        public MsoTriState AutoRotateNumbers { get; set; } = MsoTriState.msoFalse;
+        public float BaselineOffset => First.BaselineOffset;
+        public MsoTriState AutoRotateNumbers { get; } = MsoTriState.msoFalse;
         public float Size { get => First.Size; set => Set(c => c.Size = value); }
         public string Name { get => First.Name; set => Set(c => c.Name = value); }
         public string NameAscii { get => First.Name; set => Set(c => c.Name = value); }
         public string NameOther { get => First.Name; set => Set(c => c.Name = value); }
-        public string NameComplexScript { get => First.Name; set => Set(c => c.Name = value); }
+        public string NameComplexScript => First.Name;
         public string NameFarEast { get => First.NameFarEast; set => Set(c => c.NameFarEast = value); }
         public ColorFormat Color => new ColorFormat(() => First.Color, v => Set(c => c.Color = v));
     }
@@ -439,11 +439,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public PpBulletType Type { get => _first.BulletType; set => _owner.Set(p => p.BulletType = value); }
-        public MsoTriState Visible
-        {
-            get => _first.BulletType == PpBulletType.ppBulletNone ? MsoTriState.msoFalse : MsoTriState.msoTrue;
-            set => _owner.Set(p => p.BulletType = value == MsoTriState.msoTrue ? (p.BulletType == PpBulletType.ppBulletNone ? PpBulletType.ppBulletUnnumbered : p.BulletType) : PpBulletType.ppBulletNone);
-        }
+        public MsoTriState Visible => _first.BulletType == PpBulletType.ppBulletNone ? MsoTriState.msoFalse : MsoTriState.msoTrue;
         public int Character { get => _first.BulletCharacter; set => _owner.Set(p => p.BulletCharacter = value); }
         public PpNumberedBulletStyle Style { get => _first.BulletStyle; set => _owner.Set(p => p.BulletStyle = value); }
         public int StartValue { get => _first.BulletStartValue; set => _owner.Set(p => p.BulletStartValue = value); }
@@ -476,7 +472,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             set { if (_set != null) _set(value); else _rgb = value; }
         }
 
-        public float Brightness { get; set; }
+        public float Brightness { get; }
     }
 
     public class ActionSettings

@@ -17,21 +17,13 @@ namespace Microsoft.Office.Interop.PowerPoint
         public MsoTriState Bold = MsoTriState.msoFalse;
         public MsoTriState Italic = MsoTriState.msoFalse;
         public MsoTriState Underline = MsoTriState.msoFalse;
-        public MsoTriState Shadow = MsoTriState.msoFalse;
-        public MsoTriState Emboss = MsoTriState.msoFalse;
         public float BaselineOffset;
-        public bool Strike;
-        public bool DoubleStrike;
         public int Color;
         public int Highlight = -1;
         public string HyperlinkAddress;
         public string HyperlinkSubAddress;
 
-        public CharFormat Clone()
-        {
-            CharFormat c = (CharFormat)MemberwiseClone();
-            return c;
-        }
+        public CharFormat Clone() => (CharFormat)MemberwiseClone();
     }
 
     internal sealed class ParaFormat

@@ -2,33 +2,14 @@
 // Document windows with their view, panes and selection. There is no screen: a window has a fixed
 // place and size in points, and no native handle.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
-    public class DocumentWindows : IEnumerable
+    public class DocumentWindows : ModelCollection<DocumentWindow>
     {
-        private readonly List<DocumentWindow> _list;
-
-        internal DocumentWindows(List<DocumentWindow> list)
-        {
-            _list = list;
-        }
-
-        public int Count => _list.Count;
-
-        public DocumentWindow this[int Index]
-        {
-            get
-            {
-                if (Index < 1 || Index > _list.Count) throw new ArgumentOutOfRangeException(nameof(Index));
-                return _list[Index - 1];
-            }
-        }
-
-        public IEnumerator GetEnumerator() => new List<DocumentWindow>(_list).GetEnumerator();
+        internal DocumentWindows(List<DocumentWindow> list) : base(list) { }
     }
 
     public class DocumentWindow
@@ -39,7 +20,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             Presentation = pres;
             View = new View(this);
-            Selection = new Selection(this);
+            Selection = new Selection();
             _panes.Add(new Pane(this, PpViewType.ppViewThumbnails));
             _panes.Add(new Pane(this, PpViewType.ppViewSlide));
             _panes.Add(new Pane(this, PpViewType.ppViewNotesPage));
@@ -58,13 +39,13 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// <summary>No native window exists in the model.</summary>
         public int HWND => 0;
 
-        public float Left { get; set; }
-        public float Top { get; set; }
-        public float Width { get; set; } = 1024f;
-        public float Height { get; set; } = 768f;
+        public float Left { get; }
+        public float Top { get; }
+        public float Width { get; } = 1024f;
+        public float Height { get; } = 768f;
 
         /// <summary>Percent of the window's width the thumbnail pane takes.</summary>
-        public int SplitHorizontal { get; set; } = 15;
+        public int SplitHorizontal { get; } = 15;
 
         public void Activate()
         {
@@ -97,18 +78,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class Panes : IEnumerable
+    public class Panes : ModelCollection<Pane>
     {
-        private readonly List<Pane> _list;
-
-        internal Panes(List<Pane> list)
-        {
-            _list = list;
-        }
-
-        public int Count => _list.Count;
-        public Pane this[int Index] => _list[Index - 1];
-        public IEnumerator GetEnumerator() => _list.GetEnumerator();
+        internal Panes(List<Pane> list) : base(list) { }
     }
 
     public class Pane
@@ -160,20 +132,15 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             _slide = slide;
         }
-
     }
 
     public class Selection
     {
-        private readonly DocumentWindow _window;
         internal List<Shape> ShapeList = new List<Shape>();
         private List<Slide> _slides = new List<Slide>();
         private TextRange _text;
 
-        internal Selection(DocumentWindow window)
-        {
-            _window = window;
-        }
+        internal Selection() { }
 
         public PpSelectionType Type { get; private set; } = PpSelectionType.ppSelectionNone;
 

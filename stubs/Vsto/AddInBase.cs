@@ -33,13 +33,7 @@ namespace Microsoft.Office.Tools
         {
             _factory = factory;
             _serviceProvider = serviceProvider;
-            PrimaryCookie = primaryCookie;
-            Identifier = identifier;
         }
-
-        public string PrimaryCookie { get; private set; }
-
-        public string Identifier { get; private set; }
 
         /// <summary>
         /// The cached-data store the host hands in through the service provider, or null.

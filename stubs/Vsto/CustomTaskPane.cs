@@ -13,28 +13,20 @@ namespace Microsoft.Office.Tools
         private Form _form;
         private bool _visible;
         private int _width;
-        private int _height;
 
         public event EventHandler VisibleChanged;
 
-        internal CustomTaskPane(UserControl control, string title, object window)
+        internal CustomTaskPane(UserControl control, string title)
         {
             Control = control;
             Title = title;
-            Window = window;
             _width = control.Width;
-            _height = control.Height;
             DockPosition = MsoCTPDockPosition.msoCTPDockPositionRight;
         }
 
         public UserControl Control { get; private set; }
 
         public string Title { get; private set; }
-
-        /// <summary>
-        /// The host's document window (or windows) the pane belongs to, as handed to Add.
-        /// </summary>
-        public object Window { get; private set; }
 
         public MsoCTPDockPosition DockPosition { get; set; }
 
@@ -47,19 +39,6 @@ namespace Microsoft.Office.Tools
                 if (_form != null)
                 {
                     _form.ClientSize = new System.Drawing.Size(_width, _form.ClientSize.Height);
-                }
-            }
-        }
-
-        public int Height
-        {
-            get { return _height; }
-            set
-            {
-                _height = value;
-                if (_form != null)
-                {
-                    _form.ClientSize = new System.Drawing.Size(_form.ClientSize.Width, _height);
                 }
             }
         }
@@ -82,7 +61,7 @@ namespace Microsoft.Office.Tools
                         _form.Text = Title;
                         _form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                         _form.ShowInTaskbar = false;
-                        _form.ClientSize = new System.Drawing.Size(_width, Math.Max(_height, 400));
+                        _form.ClientSize = new System.Drawing.Size(_width, Math.Max(Control.Height, 400));
                         Control.Dock = DockStyle.Fill;
                         _form.Controls.Add(Control);
                         // Closing the window hides the pane, as the close button of a task pane does.
@@ -121,24 +100,9 @@ namespace Microsoft.Office.Tools
     {
         private readonly List<CustomTaskPane> _panes = new List<CustomTaskPane>();
 
-        public int Count
-        {
-            get { return _panes.Count; }
-        }
-
-        public CustomTaskPane this[int index]
-        {
-            get { return _panes[index]; }
-        }
-
-        public CustomTaskPane Add(UserControl control, string title)
-        {
-            return Add(control, title, null);
-        }
-
         public CustomTaskPane Add(UserControl control, string title, object window)
         {
-            CustomTaskPane pane = new CustomTaskPane(control, title, window);
+            CustomTaskPane pane = new CustomTaskPane(control, title);
             _panes.Add(pane);
             return pane;
         }

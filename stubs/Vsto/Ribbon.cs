@@ -16,37 +16,19 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControlEventArgs : EventArgs
     {
-        public RibbonControlEventArgs(RibbonControl control)
-        {
-            Control = control;
-        }
-
-        public RibbonControl Control { get; private set; }
     }
 
     public class RibbonUIEventArgs : EventArgs
     {
-        public RibbonUIEventArgs(RibbonUI ribbonUI)
-        {
-            RibbonUI = ribbonUI;
-        }
-
-        public RibbonUI RibbonUI { get; private set; }
     }
 
-    /// <summary>
-    /// The host's user interface of one ribbon.
-    /// </summary>
     public class RibbonUI
     {
         /// <summary>
-        /// The id of the tab last brought to the front, or null.
+        /// Brings the tab to the front; a host shows every tab at once, so there is nothing to do.
         /// </summary>
-        public string ActiveTabId { get; private set; }
-
         public void ActivateTab(string tabId)
         {
-            ActiveTabId = tabId;
         }
     }
 
@@ -56,11 +38,6 @@ namespace Microsoft.Office.Tools.Ribbon
     public class RibbonFactory
     {
         private readonly List<RibbonBase> _ribbons = new List<RibbonBase>();
-
-        public IList<RibbonBase> Ribbons
-        {
-            get { return _ribbons.AsReadOnly(); }
-        }
 
         internal void Register(RibbonBase ribbon)
         {
@@ -223,7 +200,7 @@ namespace Microsoft.Office.Tools.Ribbon
         /// </summary>
         public void PerformLoad()
         {
-            Load?.Invoke(this, new RibbonUIEventArgs(_ribbonUI));
+            Load?.Invoke(this, new RibbonUIEventArgs());
         }
 
         /// <summary>
@@ -244,8 +221,6 @@ namespace Microsoft.Office.Tools.Ribbon
         }
 
         public string Label { get; set; }
-
-        public string KeyTip { get; set; }
 
         public bool Visible { get; set; }
 
@@ -283,13 +258,9 @@ namespace Microsoft.Office.Tools.Ribbon
 
         public bool ShowImage { get; set; }
 
-        public bool ShowLabel { get; set; }
-
         public string ScreenTip { get; set; }
 
         public string SuperTip { get; set; }
-
-        public string KeyTip { get; set; }
 
         public bool Visible { get; set; }
 
@@ -304,7 +275,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
         internal RibbonButton()
         {
-            ShowLabel = true;
         }
 
         /// <summary>
@@ -312,7 +282,7 @@ namespace Microsoft.Office.Tools.Ribbon
         /// </summary>
         public void PerformClick()
         {
-            Click?.Invoke(this, new RibbonControlEventArgs(this));
+            Click?.Invoke(this, new RibbonControlEventArgs());
         }
     }
 
@@ -325,7 +295,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
         internal RibbonSplitButton()
         {
-            ShowLabel = true;
             Items = new RibbonComponentCollection<RibbonControl>(this);
         }
 
@@ -336,7 +305,7 @@ namespace Microsoft.Office.Tools.Ribbon
         /// </summary>
         public void PerformClick()
         {
-            Click?.Invoke(this, new RibbonControlEventArgs(this));
+            Click?.Invoke(this, new RibbonControlEventArgs());
         }
     }
 
@@ -344,7 +313,6 @@ namespace Microsoft.Office.Tools.Ribbon
     {
         internal RibbonMenu()
         {
-            ShowLabel = true;
             Items = new RibbonComponentCollection<RibbonControl>(this);
         }
 

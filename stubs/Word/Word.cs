@@ -25,23 +25,18 @@ namespace Microsoft.Office.Interop.Word
     public enum WdSaveOptions
     {
         wdDoNotSaveChanges = 0,
-        wdSaveChanges = -1,
-        wdPromptToSaveChanges = -2
+        wdSaveChanges = -1
     }
 
     public enum WdReplace
     {
         wdReplaceNone = 0,
-        wdReplaceOne = 1,
         wdReplaceAll = 2
     }
 
     public enum WdInlineShapeType
     {
-        wdInlineShapeEmbeddedOLEObject = 1,
-        wdInlineShapeLinkedOLEObject = 2,
-        wdInlineShapePicture = 3,
-        wdInlineShapeLinkedPicture = 4
+        wdInlineShapePicture = 3
     }
 
     public class Application
@@ -72,11 +67,6 @@ namespace Microsoft.Office.Interop.Word
         internal Documents(Application app)
         {
             _app = app;
-        }
-
-        public int Count
-        {
-            get { return _docs.Count; }
         }
 
         public Document Open(ref object FileName, ref object ConfirmConversions, ref object ReadOnly, ref object AddToRecentFiles,
@@ -347,11 +337,6 @@ namespace Microsoft.Office.Interop.Word
             return list;
         }
 
-        public int Count
-        {
-            get { return List().Count; }
-        }
-
         public Paragraph First
         {
             get { return List()[0]; }
@@ -483,20 +468,17 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Finds FindText in the range (^p is a paragraph mark, ^l a manual line break, ^t a tab)
-        /// and, with Replace, puts ReplaceWith in its place. True when it was found.
+        /// Finds FindText in the range, case aside (^p is a paragraph mark, ^l a manual line break,
+        /// ^t a tab) and, with Replace, puts ReplaceWith in its place. True when it was found.
         /// </summary>
-        public bool Execute(object FindText = null, object MatchCase = null, object MatchWholeWord = null, object MatchWildcards = null,
-            object MatchSoundsLike = null, object MatchAllWordForms = null, object Forward = null, object Wrap = null,
-            object Format = null, object ReplaceWith = null, object Replace = null, object MatchKashida = null,
-            object MatchDiacritics = null, object MatchAlefHamza = null, object MatchControl = null)
+        public bool Execute(object FindText = null, object ReplaceWith = null, object Replace = null)
         {
             string find = Special(FindText as string ?? "");
             if (find.Length == 0)
             {
                 return false;
             }
-            StringComparison comparison = MatchCase is bool mc && mc ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            StringComparison comparison = StringComparison.OrdinalIgnoreCase;
             string text = _range.Text;
             int at = text.IndexOf(find, comparison);
             if (at < 0)
@@ -540,7 +522,7 @@ namespace Microsoft.Office.Interop.Word
 
     public class Table
     {
-        public Range Range { get; internal set; }
+        public Range Range { get; }
 
         public Range ConvertToText(ref object Separator, ref object NestedTables)
         {
@@ -550,14 +532,14 @@ namespace Microsoft.Office.Interop.Word
 
     public class OMath
     {
-        public Range Range { get; internal set; }
+        public Range Range { get; }
     }
 
     public class InlineShape
     {
-        public WdInlineShapeType Type { get; internal set; }
+        public WdInlineShapeType Type { get; }
 
-        public Range Range { get; internal set; }
+        public Range Range { get; }
 
         public void Delete()
         {

@@ -1475,18 +1475,6 @@ namespace RainData.Properties {
             }
         }
 
-        public static string String_RAINPROBLEM_IMPORT_SUCCEED_INFOMSG_TYPEINMODEL {
-            get {
-                return ResourceManager.GetString("String_RAINPROBLEM_IMPORT_SUCCEED_INFOMSG_TYPEINMODEL", resourceCulture);
-            }
-        }
-
-        public static string String_RAINPROBLEM_IMPORT_SUCCEED_TITLE {
-            get {
-                return ResourceManager.GetString("String_RAINPROBLEM_IMPORT_SUCCEED_TITLE", resourceCulture);
-            }
-        }
-
         public static string String_RAINPROBLEM_IMPORT_WARNINGMSG_UNIMPORTEDPROBLEMFORMAT {
             get {
                 return ResourceManager.GetString("String_RAINPROBLEM_IMPORT_WARNINGMSG_UNIMPORTEDPROBLEMFORMAT", resourceCulture);

@@ -1,24 +1,11 @@
-// Stand-in for WPF's WindowsBase (System.Windows.Threading and the few value types the add-in
-// names): not the real library. Only the members the add-in calls. A dispatcher belongs to the
-// thread that first asks for it and runs calls from other threads on that thread's WinForms
-// message loop.
+// Stand-in for WPF's WindowsBase (System.Windows.Threading and the Size the add-in names): not
+// the real library. Only the members the add-in calls. A dispatcher belongs to the thread that
+// first asks for it and runs calls from other threads on that thread's WinForms message loop.
 using System.Threading;
 using System.Windows.Forms;
 
 namespace System.Windows
 {
-    public class DependencyProperty
-    {
-    }
-
-    public struct Int32Rect
-    {
-        public static Int32Rect Empty
-        {
-            get { return new Int32Rect(); }
-        }
-    }
-
     public struct Size
     {
         public Size(double width, double height)
@@ -38,7 +25,6 @@ namespace System.Windows.Threading
     public enum DispatcherPriority
     {
         Background = 4,
-        Normal = 9,
     }
 
     public sealed class DispatcherOperation
