@@ -18,6 +18,8 @@ static class Program
         public object GetService(Type type) => type == typeof(PowerPoint.Application) ? App : null;
     }
 
+    static Form window;
+
     [STAThread]
     static void Main()
     {
@@ -34,18 +36,32 @@ static class Program
 
         var text = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, WordWrap = false };
         var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
-        var form = new Form { Text = "PowerPoint (host example)", Width = 1100, Height = 700 };
+        var form = window = new Form { Text = "PowerPoint (host example)", Width = 1100, Height = 700 };
         form.Controls.Add(text);
         form.Controls.Add(buttons);
-        Action refresh = () => text.Text = Describe(app);
-        foreach (var group in ribbons.SelectMany(r => r.Tabs).SelectMany(t => t.Groups))
+        // The ribbon's labels, visibility and enabled state are read again after each click and
+        // whenever they change (a login, for one, ends after the click that started it).
+        string shown = null;
+        Action refresh = null;
+        refresh = () =>
         {
-            var box = new FlowLayoutPanel { AutoSize = true, BorderStyle = BorderStyle.FixedSingle };
-            box.Controls.Add(new Label { Text = group.Label, AutoSize = true });
-            foreach (var control in group.Items) AddButton(box, control, refresh);
-            buttons.Controls.Add(box);
-        }
+            string description = Describe(app);
+            if (text.Text != description) text.Text = description;
+            string now = string.Join("|", ribbons.SelectMany(r => r.Tabs).Select(t => t.Label + ":" + string.Join(",", t.Groups.SelectMany(g => g.Items).Select(State))));
+            if (now == shown) return;
+            shown = now;
+            buttons.Controls.Clear();
+            foreach (var tab in ribbons.SelectMany(r => r.Tabs))
+                foreach (var group in tab.Groups)
+                {
+                    var box = new FlowLayoutPanel { AutoSize = true, BorderStyle = BorderStyle.FixedSingle };
+                    box.Controls.Add(new Label { Text = tab.Label + ": " + group.Label, AutoSize = true });
+                    foreach (var control in group.Items) AddButton(box, control, refresh);
+                    buttons.Controls.Add(box);
+                }
+        };
         refresh();
+        new Timer { Interval = 500, Enabled = true }.Tick += (s, e) => refresh();
         form.FormClosed += (s, e) =>
         {
             foreach (var ribbon in ribbons) Try("Close", ribbon.PerformClose);
@@ -53,6 +69,9 @@ static class Program
         };
         Application.Run(form);
     }
+
+    static string State(RibbonControl c) =>
+        c.Label + c.Visible + c.Enabled + string.Concat((c is RibbonSplitButton sp ? sp.Items : c is RibbonMenu m ? m.Items : Enumerable.Empty<RibbonControl>()).Select(State));
 
     static void AddButton(Control box, RibbonControl control, Action refresh)
     {
@@ -64,6 +83,8 @@ static class Program
             button.Click += (o, e) =>
             {
                 Try(control.Name, click);
+                // Mono leaves the window disabled when a modal dialog hides instead of closing.
+                window.Enabled = true;
                 refresh();
             };
             box.Controls.Add(button);

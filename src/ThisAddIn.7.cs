@@ -875,6 +875,8 @@ namespace Rain
 
             if (Globals.ThisAddIn.LoginDialog != null)
                 Globals.ThisAddIn.LoginSuccess(jcmd, loginId, updateProductVersion);
+            // The mask that waited for the login (QR code or PC login) closes.
+            CloseLoggingInMsgForm(DialogResult.OK);
 
             // The hello message is sent here only for logins that did not come through ShowLogin.
             // It carries the lesson id as JCMD only when a lesson is active.

@@ -87,7 +87,6 @@ namespace Rain
                             RainMessager.RainUsers[userId] = ActiveUser;
                         }
                         LoginSuccess(userId, jcmd, (string)msg["loginid"], (bool?)msg["updateversion"] ?? false);
-                        CloseLoggingInMsgForm(DialogResult.OK);
                     }
                     break;
                 case "sendcode":
@@ -95,6 +94,14 @@ namespace Rain
                     break;
                 case "verifycode":
                     LoginVerifyCode((string)msg["loginid"], (bool?)msg["error"] ?? false);
+                    break;
+                // The sign-out asked by DoLogout, or the account signed in elsewhere.
+                case "logout":
+                    Globals.Ribbons.RainRibbon.LogoutOps();
+                    break;
+                case "forcelogout":
+                    Globals.Ribbons.RainRibbon.LogoutOps();
+                    new Login.ForceLogoutForm().Show();
                     break;
                 case "connerror":
                     LoginShowConnError((string)msg["msg"]);

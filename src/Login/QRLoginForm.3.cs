@@ -1054,7 +1054,9 @@ namespace Rain.Login
                     this.countDownTimer.Stop();
                 if (this._BluetoothLoginTimer.Enabled)
                     this._BluetoothLoginTimer.Stop();
-                if (this.CurLoginMode == LoginMode.EmailPwd)
+                // The first time (no typed mode chosen yet) the tabs are laid out and the
+                // phone + password tab is selected.
+                if (this.CurLoginMode == LoginMode.QRCode)
                 {
                     this.InitLoginTabWidth();
                     this.SwitchLoginTab(LoginMode.PhonePwd);
