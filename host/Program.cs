@@ -1,7 +1,8 @@
 // The short host example: it does PowerPoint's part for the add-in. It creates the PowerPoint
 // stand-in with one open presentation, the VSTO factory and the add-in, runs the VSTO start-up
 // order, creates the ribbon, and shows a window with the ribbon's buttons (a click raises the
-// control's Click) and the active presentation's slides and shapes as text.
+// control's Click) and the active presentation's slides and shapes as text, with PowerPoint's
+// slide-show actions (start, next, previous, end).
 using System;
 using System.Linq;
 using System.Text;
@@ -39,6 +40,16 @@ static class Program
         var form = window = new Form { Text = "PowerPoint (host example)", Width = 1100, Height = 700 };
         form.Controls.Add(text);
         form.Controls.Add(buttons);
+        // PowerPoint's own slide-show actions on the active presentation (its events reach the add-in).
+        var show = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+        foreach (var (label, act) in new (string, Action<PowerPoint.Presentation>)[] { ("Slide show", p => p.SlideShowSettings.Run()),
+            ("Next", p => p.SlideShowWindow.View.Next()), ("Previous", p => p.SlideShowWindow.View.Previous()), ("End show", p => p.SlideShowWindow.View.Exit()) })
+        {
+            var button = new Button { Text = label, AutoSize = true };
+            button.Click += (o, e) => Try(label, () => act(app.ActivePresentation));
+            show.Controls.Add(button);
+        }
+        form.Controls.Add(show);
         // The ribbon's labels, visibility and enabled state are read again after each click and
         // whenever they change (a login, for one, ends after the click that started it).
         string shown = null;
@@ -105,6 +116,8 @@ static class Program
         foreach (PowerPoint.Presentation pres in app.Presentations)
         {
             sb.AppendLine("Presentation " + pres.Name);
+            if (pres.SlideShowWindow != null)
+                sb.AppendLine($"  Slide show at slide {pres.SlideShowWindow.View.Slide.SlideIndex} ({pres.SlideShowWindow.View.State})");
             foreach (PowerPoint.Slide slide in pres.Slides)
             {
                 sb.AppendLine($"  Slide {slide.SlideIndex} (id {slide.SlideID})");

@@ -121,7 +121,13 @@ namespace Rain
 
                 // The lesson.
                 case "lessonstarted":
-                    ActiveLesson = msg["lesson"].ToObject<Lesson.RainLesson>();
+                    {
+                        // Read with the bare constructor, the lesson still needs the manager of
+                        // its slide changes, which the full constructor makes.
+                        Lesson.RainLesson lesson = msg["lesson"].ToObject<Lesson.RainLesson>();
+                        lesson.PCM = new Lesson.PresChangeManager();
+                        ActiveLesson = lesson;
+                    }
                     Globals.Ribbons.RainRibbon.SwitchLessonBtn();
                     if (!string.IsNullOrEmpty((string)msg["filepath"]))
                     {

@@ -123,7 +123,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
         }
 
-        /// <summary>Writes a blank white picture; without a size, the slide's size in pixels at 96 dpi.</summary>
+        /// <summary>Writes a blank white picture; without a size, the slide's size in pixels at 96 dpi. The
+        /// file name is taken as the system's IO reads it (a Windows path under Mono's MONO_IOMAP).</summary>
         public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
         {
             float sw = Presentation.PageSetup.SlideWidth, sh = Presentation.PageSetup.SlideHeight;
@@ -132,7 +133,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             using (Bitmap bmp = new Bitmap(Math.Max(1, w), Math.Max(1, h)))
             {
                 using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
-                bmp.Save(FileName, Format(FilterName));
+                bmp.Save(System.IO.Path.GetFullPath(FileName), Format(FilterName));
             }
         }
 

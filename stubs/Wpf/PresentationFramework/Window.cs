@@ -1,8 +1,24 @@
-// Stand-in for WPF (PresentationFramework): not the real library. Only the type, with no members,
-// so that the add-in's WPF window classes load under Mono; any use of a WPF member still fails.
+// Stand-in for WPF (PresentationFramework): not the real library. The window type, so that the
+// add-in's WPF window classes load under Mono, and the few members through which the slide show
+// places and hides the overlay windows (those are never made here: their start-up fails, so the
+// add-in meets them as null); any other use of WPF still fails.
 namespace System.Windows
 {
-    public class Window
+    public class FrameworkElement
     {
+        public double Width { get; set; }
+
+        public double Height { get; set; }
+    }
+
+    public class Window : FrameworkElement
+    {
+        public double Left { get; set; }
+
+        public double Top { get; set; }
+
+        public void Hide()
+        {
+        }
     }
 }
