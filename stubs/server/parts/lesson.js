@@ -15,7 +15,8 @@ module.exports = (ctx) => {
   const v3fail = (code, msg) => ({ code, success: false, msg });
   const newId = () => String(crypto.randomInt(100000000, 1000000000));
 
-  const running = (userId) => state.lessons.find((l) => l.userId === userId && !l.ended);
+  // The user's lesson of that id, or the newest running one.
+  const lessonOf = (userId, id) => state.lessons.slice().reverse().find((l) => l.userId === userId && (id ? l.id === id : !l.ended));
   // The lesson of a web API request: the lesson token in the bearer header, for its own user.
   const lessonOfRequest = (req) => {
     const m = /^Bearer (.+)$/.exec(req.headers.authorization || '');
@@ -62,15 +63,15 @@ module.exports = (ctx) => {
     // companion's window, which is ready at once; the pad leaves the slides to the teacher
     // (launchpresentation) as soon as the lesson has the deck.
     beginslideshow: (ws, msg) => {
-      if (!running(ws.userId)) return;
+      if (!lessonOf(ws.userId)) return;
       send(ws, msg.newpres ? { cmd: 'startlesson', hwnd: 0 } : { cmd: 'launchpresentation' });
     },
     presentationcreated: (ws, msg) => {
-      const lesson = running(ws.userId);
-      if (lesson && lesson.id === msg.Id) send(ws, { cmd: 'launchpresentation' });
+      const lesson = lessonOf(ws.userId, msg.Id);
+      if (lesson && !lesson.ended) send(ws, { cmd: 'launchpresentation' });
     },
     slidenav: (ws, msg) => {
-      const lesson = state.lessons.find((l) => l.id === msg.lesson_id && l.userId === ws.userId);
+      const lesson = lessonOf(ws.userId, msg.lesson_id);
       if (!lesson || lesson.ended) return;
       const slide = slideOf(lesson, msg.pre_id, msg.slide_id);
       lesson.current = {
@@ -79,11 +80,11 @@ module.exports = (ctx) => {
       };
     },
     resumelesson: (ws) => {
-      const lesson = running(ws.userId);
+      const lesson = lessonOf(ws.userId);
       if (lesson) send(ws, { cmd: 'lessonstarted', lesson: lessonJson(lesson), filepath: lesson.filepath });
     },
     endlesson: (ws, msg) => {
-      const lesson = state.lessons.find((l) => l.id === msg.id && l.userId === ws.userId);
+      const lesson = lessonOf(ws.userId, msg.id);
       if (!lesson) return;
       if (!lesson.ended) end(lesson);
       send(ws, { cmd: 'lessonended', id: lesson.id });
