@@ -1,8 +1,10 @@
 // The short host example: it does PowerPoint's part for the add-in. It creates the PowerPoint
 // stand-in with one open presentation, the VSTO factory and the add-in, runs the VSTO start-up
 // order, creates the ribbon, and shows a window with the ribbon's buttons (a click raises the
-// control's Click) and the active presentation's slides and shapes as text.
+// control's Click) and the active presentation's slides and shapes as text; a click on a slide or
+// a shape selects it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -60,6 +62,17 @@ static class Program
                     buttons.Controls.Add(box);
                 }
         };
+        // PowerPoint's selection: a click on a slide's or a shape's line selects it, as a click in
+        // PowerPoint does (a shape of another slide after going to that slide).
+        text.MouseClick += (s, e) =>
+        {
+            int line = text.GetLineFromCharIndex(text.SelectionStart);
+            object item = line < lines.Count ? lines[line] : null;
+            if (item is PowerPoint.Shape shape && app.ActiveWindow.View.Slide != shape.Parent) item = shape.Parent;
+            if (item is PowerPoint.Slide slide) Try("select slide", slide.Select);
+            else if (item is PowerPoint.Shape picked) Try("select shape", () => picked.Select());
+            refresh();
+        };
         refresh();
         new Timer { Interval = 500, Enabled = true }.Tick += (s, e) => refresh();
         form.FormClosed += (s, e) =>
@@ -99,19 +112,26 @@ static class Program
         try { action(); } catch (Exception ex) { Console.Error.WriteLine(what + ": " + ex.GetType().Name + ": " + ex.Message); }
     }
 
+    // What each line of the description shows (a presentation, a slide or a shape).
+    static readonly List<object> lines = new List<object>();
+
     static string Describe(PowerPoint.Application app)
     {
         var sb = new StringBuilder();
+        lines.Clear();
         foreach (PowerPoint.Presentation pres in app.Presentations)
         {
             sb.AppendLine("Presentation " + pres.Name);
+            lines.Add(pres);
             foreach (PowerPoint.Slide slide in pres.Slides)
             {
                 sb.AppendLine($"  Slide {slide.SlideIndex} (id {slide.SlideID})");
+                lines.Add(slide);
                 foreach (PowerPoint.Shape shape in slide.Shapes)
                 {
                     string t = shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue ? shape.TextFrame.TextRange.Text : "";
                     sb.AppendLine($"    {shape.Name} [{shape.Left:0},{shape.Top:0} {shape.Width:0}x{shape.Height:0}] {t.Replace("\r", " / ")}");
+                    lines.Add(shape);
                 }
             }
         }

@@ -167,8 +167,8 @@ namespace Rain
         /// ProblemTable or read from the slide, becomes the presentation's selected problem and is
         /// shown in the options pane (a fill-blank one also gets its side box when one of its
         /// texts is selected). With filterProblemType the pane is only refreshed when it is open
-        /// already, so clicking a problem's text does not open it. Returns false for a slide
-        /// without a problem.
+        /// already, so clicking a problem's text does not open it. A slide without a problem hides
+        /// the pane and returns false.
         /// </summary>
         internal bool ProcessSlideProblem(Slide slide, Selection sel = null, bool filterProblemType = false, bool isActivePres = false)
         {
@@ -201,6 +201,7 @@ namespace Rain
                     if (pres != null)
                     {
                         selectedProblemTable[pres] = null;
+                        GetRainTaskPanes(pres).HidePane(RainTaskPanes.PaneType.MULTIPLE_CHOICE_OPTIONS, false, false);
                     }
                     return false;
                 }

@@ -72,6 +72,8 @@ namespace Rain.Tests
 
         public void Dispose()
         {
+            // A window left open (a task pane, say) would keep the runner from unloading the tests.
+            Run(Application.ExitThread);
             try { _server.Kill(); } catch (InvalidOperationException) { }
         }
 

@@ -209,7 +209,22 @@ namespace RainUtils
         private static int GetDeviceCap(int hwnd, int index)
         {
             IntPtr h = new IntPtr(hwnd);
-            IntPtr hdc = GetDC(h);
+            IntPtr hdc;
+            try
+            {
+                hdc = GetDC(h);
+            }
+            catch (TypeLoadException)
+            {
+                // Without user32 (Mono outside Windows) System.Drawing reads the screen: its DPI,
+                // and its size, which is then the logical and the physical size at once.
+                using (Graphics g = Graphics.FromHwnd(h))
+                {
+                    Rectangle screen = System.Windows.Forms.Screen.FromHandle(h).Bounds;
+                    return (int)(index == LOGPIXELSX ? g.DpiX : index == LOGPIXELSY ? g.DpiY
+                        : index == HORZRES || index == DESKTOPHORZRES ? screen.Width : screen.Height);
+                }
+            }
             try
             {
                 return GetDeviceCaps(hdc, index);

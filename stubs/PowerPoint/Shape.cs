@@ -18,7 +18,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal string PicturePath;
         internal List<PointF> Points;
         private float _left, _top, _width, _height;
-        private TextFrame _textFrame;
+        private TextFrame _textFrame, _noTextFrame;
         private Tags _tags;
         private Table _table;
         private readonly Hyperlink _clickLink = new Hyperlink();
@@ -186,7 +186,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public MsoTriState HasTextFrame => _textFrame != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
-        public TextFrame TextFrame => _textFrame ?? throw new InvalidOperationException("This shape has no text frame.");
+        // A shape that holds no text (a picture, a group) answers an empty text frame: the add-in reads
+        // TextFrame.HasText of every shape on a slide, its pictures and groups too.
+        public TextFrame TextFrame => _textFrame ?? (_noTextFrame ?? (_noTextFrame = new TextFrame(this)));
         public TextFrame2 TextFrame2 => new TextFrame2(TextFrame);
 
         public MsoTriState HasTable => _table != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;

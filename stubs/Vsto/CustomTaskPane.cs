@@ -1,5 +1,5 @@
 // Stand-in for the VSTO runtime (Microsoft.Office.Tools custom task panes): not the real library.
-// A visible pane shows its UserControl in a small tool window of its own.
+// A visible pane shows its UserControl in a small tool window of its own, at the screen's right.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,6 +61,9 @@ namespace Microsoft.Office.Tools
                         _form.Text = Title;
                         _form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                         _form.ShowInTaskbar = false;
+                        // Docked at the right, as Office docks a task pane beside the slide.
+                        _form.StartPosition = FormStartPosition.Manual;
+                        _form.Location = new System.Drawing.Point(Screen.PrimaryScreen.WorkingArea.Right - _width - 16, Screen.PrimaryScreen.WorkingArea.Top);
                         _form.ClientSize = new System.Drawing.Size(_width, Math.Max(Control.Height, 400));
                         Control.Dock = DockStyle.Fill;
                         _form.Controls.Add(Control);
