@@ -48,7 +48,7 @@ namespace Rain.Tests
         private string AnswerMessageBox()
         {
             Form box = null;
-            AddInFixture.WaitFor(() => (box = addIn.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"))) != null, "a message box");
+            AddInFixture.WaitFor(() => (box = addIn.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"))) != null, "a message box");
             return addIn.Run(() =>
             {
                 FieldInfo Field(string name) => box.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
@@ -73,9 +73,10 @@ namespace Rain.Tests
             addIn.Click("rainClassroomBtn");
             Assert.Equal(Res.String_LESSON_ERRORMSG_PRESENTATIONISEMPTY, AnswerMessageBox());
 
+            string before = (string)Lesson()?["id"];
             PowerPoint.Presentation pres = NewDeck();
             addIn.Click("rainClassroomBtn");
-            AddInFixture.WaitFor(() => Lesson()?["presentations"].Any(p => p["slides"].All(s => (bool)s["picture"])) == true, "the deck and its pictures");
+            AddInFixture.WaitFor(() => (string)Lesson()?["id"] != before && Lesson()["presentations"].Any(p => p["slides"].All(s => (bool)s["picture"])), "the deck and its pictures");
             JToken slides = Lesson()["presentations"][0]["slides"];
             Assert.Equal(2, slides.Count());
             Assert.Equal("MultipleChoice", (string)slides[1]["problem"]["Type"]);
