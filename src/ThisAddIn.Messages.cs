@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Rain.AIAssistant;
 using Rain.Definations;
+using Rain.Problem;
 
 namespace Rain
 {
@@ -228,6 +231,39 @@ namespace Rain
                     break;
                 case "textsofselectedshapes":
                     RainMessager.WSSendQ(new { act = "textsofselectedshapes", text = TextsOfSelectedShapes() }, false);
+                    break;
+
+                // What the companion's AI windows hand back to insert: generated questions (an
+                // array, each after its slide Index) or the one that changes the selected problem,
+                // the assistant's interactions and questions, a question of the AI resources.
+                case "insertonekeyproblems":
+                    HasForm = true;
+                    new InsertOneKeyProblemsForm(msg["questions"].ToString(Formatting.None), msg["questions"].Type == JTokenType.Array, (bool?)msg["change"] ?? false).ShowDialog();
+                    HasForm = false;
+                    break;
+                case "batchinsertinteraction":
+                    {
+                        List<InsertInteractionItem> items = msg.ToObject<BatchInsertInteractionData>().data;
+                        foreach (InsertInteractionItem item in items)
+                        {
+                            int page;
+                            int.TryParse(item.Page, out page);
+                            item.PageInt = page;
+                        }
+                        HasForm = true;
+                        new InsertInteractionsForm(Application.ActivePresentation, items, ProblemFrom.AIInteraction_Assistant).ShowDialog();
+                        HasForm = false;
+                    }
+                    break;
+                case "airesquestion":
+                    {
+                        LibQuestion q = msg["question"].ToObject<LibQuestion>();
+                        HtmlParseResult htmlRes = null;
+                        AIResQue2ProblemSlide_Texts(q, ref htmlRes);
+                        AIResQue2ProblemSlide_ProcessResources(htmlRes);
+                        AIResQue2ProblemSlide_Create(q, null, htmlRes, (ProblemFrom)((int?)msg["from"] ?? (int)ProblemFrom.AIRes_ProbList));
+                        AIResQue2ProblemSlide_ReleaseResources(htmlRes);
+                    }
                     break;
 
                 // Debug windows.

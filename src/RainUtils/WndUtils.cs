@@ -206,10 +206,22 @@ namespace RainUtils
             return (double)GetDeviceCap(hwnd, DESKTOPVERTRES) / GetDeviceCap(hwnd, VERTRES);
         }
 
+        /// <summary>
+        /// Without the Win32 GDI (under Mono) the screen counts as unscaled: every capability
+        /// asked here reads as 96, the logical dpi, so each scale above is 1.
+        /// </summary>
         private static int GetDeviceCap(int hwnd, int index)
         {
             IntPtr h = new IntPtr(hwnd);
-            IntPtr hdc = GetDC(h);
+            IntPtr hdc;
+            try
+            {
+                hdc = GetDC(h);
+            }
+            catch (TypeLoadException)
+            {
+                return 96;
+            }
             try
             {
                 return GetDeviceCaps(hdc, index);
