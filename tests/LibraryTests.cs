@@ -56,11 +56,13 @@ namespace Rain.Tests
         private Button DoneOK(string formType) => addIn.Run(() => Application.OpenForms.OfType<Form>().Where(f => f.GetType().Name == formType)
             .Select(f => (Button)f.Controls.Find("OKBtn", true).Single()).FirstOrDefault(b => b.Visible));
 
+        private bool Open(string formType) => addIn.Run(() => Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == formType));
+
         private void CloseWithOK(string formType)
         {
             AddInFixture.WaitFor(() => DoneOK(formType) != null, "the " + formType + " done");
             addIn.Run(() => DoneOK(formType).PerformClick());
-            AddInFixture.WaitFor(() => addIn.Run(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == formType)), "the " + formType + " closed");
+            AddInFixture.WaitFor(() => !Open(formType), "the " + formType + " closed");
         }
 
         private List<string> Slides() => addIn.Run(() => addIn.Pres.Slides.Cast<PowerPoint.Slide>().Select(s => s.SlideID + ":" + s.Tags["RainProblem"]).ToList());
@@ -110,7 +112,7 @@ namespace Rain.Tests
             AddInFixture.WaitFor(() => Pane<QuestionsChooser>() != null, "the question library pane");
             before = Slides();
             PageOpens(Pane<QuestionsChooser>(), (string)AddInFixture.Stub("POST", "library/pick?ids=q-single")["data"]["url"]);
-            AddInFixture.WaitFor(() => Slides().Count == before.Count + 1, "the library problem");
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 1 && !Open("QuestionsProgressForm"), "the library problem selected");
             string picked = Slides().Except(before).Single();
             int at = Slides().IndexOf(picked);
             addIn.Click("ChangeQuestionBtn");
@@ -120,6 +122,58 @@ namespace Rain.Tests
             CloseWithOK("InsertOneKeyProblemsForm");
             Assert.Equal("MultipleChoiceMA", Slides()[at].Split(':')[1]);
             Assert.Equal(before.Count + 1, Slides().Count);
+        }
+
+        [Fact]
+        public void AssistantInteractionsAndResourceQuestionsLandOnTheirSlides()
+        {
+            SignIn();
+            addIn.Click("AIInteractionsBtn");
+            AddInFixture.WaitFor(() => Received("openinteraction"), "the assistant's window asked for");
+            string picture = System.IO.Path.GetTempFileName();
+            using (var bitmap = new System.Drawing.Bitmap(8, 8)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            List<string> before = Slides();
+
+            // The assistant's window: an interaction button on slide 1 and a question after it.
+            var interaction = new { type = 2, src = picture, label = "Ask the AI", buttonstyle = 1, interactionid = "int-7", envid = 1, agentid = "agent-3", pptnote = "Try the AI" };
+            var question = new { ProblemType = 1, Body = "<p>1 + 1 = ?</p>", Options = new[] { new { title = "A", content = "2" }, new { title = "B", content = "3" } }, Answer = new[] { "A" } };
+            Push(new
+            {
+                cmd = "batchinsertinteraction",
+                data = new[]
+                {
+                    new { type = "interaction", action = "add", id = "", page = "1", datastr = JsonConvert.SerializeObject(interaction) },
+                    new { type = "problem", action = "add", id = "", page = "1", datastr = JsonConvert.SerializeObject(question) },
+                },
+            });
+            CloseWithOK("InsertInteractionsForm");
+            Assert.Equal("?:MultipleChoice", "?:" + Slides()[1].Split(':')[1]);
+            Assert.Equal(before.Count + 1, Slides().Count);
+            Assert.Equal(new[] { "2:int-7:agent-3" }, addIn.Run(() => addIn.Pres.Slides[1].Shapes.Cast<PowerPoint.Shape>()
+                .Where(s => s.Tags["InteractionType"] != "").Select(s => s.Tags["InteractionType"] + ":" + s.Tags["InteractionId"] + ":" + s.Tags["AIAgentId"]).ToArray()));
+
+            // The AI resources window hands a question of its list: it goes after the current slide.
+            addIn.Click("AIResourcesBtn");
+            AddInFixture.WaitFor(() => Received("openairesource"), "the AI resources window asked for");
+            int current = Current().SlideIndex;
+            Push(new { cmd = "airesquestion", from = 4, question = new { ProblemType = 3, Body = "<p>Which topic next?</p>", Options = new[] { new { title = "A", content = "Sets" }, new { title = "B", content = "Maps" } } } });
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 2, "the resource's problem slide");
+            Assert.Equal("Polling", Slides()[current].Split(':')[1]);
+        }
+
+        [Fact]
+        public void AChosenMOOCVideoIsInsertedAsATaggedShape()
+        {
+            SignIn();
+            addIn.Click("xtVideoBtn");
+            AddInFixture.WaitFor(() => Pane<VideoChooser>() != null, "the video library pane");
+            PageOpens(Pane<VideoChooser>(), "rain://xtvideo/id/v-42");
+            AddInFixture.WaitFor(() => Pane<VideoPreview>() != null, "the video preview");
+
+            PowerPoint.Slide slide = Current();
+            addIn.Run(() => Pane<VideoPreview>().Controls.OfType<Button>().Single().PerformClick());
+            Assert.Equal(new[] { "v-42:1" }, addIn.Run(() => slide.Shapes.Cast<PowerPoint.Shape>()
+                .Where(s => s.Tags["MOOCVideo"] != "").Select(s => s.Tags["MOOCVideo"] + ":" + s.Tags["MOOCFileType"]).ToArray()));
         }
     }
 }
