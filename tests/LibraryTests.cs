@@ -65,7 +65,10 @@ namespace Rain.Tests
             AddInFixture.WaitFor(() => !Open(formType), "the " + formType + " closed");
         }
 
+        // The slides as "id:problem type".
         private List<string> Slides() => addIn.Run(() => addIn.Pres.Slides.Cast<PowerPoint.Slide>().Select(s => s.SlideID + ":" + s.Tags["RainProblem"]).ToList());
+
+        private static string Type(string slide) => slide.Split(':')[1];
 
         private PowerPoint.Slide Current() => addIn.Run(() => (PowerPoint.Slide)addIn.App.ActiveWindow.View.Slide);
 
@@ -81,7 +84,7 @@ namespace Rain.Tests
             PageOpens(Pane<QuestionsChooser>(), (string)AddInFixture.Stub("POST", "library/pick?ids=q-single,q-multiple,q-subjective")["data"]["url"]);
             AddInFixture.WaitFor(() => Slides().Count == before.Count + 3, "the three problem slides");
             CloseWithOK("QuestionsProgressForm");
-            Assert.Equal(new[] { "MultipleChoice", "MultipleChoiceMA", "ShortAnswer" }, Slides().Except(before).Select(s => s.Split(':')[1]));
+            Assert.Equal(new[] { "MultipleChoice", "MultipleChoiceMA", "ShortAnswer" }, Slides().Except(before).Select(Type));
         }
 
         [Fact]
@@ -105,7 +108,9 @@ namespace Rain.Tests
             });
             AddInFixture.WaitFor(() => Slides().Count == before.Count + 2, "the generated problem slides");
             CloseWithOK("InsertOneKeyProblemsForm");
-            Assert.Equal(new[] { before[0], "?:MultipleChoice", "?:ShortAnswer" }, Slides().Take(3).Select((s, i) => i == 0 ? s : "?:" + s.Split(':')[1]));
+            List<string> now = Slides();
+            Assert.Equal(new[] { "MultipleChoice", "ShortAnswer" }, now.Skip(1).Take(2).Select(Type));
+            Assert.Equal(before, now.Take(1).Concat(now.Skip(3)));
 
             // A library question inserted alone is the selected problem; a change replaces it.
             addIn.Click("LibraryBtn");
@@ -120,7 +125,7 @@ namespace Rain.Tests
             Push(new { cmd = "insertonekeyproblems", questions = new { ProblemType = 2, Title = "Pick the primes", Options = new[] { new { title = "A", content = "2" }, new { title = "B", content = "3" } }, Answer = "AB" }, change = true });
             AddInFixture.WaitFor(() => !Slides().Contains(picked), "the problem's slide replaced");
             CloseWithOK("InsertOneKeyProblemsForm");
-            Assert.Equal("MultipleChoiceMA", Slides()[at].Split(':')[1]);
+            Assert.Equal("MultipleChoiceMA", Type(Slides()[at]));
             Assert.Equal(before.Count + 1, Slides().Count);
         }
 
@@ -147,7 +152,7 @@ namespace Rain.Tests
                 },
             });
             CloseWithOK("InsertInteractionsForm");
-            Assert.Equal("?:MultipleChoice", "?:" + Slides()[1].Split(':')[1]);
+            Assert.Equal("MultipleChoice", Type(Slides()[1]));
             Assert.Equal(before.Count + 1, Slides().Count);
             Assert.Equal(new[] { "2:int-7:agent-3" }, addIn.Run(() => addIn.Pres.Slides[1].Shapes.Cast<PowerPoint.Shape>()
                 .Where(s => s.Tags["InteractionType"] != "").Select(s => s.Tags["InteractionType"] + ":" + s.Tags["InteractionId"] + ":" + s.Tags["AIAgentId"]).ToArray()));
@@ -158,7 +163,7 @@ namespace Rain.Tests
             int current = Current().SlideIndex;
             Push(new { cmd = "airesquestion", from = 4, question = new { ProblemType = 3, Body = "<p>Which topic next?</p>", Options = new[] { new { title = "A", content = "Sets" }, new { title = "B", content = "Maps" } } } });
             AddInFixture.WaitFor(() => Slides().Count == before.Count + 2, "the resource's problem slide");
-            Assert.Equal("Polling", Slides()[current].Split(':')[1]);
+            Assert.Equal("Polling", Type(Slides()[current]));
         }
 
         [Fact]
