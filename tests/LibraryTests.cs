@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Windows.Forms;
+using Newtonsoft.Json;
+using Rain.Login;
+using Rain.Problem;
+using Rain.Video;
+using Xunit;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace Rain.Tests
+{
+    // The question library, the AI windows' questions and interactions and the MOOC videos, from
+    // the ribbon through the panes to the slides; the stand-in acts the library page (the picks
+    // under a key) and the companion's windows (/stub/push).
+    [Collection("AddIn")]
+    public class LibraryTests
+    {
+        private readonly AddInFixture addIn;
+        // Each test works on the first deck, in front again after other tests' decks.
+        public LibraryTests(AddInFixture addIn)
+        {
+            this.addIn = addIn;
+            addIn.Run(() => addIn.Pres.Windows[1].Activate());
+        }
+
+        private void SignIn()
+        {
+            if (addIn.AddIn.IsLogin) return;
+            addIn.Click("loginBtn");
+            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["logins"].Any() && addIn.OpenForm<QRLoginForm>() != null, "the login window's QR code");
+            AddInFixture.Stub("POST", "scan");
+            AddInFixture.WaitFor(() => addIn.AddIn.IsLogin && addIn.OpenForm<QRLoginForm>() == null, "the QR login");
+        }
+
+        // A pane that is shown now, by the type of its control.
+        private T Pane<T>() where T : UserControl =>
+            addIn.Run(() => Application.OpenForms.OfType<Form>().Where(f => f.Visible).SelectMany(f => f.Controls.OfType<T>()).FirstOrDefault());
+
+        // The pages don't run here (no browser engine under Mono): the test does the engine's part
+        // and raises the pane's navigation to the address the page opens.
+        private void PageOpens(UserControl pane, string url) => addIn.Post(() =>
+            typeof(WebBrowser).GetMethod("OnNavigating", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(pane.Controls.Find("RainBrowser", true).Single(), new object[] { new WebBrowserNavigatingEventArgs(new Uri(url), "") }));
+
+        private static void Push(object msg)
+        {
+            using (var client = new WebClient())
+            {
+                client.UploadString("http://127.0.0.1:5380/stub/push", JsonConvert.SerializeObject(msg));
+            }
+        }
+
+        private static bool Received(string op) => AddInFixture.Stub("GET", "")["received"].Any(m => (string)m["op"] == op);
+
+        // The insert window's OK button once its work is done, by the window's type name (the
+        // forms are internal).
+        private Button DoneOK(string formType) => addIn.Run(() => Application.OpenForms.OfType<Form>().Where(f => f.GetType().Name == formType)
+            .Select(f => (Button)f.Controls.Find("OKBtn", true).Single()).FirstOrDefault(b => b.Visible));
+
+        private bool Open(string formType) => addIn.Run(() => Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == formType));
+
+        private void CloseWithOK(string formType)
+        {
+            AddInFixture.WaitFor(() => DoneOK(formType) != null, "the " + formType + " done");
+            addIn.Run(() => DoneOK(formType).PerformClick());
+            AddInFixture.WaitFor(() => !Open(formType), "the " + formType + " closed");
+        }
+
+        // The slides as "id:problem type".
+        private List<string> Slides() => addIn.Run(() => addIn.Pres.Slides.Cast<PowerPoint.Slide>().Select(s => s.SlideID + ":" + s.Tags["RainProblem"]).ToList());
+
+        private static string Type(string slide) => slide.Split(':')[1];
+
+        private PowerPoint.Slide Current() => addIn.Run(() => (PowerPoint.Slide)addIn.App.ActiveWindow.View.Slide);
+
+        [Fact]
+        public void LibraryPicksBecomeProblemSlidesOfTheirTypes()
+        {
+            SignIn();
+            addIn.Click("LibraryBtn");
+            AddInFixture.WaitFor(() => Pane<QuestionsChooser>() != null, "the question library pane");
+            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["libraryUses"].Any(), "the use recorded");
+            List<string> before = Slides();
+
+            PageOpens(Pane<QuestionsChooser>(), (string)AddInFixture.Stub("POST", "library/pick?ids=q-single,q-multiple,q-subjective")["data"]["url"]);
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 3, "the three problem slides");
+            CloseWithOK("QuestionsProgressForm");
+            Assert.Equal(new[] { "MultipleChoice", "MultipleChoiceMA", "ShortAnswer" }, Slides().Except(before).Select(Type));
+        }
+
+        [Fact]
+        public void GeneratedQuestionsGoAfterTheCurrentSlideAndAChangeReplacesTheProblem()
+        {
+            SignIn();
+            addIn.Run(() => addIn.Pres.Slides[1].Select());
+            addIn.Click("GenerateQuestionsBtn");
+            AddInFixture.WaitFor(() => Received("onekeyproblems"), "the companion asked for questions");
+            List<string> before = Slides();
+
+            // The generator's window answers with the questions, each after its slide.
+            Push(new
+            {
+                cmd = "insertonekeyproblems",
+                questions = new object[]
+                {
+                    new { ProblemType = 1, Title = "2 + 2 = ?", Options = new[] { new { title = "A", content = "4" }, new { title = "B", content = "5" } }, Answer = "A", Index = 1 },
+                    new { ProblemType = 5, Title = "Why?", Index = 1 },
+                },
+            });
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 2, "the generated problem slides");
+            CloseWithOK("InsertOneKeyProblemsForm");
+            List<string> now = Slides();
+            Assert.Equal(new[] { "MultipleChoice", "ShortAnswer" }, now.Skip(1).Take(2).Select(Type));
+            Assert.Equal(before, now.Take(1).Concat(now.Skip(3)));
+
+            // A library question inserted alone is the selected problem; a change replaces it.
+            addIn.Click("LibraryBtn");
+            AddInFixture.WaitFor(() => Pane<QuestionsChooser>() != null, "the question library pane");
+            before = Slides();
+            PageOpens(Pane<QuestionsChooser>(), (string)AddInFixture.Stub("POST", "library/pick?ids=q-single")["data"]["url"]);
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 1 && !Open("QuestionsProgressForm"), "the library problem selected");
+            string picked = Slides().Except(before).Single();
+            int at = Slides().IndexOf(picked);
+            addIn.Click("ChangeQuestionBtn");
+            AddInFixture.WaitFor(() => Received("onekeychangeproblem"), "the companion asked for a change");
+            Push(new { cmd = "insertonekeyproblems", questions = new { ProblemType = 2, Title = "Pick the primes", Options = new[] { new { title = "A", content = "2" }, new { title = "B", content = "3" } }, Answer = "AB" }, change = true });
+            AddInFixture.WaitFor(() => !Slides().Contains(picked), "the problem's slide replaced");
+            CloseWithOK("InsertOneKeyProblemsForm");
+            Assert.Equal("MultipleChoiceMA", Type(Slides()[at]));
+            Assert.Equal(before.Count + 1, Slides().Count);
+        }
+
+        [Fact]
+        public void AssistantInteractionsAndResourceQuestionsLandOnTheirSlides()
+        {
+            SignIn();
+            addIn.Click("AIInteractionsBtn");
+            AddInFixture.WaitFor(() => Received("openinteraction"), "the assistant's window asked for");
+            string picture = System.IO.Path.GetTempFileName();
+            using (var bitmap = new System.Drawing.Bitmap(8, 8)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            List<string> before = Slides();
+
+            // The assistant's window: an interaction button on slide 1 and a question after it.
+            var interaction = new { type = 2, src = picture, label = "Ask the AI", buttonstyle = 1, interactionid = "int-7", envid = 1, agentid = "agent-3", pptnote = "Try the AI" };
+            var question = new { ProblemType = 1, Body = "<p>1 + 1 = ?</p>", Options = new[] { new { title = "A", content = "2" }, new { title = "B", content = "3" } }, Answer = new[] { "A" } };
+            Push(new
+            {
+                cmd = "batchinsertinteraction",
+                data = new[]
+                {
+                    new { type = "interaction", action = "add", id = "", page = "1", datastr = JsonConvert.SerializeObject(interaction) },
+                    new { type = "problem", action = "add", id = "", page = "1", datastr = JsonConvert.SerializeObject(question) },
+                },
+            });
+            CloseWithOK("InsertInteractionsForm");
+            Assert.Equal("MultipleChoice", Type(Slides()[1]));
+            Assert.Equal(before.Count + 1, Slides().Count);
+            Assert.Equal(new[] { "2:int-7:agent-3" }, addIn.Run(() => addIn.Pres.Slides[1].Shapes.Cast<PowerPoint.Shape>()
+                .Where(s => s.Tags["InteractionType"] != "").Select(s => s.Tags["InteractionType"] + ":" + s.Tags["InteractionId"] + ":" + s.Tags["AIAgentId"]).ToArray()));
+
+            // The AI resources window hands a question of its list: it goes after the current slide.
+            addIn.Click("AIResourcesBtn");
+            AddInFixture.WaitFor(() => Received("openairesource"), "the AI resources window asked for");
+            int current = Current().SlideIndex;
+            Push(new { cmd = "airesquestion", from = 4, question = new { ProblemType = 3, Body = "<p>Which topic next?</p>", Options = new[] { new { title = "A", content = "Sets" }, new { title = "B", content = "Maps" } } } });
+            AddInFixture.WaitFor(() => Slides().Count == before.Count + 2, "the resource's problem slide");
+            Assert.Equal("Polling", Type(Slides()[current]));
+        }
+
+        [Fact]
+        public void AChosenMOOCVideoIsInsertedAsATaggedShape()
+        {
+            SignIn();
+            addIn.Click("xtVideoBtn");
+            AddInFixture.WaitFor(() => Pane<VideoChooser>() != null, "the video library pane");
+            PageOpens(Pane<VideoChooser>(), "rain://xtvideo/id/v-42");
+            AddInFixture.WaitFor(() => Pane<VideoPreview>() != null, "the video preview");
+
+            PowerPoint.Slide slide = Current();
+            addIn.Run(() => Pane<VideoPreview>().Controls.OfType<Button>().Single().PerformClick());
+            Assert.Equal(new[] { "v-42:1" }, addIn.Run(() => slide.Shapes.Cast<PowerPoint.Shape>()
+                .Where(s => s.Tags["MOOCVideo"] != "").Select(s => s.Tags["MOOCVideo"] + ":" + s.Tags["MOOCFileType"]).ToArray()));
+        }
+    }
+}
