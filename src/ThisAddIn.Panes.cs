@@ -125,13 +125,13 @@ namespace Rain
         }
 
         /// <summary>
-        /// Reads the problem of a problem slide. Throws ProblemException when the slide's shapes do
-        /// not make a valid problem (strict also checks the answer settings); warnings go to
-        /// warningMsg.
+        /// Reads the problem of a problem slide; null for any other slide. Throws ProblemException
+        /// when the slide's shapes do not make a valid problem (strict also checks the answer
+        /// settings); warnings go to warningMsg.
         /// </summary>
         internal RainProblem ParseProblemSlide(Slide slide, bool strict, ref List<string> warningMsg)
         {
-            return ProblemFactory.NewProblem(slide, strict, ref warningMsg);
+            return IsProblemSlide(slide) ? ProblemFactory.NewProblem(slide, strict, ref warningMsg) : null;
         }
 
         /// <summary>

@@ -14,7 +14,16 @@ namespace RainUtils
         {
             try
             {
-                Process.Start(url);
+                // Windows opens the link itself; elsewhere the desktop's opener program, xdg-open,
+                // receives it.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                {
+                    Process.Start(url);
+                }
+                else
+                {
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + url + "\"") { UseShellExecute = false });
+                }
             }
             catch (Exception ex)
             {

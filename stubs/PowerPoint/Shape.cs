@@ -275,7 +275,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             int h = ScaleHeight > 0 ? ScaleHeight : Math.Max(1, (int)Math.Round(Height * 96f / 72f));
             using (Bitmap bmp = new Bitmap(w, h, PixelFormat.Format32bppArgb))
             {
-                bmp.Save(PathName, ImageFormat.Png);
+                // Through a managed stream, as Slide.Export does.
+                using (System.IO.Stream file = System.IO.File.Create(PathName)) bmp.Save(file, ImageFormat.Png);
             }
         }
 

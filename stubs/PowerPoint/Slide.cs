@@ -132,7 +132,9 @@ namespace Microsoft.Office.Interop.PowerPoint
             using (Bitmap bmp = new Bitmap(Math.Max(1, w), Math.Max(1, h)))
             {
                 using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
-                bmp.Save(FileName, Format(FilterName));
+                // Through a managed stream, so the file is where the add-in's own file calls look
+                // (MONO_IOMAP maps their Windows paths; libgdiplus writes the path as given).
+                using (System.IO.Stream file = System.IO.File.Create(FileName)) bmp.Save(file, Format(FilterName));
             }
         }
 

@@ -20,6 +20,7 @@ function decrypt(cipher, key) {
 
 module.exports = (ctx) => {
   const { users, state, send, ok, fail, log } = ctx;
+  ctx.decrypt = decrypt;
   state.logins = {};
   state.sms = {};
   state.reports = [];
