@@ -111,6 +111,30 @@ namespace Rain.Tests
         public T OpenForm<T>() where T : Form => Run(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible));
 
         public T Find<T>(Form form, string name) where T : Control => Run(() => (T)form.Controls.Find(name, true).Single());
+
+        // Signs in (when signed out) as a user does: Log in, then the phone scans the QR code.
+        public void SignIn()
+        {
+            if (AddIn.IsLogin) return;
+            Click("loginBtn");
+            WaitFor(() => Stub("GET", "")["logins"].Any() && OpenForm<Rain.Login.QRLoginForm>() != null, "the login window's QR code");
+            Stub("POST", "scan");
+            WaitFor(() => AddIn.IsLogin && OpenForm<Rain.Login.QRLoginForm>() == null, "the QR login");
+        }
+
+        // The message box the add-in shows (Mono's message box window): its text; it is answered
+        // with its first button (OK, Yes).
+        public string AnswerMessageBox()
+        {
+            Form box = null;
+            WaitFor(() => (box = Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"))) != null, "a message box");
+            return Run(() =>
+            {
+                System.Reflection.FieldInfo Field(string name) => box.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                ((Button[])Field("buttons").GetValue(box))[0].PerformClick();
+                return (string)Field("msgbox_text").GetValue(box);
+            });
+        }
     }
 
     [CollectionDefinition("AddIn")]

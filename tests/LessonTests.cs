@@ -21,14 +21,6 @@ namespace Rain.Tests
         private RibbonControl Ribbon(string name) =>
             addIn.Ribbons.SelectMany(r => r.Tabs).SelectMany(t => t.Groups).SelectMany(g => g.Items).First(c => c.Name == name);
 
-        private void SignIn()
-        {
-            if (addIn.AddIn.IsLogin) return;
-            addIn.Click("loginBtn");
-            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["logins"].Any() && addIn.OpenForm<QRLoginForm>() != null, "the login window's QR code");
-            AddInFixture.Stub("POST", "scan");
-            AddInFixture.WaitFor(() => addIn.AddIn.IsLogin && addIn.OpenForm<QRLoginForm>() == null, "the QR login");
-        }
 
         // A new deck (the active one) and, with slides, a plain slide and the single-choice problem
         // the ribbon inserts after it.
@@ -43,20 +35,6 @@ namespace Rain.Tests
             return pres;
         }
 
-        // The message box the add-in shows (Mono's message box window): its text; it is answered
-        // with its first button (OK, Yes).
-        private string AnswerMessageBox()
-        {
-            Form box = null;
-            AddInFixture.WaitFor(() => (box = addIn.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm"))) != null, "a message box");
-            return addIn.Run(() =>
-            {
-                FieldInfo Field(string name) => box.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                ((Button[])Field("buttons").GetValue(box))[0].PerformClick();
-                return (string)Field("msgbox_text").GetValue(box);
-            });
-        }
-
         private static JToken Lesson() => AddInFixture.Stub("GET", "")["lessons"].LastOrDefault();
 
         private void EndLesson()
@@ -68,10 +46,10 @@ namespace Rain.Tests
         [Fact]
         public void LessonUploadsTheDeckFollowsTheShowAndEnds()
         {
-            SignIn();
+            addIn.SignIn();
             NewDeck(false);
             addIn.Click("rainClassroomBtn");
-            Assert.Equal(Res.String_LESSON_ERRORMSG_PRESENTATIONISEMPTY, AnswerMessageBox());
+            Assert.Equal(Res.String_LESSON_ERRORMSG_PRESENTATIONISEMPTY, addIn.AnswerMessageBox());
 
             string before = (string)Lesson()?["id"];
             PowerPoint.Presentation pres = NewDeck();
@@ -97,7 +75,7 @@ namespace Rain.Tests
         [Fact]
         public void RunningLessonIsResumedAtSignInAndShownAgain()
         {
-            SignIn();
+            addIn.SignIn();
             PowerPoint.Presentation pres = NewDeck();
             addIn.Click("rainClassroomBtn");
             AddInFixture.WaitFor(() => (int?)Lesson()?.SelectToken("current.index") == 1 && Lesson()["ended"].Type == JTokenType.Null, "the lesson's show");
@@ -106,8 +84,8 @@ namespace Rain.Tests
             addIn.Click("signoutBtn");
             AddInFixture.WaitFor(() => !addIn.AddIn.IsLogin && addIn.AddIn.ActiveLesson == null, "the sign-out");
 
-            SignIn();
-            Assert.Contains((string)Lesson()["title"], AnswerMessageBox());
+            addIn.SignIn();
+            Assert.Contains((string)Lesson()["title"], addIn.AnswerMessageBox());
             AddInFixture.WaitFor(() => addIn.AddIn.ActiveLesson?.Id == id && Ribbon("showPresentation").Visible, "the resumed lesson");
             addIn.Run(() => pres.Slides[2].Select());
             addIn.Click("showPresentation");
@@ -118,11 +96,11 @@ namespace Rain.Tests
         [Fact]
         public void CoursewareOfTheMarketIsRefused()
         {
-            SignIn();
+            addIn.SignIn();
             PowerPoint.Presentation pres = NewDeck();
             addIn.Run(() => pres.Slides[2].Tags.Add("METADATA", "market-course-7")); // PPTTagUtils.COURSEWARE
             addIn.Click("rainClassroomBtn");
-            Assert.Equal(string.Format(Res.String_RAINCOURSEWARE_BUYPROMPTFORMAT, 1), AnswerMessageBox());
+            Assert.Equal(string.Format(Res.String_RAINCOURSEWARE_BUYPROMPTFORMAT, 1), addIn.AnswerMessageBox());
             Assert.Null(addIn.Run(() => pres.SlideShowWindow));
             Assert.Empty(Lesson()["presentations"]);
             EndLesson();

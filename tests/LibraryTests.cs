@@ -27,14 +27,6 @@ namespace Rain.Tests
             addIn.Run(() => addIn.Pres.Windows[1].Activate());
         }
 
-        private void SignIn()
-        {
-            if (addIn.AddIn.IsLogin) return;
-            addIn.Click("loginBtn");
-            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["logins"].Any() && addIn.OpenForm<QRLoginForm>() != null, "the login window's QR code");
-            AddInFixture.Stub("POST", "scan");
-            AddInFixture.WaitFor(() => addIn.AddIn.IsLogin && addIn.OpenForm<QRLoginForm>() == null, "the QR login");
-        }
 
         // A pane that is shown now, by the type of its control.
         private T Pane<T>() where T : UserControl =>
@@ -80,7 +72,7 @@ namespace Rain.Tests
         [Fact]
         public void LibraryPicksBecomeProblemSlidesOfTheirTypes()
         {
-            SignIn();
+            addIn.SignIn();
             addIn.Click("LibraryBtn");
             AddInFixture.WaitFor(() => Pane<QuestionsChooser>() != null, "the question library pane");
             AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["libraryUses"].Any(), "the use recorded");
@@ -95,7 +87,7 @@ namespace Rain.Tests
         [Fact]
         public void GeneratedQuestionsGoAfterTheCurrentSlideAndAChangeReplacesTheProblem()
         {
-            SignIn();
+            addIn.SignIn();
             addIn.Run(() => addIn.Pres.Slides[1].Select());
             addIn.Click("GenerateQuestionsBtn");
             AddInFixture.WaitFor(() => Received("onekeyproblems"), "the companion asked for questions");
@@ -137,7 +129,7 @@ namespace Rain.Tests
         [Fact]
         public void AssistantInteractionsAndResourceQuestionsLandOnTheirSlides()
         {
-            SignIn();
+            addIn.SignIn();
             addIn.Click("AIInteractionsBtn");
             AddInFixture.WaitFor(() => Received("openinteraction"), "the assistant's window asked for");
             string picture = System.IO.Path.GetTempFileName();
@@ -174,7 +166,7 @@ namespace Rain.Tests
         [Fact]
         public void AChosenMOOCVideoIsInsertedAsATaggedShape()
         {
-            SignIn();
+            addIn.SignIn();
             addIn.Click("xtVideoBtn");
             AddInFixture.WaitFor(() => Pane<VideoChooser>() != null, "the video library pane");
             PageOpens(Pane<VideoChooser>(), "rain://xtvideo/id/v-42");

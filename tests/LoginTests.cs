@@ -25,13 +25,6 @@ namespace Rain.Tests
             return addIn.OpenForm<QRLoginForm>();
         }
 
-        private void SignIn()
-        {
-            if (addIn.AddIn.IsLogin) return;
-            OpenLogin();
-            AddInFixture.Stub("POST", "scan");
-            AddInFixture.WaitFor(() => addIn.AddIn.IsLogin && addIn.OpenForm<QRLoginForm>() == null, "the QR login");
-        }
 
         [Fact]
         public void QRCodeScanSignsInAndAWrongPasswordIsRefused()
@@ -41,7 +34,7 @@ namespace Rain.Tests
                 addIn.Click("signoutBtn");
                 AddInFixture.WaitFor(() => !addIn.AddIn.IsLogin, "the sign-out");
             }
-            SignIn();
+            addIn.SignIn();
             Assert.Equal("1001", addIn.AddIn.ActiveUser.UserId);
             Assert.Equal("Teacher Wang", addIn.AddIn.ActiveUser.Name);
             AddInFixture.WaitFor(() => Ribbon("avatarBtn").Visible && !Ribbon("loginBtn").Visible, "the ribbon's avatar");
@@ -68,7 +61,7 @@ namespace Rain.Tests
         [Fact]
         public void SwitchingServerWhileSignedInAsksFirst()
         {
-            SignIn();
+            addIn.SignIn();
             addIn.Click("SwitchToThunder");
             AddInFixture.WaitFor(() => addIn.OpenForm<SwitchEnvCheckForm>() != null, "the confirmation");
             SwitchEnvCheckForm check = addIn.OpenForm<SwitchEnvCheckForm>();
@@ -92,7 +85,7 @@ namespace Rain.Tests
         [Fact]
         public void SignedInElsewhereSignsOutAndSaysSo()
         {
-            SignIn();
+            addIn.SignIn();
             AddInFixture.Stub("POST", "kick");
             AddInFixture.WaitFor(() => !addIn.AddIn.IsLogin && addIn.OpenForm<ForceLogoutForm>() != null, "the forced sign-out");
             addIn.Run(() => addIn.OpenForm<ForceLogoutForm>().Close());

@@ -123,8 +123,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
         }
 
-        /// <summary>Writes a blank white picture; without a size, the slide's size in pixels at 96 dpi. The
-        /// file name is taken as the system's IO reads it (a Windows path under Mono's MONO_IOMAP).</summary>
+        /// <summary>Writes a blank white picture; without a size, the slide's size in pixels at 96 dpi.</summary>
         public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
         {
             float sw = Presentation.PageSetup.SlideWidth, sh = Presentation.PageSetup.SlideHeight;
@@ -133,7 +132,9 @@ namespace Microsoft.Office.Interop.PowerPoint
             using (Bitmap bmp = new Bitmap(Math.Max(1, w), Math.Max(1, h)))
             {
                 using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.White);
-                bmp.Save(System.IO.Path.GetFullPath(FileName), Format(FilterName));
+                // Through a managed stream, so the file is where the add-in's own file calls look
+                // (MONO_IOMAP maps their Windows paths; libgdiplus writes the path as given).
+                using (System.IO.Stream file = System.IO.File.Create(FileName)) bmp.Save(file, Format(FilterName));
             }
         }
 
