@@ -100,8 +100,8 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (_active == wnd) return;
             DocumentWindow old = _active;
             _active = wnd;
-            if (old != null) WindowDeactivate?.Invoke(old.Presentation, old);
-            WindowActivate?.Invoke(wnd.Presentation, wnd);
+            if (old != null) Raise(WindowDeactivate, old.Presentation, old);
+            Raise(WindowActivate, wnd.Presentation, wnd);
         }
 
         private DocumentWindow WindowOf(Presentation pres)
@@ -143,7 +143,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (wnd == null) return;
             wnd.View.SetSlide(slides[0]);
             wnd.Selection.SetSlides(slides);
-            SlideSelectionChanged?.Invoke(new SlideRange(slides));
+            Raise(SlideSelectionChanged, new SlideRange(slides));
             RaiseSelectionChange(wnd);
         }
 
@@ -165,37 +165,57 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         internal void RaiseSelectionChange(DocumentWindow wnd)
         {
-            if (wnd == _active) WindowSelectionChange?.Invoke(wnd.Selection);
+            if (wnd == _active) Raise(WindowSelectionChange, wnd.Selection);
             CommandBars.RaiseOnUpdate();
         }
 
-        internal void OnNewPresentation(Presentation pres) => NewPresentation?.Invoke(pres);
+        internal void OnNewPresentation(Presentation pres) => Raise(NewPresentation, pres);
 
-        internal void OnAfterNewPresentation(Presentation pres) => AfterNewPresentation?.Invoke(pres);
+        internal void OnAfterNewPresentation(Presentation pres) => Raise(AfterNewPresentation, pres);
 
-        internal void OnPresentationOpen(Presentation pres) => PresentationOpen?.Invoke(pres);
+        internal void OnPresentationOpen(Presentation pres) => Raise(PresentationOpen, pres);
 
-        internal void OnAfterPresentationOpen(Presentation pres) => AfterPresentationOpen?.Invoke(pres);
+        internal void OnAfterPresentationOpen(Presentation pres) => Raise(AfterPresentationOpen, pres);
 
         /// <summary>PresentationBeforeClose (a handler may cancel), then PresentationClose; true when it may close.</summary>
         internal bool OnPresentationClosing(Presentation pres)
         {
-            bool cancel = false;
-            PresentationBeforeClose?.Invoke(pres, ref cancel);
-            if (cancel) return false;
-            PresentationClose?.Invoke(pres);
+            object[] args = { pres, false };
+            Raise(PresentationBeforeClose, args);
+            if ((bool)args[1]) return false;
+            Raise(PresentationClose, pres);
             return true;
         }
 
-        internal void OnAfterShapeSizeChange(Shape shape) => AfterShapeSizeChange?.Invoke(shape);
+        /// <summary>
+        /// Raises an event to each handler in turn. As with a COM event, a handler's exception does
+        /// not reach PowerPoint's caller: it is printed and the next handler runs.
+        /// </summary>
+        private static void Raise(Delegate handlers, params object[] args)
+        {
+            if (handlers == null) return;
+            foreach (Delegate handler in handlers.GetInvocationList())
+            {
+                try
+                {
+                    handler.DynamicInvoke(args);
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    Console.Error.WriteLine("PowerPoint event handler " + handler.Method.Name + ": " + e.InnerException);
+                }
+            }
+        }
 
-        internal void OnSlideShowBegin(SlideShowWindow wnd) => SlideShowBegin?.Invoke(wnd);
+        internal void OnAfterShapeSizeChange(Shape shape) => Raise(AfterShapeSizeChange, shape);
 
-        internal void OnSlideShowNextSlide(SlideShowWindow wnd) => SlideShowNextSlide?.Invoke(wnd);
+        internal void OnSlideShowBegin(SlideShowWindow wnd) => Raise(SlideShowBegin, wnd);
 
-        internal void OnSlideShowNextClick(SlideShowWindow wnd, Effect effect) => SlideShowNextClick?.Invoke(wnd, effect);
+        internal void OnSlideShowNextSlide(SlideShowWindow wnd) => Raise(SlideShowNextSlide, wnd);
 
-        internal void OnSlideShowEnd(SlideShowWindow wnd) => SlideShowEnd?.Invoke(wnd.Presentation);
+        internal void OnSlideShowNextClick(SlideShowWindow wnd, Effect effect) => Raise(SlideShowNextClick, wnd, effect);
+
+        internal void OnSlideShowEnd(SlideShowWindow wnd) => Raise(SlideShowEnd, wnd.Presentation);
     }
 
     public class ProtectedViewWindow
