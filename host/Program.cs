@@ -20,10 +20,13 @@ static class Program
 
     static Form window;
 
+    // Host.exe [--comaddin ProgId]...: other COM add-ins that PowerPoint has loaded and connected.
     [STAThread]
-    static void Main()
+    static void Main(string[] args)
     {
         var app = new PowerPoint.Application();
+        for (int i = 0; i + 1 < args.Length; i += 2)
+            if (args[i] == "--comaddin") app.COMAddIns.Add(args[i + 1]);
         var pres = app.Presentations.Add();
         pres.Slides.AddSlide(1, pres.SlideMaster.CustomLayouts[1]);
 

@@ -256,7 +256,10 @@ namespace Rain
         private void HelpBtn_Click(object sender, RibbonControlEventArgs e)
         {
             Globals.ThisAddIn.HasForm = true;
-            new HelpForm().ShowDialog();
+            // The open window is the one HelpForm shows newer values from the server in.
+            Globals.ThisAddIn.HelpDialog = new HelpForm();
+            Globals.ThisAddIn.HelpDialog.ShowDialog();
+            Globals.ThisAddIn.HelpDialog = null;
             Globals.ThisAddIn.HasForm = false;
         }
 

@@ -78,8 +78,8 @@ namespace Rain
 
         /// <summary>
         /// Returns true only when at least one name on the conflict list matches a connected COM
-        /// add-in. In that case lblItems is filled with the matches. Any exception, including a
-        /// missing or invalid cached list, returns false and the warning is not shown.
+        /// add-in. In that case lblItems is filled with the matches. Any exception, including an
+        /// invalid cached list, returns false and the warning is not shown.
         /// </summary>
         public bool SetPrompt()
         {
@@ -92,7 +92,7 @@ namespace Rain
                     PROMPT = Utils.GetAppSettingsValue("SOFTWARE_CONFLICT_PROMPT");
                     UPDATED_DATE = Utils.GetAppSettingsValue("SOFTWARE_CONFLICT_PROMPT_DATE");
                 }
-                string[] conflicts = JsonConvert.DeserializeObject<string[]>(PROMPT);
+                string[] conflicts = string.IsNullOrEmpty(PROMPT) ? null : JsonConvert.DeserializeObject<string[]>(PROMPT);
                 if (conflicts == null || conflicts.Length == 0)
                 {
                     UPDATED_AT = DEFAULT_SOFTWARE_CONFLICT_PROMPT_UPDATED;

@@ -927,6 +927,25 @@ namespace Rain
                 BehaviorLogManager.Log(logID, action, null, DateTime.UtcNow, false);
             }
             LoginByShowLogin = false;
+            ShowProductUpdate();
+        }
+
+        /// <summary>
+        /// After a login whose version check found a newer stable version, offers it unless the
+        /// user chose to forget that version (VERSIONIGNORE, as ProductUpdateForm_DoIgnoreVersion
+        /// keeps it).
+        /// </summary>
+        private void ShowProductUpdate()
+        {
+            VersionItem stable = ActiveUser.Stable;
+            if (stable == null || !stable.ElderThan(Conf.Config.PRODUCT_VERSION) || stable.Version == Utils.GetUserSettingsValue("APPSETTING__VERSIONIGNORE"))
+                return;
+            ProductUpdateForm form = new ProductUpdateForm(stable, Utils.FormatVersionString(Conf.Config.PRODUCT_VERSION, true));
+            form.DoIgnoreVersion += ProductUpdateForm_DoIgnoreVersion;
+            form.DoRunUpdate += ProductUpdateForm_DoRunUpdate;
+            HasForm = true;
+            form.ShowDialog();
+            HasForm = false;
         }
 
         private void ProductUpdateForm_DoIgnoreVersion(string versionIgnored)

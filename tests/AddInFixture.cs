@@ -42,7 +42,7 @@ namespace Rain.Tests
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "server", "server.js"))) dir = Path.GetDirectoryName(dir);
-            _server = Process.Start(new ProcessStartInfo("node", "stubs/server/server.js") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true });
+            _server = Process.Start(new ProcessStartInfo("node", "stubs/server/server.js --help-url http://help.example/centre --conflict \"iSpring Free\"") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true });
             _server.OutputDataReceived += (s, e) => { };
             _server.BeginOutputReadLine();
             WaitFor(() => { try { Stub("GET", ""); return true; } catch (WebException) { return false; } }, "the server stand-in");

@@ -1,5 +1,5 @@
 // Stand-in for Office core's object model (Microsoft.Office.Core): not the real library.
-// What the host application exposes through Office core: COM add-ins (the model loads none),
+// What the host application exposes through Office core: COM add-ins (those the host loads),
 // language settings and the command bars' update event.
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +13,12 @@ namespace Microsoft.Office.Core
         internal COMAddIns() { }
 
         public int Count => List.Count;
+
+        /// <summary>For the host: a COM add-in loaded and connected beside this one.</summary>
+        public void Add(string progId)
+        {
+            List.Add(new COMAddIn { ProgId = progId, Connect = true });
+        }
 
         /// <summary>By 1-based index or ProgId.</summary>
         public COMAddIn Item(ref object Index)
@@ -30,8 +36,8 @@ namespace Microsoft.Office.Core
 
     public class COMAddIn
     {
-        public string ProgId { get; }
-        public bool Connect { get; }
+        public string ProgId { get; internal set; }
+        public bool Connect { get; internal set; }
     }
 
     public class LanguageSettings

@@ -29,7 +29,7 @@ module.exports = (ctx) => {
   function loginSuccess(ws, user, loginid) {
     ws.userId = user.id;
     dropLogins(ws);
-    send(ws, { cmd: 'loginsuccess', userid: user.id, loginid, data: ctx.userJson(user, ws.host), updateversion: false });
+    send(ws, { cmd: 'loginsuccess', userid: user.id, loginid, data: ctx.userJson(user, ws.host), updateversion: true });
   }
 
   Object.assign(ctx.companion, {
