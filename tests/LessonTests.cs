@@ -1,9 +1,6 @@
 using System.Linq;
-using System.Reflection;
-using System.Windows.Forms;
 using Microsoft.Office.Tools.Ribbon;
 using Newtonsoft.Json.Linq;
-using Rain.Login;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using Res = RainData.Properties.Resources;

@@ -5,7 +5,6 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using Newtonsoft.Json;
-using Rain.Login;
 using Rain.Problem;
 using Rain.Video;
 using Xunit;

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Microsoft.Office.Tools.Ribbon;
 using Rain.Controls;
-using Rain.Login;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using Resources = RainData.Properties.Resources;
