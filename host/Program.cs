@@ -54,20 +54,23 @@ static class Program
             show.Controls.Add(button);
         }
         form.Controls.Add(show);
-        // The ribbon's labels, visibility and enabled state are read again after each click and
-        // whenever they change (a login, for one, ends after the click that started it).
+        // The ribbon's labels, visibility (of tabs and groups too) and enabled state are read again
+        // after each click and whenever they change (a login, for one, ends after the click that
+        // started it).
         string shown = null;
         Action refresh = null;
         refresh = () =>
         {
             string description = Describe(app);
             if (text.Text != description) text.Text = description;
-            string now = string.Join("|", ribbons.SelectMany(r => r.Tabs).Select(t => t.Label + ":" + string.Join(",", t.Groups.SelectMany(g => g.Items).Select(State))));
+            // As PowerPoint does, only visible tabs and groups are shown.
+            var tabs = ribbons.SelectMany(r => r.Tabs).Where(t => t.Visible);
+            string now = string.Join("|", tabs.Select(t => t.Label + ":" + string.Join(",", t.Groups.Where(g => g.Visible).Select(g => g.Label + ":" + string.Join(",", g.Items.Select(State))))));
             if (now == shown) return;
             shown = now;
             buttons.Controls.Clear();
-            foreach (var tab in ribbons.SelectMany(r => r.Tabs))
-                foreach (var group in tab.Groups)
+            foreach (var tab in tabs)
+                foreach (var group in tab.Groups.Where(g => g.Visible))
                 {
                     var box = new FlowLayoutPanel { AutoSize = true, BorderStyle = BorderStyle.FixedSingle };
                     box.Controls.Add(new Label { Text = tab.Label + ": " + group.Label, AutoSize = true });

@@ -62,6 +62,7 @@ namespace Rain.Tests
         public void SwitchingServerWhileSignedInAsksFirst()
         {
             addIn.SignIn();
+            // The switcher's second slot: Hetang (4), of the environments 0|4|5|6.
             addIn.Click("SwitchToThunder");
             AddInFixture.WaitFor(() => addIn.OpenForm<SwitchEnvCheckForm>() != null, "the confirmation");
             SwitchEnvCheckForm check = addIn.OpenForm<SwitchEnvCheckForm>();
@@ -74,8 +75,8 @@ namespace Rain.Tests
             AddInFixture.WaitFor(() => addIn.OpenForm<SwitchEnvCheckForm>() != null, "the confirmation");
             addIn.Run(() => addIn.Find<Button>(addIn.OpenForm<SwitchEnvCheckForm>(), "btnSend").PerformClick());
             AddInFixture.WaitFor(() => !addIn.AddIn.IsLogin, "the sign-out the switch makes");
-            Assert.Equal(1, Config.CONFIG_INDEX);
-            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["received"].Any(m => (string)m["type"] == "switchconfigindex" && (int)m["configIndex"] == 1), "the companion told");
+            Assert.Equal(4, Config.CONFIG_INDEX);
+            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["received"].Any(m => (string)m["type"] == "switchconfigindex" && (int)m["configIndex"] == 4), "the companion told");
 
             // Signed out, the switch back is made at once.
             addIn.Click("SwitchToRain");

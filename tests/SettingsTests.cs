@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Rain.Conf;
 using Rain.Login;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
@@ -47,10 +48,15 @@ namespace Rain.Tests
             return addIn.Find<CheckBox>(form, "checkBox_SendingSlides");
         }
 
-        // Closed without its servers tab, which would save its own list of servers on closing and
-        // change the environments the other tests switch between.
-        private void Close(SettingForm form) =>
-            addIn.Run(() => { addIn.Find<TabControl>(form, "tabControl_Settings").TabPages.RemoveByKey("tabPage_Servers"); form.Close(); });
+        // Closed untouched, its servers tab keeps the environments and the companion is not told of a change.
+        private void Close(SettingForm form)
+        {
+            int[] environments = Config.CONFIG_INDEXES;
+            int told = AddInFixture.Stub("GET", "")["received"].Count(m => (string)m["type"] == "switchconfigindex");
+            addIn.Run(() => form.Close());
+            Assert.Equal(environments, Config.CONFIG_INDEXES);
+            Assert.Equal(told, AddInFixture.Stub("GET", "")["received"].Count(m => (string)m["type"] == "switchconfigindex"));
+        }
 
         [Fact]
         public void ASettingSavedForTheUserIsReadBackAfterSigningInAgain()

@@ -64,7 +64,8 @@ namespace Rain.Tests
         {
             Label message = addIn.Find<Label>(form, "uploadMessage");
             Button close = addIn.Find<Button>(form, "closeBtn");
-            AddInFixture.WaitFor(() => addIn.Run(() => close.Visible), "the upload to end", 60);
+            // The close button shows already while the QR code is made.
+            AddInFixture.WaitFor(() => addIn.Run(() => close.Visible && message.Text != Resources.String_UPLOAD_PROGRESSMSG_GENERAL_UPLOAD_QRCODING), "the upload to end", 60);
             return addIn.Run(() => message.Text + "\n" + addIn.Find<Label>(form, "detailsMessage").Text);
         }
 
@@ -87,6 +88,8 @@ namespace Rain.Tests
             Assert.StartsWith(Resources.String_UPLOAD_PROGRESSMSG_GENERAL_UPLOAD_ENDED, result);
             Assert.Contains(string.Format(Resources.String_UPLOAD_PROGRESSDETAIL_SLIDES_PRESUCCESS_MOVEDFORMAT, "Physics"), result);
             addIn.Run(() => addIn.Find<Button>(upload, "closeBtn").PerformClick());
+            // The form closes its copy of the deck, and the companion is told.
+            AddInFixture.WaitFor(() => AddInFixture.Stub("GET", "")["received"].Any(m => (string)m["act"] == "presentationclosed"), "the closed copy");
 
             JToken state = AddInFixture.Stub("GET", "");
             JToken courseware = state["coursewares"].Last;

@@ -13,7 +13,7 @@ namespace Rain.Conf
 
         private static string _curConfigIndexesStr = null;
         /// <summary>
-        /// 可切换的配置索引，以 "|" 分隔，例如 "0|4|17"。注册表没有时为全部产品。
+        /// 可切换的配置索引，以 "|" 分隔，例如 "0|4|17"。注册表没有时为设置窗口“服务器”页所列的全部（0|4|5|6）。
         /// </summary>
         public static string CurConfigIndexesStr
         {
@@ -24,7 +24,7 @@ namespace Rain.Conf
                     string str = RegistryHelpers.GetRegistryValueStr(REG_KEY, "ConfigIndexes");
                     if (string.IsNullOrEmpty(str))
                     {
-                        str = "0|1|2|3|4|5|6|7|8|9|10|11|12|13|14|15|16|17";
+                        str = "0|4|5|6";
                     }
                     _curConfigIndexesStr = str;
                 }

@@ -98,8 +98,8 @@ ctx.png = (text, size) => {
 // ---- answers of the web API -----------------------------------------------------------------
 ctx.ok = (data) => ({ Status: 200, Success: true, Msg: '', data });
 ctx.fail = (status_code, Msg) => ({ Status: 400, Success: false, status_code, Msg });
-// A handler's answer that is not JSON.
-ctx.raw = (type, body) => ({ raw: true, type, body });
+// A handler's answer that is not JSON (with more headers when given).
+ctx.raw = (type, body, headers) => ({ raw: true, type, body, headers });
 
 // ---- the companion program (WebSocket) ------------------------------------------------------
 const wss = new WebSocketServer({ host: opts.bind, port: Number(opts['ws-port']) });
@@ -176,7 +176,7 @@ http.createServer((req, res) => {
       return res.end(JSON.stringify(ctx.fail(404, `Not found: ${req.method} ${url.pathname}`)));
     }
     if (answer && answer.raw) {
-      res.writeHead(200, { 'Content-Type': answer.type });
+      res.writeHead(200, Object.assign({ 'Content-Type': answer.type }, answer.headers));
       return res.end(answer.body);
     }
     res.writeHead(200, { 'Content-Type': 'application/json; charset=utf-8' });

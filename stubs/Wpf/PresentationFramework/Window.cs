@@ -1,7 +1,7 @@
 // Stand-in for WPF (PresentationFramework): not the real library. The window type, so that the
-// add-in's WPF window classes load under Mono, and the few members through which the slide show
-// places and hides the overlay windows (those are never made here: their start-up fails, so the
-// add-in meets them as null); any other use of WPF but UIElement's Visibility (PresentationCore
+// add-in's WPF window classes load under Mono, and the few members through which the add-in
+// places, hides and closes the overlay windows (those are never made here: their start-up fails,
+// so the add-in meets them as null); any other use of WPF but UIElement's Visibility (PresentationCore
 // stand-in) still fails.
 namespace System.Windows
 {
@@ -19,6 +19,10 @@ namespace System.Windows
         public double Top { get; set; }
 
         public void Hide()
+        {
+        }
+
+        public void Close()
         {
         }
     }

@@ -1,6 +1,7 @@
 // Part of the server stand-in (see ../server.js): the user's settings saved through the web API
 // (/api/ppt_config) and handed back with the user at login, what the companion program is told
-// of them, the global config of the help window and the conflict prompt, and the version check.
+// of them, the global config of the help window and the conflict prompt, and the version check
+// with its download.
 //
 // Start data: --help-url URL, --help-tel "name,number" (again for more), --minip-qrcode text
 // (the mini-program code, a picture drawn from the text), --conflict "add-in name" (again for
@@ -48,6 +49,13 @@ module.exports = (ctx) => {
         Stable: { Version, LaunchDate: started, ChangeLog: opts.changelog || '', DownloadURL: ctx.baseUrl(req.host), important_info: '' },
         Beta: null,
       });
+    },
+    // The download address of the version check (DownloadURL + /download?version=the add-in's own):
+    // the newest version as a file named by it. The stand-in has no installer; the file says so.
+    'GET /download': (req, body) => {
+      const version = state.version || body.version;
+      return ctx.raw('application/octet-stream', `Stand-in download of the add-in, version ${version}: no installer.\n`,
+        { 'Content-Disposition': `attachment; filename="setup-${version}.exe"` });
     },
   });
 
