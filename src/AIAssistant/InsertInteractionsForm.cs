@@ -408,6 +408,22 @@ namespace Rain.AIAssistant
                                             {
                                                 //更新进度
                                                 countInserted += 1;
+                                                // The page number of this item is taken from the slide
+                                                // it was inserted at, so that a slide found by SlideId
+                                                // gives the page used for the shift below.
+                                                if (pptSlide != null)
+                                                {
+                                                    Globals.ThisAddIn.Dispatcher.Invoke(delegate
+                                                    {
+                                                        try
+                                                        {
+                                                            _interactions[i].PageInt = pptSlide.SlideIndex;
+                                                        }
+                                                        catch
+                                                        {
+                                                        }
+                                                    });
+                                                }
                                                 // The newly created slide becomes the current slide.
                                                 // That way, when only one item was given, the
                                                 // closing step selects and processes the new
