@@ -729,6 +729,11 @@ namespace Rain.AIAssistant
                 {
                     try
                     {
+                        // A background parse that is still running keeps its state; no new one starts.
+                        if (_initialized && (cardsWorker.IsBusy || parseWorker.IsBusy || exportWorker.IsBusy || uploadWorker.IsBusy))
+                        {
+                            return;
+                        }
                         InitWorkerData();
                         cardsWorker.RunWorkerAsync();
                     }
@@ -779,13 +784,28 @@ namespace Rain.AIAssistant
                     if (pptIndex > 0)
                     {
                         cards.Slides[i].SlideIndex = pptIndex;
-                        // A slide that belongs further back is swapped into its PowerPoint
-                        // position, and i is decremented so the slide swapped in is checked again.
+                        // A slide that belongs further back is swapped into its position among the
+                        // local slides, ranked by PowerPoint index, and i is decremented so the
+                        // slide swapped in is checked again.
                         // For example, positions [3,1,2] become [2,1,3] and then [1,2,3]. Each
                         // swap puts one slide at its final place, so the loop ends. Targets beyond
                         // the list length are clamped to the last position.
                         if (pptIndex > i + 1)
                         {
+                            int rank = 1;
+                            int current = pptIndex;
+                            Globals.ThisAddIn.Dispatcher.Invoke(new Action(() =>
+                            {
+                                for (int k = 0; k < cards.Slides.Count; k++)
+                                {
+                                    int otherIndex = cards.Slides[k] != null ? GetPPTSlideIndex(cards.Slides[k]) : 0;
+                                    if (otherIndex > 0 && otherIndex < current)
+                                    {
+                                        rank++;
+                                    }
+                                }
+                            }));
+                            pptIndex = rank;
                             if (pptIndex > cards.Slides.Count)
                             {
                                 pptIndex = cards.Slides.Count;
@@ -1667,6 +1687,14 @@ namespace Rain.AIAssistant
                 {
                     // 加上PPT里隐藏的桌片数
                     slidesInNeed += this.hiddenSlides.Count;
+                    // The loop must reach the highest slide index that has a cover.
+                    foreach (int coverKey in this._UploadCoverHash.Keys)
+                    {
+                        if (coverKey > slidesInNeed)
+                        {
+                            slidesInNeed = coverKey;
+                        }
+                    }
 
                     int key = 1;
                     uploadState = PARSING;
