@@ -26,6 +26,7 @@ namespace Rain
 
                 MemoryStream ms = new MemoryStream();
                 drawingImage.Save(ms, ImageFormat.Png);
+                ms.Position = 0;
 
                 ImageBrush ib = new ImageBrush();
                 ImageSourceConverter isc = new ImageSourceConverter();
