@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Windows.Data;
 using System.Windows.Media;
 using DrawingImage = System.Drawing.Bitmap;
@@ -12,6 +13,9 @@ namespace Rain
     [ValueConversion(typeof(DrawingImage), typeof(ImageSource))]
     public class BitmapToImageSourceConverter : IValueConverter
     {
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
         public object Convert(object value, Type targetType, 
             object parameter, CultureInfo culture)
         {
@@ -22,8 +26,13 @@ namespace Rain
                 if (null == drawingImage)
                     return null;
 
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(drawingImage.GetHbitmap(), IntPtr.Zero,
-                    System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hBitmap = drawingImage.GetHbitmap();
+                try {
+                    return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero,
+                        System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                } finally {
+                    DeleteObject(hBitmap);
+                }
             } catch {
                 return null;
             }
