@@ -33,8 +33,9 @@ namespace Rain.Problem
             _parentWnd = parentWnd;
             try
             {
-                _hParentWnd = new IntPtr(parentWnd.HWND);
-                new System.Windows.Interop.WindowInteropHelper(this).Owner = _hParentWnd;
+                // Owner only, no SetParent: the box is placed in screen coordinates, so _hParentWnd
+                // stays unset for Relocate.
+                new System.Windows.Interop.WindowInteropHelper(this).Owner = new IntPtr(parentWnd.HWND);
             }
             catch { }
             this.ShowInTaskbar = false;

@@ -118,11 +118,10 @@ namespace Rain.Controls.ButtonStripBox
                             WndUtils.Point LeftTopP = new WndUtils.Point { X = left, Y = top };
                             if (WndUtils.MapWindowPoints(IntPtr.Zero, _hParentWnd, ref LeftTopP, 1) != 0)
                             {
-                                // Subtracting the mapped origin cancels the parent's client
-                                // offset; e.g. screen 500 with origin mapped to -100 and point to
-                                // 400 gives 500.
-                                left = LeftTopP.X - offsetP.X;
-                                top = LeftTopP.Y - offsetP.Y;
+                                // The mapped point is already relative to the parent's client
+                                // area; e.g. screen 500 with origin mapped to -100 gives 400.
+                                left = LeftTopP.X;
+                                top = LeftTopP.Y;
                             }
                             else
                             {
