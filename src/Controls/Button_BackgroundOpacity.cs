@@ -98,7 +98,7 @@ namespace Rain.Controls
             if (!string.IsNullOrEmpty(this.Text))
             {
                 SizeF size = e.Graphics.MeasureString(this.Text, this.Font);
-                RectangleF textRect = e.ClipRectangle;
+                RectangleF textRect = this.ClientRectangle;
                 textRect.X = (float)((textRect.Width - size.Width) / 2.0f);
                 textRect.Width = size.Width;
                 textRect.Y = (float)((textRect.Height - size.Height) / 2.0f);
