@@ -44,10 +44,10 @@ namespace Rain.Controls
             base.OnPaint(e);
             if (!string.IsNullOrEmpty(this.Text))
             {
-                // Centres the text in the clip rectangle, so a partial repaint centres against the
-                // invalidated area rather than the whole control.
+                // Centres the text in the client rectangle, so a partial repaint centres against the
+                // whole control rather than the invalidated area.
                 SizeF size = e.Graphics.MeasureString(this.Text, this.Font);
-                RectangleF textRect = e.ClipRectangle;
+                RectangleF textRect = this.ClientRectangle;
                 textRect.X = (float)((textRect.Width - size.Width) / 2.0f);
                 textRect.Width = size.Width;
                 textRect.Y = (float)((textRect.Height - size.Height) / 2.0f);
@@ -57,8 +57,8 @@ namespace Rain.Controls
         }
 
         /// <summary>
-        /// Computes a size large enough for the text with a small margin of 6 pixels across and 4
-        /// pixels on the height branch.
+        /// Grows the control to fit the text, with a margin of 6 pixels across and 4 pixels down;
+        /// it never shrinks.
         /// </summary>
         protected virtual void AdjustSize(Graphics g)
         {
@@ -72,8 +72,9 @@ namespace Rain.Controls
             if (this.Size.Height < textSize.Height)
             {
                 newSize.Height = (int)Math.Floor(textSize.Height);
-                newSize.Width += 4;
+                newSize.Height += 4;
             }
+            this.Size = newSize;
         }
 
         protected override void Dispose(bool disposing)
