@@ -81,7 +81,10 @@ namespace Rain.Controls
                             if (ch != this)
                             {
                                 Region rgn = region.Clone();
-                                rgn.Intersect(ch.Region);
+                                if (ch.Region != null)
+                                {
+                                    rgn.Intersect(ch.Region);
+                                }
                                 if (ch is Panel_BackgroundOpacity opp)
                                 {
                                     opp.Invalidate(rgn);
@@ -98,6 +101,7 @@ namespace Rain.Controls
                 {
                     break;
                 }
+                break;
             }
         }
 
