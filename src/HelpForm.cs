@@ -50,7 +50,9 @@ namespace Rain
                                 ms.Write(b, 0, b.Length);
                                 // Any bad base64 or image data is swallowed here, which leaves
                                 // MINIP_QRCODE null so the embedded image is used below.
-                                System.Drawing.Image wb = System.Drawing.Image.FromStream(ms);
+                                System.Drawing.Image src = System.Drawing.Image.FromStream(ms);
+                                System.Drawing.Image wb = new Bitmap(src);
+                                src.Dispose();
                                 if (wb != null)
                                 {
                                     HelpFormBase.MINIP_QRCODE = wb;
@@ -259,7 +261,9 @@ namespace Rain
                         {
                             using (System.IO.MemoryStream ms = new System.IO.MemoryStream(b))
                             {
-                                Bitmap wb = new Bitmap(ms);
+                                Bitmap src = new Bitmap(ms);
+                                Bitmap wb = new Bitmap(src);
+                                src.Dispose();
                                 if (wb != null)
                                 {
                                     HelpFormBase.MINIP_QRCODE = wb;
