@@ -373,7 +373,10 @@ namespace Rain
                     else
                     {
                         var p = node as IElement;
-                        res += HTMLTable_ForceParseElementToText(p);
+                        if (p != null)
+                        {
+                            res += HTMLTable_ForceParseElementToText(p);
+                        }
                     }
                 }
                 if (tds != null && !string.IsNullOrWhiteSpace(res))
@@ -403,7 +406,7 @@ namespace Rain
                     else
                     {
                         var p = node as IElement;
-                        if (p.LocalName == "tr" || p.LocalName == "td" || p.LocalName == "tbody")
+                        if (p != null && (p.LocalName == "tr" || p.LocalName == "td" || p.LocalName == "tbody"))
                         {
                             res += HTMLTable_ParseTableContent(p, tds) + "\n";
                         }
@@ -486,7 +489,10 @@ namespace Rain
                 else
                 {
                     var pt = node as IElement;
-                    res += HTMLTable_ForceParseElementToText(pt);
+                    if (pt != null)
+                    {
+                        res += HTMLTable_ForceParseElementToText(pt);
+                    }
                 }
             }
             if (p.LocalName == "p" || p.LocalName == "div" || p.LocalName == "tr" || p.LocalName == "td" || p.LocalName == "table")
@@ -549,6 +555,7 @@ namespace Rain
                             {
                                 spanText = spanText.Replace(" ", "_");
                                 spanText = spanText.Replace('\u3000', '_');
+                                spanText = spanText.Replace('\u00A0', '_');
                             }
                         }
                     }
@@ -561,7 +568,7 @@ namespace Rain
                 {
                     // Newlines become spaces before spaces become underscores, so "a\nb" gives
                     // "a_b". U+3000 is not converted here.
-                    return Regex.Replace(p.TextContent.Replace("&nbsp;", " "), "\n", " ").Replace(" ", "_");
+                    return Regex.Replace(p.TextContent.Replace("&nbsp;", " "), "\n", " ").Replace(" ", "_").Replace('\u00A0', '_');
                 }
                 else if (p.LocalName == "br")
                 {
@@ -578,6 +585,7 @@ namespace Rain
                         temp = Regex.Replace(temp, "\n", " ");
                         temp = temp.Replace(" ", "_");
                         temp = temp.Replace('\u3000', '_');
+                        temp = temp.Replace('\u00A0', '_');
                     }
                     if (p.TextContent.Length > 0 && p.TextContent[p.TextContent.Length - 1] == '\n')
                     {
@@ -614,7 +622,10 @@ namespace Rain
                 else
                 {
                     IElement p2 = node as IElement;
-                    sb.Append(HTML_ParseTextByElement(p2, ref htmlRes, replaceMode, tableReplaceImageMode, tag));
+                    if (p2 != null)
+                    {
+                        sb.Append(HTML_ParseTextByElement(p2, ref htmlRes, replaceMode, tableReplaceImageMode, tag));
+                    }
                 }
             }
             // Block-like elements end with Environment.NewLine, which separates paragraphs and
