@@ -338,16 +338,15 @@ namespace Rain
                                             Width = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].Characters(1, 1).BoundWidth - font.Size) : (trimWidth - textRangeLines[0].BoundLeft),
                                             Height = textRangeLines[0].BoundHeight
                                         };
-                                        if (key == 1)
+                                        if (paraList.Count == 0)
                                             bound.Top = textRangeLines[0].BoundTop - shape.Top;
                                         else
                                         {
                                             // The top offset is taken relative to the previous
-                                            // paragraph's box. paraList[key - 2] is that paragraph
-                                            // only while no earlier paragraph was skipped. For
+                                            // paragraph's box, the last one added to paraList. For
                                             // example, BoundTop 120, previous height 30, shape top
                                             // 50 and SpaceAfter 6 give 120 - 30 - 50 - 6 = 34.
-                                            bound.Top = textRangeLines[0].BoundTop - paraList[key - 2].Bound.Height - shape.Top - paragraph2.SpaceAfter;
+                                            bound.Top = textRangeLines[0].BoundTop - paraList[paraList.Count - 1].Bound.Height - shape.Top - paragraph2.SpaceAfter;
                                         }
                                         paragraph2.BulletBound = bound;
                                     }
@@ -381,14 +380,14 @@ namespace Rain
                                     bound2.Width = shape.Width;
                                 }
                                 
-                                if (key == 1)
+                                if (paraList.Count == 0)
                                     bound2.Top = textRange.BoundTop - shape.Top;
                                 else
                                 {
                                     // The same relative top as the bullet box uses. It subtracts
                                     // the previous paragraph's height and this paragraph's saved
                                     // SpaceAfter from the position inside the shape.
-                                    bound2.Top = textRange.BoundTop - paraList[key-2].Bound.Height - shape.Top - paragraph2.SpaceAfter;
+                                    bound2.Top = textRange.BoundTop - paraList[paraList.Count - 1].Bound.Height - shape.Top - paragraph2.SpaceAfter;
                                 }
                                 paragraph2.Bound = bound2;
                                 
