@@ -457,6 +457,7 @@ namespace Rain.Lesson
                 // 导出幻灯片形状
                 // 引用方法，然后进行截取，保证对象可以统一输出为图片
                 // 注意，有些形状是不允许复制的。如占位符
+                Microsoft.Office.Interop.PowerPoint.Shape tmpShape = null;
                 try
                 {
                     // 保存轮廓线
@@ -478,7 +479,7 @@ namespace Rain.Lesson
                         }
                         // Short pause between copy and paste on the clipboard.
                         System.Threading.Thread.Sleep(5);
-                        var tmpShape = PPTSlide.Shapes.PasteSpecial(PpPasteDataType.ppPastePNG)[1];
+                        tmpShape = PPTSlide.Shapes.PasteSpecial(PpPasteDataType.ppPastePNG)[1];
                         if (this.Paragraphs != null && this.Paragraphs.Count > 0)
                         {
                             if (this.shadow != null || (this.fill != null && this.fill.Visible) || (this.line != null && this.line.Visible))
@@ -505,6 +506,7 @@ namespace Rain.Lesson
                             PpUtils.PPTShapeExport(path, tmpShape, this.Width, this.Height);
                         }
                         tmpShape.Delete();
+                        tmpShape = null;
                         if (!IsBackgroundImageRequired || System.IO.File.Exists(path))
                         {
                             return true;
@@ -513,6 +515,10 @@ namespace Rain.Lesson
                 }
                 catch
                 {
+                    if (tmpShape != null)
+                    {
+                        try { tmpShape.Delete(); } catch { }
+                    }
                     // On failure, restore the rotation that may have been zeroed above before
                     // trying the direct export.
                     if (this.PPTShape.Rotation != this.Rotation)
@@ -594,9 +600,11 @@ namespace Rain.Lesson
                     {
                         // The image is only read for its pixel size; any error leaves both sizes
                         // at 0, which skips the resize.
-                        Image image = Image.FromFile(path);
-                        imageWidth = image.Width;
-                        imageHeight = image.Height;
+                        using (Image image = Image.FromFile(path))
+                        {
+                            imageWidth = image.Width;
+                            imageHeight = image.Height;
+                        }
                     }
                     catch
                     {
