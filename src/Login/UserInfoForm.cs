@@ -196,8 +196,13 @@ namespace Rain.Login
 
         private void Form_UserInfo_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Every close request is cancelled and the form is only hidden, so the same instance
-            // stays alive and can be shown again after UpdateInfo.
+            // A close requested by the user is cancelled and the form is only hidden, so the same
+            // instance stays alive and can be shown again after UpdateInfo.
+            if (e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
+
             e.Cancel = true;
 
             this.Hide();
