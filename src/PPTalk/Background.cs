@@ -159,7 +159,15 @@ namespace Rain.PPTalk
                 }
 
                 // Width and height 0 let Office pick the export size.
-                sampleSlide.Export(path, "JPG", 0, 0);
+                bool exported = false;
+                try
+                {
+                    sampleSlide.Export(path, "JPG", 0, 0);
+                    exported = true;
+                }
+                catch
+                {
+                }
                 if (shapesVisible == MsoTriState.msoTrue)
                 {
                     try
@@ -185,7 +193,7 @@ namespace Rain.PPTalk
                 {
                     sampleSlide.DisplayMasterShapes = MsoTriState.msoTrue;
                 }
-                return true;
+                return exported;
             }
             catch
             {
