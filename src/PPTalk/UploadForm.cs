@@ -43,6 +43,7 @@ namespace Rain.PPTalk
         bool cancelAll = false;
         private bool _cancellationPending = false;
         private bool _closeFormPending = false;
+        private volatile bool uploadListDone = false;
         Cards cards;
         private string failedMsg { get { return _failedMsg; } set { _failedMsg = value; _failedMsgIsLong = false; } }
         private string _failedMsg;
@@ -1106,6 +1107,7 @@ namespace Rain.PPTalk
                 //解析需要上传的图片任务线程池
                 ThreadPool.SetMinThreads(1, 1);
                 ThreadPool.SetMaxThreads(15, 15);
+                uploadListDone = false;
                 Thread doExtract = new Thread(new ThreadStart(delegate
                 {
                     try
@@ -1129,6 +1131,8 @@ namespace Rain.PPTalk
                                 var ucList = pair.Value;
                                 ThreadPool.QueueUserWorkItem(delegate
                                 {
+                                    try
+                                    {
                                     var hyperLinks = new List<Hyperlink>();
                                     var uploadList = new List<Tuple<IUploadable, string>>();
                                     foreach (var uc in ucList)
@@ -1163,6 +1167,8 @@ namespace Rain.PPTalk
                                         // least one link was found.
                                         slide.hyperLinks = hyperLinks;
                                     }
+                                    }
+                                    catch { }
                                 });
                             }
                             _UserStateHash.Clear();
@@ -1270,6 +1276,7 @@ namespace Rain.PPTalk
                         }
                     }
                     catch { }
+                    finally { uploadListDone = true; }
                 }));
                 doUploadList.Start();
             }
@@ -1767,15 +1774,15 @@ namespace Rain.PPTalk
                         uploadWorker.RunWorkerAsync();
                     }
                 }
-                else if (uploadState <= PARSING)
+                else if (uploadState <= PARSING || !uploadListDone || exportIndex < uploadQueue.Count)
                 {
                     Thread.Sleep(ENDED);
                 }
                 else
                 {
-                    // Once parsing has reached EXPORTING and every queued item is exported, the
-                    // state moves on. That ends this loop and lets the uploader run its final
-                    // phase.
+                    // Once parsing has reached EXPORTING, the queue thread has finished and every
+                    // queued item is exported, the state moves on. That ends this loop and lets
+                    // the uploader run its final phase.
                     uploadState = UPLOADING;
                     worker.ReportProgress(uploadState);
                 }
