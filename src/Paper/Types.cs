@@ -62,21 +62,16 @@ namespace Rain.Paper
                                 ScoreItem.Shape.PPTShape.Type == MsoShapeType.msoSmartArt ||
                                 ScoreItem.Shape.PPTShape.Type == MsoShapeType.msoChart)
                         {
-                            //将问题标题顶端一分为二
-                            float top1 = ScoreItem.Bullet.Top;
-                            float bottom1 = ScoreItem.Bullet.Top + ScoreItem.Bullet.Height;
-
                             //将图片上下端一分为二
                             float top2 = ScoreItem.Shape.Top;
                             float bottom2 = ScoreItem.Shape.Top + ScoreItem.Shape.Height;
 
-                            // The test compares the item's own bullet with the shape, not the loop
-                            // variable. So i reaches 2 exactly when that bullet lies vertically
-                            // inside the shape and there are at least two bullets.
+                            // The test compares each bullet with the shape. So i reaches 2 exactly
+                            // when at least two bullets lie vertically inside the shape.
                             int i = 0;
                             foreach (Bullet item in Bullets)
                             {
-                                if (top1 >= top2 && bottom1 <= bottom2)
+                                if (item.Top >= top2 && item.Top + item.Height <= bottom2)
                                 {
                                     i++;
                                 }
@@ -225,8 +220,8 @@ namespace Rain.Paper
 
     /// <summary>
     /// Links one slide shape to its scoring dimension, element and score. The four-argument
-    /// constructor leaves Bullet null, but LocationScoreStrategy reads Bullet's position for both
-    /// elements, so it needs the five-argument form.
+    /// constructor leaves Bullet null; option items, whose score LocationScoreStrategy works out
+    /// from Bullet's position, need the five-argument form.
     /// </summary>
     public class ScoreItem
     {
