@@ -1164,6 +1164,7 @@ namespace Rain.PaperGenerateTool {
                 no_signal_str += judge_array[k];
             }
             combined_str += judge_array[judge_array.Length - 1];
+            no_signal_str += judge_array[judge_array.Length - 1];
 
             // The answer must be bracketed or underlined, for example "(正确)", so bare words in the
             // stem are not taken as the answer.
