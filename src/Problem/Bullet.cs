@@ -256,14 +256,14 @@ namespace Rain.Problem
             bool checkResult = false;
             if (right)
             {
-                if ((this.bulletShape.Line.Weight == Bullet.LINEWEIGHT_WRONG) || (this.bulletShape.Fill.ForeColor.RGB == FILLCOLORRGB_WRONG))
+                if ((this.bulletShape.Line.Weight != Bullet.LINEWEIGHT_CORRECT) || (this.bulletShape.Fill.ForeColor.RGB != FILLCOLORRGB_CORRECT))
                 {
                     checkResult = true;
                 }
             }
             else
             {
-                if ((this.bulletShape.Line.Weight == Bullet.LINEWEIGHT_CORRECT) || (this.bulletShape.Fill.ForeColor.RGB == FILLCOLORRGB_CORRECT))
+                if ((this.bulletShape.Line.Weight != Bullet.LINEWEIGHT_WRONG) || (this.bulletShape.Fill.ForeColor.RGB != FILLCOLORRGB_WRONG))
                 {
                     checkResult = true;
                 }
