@@ -1283,6 +1283,9 @@ namespace Rain.Problem
                 // recreated from the text alone.
                 if (!string.IsNullOrEmpty(origText) && rabbit.Count == 0)
                 {
+                    Blanks.Clear();
+                    foreach (var blankList in BlankDic.Values)
+                        blankList.Clear();
                     RebuildBlanksTagMissing(blankShapes, keyWord);
                 }
 
