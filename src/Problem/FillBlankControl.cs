@@ -158,7 +158,25 @@ namespace Rain.Problem
             {
                 // Old rows are thrown away on every call, so the row handlers never need to be
                 // removed by hand.
+                System.Windows.Forms.Control[] oldRows = new System.Windows.Forms.Control[BlanksPanel.Controls.Count];
+                BlanksPanel.Controls.CopyTo(oldRows, 0);
+                System.Drawing.Font[] oldFonts = new System.Drawing.Font[oldRows.Length];
+                for (int i = 0; i < oldRows.Length; i++)
+                {
+                    if (oldRows[i].Font != BlanksPanel.Font)
+                    {
+                        oldFonts[i] = oldRows[i].Font;
+                    }
+                }
                 BlanksPanel.Controls.Clear();
+                for (int i = 0; i < oldRows.Length; i++)
+                {
+                    oldRows[i].Dispose();
+                    if (oldFonts[i] != null)
+                    {
+                        oldFonts[i].Dispose();
+                    }
+                }
                 top = 0;
                 ROrderCB.Checked = this.Problem.OrderInsensitive;
                 if (Problem.Blanks.Count == 0)
