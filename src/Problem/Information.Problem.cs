@@ -166,6 +166,10 @@ namespace Rain.Problem
                         _shape.TextFrame.TextRange.Copy();
                         //文本复制到指定位置
                         MSOPPT.TextRange range = addShape.TextFrame.TextRange.Find(Rain.Utils.Spliter + math[j] + Rain.Utils.Spliter + '_');
+                        if (range == null)
+                        {
+                            break;
+                        }
                         range.Paste();
                         //粘贴文本后，无用回车键需自行删除
                         range.Find("\r").Delete();
