@@ -1168,12 +1168,13 @@ namespace Rain
                 catch (Exception ex)
                 {
                     Globals.ThisAddIn.log($"Make Problem Slide Failed. {ex.ToString()}", LogLevel.Error);
+                    throw;
                 }
             }
             else
             {
                 // Marshalled to the dispatcher synchronously. Exceptions raised there are logged
-                // inside the re-entered call.
+                // inside the re-entered call and passed on to the caller.
                 Globals.ThisAddIn.Dispatcher.Invoke(() =>
                 {
                     Globals.ThisAddIn.AIQue2ProblemSlide(q, afterSlide, from);

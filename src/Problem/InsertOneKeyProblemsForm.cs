@@ -195,7 +195,7 @@ namespace Rain.Problem
                                 try
                                 {
                                     SetMessage(RainData.Properties.Resources.String_QUESTIONSPROGRESS_MESSAGE_INSERTCANCELED);
-                                    SetTips(string.Format(RainData.Properties.Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, 0), false);
+                                    SetTips(string.Format(RainData.Properties.Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, countInserted), false);
                                     ShowCloseBtn();
                                 }
                                 catch
@@ -211,8 +211,8 @@ namespace Rain.Problem
 
                         // Each insertion adds one slide, so later questions positioned at or after
                         // the inserted one move down by one. With an insert at 3, a later Index 3
-                        // becomes 4 and Index 2 stays 2. A missing Index becomes -1 and ends up at
-                        // most 0, so it still counts as unpositioned.
+                        // becomes 4 and Index 2 stays 2. A missing Index becomes -1 and is never
+                        // shifted, so it still counts as unpositioned.
                         if (_multiQues)
                         {
                             if (q.Index.HasValue && q.Index.Value > 0)
@@ -230,7 +230,7 @@ namespace Rain.Problem
                                 {
                                     qs[next].Index = -1;
                                 }
-                                if (qs[next].Index.Value >= insertedIndex)
+                                if (qs[next].Index.Value > 0 && qs[next].Index.Value >= insertedIndex)
                                 {
                                     qs[next].Index = qs[next].Index.Value + 1;
                                 }
@@ -238,7 +238,7 @@ namespace Rain.Problem
                             // Fixed one-second pause between inserts in multi mode.
                             Thread.Sleep(1000);
                         }
-                        else if (_changeCurProb && afterSlide != null)
+                        else if (_changeCurProb && afterSlide != null && countInserted > 0)
                         {
                             Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
                             {
