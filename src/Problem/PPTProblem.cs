@@ -3332,10 +3332,10 @@ namespace Rain.Problem
 					{
 						// Only groups tagged as the remark title are searched inside. Other groups
 						// are not searched for remark shapes. The matching group is stored in
-						// TypeGroupShape, not RemarkGroupShape.
+						// RemarkGroupShape.
 						if (string.Equals(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_REMARK_TITLE), "ProblemRemarkBoardTitle"))
 						{
-							TypeGroupShape = shape;
+							RemarkGroupShape = shape;
 							flag = true;
 						}
 					}
