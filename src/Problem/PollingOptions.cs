@@ -347,11 +347,12 @@ namespace Rain.Problem
             }
             set
             {
-                // A null on either side counts as a different problem, which makes UpdateUI reset
-                // the spinner to 2 for single choice.
+                // A null on either side counts as a different problem; when a problem is set, this
+                // makes UpdateUI reset the spinner to 2 for single choice.
                 bool diffProblem = _problem == null || value == null || _problem.ProblemSlide != value.ProblemSlide;
                 _problem = value;
-                UpdateUI(diffProblem);
+                if (_problem != null)
+                    UpdateUI(diffProblem);
             }
         }
 
