@@ -370,7 +370,7 @@ namespace Rain.Problem
                                     {
                                         SetMessage(Resources.String_QUESTIONSPROGRESS_MESSAGE_INSERTCANCELED);
 
-                                        SetTips(String.Format(Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, 0));
+                                        SetTips(String.Format(Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, countInserted));
 
                                         if (OKBtn.Width != CancelBtn.Width)
                                         {
@@ -406,7 +406,7 @@ namespace Rain.Problem
                                 // slide. Example: indices 2, 2, 5; after inserting after slide 2
                                 // the rest become 3 and 6, so the second question lands after the
                                 // first new slide. A missing index is set to -1 first so .Value
-                                // can be compared.
+                                // can be compared, and is never moved, so it stays unpositioned.
                                 for (int i = i_q + 1; i < qs.Count; i++)
                                 {
                                     if (!qs[i].Index.HasValue)
@@ -414,7 +414,7 @@ namespace Rain.Problem
                                         qs[i].Index = -1;
                                     }
 
-                                    if (qs[i].Index.Value >= insertAfterIndex)
+                                    if (qs[i].Index.Value > 0 && qs[i].Index.Value >= insertAfterIndex)
                                     {
                                         qs[i].Index = qs[i].Index.Value + 1;
                                     }
@@ -427,7 +427,7 @@ namespace Rain.Problem
                                 // Single mode with _changeCurProb deletes the slide that was
                                 // current, so the new slide takes its place. Nothing is deleted
                                 // when no current slide was found.
-                                if (_changeCurProb && afterSlide != null)
+                                if (_changeCurProb && afterSlide != null && countInserted > 0)
                                 {
                                     Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(() =>
                                     {
