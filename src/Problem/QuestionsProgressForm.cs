@@ -590,7 +590,7 @@ namespace Rain.Problem
                                 try
                                 {
                                     SetMessage(RainData.Properties.Resources.String_QUESTIONSPROGRESS_MESSAGE_INSERTCANCELED);
-                                    SetTips(string.Format(RainData.Properties.Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, 0));
+                                    SetTips(string.Format(RainData.Properties.Resources.String_QUESTIONSPROGRESS_TIPSFORMAT_INSERTEDRESULT, countInserted));
 
                                     if (OKBtn.Width != CancelBtn.Width)
                                     {
@@ -610,7 +610,7 @@ namespace Rain.Problem
                     }
 
                     // Only one question
-                    if (qIds.Count == 1)
+                    if (qIds.Count == 1 && afterSlide != null)
                     {
                         bool closed = false;
                         Invoke(new MethodInvoker(() =>
