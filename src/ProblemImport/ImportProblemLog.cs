@@ -451,12 +451,16 @@ namespace Rain.ProblemImport
                         int preparingCount = 0;
                         int loggingCount = 0;
                         int failedCount = 0;
-                        for (int i = 0; i < s_logs.Count; i++)
+                        List<ImportLogItem> pending;
+                        lock (s_dataLocker)
+                        {
+                            pending = s_logs.Values.ToList();
+                        }
+                        for (int i = 0; i < pending.Count; i++)
                         {
                             try
                             {
-                                string key = s_logs.Keys.ElementAt(i);
-                                ImportLogItem item = s_logs[key];
+                                ImportLogItem item = pending[i];
                                 if (item.Logged)
                                 {
                                     continue;
