@@ -1,6 +1,7 @@
 namespace Rain {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows.Forms;
     using System.Threading;
     using System.Reflection;
@@ -16,6 +17,9 @@ namespace Rain {
             Microsoft.Office.Interop.Word.Application app;
             app = new Microsoft.Office.Interop.Word.Application();
             object missing_word = System.Reflection.Missing.Value;
+            string txt = "";
+            bool readProblem = false;
+            try {
             object srcPath_word_identyString = filePath;
             Microsoft.Office.Interop.Word.Document doc = app.Documents.Open(ref srcPath_word_identyString, ref missing_word, true);
             doc.ActiveWindow.Selection.WholeStory();
@@ -51,7 +55,7 @@ namespace Rain {
                     return;
                 }
             }));
-            foreach (Microsoft.Office.Interop.Word.Table table in range.Tables)
+            foreach (Microsoft.Office.Interop.Word.Table table in range.Tables.Cast<Microsoft.Office.Interop.Word.Table>().ToList())
             {
                 Microsoft.Office.Interop.Word.Range a0 = table.Range;
                 object beforeRow_word_detatchString = System.Reflection.Missing.Value;
@@ -59,7 +63,7 @@ namespace Rain {
                 table.ConvertToText(ref beforeRow_word_detatchString, ref afterRow_word_detatchString);
             }
             int counter = 1;
-            foreach (Microsoft.Office.Interop.Word.OMath math in range.OMaths)
+            foreach (Microsoft.Office.Interop.Word.OMath math in range.OMaths.Cast<Microsoft.Office.Interop.Word.OMath>().ToList())
             {
                 Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(delegate
                 {
@@ -90,7 +94,7 @@ namespace Rain {
                 }));
                 counter++;
             }
-            foreach (Microsoft.Office.Interop.Word.InlineShape shape in range.InlineShapes)
+            foreach (Microsoft.Office.Interop.Word.InlineShape shape in range.InlineShapes.Cast<Microsoft.Office.Interop.Word.InlineShape>().ToList())
             {
                 Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(delegate
                 {
@@ -123,8 +127,6 @@ namespace Rain {
                 }));
                 counter++;
             }
-            string txt = "";
-            bool readProblem = false;
             Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(delegate
             {
                 try
@@ -139,6 +141,13 @@ namespace Rain {
             doc.Close(ref missing_word, ref missing_word, ref missing_word);
             oPasteDoc.Close(SaveChanges: Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges, OriginalFormat: missing_word, RouteDocument: missing_word);
             app.Quit(ref missing_word, ref missing_word, ref missing_word);
+            } catch {
+                try {
+                    object doNotSave = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
+                    app.Quit(ref doNotSave, ref missing_word, ref missing_word);
+                } catch { }
+                throw;
+            }
             msg.AddRange(exMsg);
             if (string.IsNullOrWhiteSpace(txt.Trim()))
             {
