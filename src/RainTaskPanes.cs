@@ -1010,7 +1010,7 @@ namespace Rain
             HideAllPanesExcept(PaneType.VIDEO_PREVIEW, false);
             // The mode is set on every call, even when the pane is already open. backLink true
             // maps to INSERT and false to DELETE.
-            videoPreview.SetAction(backLink ? "INSERT" : "DELETE");
+            GetVideoPreview().SetAction(backLink ? "INSERT" : "DELETE");
 
             if (VideoPreviewPane.Visible == false)
             {
