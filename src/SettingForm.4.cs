@@ -594,7 +594,14 @@ namespace Rain
                             {
                                 // 解析数据失败
                                 msg = Resources.String_SETTINGS_DANMAKUTAB_SAVESTATUS_FAILED;
+                                RevertEmoji(msg);
                             }
+                        }
+                        else
+                        {
+                            // 网络请求失败
+                            msg = Resources.String_SETTINGS_DANMAKUTAB_SAVESTATUS_WEBREQUESTFAILED;
+                            RevertEmoji(msg);
                         }
                     }
                     catch (Exception) { }
@@ -605,6 +612,24 @@ namespace Rain
             {
                 Globals.ThisAddIn.log("SettingForm PostSetConfig thread Error: " + e.ToString(), Rain.Definations.LogLevel.ERROR);
             }
+        }
+
+        // 保存失败时恢复表情设置并提示
+        private void RevertEmoji(string message)
+        {
+            this.Invoke(new MethodInvoker(() =>
+            {
+                int saved = Globals.ThisAddIn.ActiveUser.PPT_Config_Data.show_emoji;
+                if (_tempUserConfig != null)
+                    _tempUserConfig.show_emoji = saved;
+                chk_DisplayEmoji.CheckedChanged -= DisplayEmoji_CheckedChanged;
+                chk_DisplayEmoji.Checked = saved == 1;
+                chk_DisplayEmoji.CheckedChanged += DisplayEmoji_CheckedChanged;
+                MessageBoxManager.Show_InvokeRequired(message,
+                    Resources.String_SETTINGS_ERRORMSG_SAVEERROR_TITLE,
+                    MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+            }));
         }
     }
 
