@@ -197,19 +197,22 @@ namespace Rain
         {
             try
             {
-                // The list is read and trimmed by the worker thread without a lock of its own.
-                SlideFingerprint.slideList.Add(slide);
-
-                if (null == SlideFingerprint.UploadCompleted && null != uploadCompleted)
+                // The list is read and trimmed by the worker thread under the same lock.
+                lock (SlideFingerprint.slideList)
                 {
-                    SlideFingerprint.UploadCompleted += uploadCompleted;
-                }
+                    SlideFingerprint.slideList.Add(slide);
 
-                if (!SlideFingerprint.IsExCoverOneAlive())
-                {
-                    SlideFingerprint.s_uploadSlideThread = new Thread(new ThreadStart(SlideFingerprint.StartExCoverOne));
-                    SlideFingerprint.s_uploadSlideThread.IsBackground = true; //当关闭主窗体时会自动关闭该线程
-                    SlideFingerprint.s_uploadSlideThread.Start();
+                    if (null == SlideFingerprint.UploadCompleted && null != uploadCompleted)
+                    {
+                        SlideFingerprint.UploadCompleted += uploadCompleted;
+                    }
+
+                    if (!SlideFingerprint.IsExCoverOneAlive())
+                    {
+                        SlideFingerprint.s_uploadSlideThread = new Thread(new ThreadStart(SlideFingerprint.StartExCoverOne));
+                        SlideFingerprint.s_uploadSlideThread.IsBackground = true; //当关闭主窗体时会自动关闭该线程
+                        SlideFingerprint.s_uploadSlideThread.Start();
+                    }
                 }
             }
             catch (Exception ex)
@@ -242,7 +245,10 @@ namespace Rain
             }
             catch { }
 
-            SlideFingerprint.slideList.Clear();
+            lock (SlideFingerprint.slideList)
+            {
+                SlideFingerprint.slideList.Clear();
+            }
         }
         /// <summary>
         /// Only Lesson.Slide instances are handled. Each remark-board shape is exported to a PNG
@@ -315,7 +321,7 @@ namespace Rain
                 tdir = presentation.GetTempDir();
                 bool hasAdd = false;
 
-                while (1 <= SlideFingerprint.slideList.Count)
+                while (SlideFingerprint.HasPendingSlide())
                 {
                     try
                     {
@@ -386,7 +392,11 @@ namespace Rain
                     if(Monitor.TryEnter(UploadHelper._locker_ProcessingOne))
                     try
                     {
-                        Lesson.Slide slide = SlideFingerprint.slideList[0];
+                        Lesson.Slide slide;
+                        lock (SlideFingerprint.slideList)
+                        {
+                            slide = SlideFingerprint.slideList[0];
+                        }
 
                         if (Globals.ThisAddIn.Animate)
                         {
@@ -593,7 +603,10 @@ namespace Rain
 
                         // Slides that already had a valid cover are removed here without an
                         // export.
-                        SlideFingerprint.slideList.RemoveAt(0);
+                        lock (SlideFingerprint.slideList)
+                        {
+                            SlideFingerprint.slideList.RemoveAt(0);
+                        }
 
                         // The event fires only after a successful cover upload. hasAdd is never
                         // reset, so once one upload succeeds it also fires for every later slide
@@ -850,6 +863,22 @@ namespace Rain
                     var png = String.Format(@"{0}\shape_{1}_{2}.png", tempDir, slideIndex, shape.PPTShapeId);
                     shape.LocalPath = png;
                 });
+            }
+        }
+
+        private static bool HasPendingSlide()
+        {
+            lock (SlideFingerprint.slideList)
+            {
+                if (SlideFingerprint.slideList.Count > 0)
+                {
+                    return true;
+                }
+                if (SlideFingerprint.s_uploadSlideThread == Thread.CurrentThread)
+                {
+                    SlideFingerprint.s_uploadSlideThread = null;
+                }
+                return false;
             }
         }
 
