@@ -805,7 +805,7 @@ namespace Rain
                                 if (bt_data != null && bt_data.Length > 0)
                                 {
                                     // 根据url后缀区分媒体文件类型
-                                    string ftype = Path.GetExtension(kp.Value.src);
+                                    string ftype = Path.GetExtension(kp.Value.src.Split('?', '#')[0]);
                                     using (MemoryStream ms = new MemoryStream(bt_data))
                                     {
                                         try
