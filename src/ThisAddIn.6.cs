@@ -738,7 +738,7 @@ namespace Rain
             // LoginDialog fields.
             if (BluetoothLoginDialog != null && !BluetoothLoginDialog.BluetoothLogin)
             {
-                ShowLogin(false, isBluetoothLogin);
+                ShowLogin(false, false);
             }
             HasForm = false;
             if (LoginDialog.LoginSucceeded)
