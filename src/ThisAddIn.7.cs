@@ -315,15 +315,16 @@ namespace Rain
                                                     _kwaiUpdateMutex.ReleaseMutex();
                                                     string str = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RainClassroomLive\\");
                                                     // The download URL and the change log are quoted and
-                                                    // have their inner quotes escaped. The current and
-                                                    // new versions and the data folder are passed as
-                                                    // they are, so a space in any of them would split
-                                                    // the argument.
+                                                    // have their inner quotes escaped. The data folder is
+                                                    // quoted, with its trailing backslash doubled so it
+                                                    // does not escape the closing quote. The current and
+                                                    // new versions are passed as they are, so a space in
+                                                    // either would split the argument.
                                                     Process.Start(new ProcessStartInfo(_kwaiUpdatePath,
-                                                            string.Format(" -d \"{0}\" -c {1} -n {2} -r \"{3}\" -a {4} -m \"{5}\"",
+                                                            string.Format(" -d \"{0}\" -c {1} -n {2} -r \"{3}\" -a \"{4}\" -m \"{5}\"",
                                                                 EscapeArgument(_newKwaiVersion.DownloadURL), _curKwaiVersion,
                                                                 _newKwaiVersion.Version, EscapeArgument(_newKwaiVersion.ChangeLog),
-                                                                str, KwaiUpdateMemName))
+                                                                str + "\\", KwaiUpdateMemName))
                                                     {
                                                         UseShellExecute = true
                                                     });
