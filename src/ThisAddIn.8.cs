@@ -558,6 +558,7 @@ namespace Rain
                             // With no current slide, slideSpecified is reported false and nothing
                             // is added.
                             _slideSpecified = false;
+                            slideSpecified = _slideSpecified;
                             return;
                         }
                         if (slide != null)
