@@ -736,7 +736,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 					}
 					_kwaiUpdateMutex.ReleaseMutex();
 					string dataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RainClassroomLive\\");
-					Process.Start(new ProcessStartInfo(_kwaiUpdatePath, $" -d \"{EscapeQuotes(_newKwaiVersion.DownloadURL)}\" -c \"{EscapeQuotes(_curKwaiVersion)}\" -n \"{EscapeQuotes(_newKwaiVersion.Version)}\" -r \"{EscapeQuotes(_newKwaiVersion.ChangeLog)}\" -a {dataDirectory} -m \"{KwaiUpdateMemName}\"")
+					Process.Start(new ProcessStartInfo(_kwaiUpdatePath, $" -d \"{EscapeQuotes(_newKwaiVersion.DownloadURL)}\" -c \"{EscapeQuotes(_curKwaiVersion)}\" -n \"{EscapeQuotes(_newKwaiVersion.Version)}\" -r \"{EscapeQuotes(_newKwaiVersion.ChangeLog)}\" -a \"{EscapeQuotes(dataDirectory)}\" -m \"{KwaiUpdateMemName}\"")
 					{
 						UseShellExecute = true
 					});
