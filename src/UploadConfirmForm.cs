@@ -462,7 +462,7 @@ namespace Rain
                     {
                         // With a successful reply but no data, the edit is still accepted and the
                         // node keeps the user's name and its old Tag.
-                        if (newDirRet.Data != null)
+                        if (newDirRet.Data != null && newDirRet.Data.directory_title != null)
                         {
                             // The title and id come from the server. A newly created node receives
                             // its id here, which makes it confirmable.
