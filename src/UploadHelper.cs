@@ -824,7 +824,10 @@ namespace Rain
         /// </summary>
         public static void InitExCoverOne(EventHandler uploadCompleted, int slideIndex)
         {
-            s_slideIndexes.Add(slideIndex);
+            lock (s_slideIndexes)
+            {
+                s_slideIndexes.Add(slideIndex);
+            }
             if (!IsExCoverOneAlive())
             {
                 if (UploadCompleted != null)
@@ -868,6 +871,22 @@ namespace Rain
             return s_uploadSlideThread != null && s_uploadSlideThread.IsAlive;
         }
 
+        private static bool HasPendingIndex()
+        {
+            lock (s_slideIndexes)
+            {
+                if (s_slideIndexes.Count > 0)
+                {
+                    return true;
+                }
+                if (s_uploadSlideThread == Thread.CurrentThread)
+                {
+                    s_uploadSlideThread = null;
+                }
+                return false;
+            }
+        }
+
         /// <summary>
         /// Aborts the single-slide worker and drops every queued index, including any not yet
         /// processed.
@@ -885,7 +904,10 @@ namespace Rain
             {
 
             }
-            s_slideIndexes.Clear();
+            lock (s_slideIndexes)
+            {
+                s_slideIndexes.Clear();
+            }
         }
 
         /// <summary>
@@ -922,7 +944,7 @@ namespace Rain
                 }));
                 bool hasOne = false;
                 var lastOneTime = DateTime.UtcNow;
-                while (s_slideIndexes.Count > 0)
+                while (HasPendingIndex())
                 {
                     // The throttle means a burst of queued slides produces one notification about
                     // every 2 s, not one per slide.
@@ -991,7 +1013,11 @@ namespace Rain
                             bool? isAscCover = null;
                             // The queue front is read only while holding the lock, and it is
                             // removed at the end of the same locked block.
-                            int slideIndex = s_slideIndexes[0];
+                            int slideIndex;
+                            lock (s_slideIndexes)
+                            {
+                                slideIndex = s_slideIndexes[0];
+                            }
                             Globals.ThisAddIn.Dispatcher.Invoke(new Action(() =>
                             {
                                 try
@@ -1183,7 +1209,10 @@ namespace Rain
                             }
                             // The index is removed even after an export error. Only upload errors
                             // with active providers keep it queued.
-                            s_slideIndexes.RemoveAt(0);
+                            lock (s_slideIndexes)
+                            {
+                                s_slideIndexes.RemoveAt(0);
+                            }
                         }
                         finally
                         {
@@ -1216,7 +1245,7 @@ namespace Rain
         /// </summary>
         public static void InitParseShapes(EventHandler parseCompleted)
         {
-            if (!IsExCoverAlive())
+            if (!IsParseShapesAlive())
             {
                 if (ParseCompleted != null)
                 {
@@ -1276,7 +1305,7 @@ namespace Rain
         /// For each slide, resolves its master, layout and background, uploads their images, then
         /// uploads the images of non-text shapes. It jumps to the current slide when that slide's
         /// shapes are not exported. After a full pass from slide 1, it collects embedded font URLs
-        /// once per presentation and raises UploadCompleted.
+        /// once per presentation and raises ParseCompleted.
         /// </summary>
         private static void StartParseShapes()
         {
@@ -2155,9 +2184,9 @@ namespace Rain
                         }
                     }
                 }
-                if (UploadCompleted != null)
+                if (ParseCompleted != null)
                 {
-                    UploadCompleted(null, EventArgs.Empty);
+                    ParseCompleted(null, EventArgs.Empty);
                 }
             }
             catch (ThreadAbortException)
