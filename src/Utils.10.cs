@@ -293,10 +293,9 @@ namespace Rain
 
         public static string GetServerTimeStamp()
         {
-            // Seconds since 1970-01-01, truncated toward zero. That DateTime has Unspecified kind,
-            // so the result is in whatever time base GetServerDateTime returns; with
-            // AssumeUniversal parsing that is local time, not UTC.
-            return ((long)(GetServerDateTime() - (new DateTime(1970, 1, 1))).TotalSeconds).ToString();
+            // Seconds since 1970-01-01 UTC, truncated toward zero. GetServerDateTime returns local
+            // time, so it is converted to UTC before the epoch is subtracted.
+            return ((long)(GetServerDateTime().ToUniversalTime() - (new DateTime(1970, 1, 1))).TotalSeconds).ToString();
         }
 
         public static DateTime GetServerDateTime()
