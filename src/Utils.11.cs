@@ -117,7 +117,10 @@ namespace Rain
                 {
                     byte[] data = Convert.FromBase64String(base64Str);
                     ms.Write(data, 0, data.Length);
-                    image = Image.FromStream(ms);
+                    using (Image tmp = Image.FromStream(ms))
+                    {
+                        image = new Bitmap(tmp);
+                    }
                 }
                 catch
                 {
