@@ -120,7 +120,7 @@ namespace Rain
                 SBU.Append(",smartart:{nodes:[");
                 foreach (Microsoft.Office.Core.SmartArtNode node in shape.SmartArt.AllNodes)
                 {
-                    SBU.Append("level:" + node.Level + ",textframe2:" + GetTextFrame2String(node.TextFrame2) + ",type:" + node.Type.ToString());
+                    SBU.Append("{level:" + node.Level + ",textframe2:" + GetTextFrame2String(node.TextFrame2) + ",type:" + node.Type.ToString());
                     SBU.Append(",shapes:[");
                     foreach (Microsoft.Office.Core.Shape nodeshape in node.Shapes)
                     {
@@ -130,26 +130,28 @@ namespace Rain
                     // no shapes keeps its "[" and becomes "[]".
                     if (SBU[SBU.Length - 1] == ',')
                         SBU.Remove(SBU.Length - 1, 1);
-                    SBU.Append("]");
+                    SBU.Append("]},");
                 }
+                if (SBU[SBU.Length - 1] == ',')
+                    SBU.Remove(SBU.Length - 1, 1);
                 SBU.Append("]}");
             }
             if (shape.HasTable == MsoTriState.msoTrue)
             {
-                SBU.Append(",table:{");
+                SBU.Append(",table:{cells:[");
                 // Office collections are 1-based, so rows and columns run from 1 to Count
                 // inclusive.
                 for (int r = 1; r <= shape.Table.Rows.Count; r++)
                 {
                     for (int c = 1; c <= shape.Table.Columns.Count; c++)
                     {
-                        SBU.Append("background:" + "{fill:" + GetFillString(shape.Table.Background.Fill)
+                        SBU.Append("{background:" + "{fill:" + GetFillString(shape.Table.Background.Fill)
                             + ",reflection:" + GetReflectionString(shape.Table.Background.Reflection)
                             + ",shadow:" + GetShadowString(shape.Table.Background.Shadow) + "}"
                             + ",firstcol:" + shape.Table.FirstCol + ",firstrow:" + shape.Table.FirstRow + ",horizbanding:" + shape.Table.HorizBanding + ",lastcol:" + shape.Table.LastCol
                             + ",lastrow:" + shape.Table.LastRow + ",style:{id:" + shape.Table.Style.Id + ",name:" + shape.Table.Style.Name + "}"
                             + ",tabledirection:" + shape.Table.TableDirection + ",title:" + shape.Table.Title + ",vertbanding:" + shape.Table.VertBanding
-                            + ",height:" + shape.Table.Rows[r].Height + ",width:" + shape.Table.Columns[c].Width + shape.Table.Rows[r].Cells[c].Shape + ",borders:[");
+                            + ",height:" + shape.Table.Rows[r].Height + ",width:" + shape.Table.Columns[c].Width + ",shape:" + shape.Table.Rows[r].Cells[c].Shape + ",borders:[");
                         // Each cell's borders are listed in the order the Borders collection
                         // enumerates them. Every entry ends with a comma that the next step
                         // removes.
@@ -158,10 +160,12 @@ namespace Rain
                             SBU.Append("border:" + GetLineString(line) + ",");
                         }
                         SBU.Remove(SBU.Length - 1, 1);
-                        SBU.Append("]");
+                        SBU.Append("]},");
                     }
                 }
-                SBU.Append("}");
+                if (SBU[SBU.Length - 1] == ',')
+                    SBU.Remove(SBU.Length - 1, 1);
+                SBU.Append("]}");
             }
             // Describes the frame's layout first, then the text range, then the paragraph and
             // bullet format. The closing "}}}" ends the paragraph format, the text range and the
