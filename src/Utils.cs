@@ -294,8 +294,9 @@ namespace Rain
                     {
                         Stream imageStream = imagePart.GetStream();
                         imageStream.CopyTo(mp);
-                        Image img = Image.FromStream(imageStream);
-                        img.Save("H:\\myImage.png", System.Drawing.Imaging.ImageFormat.Png);
+                        mp.Position = 0;
+                        Image img = Image.FromStream(mp);
+                        img.Save(Path.Combine(Path.GetTempPath(), "myImage.png"), System.Drawing.Imaging.ImageFormat.Png);
                         break;
                     }
                 }
@@ -342,7 +343,7 @@ namespace Rain
                                     (SlidePart)presentationPart.GetPartById(slideRelationId);
 
                                 ImagePart imagePart = part.AddImagePart(ImagePartType.Png);
-                                imagePart.FeedData(File.Open("H:\\myImage.png", FileMode.Open));
+                                imagePart.FeedData(File.Open(Path.Combine(Path.GetTempPath(), "myImage.png"), FileMode.Open));
                                 break;
                             }
                         }
@@ -365,10 +366,12 @@ namespace Rain
                     if(shape.Visible != MsoTriState.msoFalse)
                     {
                         
-                        builder.Append(GetShapeString(shape));
+                        builder.Append(GetShapeString(shape) + ",");
                     }
 
                 }
+                if (builder[builder.Length - 1] == ',')
+                    builder.Remove(builder.Length - 1, 1);
 
                 RainProblem problem = null;
                 try
