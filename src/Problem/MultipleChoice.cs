@@ -786,6 +786,10 @@ namespace Rain.Problem
                                 // and followed by "_". Its text is replaced by the pasted math,
                                 // and the paragraph break the paste brings is removed.
                                 TextRange placeHolder = addbox_c.TextFrame.TextRange.Find(Rain.Utils.Spliter + math[k] + Rain.Utils.Spliter + "_");
+                                if (placeHolder == null)
+                                {
+                                    break;
+                                }
                                 placeHolder.Paste();
                                 placeHolder.Find("\r").Delete();
                                 sourceShape.Delete();
