@@ -404,7 +404,10 @@ namespace Rain.Login
                     {
                         // The bitmap is kept, so the next error shows it without downloading
                         // again.
-                        CustomerServiceWeChat = new Bitmap(stream);
+                        using (Bitmap src = new Bitmap(stream))
+                        {
+                            CustomerServiceWeChat = new Bitmap(src);
+                        }
                         ShowNoQRCodeCSTips();
                     }
                 }
