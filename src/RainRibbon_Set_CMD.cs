@@ -96,7 +96,11 @@ namespace Rain
                         {
                             if (user.UserId == Globals.ThisAddIn.ActiveUser.UserId)
                             {
-                                var new_Image = Image.FromStream(ms);
+                                Image new_Image;
+                                using (Image src = Image.FromStream(ms))
+                                {
+                                    new_Image = new Bitmap(src);
+                                }
                                 Globals.ThisAddIn.ActiveUser.avatarImage = new_Image;
                                 RefreshUserInfo(new_Image);
                                 // GetTempFileName creates an empty .tmp file. It is deleted and
