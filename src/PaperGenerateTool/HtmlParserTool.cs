@@ -78,11 +78,11 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
                 }
                 else
                 {
-                    // Comment nodes also reach this branch; the cast then gives null, and the
-                    // recursive call needs a non-null element.
                     var element = ele as IElement;
-                    
-                    retString += ForceParseElementToText(element);
+                    if (element != null)
+                    {
+                        retString += ForceParseElementToText(element);
+                    }
                 }
             }
             if(p.LocalName == "p" || p.LocalName == "tr" || p.LocalName == "td" || p.LocalName == "table")
@@ -199,7 +199,10 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
                     else
                     {
                         var element = ele as IElement;                       
-                        retString += parseTextByElement(element, curResult, replaceMode, tableReplaceImageMode, tag);
+                        if (element != null)
+                        {
+                            retString += parseTextByElement(element, curResult, replaceMode, tableReplaceImageMode, tag);
+                        }
                     }
                 }
                 if (p.LocalName == "p" || p.LocalName == "tr" || p.LocalName == "td" || p.LocalName == "table")
@@ -250,7 +253,10 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
                     else
                     {
                         var element = ele as IElement;
-                        retString += ForceParseElementToText(element);
+                        if (element != null)
+                        {
+                            retString += ForceParseElementToText(element);
+                        }
                     }
                 }
                 if(tds != null && !StringTool.CheckStringNullOrSpaceOrEmpty(retString))
@@ -279,7 +285,7 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
                     else
                     {
                         var element = ele as IElement;
-                        if (element.LocalName == "tr" || element.LocalName == "td" || element.LocalName == "tbody")
+                        if (element != null && (element.LocalName == "tr" || element.LocalName == "td" || element.LocalName == "tbody"))
                         {
                             retString += (parseTableContent(element, tds) + "\n");
                         }
