@@ -538,7 +538,8 @@ namespace Rain
                     else
                     {
                         IElement child = e as IElement;
-                        AddItemFromHtml_Element(slide, left, top, width, height, slideWidth, child, subFont, ref shape, ref newLeft, ref newTop, ref itemH, ref shapeList, tag, indent);
+                        if (child != null)
+                            AddItemFromHtml_Element(slide, left, top, width, height, slideWidth, child, subFont, ref shape, ref newLeft, ref newTop, ref itemH, ref shapeList, tag, indent);
                     }
                 }
             }
