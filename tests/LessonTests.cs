@@ -102,5 +102,28 @@ namespace Rain.Tests
             Assert.Empty(Lesson()["presentations"]);
             EndLesson();
         }
+
+        // A see-through freeform whose picture can't be written (the folder is missing) leaves
+        // no pasted picture behind on the slide.
+        [Fact]
+        public void AFailedShapeExportLeavesNoPastedPictureOnTheSlide()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"), "shape.png");
+            addIn.Run(() =>
+            {
+                PowerPoint.Presentation p = addIn.App.Presentations.Add();
+                PowerPoint.Slide slide = p.Slides.AddSlide(1, p.SlideMaster.CustomLayouts[1]);
+                PowerPoint.FreeformBuilder builder = slide.Shapes.BuildFreeform(Microsoft.Office.Core.MsoEditingType.msoEditingAuto, 50, 50);
+                builder.AddNodes(Microsoft.Office.Core.MsoSegmentType.msoSegmentLine, Microsoft.Office.Core.MsoEditingType.msoEditingAuto, 150, 50);
+                builder.AddNodes(Microsoft.Office.Core.MsoSegmentType.msoSegmentLine, Microsoft.Office.Core.MsoEditingType.msoEditingAuto, 100, 120);
+                PowerPoint.Shape freeform = builder.ConvertToShape();
+                freeform.Fill.Transparency = 0.5f;
+                int count = slide.Shapes.Count;
+                Assert.False(new Rain.Lesson.Shape(freeform, slide).Export(path));
+                Assert.Equal(count, slide.Shapes.Count);
+                p.Close();
+            });
+            addIn.Run(() => addIn.Pres.Windows[1].Activate());
+        }
     }
 }

@@ -162,6 +162,90 @@ namespace Rain.Tests
             Assert.Equal("Polling", Type(Slides()[current]));
         }
 
+        // A new active deck of plain slides, the ones given hidden, parsed by the assistant (the
+        // companion's aiassistantparse) until its frame parse has returned.
+        private PowerPoint.Presentation ParsedDeck(int count, params int[] hidden)
+        {
+            PowerPoint.Presentation pres = addIn.Run(() =>
+            {
+                PowerPoint.Presentation p = addIn.App.Presentations.Add();
+                for (int k = 1; k <= count; k++) p.Slides.AddSlide(k, p.SlideMaster.CustomLayouts[1]);
+                foreach (int k in hidden) p.Slides[k].SlideShowTransition.Hidden = Microsoft.Office.Core.MsoTriState.msoTrue;
+                return p;
+            });
+            Push(new { cmd = "aiassistantparse" });
+            FieldInfo parsing = typeof(Rain.AIAssistant.InteractionAssistant).GetField("_parsingPres", BindingFlags.NonPublic | BindingFlags.Instance);
+            AddInFixture.WaitFor(() => addIn.Run(() => addIn.AddIn.AIAssistantCardsTable.TryGetValue(pres, out var ia) && ia != null
+                && Rain.AIAssistant.InteractionAssistant.GetLocalSlideId(pres.Slides[count]) > 0 && (int)parsing.GetValue(ia) == 0), "the assistant's parse", 30);
+            return pres;
+        }
+
+        [Fact]
+        public void TheAssistantParsesADeckWhoseFirstSlideIsHidden()
+        {
+            addIn.SignIn();
+            ParsedDeck(3, 1);
+        }
+
+        [Fact]
+        public void AQuestionPlacedBySlideIdShiftsOnlyThePagesAfterIt()
+        {
+            addIn.SignIn();
+            PowerPoint.Presentation pres = ParsedDeck(3);
+            List<int> ids = addIn.Run(() => pres.Slides.Cast<PowerPoint.Slide>().Select(s => s.SlideID).ToList());
+            string third = addIn.Run(() => Rain.AIAssistant.InteractionAssistant.GetLocalSlideId(pres.Slides[3]).ToString());
+            var q1 = new { ProblemType = 1, Body = "<p>1 + 1 = ?</p>", Options = new[] { new { title = "A", content = "2" }, new { title = "B", content = "3" } }, Answer = new[] { "A" } };
+            var q2 = new { ProblemType = 1, Body = "<p>2 + 2 = ?</p>", Options = new[] { new { title = "A", content = "4" }, new { title = "B", content = "5" } }, Answer = new[] { "A" } };
+            Push(new
+            {
+                cmd = "batchinsertinteraction",
+                data = new[]
+                {
+                    new { type = "problem", action = "add", id = "", page = "", slideid = third, datastr = JsonConvert.SerializeObject(q1) },
+                    new { type = "problem", action = "add", id = "", page = "2", slideid = "", datastr = JsonConvert.SerializeObject(q2) },
+                },
+            });
+            CloseWithOK("InsertInteractionsForm");
+            List<int> now = addIn.Run(() => pres.Slides.Cast<PowerPoint.Slide>().Select(s => s.SlideID).ToList());
+            // The page-2 question right after slide 2, the other after slide 3.
+            Assert.Equal(5, now.Count);
+            Assert.Equal(new[] { ids[0], ids[1], ids[2] }, new[] { now[0], now[1], now[3] });
+        }
+
+        // HTML comments in a question's body, in a paragraph and in a table cell, are left out.
+        [Fact]
+        public void CommentsInAResourceQuestionsHtmlAreLeftOut()
+        {
+            addIn.SignIn();
+            addIn.Click("AIResourcesBtn");
+            AddInFixture.WaitFor(() => Received("openairesource"), "the AI resources window asked for");
+            int current = Current().SlideIndex;
+            int count = Slides().Count;
+            Push(new { cmd = "airesquestion", from = 4, question = new { ProblemType = 5, Body = "<p>Name <b>two</b> primes<!-- from the bank --> below.</p><table><tr><td><p>one <b>two</b><!-- note --></p></td></tr></table>" } });
+            AddInFixture.WaitFor(() => Slides().Count == count + 1, "the resource's problem slide");
+            string text = addIn.Run(() => string.Join("\n", addIn.Pres.Slides[current + 1].Shapes.Cast<PowerPoint.Shape>()
+                .Where(s => s.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue).Select(s => s.TextFrame.TextRange.Text)));
+            Assert.Contains("Name two primes below.", text);
+            Assert.DoesNotContain("<", text);
+        }
+
+        // A changed question that can't be made (an option the generator left without its letter)
+        // keeps the selected problem.
+        [Fact]
+        public void AChangeThatFailsKeepsTheSelectedProblem()
+        {
+            addIn.SignIn();
+            addIn.Run(() => addIn.Pres.Slides[1].Select());
+            int count = Slides().Count;
+            addIn.Click("MultichoiceSingle");
+            AddInFixture.WaitFor(() => Slides().Count == count + 1, "the problem slide");
+            string selected = addIn.Run(() => Current().SlideID + ":" + Current().Tags["RainProblem"]);
+            Push(new { cmd = "insertonekeyproblems", questions = new { ProblemType = 1, Title = "Is it?", Options = new[] { new { title = (string)null, content = "x" } }, Answer = "A" }, change = true });
+            AddInFixture.WaitFor(() => Open("InsertOneKeyProblemsForm"), "the insert window");
+            CloseWithOK("InsertOneKeyProblemsForm");
+            Assert.Contains(selected, Slides());
+        }
+
         [Fact]
         public void AChosenMOOCVideoIsInsertedAsATaggedShape()
         {

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Office.Core;
 using Rain.Problem;
 using Rain.ProblemImport;
 using RainData.Properties;
@@ -39,6 +41,29 @@ namespace Rain.Tests
         private static string[] Answers(PowerPoint.Slide slide) => slide.Shapes.Cast<PowerPoint.Shape>()
             .Where(s => s.Tags["RainProblem"] == "ProblemBullet").Select(s => s.TextFrame.TextRange.Text + "=" + s.Tags["RainBullet"]).ToArray();
 
+        // Imports the file after slide 1, choosing it in the open-file dialog as a user does; the
+        // result window's count of imported questions.
+        private string Import(string file)
+        {
+            addIn.Run(() => addIn.Pres.Slides[1].Select());
+            addIn.Click("ImportBtn");
+            AddInFixture.WaitFor(() => addIn.Run(FileDialog) != null, "the open-file dialog");
+            addIn.Run(() =>
+            {
+                Form dialog = FileDialog();
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+            });
+            // The count stands on the success panel, or on the result panel when the window lists
+            // slides to look at.
+            string Counts(ImportResForm form) => form == null ? "" : addIn.Find<Label>(form, "TotalCountLabel_Imported").Text + addIn.Find<Label>(form, "ResTitleLabel1").Text;
+            AddInFixture.WaitFor(() => Counts(addIn.OpenForm<ImportResForm>()) != "", "the import result");
+            ImportResForm result = addIn.OpenForm<ImportResForm>();
+            string counts = Counts(result);
+            addIn.Run(() => addIn.Find<Button>(result, "ConfirmBtn").PerformClick());
+            return counts;
+        }
+
         [Fact]
         public void SingleChoiceOpensItsPaneWhichSetsTheAnswer()
         {
@@ -61,27 +86,59 @@ namespace Rain.Tests
             Assert.Same(problem, addIn.Run(() => Pane()?.Problem.ProblemSlide));
         }
 
+        // Scoring places a picture beside the options (as the upload does for each problem slide).
+        [Fact]
+        public void APictureBesideTheOptionsIsScored()
+        {
+            PowerPoint.Slide slide = InsertSingleChoice();
+            string png = System.IO.Path.GetTempFileName() + ".png";
+            using (var bitmap = new System.Drawing.Bitmap(8, 8)) bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            addIn.Run(() =>
+            {
+                List<Bullet> bullets = ((MultipleChoice)addIn.AddIn.ProblemTable[slide]).Bullets.Cast<Bullet>().ToList();
+                float top = bullets.Min(b => b.Top), bottom = bullets.Max(b => b.Top + b.Height);
+                PowerPoint.Shape picture = slide.Shapes.AddPicture(png, MsoTriState.msoFalse, MsoTriState.msoTrue, 700, top - 1, 100, bottom - top + 2);
+                new Paper.ScoreManager(new List<PPTalk.Shape> { new PPTalk.Shape(picture, slide) }, bullets).Score();
+                picture.Delete();
+            });
+        }
+
+        // A fill-blank slide whose blank list is empty gets one blank a marker.
+        [Fact]
+        public void AFillBlankWithAnEmptyBlankListHasOneBlankAMarker()
+        {
+            int count = addIn.Run(() => addIn.Pres.Slides.Count);
+            addIn.Click("FillBlankBtn");
+            AddInFixture.WaitFor(() => addIn.Run(() => addIn.Pres.Slides.Count) > count && Pane() != null, "the new problem's options pane");
+            FillBlank problem = addIn.Run(() => (FillBlank)addIn.AddIn.ProblemTable[addIn.App.ActiveWindow.View.Slide]);
+            addIn.Run(() =>
+            {
+                var slide = (PowerPoint.Slide)problem.ProblemSlide;
+                slide.Shapes.Cast<PowerPoint.Shape>().First(s => s.Tags["RainProblem"] == "ProblemBody").TextFrame.TextRange.Text = "Capital [Blank1] and [Blank2].";
+                List<string> messages = null;
+                problem.BuildProblem(false, ref messages);
+                slide.Tags.Add("ProblemBlank", "[]");
+                problem.BuildProblem(false, ref messages);
+            });
+            Assert.Equal(2, addIn.Run(() => problem.Blanks.Count));
+        }
+
+        // Word's HTML can carry a comment inside a paragraph.
+        [Fact]
+        public void WordImportReadsPastACommentInAParagraph()
+        {
+            string file = System.IO.Path.GetTempFileName() + ".htm";
+            System.IO.File.WriteAllText(file, "<html><body><p>一、单选题</p><p>1.下列哪个是<b>偶数</b><!-- x -->（ ）</p><p>A.1</p><p>B.2</p><p>答案：B</p></body></html>");
+            Assert.StartsWith(string.Format(Resources.String_RAINPROBLEM_IMPORT_RESULTMSG_PROBLEMIMPORTEDCOUNTFORMAT, 1), Import(file));
+        }
+
         [Fact]
         public void WordImportPlacesEachQuestionAfterItsSectionAndCountsThem()
         {
             string file = System.IO.Path.GetTempFileName() + ".txt";
             System.IO.File.WriteAllText(file, "一、单选题（每题2分）\n1.下列哪个是偶数（ ）\nA.1\nB.2\nC.3\nD.5\n答案：B\n\n二、填空题\n2.中国的首都是__北京__。\n\n三、判断题\n3.地球是圆的。（正确）\n");
-            addIn.Run(() => addIn.Pres.Slides[1].Select());
             int count = addIn.Run(() => addIn.Pres.Slides.Count);
-
-            // Choose the file in the open-file dialog, as a user does.
-            addIn.Click("ImportBtn");
-            AddInFixture.WaitFor(() => addIn.Run(FileDialog) != null, "the open-file dialog");
-            addIn.Run(() =>
-            {
-                Form dialog = FileDialog();
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-            });
-            AddInFixture.WaitFor(() => addIn.OpenForm<ImportResForm>() != null && addIn.Find<Label>(addIn.OpenForm<ImportResForm>(), "TotalCountLabel_Imported").Text != "", "the import result");
-            ImportResForm result = addIn.OpenForm<ImportResForm>();
-            string counts = addIn.Find<Label>(result, "TotalCountLabel_Imported").Text;
-            addIn.Run(() => addIn.Find<Button>(result, "ConfirmBtn").PerformClick());
+            string counts = Import(file);
 
             Assert.StartsWith(string.Format(Resources.String_RAINPROBLEM_IMPORT_RESULTMSG_PROBLEMIMPORTEDCOUNTFORMAT, 3), counts);
             string[] slides = addIn.Run(() => Enumerable.Range(2, addIn.Pres.Slides.Count - count).Select(i => addIn.Pres.Slides[i])

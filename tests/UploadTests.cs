@@ -146,6 +146,24 @@ namespace Rain.Tests
                 }
         }
 
+        // A slide background whose export fails (the target folder is missing) leaves the
+        // slide's shapes shown, as they were.
+        [Fact]
+        public void AFailedBackgroundExportShowsTheSlidesShapesAgain()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "background.jpg");
+            addIn.Run(() =>
+            {
+                PowerPoint.Presentation p = addIn.App.Presentations.Add();
+                PowerPoint.Slide slide = p.Slides.AddSlide(1, p.SlideMaster.CustomLayouts[1]);
+                PowerPoint.Shape box = slide.Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, 50, 50, 400, 60);
+                Assert.False(new PPTalk.Background(slide).Export(path));
+                Assert.Equal(Microsoft.Office.Core.MsoTriState.msoTrue, box.Visible);
+                p.Close();
+            });
+            addIn.Run(() => addIn.Pres.Windows[1].Activate());
+        }
+
         private static NamedTreeNode FindNode(Control parent, string name) =>
             parent.Controls.OfType<Control>().Select(c => c is NamedTreeNode n && n.NodeName == name ? n : FindNode(c, name)).FirstOrDefault(n => n != null);
     }
