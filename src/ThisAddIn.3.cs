@@ -805,7 +805,7 @@ namespace Rain
                                 if (bt_data != null && bt_data.Length > 0)
                                 {
                                     // 根据url后缀区分媒体文件类型
-                                    string ftype = Path.GetExtension(kp.Value.src);
+                                    string ftype = Path.GetExtension(kp.Value.src.Split('?', '#')[0]);
                                     using (MemoryStream ms = new MemoryStream(bt_data))
                                     {
                                         try
@@ -1168,12 +1168,13 @@ namespace Rain
                 catch (Exception ex)
                 {
                     Globals.ThisAddIn.log($"Make Problem Slide Failed. {ex.ToString()}", LogLevel.Error);
+                    throw;
                 }
             }
             else
             {
                 // Marshalled to the dispatcher synchronously. Exceptions raised there are logged
-                // inside the re-entered call.
+                // inside the re-entered call and passed on to the caller.
                 Globals.ThisAddIn.Dispatcher.Invoke(() =>
                 {
                     Globals.ThisAddIn.AIQue2ProblemSlide(q, afterSlide, from);
