@@ -509,7 +509,7 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 	{
 		try
 		{
-			if (n != null && n.SlideShowWnd != null && n.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
+			if (SlideShowWnd != null && SlideShowWnd.SlideShowWnd != null && SlideShowWnd.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
 			{
 				RainMessager.WSSendQ(new { act = "blackpage" }, false);
 				_slideShowDoneTimer.Stop();
@@ -909,8 +909,8 @@ public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
 	{
 		try
 		{
-			Globals.ThisAddIn.ShowPresentation(n.SlideShowWnd.View.Slide.SlideIndex);
-			Globals.ThisAddIn.RefreshProblemPad(n.SlideShowWnd);
+			Globals.ThisAddIn.ShowPresentation(SlideShowWnd.SlideShowWnd.View.Slide.SlideIndex);
+			Globals.ThisAddIn.RefreshProblemPad(SlideShowWnd.SlideShowWnd);
 			Globals.ThisAddIn.log("addin Show Slide with current index", LogLevel.Info, null);
 		}
 		catch

@@ -351,7 +351,7 @@ namespace Rain
         {
             try
             {
-                if (n != null && n.SlideShowWnd != null && n.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
+                if (SlideShowWnd != null && SlideShowWnd.SlideShowWnd != null && SlideShowWnd.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
                 {
                     RainMessager.WSSendQ(new a<string>("blackpage"), false);
                     _slideShowDoneTimer.Stop();
@@ -413,8 +413,8 @@ namespace Rain
             {
                 // The slide is shown at the show's current index before the pad refreshes against
                 // the same window. Any failure skips the log line.
-                ShowPresentation(n.SlideShowWnd.View.Slide.SlideIndex);
-                RefreshProblemPad(n.SlideShowWnd);
+                ShowPresentation(SlideShowWnd.SlideShowWnd.View.Slide.SlideIndex);
+                RefreshProblemPad(SlideShowWnd.SlideShowWnd);
                 log("addin Show Slide with current index");
             }
             catch
@@ -426,7 +426,7 @@ namespace Rain
         {
             try
             {
-                n.SlideShowWindowActivate(true);
+                SlideShowWnd.SlideShowWindowActivate(true);
             }
             catch
             {
@@ -438,7 +438,7 @@ namespace Rain
         {
             try
             {
-                n.SlideShowWindowActivate(false);
+                SlideShowWnd.SlideShowWindowActivate(false);
             }
             catch
             {

@@ -26,9 +26,7 @@ namespace Rain
         // The slide-show window helper of the active lesson (created by the ActiveLesson setter).
         private NTWinInfo _msgNetForm;
 
-        // The same helper under the two names the slide-show code reads it by.
-        internal NTWinInfo n => _msgNetForm;
-
+        // The same helper, as the slide-show code reads it.
         internal NTWinInfo SlideShowWnd => _msgNetForm;
 
         // Overlays on the slide-show view area: the lesson message, the network message and the

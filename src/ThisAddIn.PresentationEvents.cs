@@ -30,8 +30,8 @@ namespace Rain
         #region ocx  
         internal void DoEndSlideShow(Presentation pres)
         {
-            // All cleanup depends on n. When it is null, the show state flags are left untouched.
-            if (n != null)
+            // All cleanup depends on SlideShowWnd. When it is null, the show state flags are left untouched.
+            if (SlideShowWnd != null)
             {
                 IsSlideShow = false;
                 isRainSlideShow = false;
@@ -57,11 +57,11 @@ namespace Rain
                     // reports after the show ends.
                     _sliceSend = true;
                     _sliceSend_Last = true;
-                    n.NeedToActiveSlideShowWnd = false;
-                    n.NeedResetFocusForSlideShowWnd = false;
-                    n.PIsActive = false;
-                    n.SlideShowWnd = null;
-                    n.Hwnd = 0;
+                    SlideShowWnd.NeedToActiveSlideShowWnd = false;
+                    SlideShowWnd.NeedResetFocusForSlideShowWnd = false;
+                    SlideShowWnd.PIsActive = false;
+                    SlideShowWnd.SlideShowWnd = null;
+                    SlideShowWnd.Hwnd = 0;
                 }
                 catch
                 {
@@ -351,7 +351,7 @@ namespace Rain
 
                 // CurrentSlideIndex is 1-based while this collection is 0-based. The scan flags
                 // slides that contain media.
-                if (ActivePres != null && !n.PIsActive && ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count > 0)
+                if (ActivePres != null && !SlideShowWnd.PIsActive && ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count > 0)
                 {
                     for (int i = 0; i < ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count; i++)
                     {
@@ -365,7 +365,7 @@ namespace Rain
                 
                 if (IsLogin && ActiveLesson != null && ActivePres != null)
                 {
-                    if (!n.PIsActive && !String.IsNullOrEmpty(ActivePres.PresentationId))
+                    if (!SlideShowWnd.PIsActive && !String.IsNullOrEmpty(ActivePres.PresentationId))
                     {
                         SlideNavToServer(true);
                         RefreshProblemPad(wnd);
@@ -383,7 +383,7 @@ namespace Rain
                     }
                     else
                     {
-                        // Without a presentation id, or while n.PIsActive is set, navigation goes
+                        // Without a presentation id, or while SlideShowWnd.PIsActive is set, navigation goes
                         // to the local channel instead of the server.
                         SlideNavToExe(true);
                     }
@@ -406,7 +406,7 @@ namespace Rain
                 // DoNextClick keeps tracking steps.
                 _slideSequenceStep = 0;
 
-                if (ActivePres != null && !n.PIsActive && ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count > 0)
+                if (ActivePres != null && !SlideShowWnd.PIsActive && ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count > 0)
                 {
                     for (int i = 0; i < ActivePres.Slides[CurrentSlideIndex - 1].Shapes.Count; i++)
                     {
@@ -420,7 +420,7 @@ namespace Rain
 
                 if (IsLogin && ActiveLesson != null && ActivePres != null)
                 {
-                    if (!n.PIsActive && !String.IsNullOrEmpty(ActivePres.PresentationId))
+                    if (!SlideShowWnd.PIsActive && !String.IsNullOrEmpty(ActivePres.PresentationId))
                     {
                         SlideNavToServer(true);
                         RefreshProblemPad(wnd);
@@ -526,7 +526,7 @@ namespace Rain
             {
                 // Polling stops once the show has ended or the current slide is before the last
                 // one. Only the last slide can move to the black page.
-                if (!IsSlideShow || ActivePres == null || n == null || CurrentSlideIndex < ActivePres.Slides.Count)
+                if (!IsSlideShow || ActivePres == null || SlideShowWnd == null || CurrentSlideIndex < ActivePres.Slides.Count)
                 {
                     _slideShowDoneTimer.Stop();
                     return;
@@ -536,7 +536,7 @@ namespace Rain
                 {
                     try
                     {
-                        if (n != null && n.SlideShowWnd != null && n.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
+                        if (SlideShowWnd != null && SlideShowWnd.SlideShowWnd != null && SlideShowWnd.SlideShowWnd.View.State == PpSlideShowState.ppSlideShowDone)
                         {
                             // The black page is sent once, because the timer stops right after
                             // sending it.
@@ -586,7 +586,7 @@ namespace Rain
 
         internal void RefreshProblemPad()
         {
-            try { if (n != null && n.SlideShowWnd != null) { RefreshProblemPad(n.SlideShowWnd); } } catch { }
+            try { if (SlideShowWnd != null && SlideShowWnd.SlideShowWnd != null) { RefreshProblemPad(SlideShowWnd.SlideShowWnd); } } catch { }
         }
 
         private void DoAfterNewPresentation(Presentation Pres)

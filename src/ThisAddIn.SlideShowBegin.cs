@@ -15,7 +15,7 @@ namespace Rain
     {
         /// <summary>
         /// Runs when any slideshow starts; the window passed in is ignored, and only the slideshow
-        /// window held by n is activated.
+        /// window held by SlideShowWnd is activated.
         /// </summary>
         void Application_SlideShowBegin(SlideShowWindow Wn)
         {
@@ -23,13 +23,13 @@ namespace Rain
             // never interrupted.
             try
             {
-                if (n.SlideShowWnd != null)
+                if (SlideShowWnd.SlideShowWnd != null)
                 {
                     // A zero hwnd matches any slideshow window; otherwise only the window whose
                     // HWND equals hwnd is activated.
-                    if (hwnd == 0 || n.SlideShowWnd.HWND == hwnd)
+                    if (hwnd == 0 || SlideShowWnd.SlideShowWnd.HWND == hwnd)
                     {
-                        n.SlideShowWindowActivate(true);
+                        SlideShowWnd.SlideShowWindowActivate(true);
                     }
                 }
             }

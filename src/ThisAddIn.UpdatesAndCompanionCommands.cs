@@ -714,11 +714,11 @@ namespace Rain
 
         public void LaunchPresentation()
         {
-            if (n != null)
+            if (SlideShowWnd != null)
             {
-                n.PIsActive = false;
+                SlideShowWnd.PIsActive = false;
                 Globals.ThisAddIn.log("addin Do Launch Presentation", LogLevel.Info, null);
-                if (n.SlideShowWnd != null)
+                if (SlideShowWnd.SlideShowWnd != null)
                 {
                     // The slide state is sent first, and then the slide-show window is activated,
                     // in two separate synchronous dispatcher calls.
@@ -726,8 +726,8 @@ namespace Rain
                     {
                         try
                         {
-                            Globals.ThisAddIn.ShowPresentation(n.SlideShowWnd.View.Slide.SlideIndex);
-                            Globals.ThisAddIn.RefreshProblemPad(n.SlideShowWnd);
+                            Globals.ThisAddIn.ShowPresentation(SlideShowWnd.SlideShowWnd.View.Slide.SlideIndex);
+                            Globals.ThisAddIn.RefreshProblemPad(SlideShowWnd.SlideShowWnd);
 
                             Globals.ThisAddIn.log("addin Show Slide with current index", LogLevel.Trace, null);
                         }
@@ -737,7 +737,7 @@ namespace Rain
                     {
                         try
                         {
-                            n.SlideShowWindowActivate(true);
+                            SlideShowWnd.SlideShowWindowActivate(true);
                         }
                         catch { }
                     });
@@ -747,9 +747,9 @@ namespace Rain
 
         public void ShowQRCode(int qrcode)
         {
-            if (n != null)
+            if (SlideShowWnd != null)
             {
-                n.PIsActive = true;
+                SlideShowWnd.PIsActive = true;
             }
         }
 
@@ -771,36 +771,36 @@ namespace Rain
 
         public void ActiveSlideShowWndAfterExport()
         {
-            if (n != null)
+            if (SlideShowWnd != null)
             {
-                n.NeedResetFocusForSlideShowWnd = true;
+                SlideShowWnd.NeedResetFocusForSlideShowWnd = true;
                 int num = -1;
                 try
                 {
                     num = WndUtils.GetCurrentHWND();
                 }
                 catch { }
-                // If the current foreground window is already the window held by n, nothing needs
-                // to be done. If the lookup fails, num stays -1 and the check is skipped.
+                // If the current foreground window is already the one held by SlideShowWnd, nothing
+                // needs to be done. If the lookup fails, num stays -1 and the check is skipped.
                 if (num > 0)
                 {
-                    if (num == n.Hwnd)
+                    if (num == SlideShowWnd.Hwnd)
                     {
                         return;
                     }
                 }
 
-                if (n.NeedToActiveSlideShowWnd)
+                if (SlideShowWnd.NeedToActiveSlideShowWnd)
                 {
-                    if (n.SlideShowWnd != null)
+                    if (SlideShowWnd.SlideShowWnd != null)
                     {
-                        if (n.SlideShowWnd.HWND == num)
+                        if (SlideShowWnd.SlideShowWnd.HWND == num)
                         {
                             Dispatcher.Invoke(delegate ()
                             {
                                 try
                                 {
-                                    n.SlideShowWindowActivate(false);
+                                    SlideShowWnd.SlideShowWindowActivate(false);
                                 }
                                 catch { }
                             });
@@ -812,10 +812,10 @@ namespace Rain
 
         public void ActiveSlideShowWnd(int hwnd, bool active)
         {
-            if (n != null)
+            if (SlideShowWnd != null)
             {
                 Globals.ThisAddIn.log("addin Active SlideShowWindow: " + active.ToString(), LogLevel.Trace, null);
-                n.NeedToActiveSlideShowWnd = active;
+                SlideShowWnd.NeedToActiveSlideShowWnd = active;
 
                 if (active)
                 {
@@ -823,14 +823,14 @@ namespace Rain
                     {
                         try
                         {
-                            if (n.SlideShowWnd != null)
+                            if (SlideShowWnd.SlideShowWnd != null)
                             {
                                 var activeHwnd = hwnd;
                                 // An hwnd of 0 means any slide-show window may be activated.
                                 // Otherwise the window is activated only if the handles match.
-                                if (activeHwnd == 0 || n.SlideShowWnd.HWND == activeHwnd)
+                                if (activeHwnd == 0 || SlideShowWnd.SlideShowWnd.HWND == activeHwnd)
                                 {
-                                    n.SlideShowWindowActivate(true);
+                                    SlideShowWnd.SlideShowWindowActivate(true);
                                 }
                             }
                         }
@@ -842,18 +842,18 @@ namespace Rain
 
         public void ActiveNTWnd(bool async = true)
         {
-            if (Globals.ThisAddIn.IsSlideShow && n != null)
+            if (Globals.ThisAddIn.IsSlideShow && SlideShowWnd != null)
             {
                 Globals.ThisAddIn.log("addin Active NTWin", LogLevel.Trace, null);
-                n.TryActivate(async);
+                SlideShowWnd.TryActivate(async);
             }
         }
 
         public void SetRainPadActive(bool active)
         {
-            if (n != null)
+            if (SlideShowWnd != null)
             {
-                n.PIsActive = active;
+                SlideShowWnd.PIsActive = active;
             }
         }
 

@@ -51,12 +51,12 @@ namespace Rain
             /// </summary>
             internal void Invoke() {
                 try {
-                    if ((Globals.ThisAddIn.n.SlideShowWnd != null)) {
+                    if ((Globals.ThisAddIn.SlideShowWnd.SlideShowWnd != null)) {
                         // An hwnd of 0 means activate whatever slideshow window is open; any other
                         // value activates it only if it is still that same window.
                         if (((hwnd == 0) 
-                                    || (Globals.ThisAddIn.n.SlideShowWnd.HWND == hwnd))) {
-                            Globals.ThisAddIn.n.SlideShowWindowActivate(true);
+                                    || (Globals.ThisAddIn.SlideShowWnd.SlideShowWnd.HWND == hwnd))) {
+                            Globals.ThisAddIn.SlideShowWnd.SlideShowWindowActivate(true);
                         }
                     }
                 }
