@@ -16,16 +16,16 @@ namespace Rain {
             List<string> exMsg = new List<string>();
             Microsoft.Office.Interop.Word.Application app;
             app = new Microsoft.Office.Interop.Word.Application();
-            object missing_word = System.Reflection.Missing.Value;
+            object missing = System.Reflection.Missing.Value;
             string txt = "";
             bool readProblem = false;
             try {
-            object srcPath_word_identyString = filePath;
-            Microsoft.Office.Interop.Word.Document doc = app.Documents.Open(ref srcPath_word_identyString, ref missing_word, true);
+            object fileName = filePath;
+            Microsoft.Office.Interop.Word.Document doc = app.Documents.Open(ref fileName, ref missing, true);
             doc.ActiveWindow.Selection.WholeStory();
             doc.ActiveWindow.Selection.Copy();
             Microsoft.Office.Interop.Word.Document oPasteDoc;
-            oPasteDoc = app.Documents.Add(ref missing_word, ref missing_word, ref missing_word, ref missing_word);
+            oPasteDoc = app.Documents.Add(ref missing, ref missing, ref missing, ref missing);
             oPasteDoc.SpellingChecked = false;
             oPasteDoc.ShowSpellingErrors = false;
             oPasteDoc.Paragraphs.Add(Missing.Value);
@@ -34,7 +34,7 @@ namespace Rain {
             Microsoft.Office.Interop.Word.Range range = oPasteDoc.Range();
             range.Find.Execute(FindText: "^l", ReplaceWith: "^p", Replace: Microsoft.Office.Interop.Word.WdReplace.wdReplaceAll);
             var allText = range.Text;
-            var _identyWordOpenXML = oPasteDoc.WordOpenXML;
+            var wordOpenXml = oPasteDoc.WordOpenXML;
             Globals.ThisAddIn.Dispatcher.Invoke(new MethodInvoker(delegate
             {
                 try
@@ -57,10 +57,10 @@ namespace Rain {
             }));
             foreach (Microsoft.Office.Interop.Word.Table table in range.Tables.Cast<Microsoft.Office.Interop.Word.Table>().ToList())
             {
-                Microsoft.Office.Interop.Word.Range a0 = table.Range;
-                object beforeRow_word_detatchString = System.Reflection.Missing.Value;
-                object afterRow_word_detatchString = System.Reflection.Missing.Value;
-                table.ConvertToText(ref beforeRow_word_detatchString, ref afterRow_word_detatchString);
+                Microsoft.Office.Interop.Word.Range tableRange = table.Range;
+                object separator = System.Reflection.Missing.Value;
+                object nestedTables = System.Reflection.Missing.Value;
+                table.ConvertToText(ref separator, ref nestedTables);
             }
             int counter = 1;
             foreach (Microsoft.Office.Interop.Word.OMath math in range.OMaths.Cast<Microsoft.Office.Interop.Word.OMath>().ToList())
@@ -72,17 +72,17 @@ namespace Rain {
                         System.Windows.Forms.Clipboard.Clear();
                         math.Range.Copy();
                         System.Threading.Thread.Sleep(500);
-                        Microsoft.Office.Interop.PowerPoint.ShapeRange having_copied_shape = clipboardSlide.Shapes.Paste();
-                        having_copied_shape.Tags.Add("SHAPE_ID", counter.ToString());
+                        Microsoft.Office.Interop.PowerPoint.ShapeRange pastedShapes = clipboardSlide.Shapes.Paste();
+                        pastedShapes.Tags.Add("SHAPE_ID", counter.ToString());
                         System.Windows.Forms.Clipboard.Clear();
                         System.Windows.Forms.Clipboard.SetText(Utils.Spliter + string.Format("shapetype:'OMath', id:'{0}'", counter) + Utils.Spliter, TextDataFormat.Rtf);
-                        Microsoft.Office.Interop.Word.Range current_range_math_copied = math.Range;
-                        Microsoft.Office.Interop.Word.Range move_to_be_deleted_range_math_copied = math.Range;
-                        object beforeRow_word_detatchString = System.Reflection.Missing.Value;
-                        object afterRow_word_detatchString = System.Reflection.Missing.Value;
-                        move_to_be_deleted_range_math_copied.Delete(ref beforeRow_word_detatchString, ref afterRow_word_detatchString);
-                        current_range_math_copied.Paste();
-                        foreach (Microsoft.Office.Interop.Word.Range rng in current_range_math_copied.SpellingErrors)
+                        Microsoft.Office.Interop.Word.Range mathRange = math.Range;
+                        Microsoft.Office.Interop.Word.Range deletedRange = math.Range;
+                        object unit = System.Reflection.Missing.Value;
+                        object count = System.Reflection.Missing.Value;
+                        deletedRange.Delete(ref unit, ref count);
+                        mathRange.Paste();
+                        foreach (Microsoft.Office.Interop.Word.Range rng in mathRange.SpellingErrors)
                         {
                             rng.NoProofing = 1;
                         }
@@ -105,14 +105,14 @@ namespace Rain {
                             System.Windows.Forms.Clipboard.Clear();
                             shape.Range.Copy();
                             System.Threading.Thread.Sleep(500);
-                            Microsoft.Office.Interop.PowerPoint.ShapeRange having_copied_shape = clipboardSlide.Shapes.Paste();
-                            having_copied_shape.Tags.Add("SHAPE_ID", counter.ToString());
+                            Microsoft.Office.Interop.PowerPoint.ShapeRange pastedShapes = clipboardSlide.Shapes.Paste();
+                            pastedShapes.Tags.Add("SHAPE_ID", counter.ToString());
                             System.Windows.Forms.Clipboard.Clear();
                             System.Windows.Forms.Clipboard.SetText(Utils.Spliter + string.Format("shapetype:'InlineShapes', id:'{0}'", counter) + Utils.Spliter, TextDataFormat.Rtf);
-                            Microsoft.Office.Interop.Word.Range current_range_inlineshape_copied = shape.Range;
+                            Microsoft.Office.Interop.Word.Range shapeRange = shape.Range;
                             shape.Delete();
-                            current_range_inlineshape_copied.Paste();
-                            foreach (Microsoft.Office.Interop.Word.Range rng in current_range_inlineshape_copied.SpellingErrors)
+                            shapeRange.Paste();
+                            foreach (Microsoft.Office.Interop.Word.Range rng in shapeRange.SpellingErrors)
                             {
                                 rng.NoProofing = 1;
                             }
@@ -138,13 +138,13 @@ namespace Rain {
                     readProblem = true;
                 }
             }));
-            doc.Close(ref missing_word, ref missing_word, ref missing_word);
-            oPasteDoc.Close(SaveChanges: Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges, OriginalFormat: missing_word, RouteDocument: missing_word);
-            app.Quit(ref missing_word, ref missing_word, ref missing_word);
+            doc.Close(ref missing, ref missing, ref missing);
+            oPasteDoc.Close(SaveChanges: Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges, OriginalFormat: missing, RouteDocument: missing);
+            app.Quit(ref missing, ref missing, ref missing);
             } catch {
                 try {
                     object doNotSave = Microsoft.Office.Interop.Word.WdSaveOptions.wdDoNotSaveChanges;
-                    app.Quit(ref doNotSave, ref missing_word, ref missing_word);
+                    app.Quit(ref doNotSave, ref missing, ref missing);
                 } catch { }
                 throw;
             }
@@ -178,9 +178,9 @@ namespace Rain {
                 System.Windows.Forms.Clipboard.Clear();
                 string str = string.Format(RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_PLACEHOLDERFORUSER_UNIMPORTEDITEMFORMAT, counter);
                 System.Windows.Forms.Clipboard.SetText(str, TextDataFormat.Rtf);
-                Microsoft.Office.Interop.Word.Range current_range_inlineshape_copied = shape.Range;
+                Microsoft.Office.Interop.Word.Range shapeRange = shape.Range;
                 shape.Delete();
-                current_range_inlineshape_copied.Paste();
+                shapeRange.Paste();
                 exMsg.Add(string.Format(RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_PROGRESS_PLACEHOLDERFORUSEREXISTEDFORMAT, str));
             }
             catch {
@@ -188,17 +188,17 @@ namespace Rain {
             }
         }
         
-        private static void UnresolvedTips(ref List<string> exMsg, int counter, Microsoft.Office.Interop.Word.OMath shape) {
+        private static void UnresolvedTips(ref List<string> exMsg, int counter, Microsoft.Office.Interop.Word.OMath math) {
             try {
                 System.Windows.Forms.Clipboard.Clear();
                 string str = string.Format(RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_PLACEHOLDERFORUSER_UNIMPORTEDITEMFORMAT, counter);
                 System.Windows.Forms.Clipboard.SetText(str, TextDataFormat.Rtf);
-                Microsoft.Office.Interop.Word.Range current_range_inlineshape_copied = shape.Range;
-                Microsoft.Office.Interop.Word.Range move_to_be_deleted_range_inlineshape_copied = shape.Range;
-                object beforeRow_word_detatchString = System.Reflection.Missing.Value;
-                object afterRow_word_detatchString = System.Reflection.Missing.Value;
-                move_to_be_deleted_range_inlineshape_copied.Delete(ref beforeRow_word_detatchString, ref afterRow_word_detatchString);
-                current_range_inlineshape_copied.Paste();
+                Microsoft.Office.Interop.Word.Range mathRange = math.Range;
+                Microsoft.Office.Interop.Word.Range deletedRange = math.Range;
+                object unit = System.Reflection.Missing.Value;
+                object count = System.Reflection.Missing.Value;
+                deletedRange.Delete(ref unit, ref count);
+                mathRange.Paste();
                 exMsg.Add(string.Format(RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_PROGRESS_PLACEHOLDERFORUSEREXISTEDFORMAT, str));
             }
             catch {
