@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Data;
 using System.Windows.Media;
-using DrawingImage = System.Drawing.Bitmap;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace Rain
 {
@@ -12,7 +12,7 @@ namespace Rain
     /// The bitmap is encoded as PNG into memory and decoded by ImageSourceConverter into a WPF
     /// image wrapped in a new brush.
     /// </summary>
-    [ValueConversion(typeof(DrawingImage), typeof(ImageBrush))]
+    [ValueConversion(typeof(Bitmap), typeof(ImageBrush))]
     public class BitmapToImageBrushConverter : IValueConverter
     {
         public object Convert(object value, Type targetType,
@@ -20,12 +20,12 @@ namespace Rain
         {
             // Non-bitmap input and any encode or decode failure return null.
             try {
-                DrawingImage drawingImage = value as DrawingImage;
-                if (null == drawingImage)
+                Bitmap bitmap = value as Bitmap;
+                if (null == bitmap)
                     return null;
 
                 MemoryStream ms = new MemoryStream();
-                drawingImage.Save(ms, ImageFormat.Png);
+                bitmap.Save(ms, ImageFormat.Png);
                 ms.Position = 0;
 
                 ImageBrush ib = new ImageBrush();

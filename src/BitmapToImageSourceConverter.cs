@@ -3,14 +3,14 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Windows.Data;
 using System.Windows.Media;
-using DrawingImage = System.Drawing.Bitmap;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace Rain
 {
     /// <summary>
     /// One-way WPF converter from a GDI+ Bitmap to a BitmapSource built from its HBITMAP.
     /// </summary>
-    [ValueConversion(typeof(DrawingImage), typeof(ImageSource))]
+    [ValueConversion(typeof(Bitmap), typeof(ImageSource))]
     public class BitmapToImageSourceConverter : IValueConverter
     {
         [DllImport("gdi32.dll")]
@@ -22,11 +22,11 @@ namespace Rain
             // Non-bitmap input or any failure yields null, so the binding shows no image instead
             // of throwing.
             try {
-                DrawingImage drawingImage = value as DrawingImage;
-                if (null == drawingImage)
+                Bitmap bitmap = value as Bitmap;
+                if (null == bitmap)
                     return null;
 
-                IntPtr hBitmap = drawingImage.GetHbitmap();
+                IntPtr hBitmap = bitmap.GetHbitmap();
                 try {
                     return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero,
                         System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
