@@ -4,7 +4,6 @@ using Rain.Data;
 using RainForms;
 using RainUtils;
 using System.Net;
-using WindowsFC = System.Windows.Forms;
 
 namespace Rain
 {

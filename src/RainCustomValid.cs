@@ -5,7 +5,6 @@ using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json;
-using GUID = System.Guid;
 
 namespace Rain
 {

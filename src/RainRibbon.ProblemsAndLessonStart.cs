@@ -10,8 +10,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
-using _PowerPoint = Microsoft.Office.Interop.PowerPoint;
-using _Office = Microsoft.Office.Core;
 using Ppt = Microsoft.Office.Interop.PowerPoint;
 using RainData;
 using Rain.Data;

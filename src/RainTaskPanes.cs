@@ -1,6 +1,5 @@
 using Microsoft.Office.Tools;
 using Rain.AI;
-using Oj = Newtonsoft.Json.Linq.JObject;
 using Rain.Problem;
 using Rain.Video;
 using System;

@@ -7,7 +7,6 @@ namespace Rain
 	using System.IO;
 	using System.Windows.Forms;
 	using Path = System.IO.Path;
-	using PHandle = System.IntPtr;
 
 	public sealed partial class ThisAddIn
 	{

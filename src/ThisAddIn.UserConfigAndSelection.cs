@@ -2,7 +2,6 @@ using System;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using Office = Microsoft.Office.Core;
-using core = Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using System.Collections.Generic;
