@@ -157,7 +157,7 @@ namespace Rain
 
         private void loginBtn_Click(object sender, RibbonControlEventArgs e)
         {
-            Globals.ThisAddIn.ShowLogin5(false);
+            Globals.ThisAddIn.ShowLoginThroughCompanion(false);
         }
 
         private void Reconnectbutton_Click(object sender, RibbonControlEventArgs e)

@@ -551,7 +551,7 @@ namespace Rain
         {
             // 直接触发退出再登录(切换账号)，但是不退出WebSocket连接
             Globals.ThisAddIn.HideTaskPanes(true);
-            Globals.ThisAddIn.ShowLogin5(true);
+            Globals.ThisAddIn.ShowLoginThroughCompanion(true);
             return;
         }
 
@@ -1084,9 +1084,9 @@ namespace Rain
                     {
                         return;
                     }
-                    Globals.ThisAddIn.ShowLogin5(false);
-                    // ShowLogin5 may return before sign-in completes, so this waits for login to
-                    // end and checks IsLogin again before running op.
+                    Globals.ThisAddIn.ShowLoginThroughCompanion(false);
+                    // ShowLoginThroughCompanion may return before sign-in completes, so this waits
+                    // for login to end and checks IsLogin again before running op.
                     if (!Globals.ThisAddIn.IsLogin)
                     {
                         Globals.ThisAddIn.WaitForEndOfLogin();

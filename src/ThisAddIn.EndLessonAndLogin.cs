@@ -666,7 +666,7 @@ namespace Rain
             catch { }
         }
 
-        public void ShowLogin5(bool isSwitch)
+        public void ShowLoginThroughCompanion(bool isSwitch)
         {
             // Three cases. If the helper connection thread is not running, it is started with
             // login required. If it is retrying, a reconnect is forced so the login comes up on

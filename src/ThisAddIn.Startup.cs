@@ -31,7 +31,8 @@ namespace Rain
             Application.PresentationClose += DoPresentationClose;
             Application.AfterShapeSizeChange += DoAfterShapeSizeChange;
 
-            // The user signs in later (ShowLogin5); the messager connects when the login asks for it.
+            // The user signs in later (ShowLoginThroughCompanion); the messager connects when the
+            // login asks for it.
             _user = new RainUser();
             RainMessager = new Messager.RainMessager();
             RainMessager.Connected += RainMessager_Connected;
