@@ -129,17 +129,17 @@ namespace Rain
         }
         void ImportVideoBtnPressedAction(PowerPoint.Presentation pres)
         {
-            // The behavior log is opened with id -1 and start time, and the returned id closes the
-            // same entry with an end time once the chooser returns; both calls must use the same
-            // code, 0x193.
-            var blid = BehaviorLogManager.Log(-1, 0x193, DateTime.UtcNow);
+            // The behavior log is opened with INDEX_NEWCREATE and start time, and the returned id
+            // closes the same entry with an end time once the chooser returns; both calls must use
+            // the same code.
+            var blid = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_ADDMOOCVIDEO, DateTime.UtcNow);
             ThisAddIn.ShowVideoChooser(false);
-            BehaviorLogManager.Log(blid, 0x193, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(blid, BehaviorLog.ACTION_ADDMOOCVIDEO, null, DateTime.UtcNow, true);
         }
 
         void WebPaperAction(PowerPoint.Presentation pres)
         {
-            var blid = BehaviorLogManager.Log(-1, 0x197, DateTime.UtcNow);
+            var blid = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_SHARELINK, DateTime.UtcNow);
             // The token is the user's auth string followed by the server time stamp, encrypted
             // with a key built from "RainID" plus the numeric user id. Server time, not local
             // time, keeps the stamp in line with what the server checks.
@@ -167,7 +167,7 @@ namespace Rain
 
             ThisAddIn.log("New WebPaper Link opened.", Definations.LogLevel.Info);
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(blid, 0x197, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(blid, BehaviorLog.ACTION_SHARELINK, null, DateTime.UtcNow, true);
         }
 
         void UploadAction(PowerPoint.Presentation pres)
@@ -261,9 +261,9 @@ namespace Rain
 
         void ShareLinkBtnPressedAction(PowerPoint.Presentation pres)
         {
-            // This reuses log code 0x197, the same one as the paper library action, so the two are
+            // This reuses log code ACTION_SHARELINK, as the paper library action does, so the two are
             // not told apart in the behavior log.
-            var blid = BehaviorLogManager.Log(-1, 0x197, DateTime.UtcNow);
+            var blid = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_SHARELINK, DateTime.UtcNow);
             var now = Utils.GetServerTimeStamp();
             var codestr = ThisAddIn.ActiveUser.Auth + now;
 
@@ -284,7 +284,7 @@ namespace Rain
 
             ThisAddIn.log("Share Link opened.", Definations.LogLevel.Info);
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(blid, 0x197, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(blid, BehaviorLog.ACTION_SHARELINK, null, DateTime.UtcNow, true);
         }
 
         void ImportProblemBtnPressedAction(PowerPoint.Presentation pres)

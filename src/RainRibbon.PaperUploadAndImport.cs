@@ -71,9 +71,9 @@ namespace Rain
         {
             loginRequired(RainData.Properties.Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_NEWWEBPAPER, false, delegate (Microsoft.Office.Interop.PowerPoint.Presentation pres)
             {
-                // Behaviour 407 is opened here and closed with the same id only after the browser
+                // Behaviour ACTION_SHARELINK is opened here and closed with the same id only after the browser
                 // is launched. An encryption error returns early and leaves it open.
-                int behaviorId = BehaviorLogManager.Log(-1, 407, DateTime.UtcNow);
+                int behaviorId = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_SHARELINK, DateTime.UtcNow);
                 // The server timestamp is appended before encryption, so each generated link
                 // carries a different pass. The key is tied to the user id.
                 string basicPass = Globals.ThisAddIn.ActiveUser.Auth + Utils.GetServerTimeStamp();
@@ -94,7 +94,7 @@ namespace Rain
                 string loggedUrl = string.IsNullOrEmpty(escapedPass) ? launchUrl : launchUrl.Replace(escapedPass, "***");
                 Globals.ThisAddIn.log("New WebPaper Link:" + loggedUrl, Definations.LogLevel.INFO);
                 RainUtils.Utils.LaunchBrowser(launchUrl);
-                BehaviorLogManager.Log(behaviorId, 407, null, DateTime.UtcNow, true);
+                BehaviorLogManager.Log(behaviorId, BehaviorLog.ACTION_SHARELINK, null, DateTime.UtcNow, true);
             });
         }
 

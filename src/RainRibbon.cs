@@ -1143,14 +1143,14 @@ namespace Rain
         {
             loginRequired(Resources.String_MESSAGEBOX_LOGINREQUIRED_MESSAGE_INSERTMOOCVIDEO, true, delegate (Presentation pres)
             {
-                // A behavior entry with code 403 is opened before the picker is shown, and the
+                // A behavior entry with code ACTION_ADDMOOCVIDEO is opened before the picker is shown, and the
                 // returned id closes that entry afterwards. The picker call sits between the two
                 // timestamps.
-                int _btnClickLogId = BehaviorLogManager.Log(-1, 403, DateTime.UtcNow);
+                int _btnClickLogId = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_ADDMOOCVIDEO, DateTime.UtcNow);
 
                 Globals.ThisAddIn.ShowVideoChooser(false);
 
-                BehaviorLogManager.Log(_btnClickLogId, 403, null, DateTime.UtcNow, true);                
+                BehaviorLogManager.Log(_btnClickLogId, BehaviorLog.ACTION_ADDMOOCVIDEO, null, DateTime.UtcNow, true);                
             });
         }
     }

@@ -33,15 +33,15 @@ namespace Rain
         void ShowVideoCenter(Presentation pres)
         {
             // The second Log call reuses the id returned by the first, so the two calls bracket
-            // the opening of the video chooser under behaviour code 403.
-            var logID = BehaviorLogManager.Log(-1, 403, DateTime.UtcNow);
+            // the opening of the video chooser under behaviour code ACTION_ADDMOOCVIDEO.
+            var logID = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_ADDMOOCVIDEO, DateTime.UtcNow);
             Globals.ThisAddIn.ShowVideoChooser();
-            BehaviorLogManager.Log(logID, 403, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(logID, BehaviorLog.ACTION_ADDMOOCVIDEO, null, DateTime.UtcNow, true);
         }
 
         void UploadToWebPaper(Presentation pres)
         {
-            var logID = BehaviorLogManager.Log(-1, 407, DateTime.UtcNow);
+            var logID = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_SHARELINK, DateTime.UtcNow);
             // A server timestamp is appended to the auth token before it is encrypted, which ties
             // the encrypted token to the time it was made.
             string Auth = Globals.ThisAddIn.ActiveUser.Auth + Utils.GetServerTimeStamp();
@@ -59,7 +59,7 @@ namespace Rain
             var link = string.Format(Config.PPT_LINKS, Globals.ThisAddIn.ActiveUser.UserIdInt.ToString(), Uri.EscapeDataString(authEncrypted).Replace("%20", "+"), "5.2", ResourcesManager.CurrentUsedCultureName, "/v2/web/repository/paperlib?autoOpen=true");
             Globals.ThisAddIn.log("New WebPaper Link opened.");
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(logID, 407, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(logID, BehaviorLog.ACTION_SHARELINK, null, DateTime.UtcNow, true);
         }
         /// <summary>
         /// Upload flow: it checks that the deck is not empty, that it is the active presentation,
@@ -144,7 +144,7 @@ namespace Rain
         /// </summary>
         void ShareAbilityLink(Presentation pres)
         {
-            var logID = BehaviorLogManager.Log(-1, 407, DateTime.UtcNow);
+            var logID = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_SHARELINK, DateTime.UtcNow);
             string Auth = Globals.ThisAddIn.ActiveUser.Auth + Utils.GetServerTimeStamp();
             Exception ex = null;
             string authEncrypted = Utils.GetEncryptString(Auth, "RainID" + Globals.ThisAddIn.ActiveUser.UserIdInt.ToString(), out ex);
@@ -160,7 +160,7 @@ namespace Rain
                 ResourcesManager.CurrentUsedCultureName);
             Globals.ThisAddIn.log("Share Link opened.");
             RainUtils.Utils.LaunchBrowser(link);
-            BehaviorLogManager.Log(logID, 407, null, DateTime.UtcNow, true);
+            BehaviorLogManager.Log(logID, BehaviorLog.ACTION_SHARELINK, null, DateTime.UtcNow, true);
         }
 
         /// <summary>

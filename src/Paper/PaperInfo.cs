@@ -74,7 +74,7 @@ namespace Rain.Paper
             {
                 // The second log call reuses this id to close the entry; it is only reached when
                 // setup succeeds.
-                int logid = BehaviorLogManager.Log(-1, 401, DateTime.UtcNow);
+                int logid = BehaviorLogManager.Log(BehaviorLog.INDEX_NEWCREATE, BehaviorLog.ACTION_NEWPAPER, DateTime.UtcNow);
 
                 //inint presentation
                 List<Microsoft.Office.Interop.PowerPoint.Shape> shapes = new List<Microsoft.Office.Interop.PowerPoint.Shape>();
@@ -155,7 +155,7 @@ namespace Rain.Paper
                 Tips.Line.Visible = MsoTriState.msoFalse;
                 setTips(Tips, RainData.Properties.Resources.String_PAPER_FRONTPAGE_TIP_TEXT, 20);
 
-                BehaviorLogManager.Log(logid, 401, null, DateTime.UtcNow, true);
+                BehaviorLogManager.Log(logid, BehaviorLog.ACTION_NEWPAPER, null, DateTime.UtcNow, true);
             }
             catch (Exception ex)
             {
