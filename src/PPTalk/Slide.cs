@@ -271,9 +271,9 @@ namespace Rain.PPTalk {
 
                 // 转换为图片时需要放大，否则太模糊了
                 int scale = 1;
-                // The width is fixed at 1280 × scale. The height keeps the layout's aspect ratio:
+                // The width is fixed at CoverWidth (1280) × scale. The height keeps the layout's aspect ratio:
                 // a 960×540 layout gives 1280×720. The cast truncates any fraction.
-                this.pptSlide.Export(path, "JPG", 1280 * scale, (int)(this.pptSlide.CustomLayout.Height * 1280f / this.pptSlide.CustomLayout.Width * scale));
+                this.pptSlide.Export(path, "JPG", Cards.CoverWidth * scale, (int)(this.pptSlide.CustomLayout.Height * Cards.CoverWidth / this.pptSlide.CustomLayout.Width * scale));
                 // Export may return without throwing and still produce no file, so success is
                 // judged by whether the file exists.
                 if (!File.Exists(path)) {

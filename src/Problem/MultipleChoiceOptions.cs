@@ -1254,13 +1254,13 @@ namespace Rain.Problem
             string val = Utils.GetUserSettingsValue("PROBLEMSCOREMODE");
             // Only indices 0 and 1 are written to the user setting, and only when the setting
             // differs, so a repeated selection does not rewrite it.
-            if (comboBox_ScoreMode.SelectedIndex == 0 && val != "SCOREMODE_ALLANSWERREQUIRED")
+            if (comboBox_ScoreMode.SelectedIndex == SCOREMODEINDEX_STRICT && val != "SCOREMODE_ALLANSWERREQUIRED")
             {
                 Utils.UpdateUserSettings(
                     "PROBLEMSCOREMODE",
                     "SCOREMODE_ALLANSWERREQUIRED");
             }
-            else if (comboBox_ScoreMode.SelectedIndex == 1 && val != "SCOREMODE_HALFALLOWED")
+            else if (comboBox_ScoreMode.SelectedIndex == SCOREMODEINDEX_HALFALLOWED && val != "SCOREMODE_HALFALLOWED")
             {
                 Utils.UpdateUserSettings(
                     "PROBLEMSCOREMODE",
