@@ -14,7 +14,7 @@ namespace Rain
 
         public bool PIsActive = false;
         public int Hwnd;
-        private SlideShowWindow _slideShowWnd = null as SlideShowWindow;
+        private SlideShowWindow _slideShowWnd = null;
         public SlideShowWindow SlideShowWnd { get => _slideShowWnd; set
             {
                 // Assigning the same window again keeps the existing hook. Any other value, null
