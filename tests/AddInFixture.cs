@@ -25,7 +25,7 @@ namespace Rain.Tests
         public ThisAddIn AddIn;
 
         // Under Mono the start-up ends where it creates the WPF overlay windows, which can't be
-        // loaded there (see PLAN.md); everything before that has run.
+        // loaded there (README, "Known limits under Mono"); everything before that has run.
         public Exception StartupStoppedBy;
 
         private Control _ui;
