@@ -271,39 +271,39 @@ namespace Rain.Problem
 				if ((int)m_from != value)
 				{
 					m_from = (ProblemFrom)value;
-					string text = "";
+					string provider = "";
 					switch (m_from)
 					{
 					case ProblemFrom.NewCreate:
-						text = "NewCreate";
+						provider = "NewCreate";
 						break;
 					case ProblemFrom.AI:
-						text = "AI";
+						provider = "AI";
 						break;
 					case ProblemFrom.XKW:
-						text = "XKW";
+						provider = "XKW";
 						break;
 					case ProblemFrom.Library:
-						text = "Library";
+						provider = "Library";
 						break;
 					case ProblemFrom.AIRes_ProbList:
-						text = "AIRes_ProbList";
+						provider = "AIRes_ProbList";
 						break;
 					case ProblemFrom.AIRes_GenQues:
-						text = "AIRes_GenQues";
+						provider = "AIRes_GenQues";
 						break;
 					case ProblemFrom.AIInteraction_Assistant:
-						text = "AIInteraction_Assistant";
+						provider = "AIInteraction_Assistant";
 						break;
 					default:
-						text = "";
+						provider = "";
 						break;
 					}
-					if (!string.IsNullOrEmpty(text) && ProblemSlide != null)
+					if (!string.IsNullOrEmpty(provider) && ProblemSlide != null)
 					{
 						// The provider tag is written only for known sources and only once a slide
 						// exists.
-						PPTTagUtils.SetSlideTag(ProblemSlide as Slide, PPTTagUtils.PROBLEM_PROVIDER, text, base.IsRainCourseware);
+						PPTTagUtils.SetSlideTag(ProblemSlide as Slide, PPTTagUtils.PROBLEM_PROVIDER, provider, base.IsRainCourseware);
 					}
 				}
 			}
@@ -567,9 +567,9 @@ namespace Rain.Problem
 			}
 			// diam is the smaller of 80% of the item height and 80% of the left margin: min(40.5,
 			// 153.6) = 40.5 on a 960 × 540 slide.
-			float num = itemsHeight * 0.8f;
-			float num2 = itemsLeft * 0.8f;
-			diam = ((num < num2) ? num : num2);
+			float diamByHeight = itemsHeight * 0.8f;
+			float diamByLeft = itemsLeft * 0.8f;
+			diam = ((diamByHeight < diamByLeft) ? diamByHeight : diamByLeft);
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -599,9 +599,9 @@ namespace Rain.Problem
 					SettingShape.Visible = MsoTriState.msoTrue;
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Rain.Globals.ThisAddIn.log("Show SettingShape Failed." + ex2.ToString(), LogLevel.ERROR);
+				Rain.Globals.ThisAddIn.log("Show SettingShape Failed." + ex.ToString(), LogLevel.ERROR);
 			}
 		}
 
@@ -632,9 +632,9 @@ namespace Rain.Problem
 					SettingShape.Visible = MsoTriState.msoFalse;
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Rain.Globals.ThisAddIn.log("Hide SettingShape Failed." + ex2.ToString(), LogLevel.WARNING);
+				Rain.Globals.ThisAddIn.log("Hide SettingShape Failed." + ex.ToString(), LogLevel.WARNING);
 			}
 		}
 
@@ -740,9 +740,9 @@ namespace Rain.Problem
 			// visible page. It is as high as the slide and 0.56 × the slide height wide: 302.4
 			// wide for a 540-high slide.
 			remarkLeft = pres.PageSetup.SlideWidth + remarkMargin;
-			float num = Rain.Globals.ThisAddIn.Application.ActivePresentation.PageSetup.SlideHeight;
-			float num2 = num * 0.56f;
-			float num3 = remarkLeft + num2;
+			float slideHeight = Rain.Globals.ThisAddIn.Application.ActivePresentation.PageSetup.SlideHeight;
+			float boardWidth = slideHeight * 0.56f;
+			float boardRight = remarkLeft + boardWidth;
 			if (RemarkBoard != null)
 			{
 				RemarkBoard.TextFrame.TextRange.Text = "";
@@ -754,13 +754,13 @@ namespace Rain.Problem
 				{
 					RemarkBoard.Top = 0f;
 				}
-				if (RemarkBoard.Width != num2)
+				if (RemarkBoard.Width != boardWidth)
 				{
-					RemarkBoard.Width = num2;
+					RemarkBoard.Width = boardWidth;
 				}
-				if (RemarkBoard.Height != num)
+				if (RemarkBoard.Height != slideHeight)
 				{
-					RemarkBoard.Height = num;
+					RemarkBoard.Height = slideHeight;
 				}
 			}
 			if (RemarkBody != null)
@@ -768,22 +768,22 @@ namespace Rain.Problem
 				// The remark body is pulled back inside the board when it sticks out on either
 				// side. It moves to one margin inside the board's left edge, and its width is cut
 				// to the board width only if it still overflows.
-				if (RemarkBody.Left + RemarkBody.Width > num3 || RemarkBody.Left < remarkLeft)
+				if (RemarkBody.Left + RemarkBody.Width > boardRight || RemarkBody.Left < remarkLeft)
 				{
 					RemarkBody.Left = remarkLeft + remarkMargin;
-					if (RemarkBody.Left + RemarkBody.Width > num3)
+					if (RemarkBody.Left + RemarkBody.Width > boardRight)
 					{
-						RemarkBody.Width = num2;
+						RemarkBody.Width = boardWidth;
 					}
 				}
-				if (RemarkBody.Top + RemarkBody.Height > num || RemarkBody.Top < remarkTop)
+				if (RemarkBody.Top + RemarkBody.Height > slideHeight || RemarkBody.Top < remarkTop)
 				{
 					// Note that the body moves to 50 from the top, while the test and the height
 					// cap both use remarkTop (100).
 					RemarkBody.Top = 50f;
-					if (RemarkBody.Top + RemarkBody.Height > num)
+					if (RemarkBody.Top + RemarkBody.Height > slideHeight)
 					{
-						RemarkBody.Height = num - remarkTop;
+						RemarkBody.Height = slideHeight - remarkTop;
 					}
 				}
 			}
@@ -810,19 +810,19 @@ namespace Rain.Problem
 
 		protected void NewSlide()
 		{
-			int num = 1;
+			int slideIndex = 1;
 			CustomLayout customLayout = null;
 			if (afterSlide != null)
 			{
-				num = afterSlide.SlideIndex + 1;
+				slideIndex = afterSlide.SlideIndex + 1;
 				customLayout = afterSlide.CustomLayout;
 			}
 			else
 			{
-				num = 1;
+				slideIndex = 1;
 				customLayout = ((pres.SlideMaster.CustomLayouts.Count <= 0) ? pres.SlideMaster.CustomLayouts.Add(1) : pres.SlideMaster.CustomLayouts[1]);
 			}
-			problemSlide = pres.Slides.AddSlide(num, customLayout);
+			problemSlide = pres.Slides.AddSlide(slideIndex, customLayout);
 			try
 			{
 				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
@@ -1118,7 +1118,7 @@ namespace Rain.Problem
 		public override void ResetTipShape()
 		{
 			string tip = TipShapeText;
-			float num = 90f;
+			float tipLeft = 90f;
 			try
 			{
 				if (TypeTextShape != null)
@@ -1129,10 +1129,10 @@ namespace Rain.Problem
 					float height = TypeTextShape.TextFrame.TextRange.BoundHeight;
 					// The tip starts right after the type text: the text's right edge plus its
 					// right margin, and never left of 90.
-					float num2 = left + width + TypeTextShape.TextFrame.MarginRight;
-					if (num < num2)
+					float typeTextRight = left + width + TypeTextShape.TextFrame.MarginRight;
+					if (tipLeft < typeTextRight)
 					{
-						num = num2;
+						tipLeft = typeTextRight;
 					}
 				}
 			}
@@ -1141,7 +1141,7 @@ namespace Rain.Problem
 			}
 			if (TipShape != null)
 			{
-				RelocateShape(TipShape, num, TIPTEXT_TOP, 0f, 0f);
+				RelocateShape(TipShape, tipLeft, TIPTEXT_TOP, 0f, 0f);
 				if (!string.Equals(TipShape.TextFrame.TextRange.Text, tip, StringComparison.OrdinalIgnoreCase))
 				{
 					SetTip(tip);
@@ -1169,9 +1169,9 @@ namespace Rain.Problem
 			else
 			{
 				AddTipShape(tip);
-				if (TipShape.Left < num)
+				if (TipShape.Left < tipLeft)
 				{
-					TipShape.Left = num;
+					TipShape.Left = tipLeft;
 				}
 			}
 			// The tip must stay above the title background or the background covers it.
@@ -1233,10 +1233,10 @@ namespace Rain.Problem
 			float defaultScore = DefaultScore;
 			try
 			{
-				string text;
-				if (!string.IsNullOrEmpty(text = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_SCORE)))
+				string scoreTag;
+				if (!string.IsNullOrEmpty(scoreTag = PPTTagUtils.GetSlideTag(problemSlide, PPTTagUtils.PROBLEM_SCORE)))
 				{
-					defaultScore = float.Parse(text);
+					defaultScore = float.Parse(scoreTag);
 				}
 			}
 			catch
@@ -1299,36 +1299,36 @@ namespace Rain.Problem
 			{
 				if (TypeGroupShape == null)
 				{
-					// num holds the ID of the group the type block belongs to. Each other banner
+					// typeGroupId holds the ID of the group the type block belongs to. Each other banner
 					// part must belong to that same group. If any part is in a different group,
-					// that group is ungrouped and num becomes -1, and then TypeGroupShape is
+					// that group is ungrouped and typeGroupId becomes -1, and then TypeGroupShape is
 					// ungrouped as well so SetTypeMarker can group the parts again.
-					int num = -1;
+					int typeGroupId = -1;
 					if (TypeBlockShape != null)
 					{
 						try
 						{
 							Shape parentGroup = TypeBlockShape.ParentGroup;
-							num = parentGroup.Id;
+							typeGroupId = parentGroup.Id;
 							TypeGroupShape = parentGroup;
 						}
 						catch
 						{
-							num = -1;
+							typeGroupId = -1;
 						}
 					}
 					if (TypeTextShape != null)
 					{
 						try
 						{
-							Shape parentGroup2 = TypeTextShape.ParentGroup;
-							if (num != parentGroup2.Id)
+							Shape typeTextGroup = TypeTextShape.ParentGroup;
+							if (typeGroupId != typeTextGroup.Id)
 							{
-								num = -1;
+								typeGroupId = -1;
 								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 								try
 								{
-									parentGroup2.Ungroup();
+									typeTextGroup.Ungroup();
 								}
 								catch
 								{
@@ -1341,9 +1341,9 @@ namespace Rain.Problem
 						}
 						catch
 						{
-							num = -1;
+							typeGroupId = -1;
 						}
-						if (num < 0 && TypeGroupShape != null)
+						if (typeGroupId < 0 && TypeGroupShape != null)
 						{
 							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 							try
@@ -1380,14 +1380,14 @@ namespace Rain.Problem
 					{
 						try
 						{
-							Shape parentGroup3 = TitleBackgroundShape.ParentGroup;
-							if (num != parentGroup3.Id)
+							Shape titleBackgroundGroup = TitleBackgroundShape.ParentGroup;
+							if (typeGroupId != titleBackgroundGroup.Id)
 							{
-								num = -1;
+								typeGroupId = -1;
 								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 								try
 								{
-									parentGroup3.Ungroup();
+									titleBackgroundGroup.Ungroup();
 								}
 								catch
 								{
@@ -1400,9 +1400,9 @@ namespace Rain.Problem
 						}
 						catch
 						{
-							num = -1;
+							typeGroupId = -1;
 						}
-						if (num < 0 && TypeGroupShape != null)
+						if (typeGroupId < 0 && TypeGroupShape != null)
 						{
 							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 							try
@@ -1439,14 +1439,14 @@ namespace Rain.Problem
 					{
 						try
 						{
-							Shape parentGroup4 = TipShape.ParentGroup;
-							if (num != parentGroup4.Id)
+							Shape tipGroup = TipShape.ParentGroup;
+							if (typeGroupId != tipGroup.Id)
 							{
-								num = -1;
+								typeGroupId = -1;
 								Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 								try
 								{
-									parentGroup4.Ungroup();
+									tipGroup.Ungroup();
 								}
 								catch
 								{
@@ -1459,9 +1459,9 @@ namespace Rain.Problem
 						}
 						catch
 						{
-							num = -1;
+							typeGroupId = -1;
 						}
-						if (num < 0 && TypeGroupShape != null)
+						if (typeGroupId < 0 && TypeGroupShape != null)
 						{
 							Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 							try
@@ -1560,13 +1560,13 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num = 16316406;
+				int titleBackColor = 16316406;
 				if (TitleBackgroundShape == null)
 				{
 					TitleBackgroundShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, problemSlide.CustomLayout.Width, 50f);
 					TitleBackgroundShape.Fill.Visible = MsoTriState.msoTrue;
 					TitleBackgroundShape.Fill.Solid();
-					TitleBackgroundShape.Fill.ForeColor.RGB = num;
+					TitleBackgroundShape.Fill.ForeColor.RGB = titleBackColor;
 					TitleBackgroundShape.Line.Visible = MsoTriState.msoFalse;
 					TitleBackgroundShape.Name = "TitleBackground";
 					PPTTagUtils.SetShapeTag(TitleBackgroundShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
@@ -1586,9 +1586,9 @@ namespace Rain.Problem
 					{
 						TitleBackgroundShape.Fill.Solid();
 					}
-					if (TitleBackgroundShape.Fill.ForeColor.RGB != num)
+					if (TitleBackgroundShape.Fill.ForeColor.RGB != titleBackColor)
 					{
-						TitleBackgroundShape.Fill.ForeColor.RGB = num;
+						TitleBackgroundShape.Fill.ForeColor.RGB = titleBackColor;
 					}
 					if (TitleBackgroundShape.Line.Visible != 0)
 					{
@@ -1601,13 +1601,13 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num2 = 16031331;
+				int typeBlockColor = 16031331;
 				if (TypeBlockShape == null)
 				{
 					TypeBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, 15f, 50f);
 					TypeBlockShape.Fill.Visible = MsoTriState.msoTrue;
 					TypeBlockShape.Fill.Solid();
-					TypeBlockShape.Fill.ForeColor.RGB = num2;
+					TypeBlockShape.Fill.ForeColor.RGB = typeBlockColor;
 					TypeBlockShape.Line.Visible = MsoTriState.msoFalse;
 					TypeBlockShape.Name = "ColorBlock";
 					PPTTagUtils.SetShapeTag(TypeBlockShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
@@ -1627,9 +1627,9 @@ namespace Rain.Problem
 					{
 						TypeBlockShape.Fill.Solid();
 					}
-					if (TypeBlockShape.Fill.ForeColor.RGB != num2)
+					if (TypeBlockShape.Fill.ForeColor.RGB != typeBlockColor)
 					{
-						TypeBlockShape.Fill.ForeColor.RGB = num2;
+						TypeBlockShape.Fill.ForeColor.RGB = typeBlockColor;
 					}
 					if (TypeBlockShape.Line.Visible != 0)
 					{
@@ -1646,7 +1646,7 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num3 = 0;
+				int typeTextColor = 0;
 				if (TypeTextShape == null)
 				{
 					TypeTextShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 20f, 0f, 150f, 50f);
@@ -1655,7 +1655,7 @@ namespace Rain.Problem
 					TypeTextShape.Name = "TypeText";
 					setTips(TypeTextShape, TypeText, TYPETEXT_FONTSIZE);
 					TypeTextShape.TextFrame.WordWrap = MsoTriState.msoFalse;
-					TypeTextShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					TypeTextShape.TextFrame.TextRange.Font.Color.RGB = typeTextColor;
 					PPTTagUtils.SetShapeTag(TypeTextShape, PPTTagUtils.PROBLEM_TYPE_TAG, "ProblemTypeMarker", base.IsRainCourseware);
 				}
 				else
@@ -1677,9 +1677,9 @@ namespace Rain.Problem
 					{
 						TypeTextShape.TextFrame.TextRange.Text = TypeText;
 					}
-					if (TypeTextShape.TextFrame.TextRange.Font.Color.RGB != num3)
+					if (TypeTextShape.TextFrame.TextRange.Font.Color.RGB != typeTextColor)
 					{
-						TypeTextShape.TextFrame.TextRange.Font.Color.RGB = num3;
+						TypeTextShape.TextFrame.TextRange.Font.Color.RGB = typeTextColor;
 					}
 				}
 				if (TitleBackgroundShape != null && TypeTextShape.ZOrderPosition <= TitleBackgroundShape.ZOrderPosition)
@@ -1705,10 +1705,10 @@ namespace Rain.Problem
 				}
 				if (TypeGroupShape == null)
 				{
-					List<string> list = new List<string> { "TitleBackground", "ColorBlock", "TypeText" };
+					List<string> partNames = new List<string> { "TitleBackground", "ColorBlock", "TypeText" };
 					if (TipShape != null)
 					{
-						list.Add("TipText");
+						partNames.Add("TipText");
 					}
 					Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 					try
@@ -1716,7 +1716,7 @@ namespace Rain.Problem
 						// Shapes.Range finds the parts by name, so each banner part must keep its
 						// Name. Two shapes on the slide with the same name would both go into the
 						// range.
-						ShapeRange shapeRange = problemSlide.Shapes.Range(list.ToArray());
+						ShapeRange shapeRange = problemSlide.Shapes.Range(partNames.ToArray());
 						TypeGroupShape = shapeRange.Group();
 					}
 					finally
@@ -1896,26 +1896,26 @@ namespace Rain.Problem
 			// Content is split into tagged pieces (Img, Txt, Table) and placed left to right from
 			// (left, top). newLeft, newTop and itemH are fields shared with AssertNewLeftTop, so a
 			// layout must not run alongside another on the same instance.
-			List<KeyValuePair<string, string>> list = TagSpliter.SplitText2MagWPair(content.Trim());
+			List<KeyValuePair<string, string>> pieces = TagSpliter.SplitText2MagWPair(content.Trim());
 			newLeft = left;
 			newTop = top;
 			itemH = 50f;
 			List<Shape> shapes = new List<Shape>();
-			foreach (KeyValuePair<string, string> item in list)
+			foreach (KeyValuePair<string, string> piece in pieces)
 			{
-				int num;
+				int index;
 				Shape shape = null;
-				switch (item.Key)
+				switch (piece.Key)
 				{
 				case "Img":
-					num = Convert.ToInt32(item.Value);
-					if (htmlRes != null && htmlRes.ImagePath.ContainsKey(num))
+					index = Convert.ToInt32(piece.Value);
+					if (htmlRes != null && htmlRes.ImagePath.ContainsKey(index))
 					{
-						PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[num];
-						float width2 = Rain.Utils.ConvertToSingle(imageInfo.width);
-						float height2 = Rain.Utils.ConvertToSingle(imageInfo.height);
-						AssertNewLeftTop(width2, height2, left, top);
-						shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, newLeft, newTop, width2, height2);
+						PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[index];
+						float imageWidth = Rain.Utils.ConvertToSingle(imageInfo.width);
+						float imageHeight = Rain.Utils.ConvertToSingle(imageInfo.height);
+						AssertNewLeftTop(imageWidth, imageHeight, left, top);
+						shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, newLeft, newTop, imageWidth, imageHeight);
 						if (shape != null)
 						{
 							newLeft += shape.Width;
@@ -1928,9 +1928,9 @@ namespace Rain.Problem
 					}
 					break;
 				case "Txt":
-					if (!string.IsNullOrEmpty(item.Value))
+					if (!string.IsNullOrEmpty(piece.Value))
 					{
-						shape = AddRectText(item.Value, newLeft, newTop, width, height);
+						shape = AddRectText(piece.Value, newLeft, newTop, width, height);
 						if (shape != null)
 						{
 							shape.TextFrame.WordWrap = MsoTriState.msoTrue;
@@ -1965,47 +1965,47 @@ namespace Rain.Problem
 					{
 						break;
 					}
-					num = Convert.ToInt32(item.Value);
-					if (!htmlRes.TableRectData.ContainsKey(num))
+					index = Convert.ToInt32(piece.Value);
+					if (!htmlRes.TableRectData.ContainsKey(index))
 					{
 						break;
 					}
-					List<List<PaperGenerateTool.CellInfo>> list2 = htmlRes.TableRectData[num];
-					int count = list2.Count;
-					int num2 = 0;
-					List<float> list3 = new List<float>();
-					List<float> list4 = new List<float>();
-					string text = "";
+					List<List<PaperGenerateTool.CellInfo>> rows = htmlRes.TableRectData[index];
+					int count = rows.Count;
+					int columnCount = 0;
+					List<float> columnWidths = new List<float>();
+					List<float> rowHeights = new List<float>();
+					string tableText = "";
 					for (int i = 0; i < count; i++)
 					{
-						List<PaperGenerateTool.CellInfo> list5 = list2[i];
-						if (list5.Count > num2)
+						List<PaperGenerateTool.CellInfo> cells = rows[i];
+						if (cells.Count > columnCount)
 						{
-							num2 = list5.Count;
+							columnCount = cells.Count;
 						}
-						for (int j = 0; j < list5.Count; j++)
+						for (int j = 0; j < cells.Count; j++)
 						{
 							// Unlike the other overload, images inside table cells are placed as
 							// separate pictures in the flow at newLeft and newTop, and the cell
 							// keeps only the text pieces.
-							if (!string.IsNullOrEmpty(list5[j].content) && list5[j].content.Contains("#Img:"))
+							if (!string.IsNullOrEmpty(cells[j].content) && cells[j].content.Contains("#Img:"))
 							{
-								List<KeyValuePair<string, string>> list6 = TagSpliter.SplitText2MagWPair(list5[j].content);
+								List<KeyValuePair<string, string>> cellPieces = TagSpliter.SplitText2MagWPair(cells[j].content);
 								StringBuilder stringBuilder = new StringBuilder();
-								for (int k = 0; k < list6.Count; k++)
+								for (int k = 0; k < cellPieces.Count; k++)
 								{
-									int num3;
-									switch (list6[k].Key)
+									int imageIndex;
+									switch (cellPieces[k].Key)
 									{
 									case "Img":
-										num3 = Convert.ToInt32(list6[k].Value);
-										if (htmlRes.ImagePath.ContainsKey(num3))
+										imageIndex = Convert.ToInt32(cellPieces[k].Value);
+										if (htmlRes.ImagePath.ContainsKey(imageIndex))
 										{
-											PaperGenerateTool.ImageInfo imageInfo2 = htmlRes.ImagePath[num3];
-											float width3 = Rain.Utils.ConvertToSingle(imageInfo2.width);
-											float height3 = Rain.Utils.ConvertToSingle(imageInfo2.height);
-											AssertNewLeftTop(width3, height3, left, top);
-											shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo2.src, newLeft, newTop, width3, height3);
+											PaperGenerateTool.ImageInfo cellImage = htmlRes.ImagePath[imageIndex];
+											float cellImageWidth = Rain.Utils.ConvertToSingle(cellImage.width);
+											float cellImageHeight = Rain.Utils.ConvertToSingle(cellImage.height);
+											AssertNewLeftTop(cellImageWidth, cellImageHeight, left, top);
+											shape = AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + cellImage.src, newLeft, newTop, cellImageWidth, cellImageHeight);
 											if (shape != null)
 											{
 												newLeft += shape.Width;
@@ -2018,39 +2018,39 @@ namespace Rain.Problem
 										}
 										break;
 									case "Txt":
-										stringBuilder.Append(list6[k].Value);
+										stringBuilder.Append(cellPieces[k].Value);
 										break;
 									}
 								}
-								list5[j].content = stringBuilder.ToString();
+								cells[j].content = stringBuilder.ToString();
 							}
-							text += list5[j].content.Trim();
+							tableText += cells[j].content.Trim();
 							// Cell sizes here are bare numbers; missing ones default to 30 high or
 							// 150 wide. Text that is not a number makes Convert.ToSingle throw.
-							float num6 = (string.IsNullOrEmpty(list2[i][j].height) ? 30f : Convert.ToSingle(list2[i][j].height));
-							float num7 = (string.IsNullOrEmpty(list2[i][j].width) ? 150f : Convert.ToSingle(list2[i][j].width));
-							if (list4.Count <= i)
+							float cellHeight = (string.IsNullOrEmpty(rows[i][j].height) ? 30f : Convert.ToSingle(rows[i][j].height));
+							float cellWidth = (string.IsNullOrEmpty(rows[i][j].width) ? 150f : Convert.ToSingle(rows[i][j].width));
+							if (rowHeights.Count <= i)
 							{
-								list4.Add(num6);
+								rowHeights.Add(cellHeight);
 							}
-							else if (num6 > list4[i])
+							else if (cellHeight > rowHeights[i])
 							{
-								list4[i] = num6;
+								rowHeights[i] = cellHeight;
 							}
-							if (list3.Count <= j)
+							if (columnWidths.Count <= j)
 							{
-								list3.Add(num7);
+								columnWidths.Add(cellWidth);
 							}
-							else if (num7 > list3[j])
+							else if (cellWidth > columnWidths[j])
 							{
-								list3[j] = num7;
+								columnWidths[j] = cellWidth;
 							}
 						}
 					}
 					shape = null;
-					if (!string.IsNullOrWhiteSpace(text))
+					if (!string.IsNullOrWhiteSpace(tableText))
 					{
-						shape = AddTable(htmlRes, num, count, num2, newLeft, newTop, list4, list3);
+						shape = AddTable(htmlRes, index, count, columnCount, newLeft, newTop, rowHeights, columnWidths);
 						if (shape != null)
 						{
 							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
@@ -2112,28 +2112,28 @@ namespace Rain.Problem
 
 		public void AddItem(string content, Rain.HtmlParseResult htmlRes, float left, float top, float width, float height, string tag, System.Drawing.Color fontColor)
 		{
-			List<KeyValuePair<string, string>> list = TagSpliter.SplitText2MagWPair(content.Trim());
+			List<KeyValuePair<string, string>> pieces = TagSpliter.SplitText2MagWPair(content.Trim());
 			newLeft = left;
 			newTop = top;
 			itemH = 50f;
 			List<Shape> shapes = new List<Shape>();
 			List<int> newLineIndexes = new List<int>();
-			foreach (KeyValuePair<string, string> item in list)
+			foreach (KeyValuePair<string, string> piece in pieces)
 			{
-				int result;
+				int index;
 				Shape shape = null;
-				switch (item.Key)
+				switch (piece.Key)
 				{
 				case "Img":
 					if (htmlRes != null)
 					{
-						result = Convert.ToInt32(item.Value);
-						if (htmlRes.ImagePath.TryGetValue(result, out var value) && !string.IsNullOrWhiteSpace(value.path) && File.Exists(value.path))
+						index = Convert.ToInt32(piece.Value);
+						if (htmlRes.ImagePath.TryGetValue(index, out var imageInfo) && !string.IsNullOrWhiteSpace(imageInfo.path) && File.Exists(imageInfo.path))
 						{
-							float width2 = Rain.Utils.ConvertToSingle(value.width);
-							float height2 = Rain.Utils.ConvertToSingle(value.height);
-							AssertNewLeftTop(width2, height2, left, top);
-							shape = AddPic(value.path, newLeft, newTop, width2, height2);
+							float imageWidth = Rain.Utils.ConvertToSingle(imageInfo.width);
+							float imageHeight = Rain.Utils.ConvertToSingle(imageInfo.height);
+							AssertNewLeftTop(imageWidth, imageHeight, left, top);
+							shape = AddPic(imageInfo.path, newLeft, newTop, imageWidth, imageHeight);
 							if (shape != null)
 							{
 								newLeft += shape.Width;
@@ -2148,24 +2148,24 @@ namespace Rain.Problem
 					break;
 				case "Txt":
 				{
-					if (string.IsNullOrEmpty(item.Value))
+					if (string.IsNullOrEmpty(piece.Value))
 					{
 						break;
 					}
 					// Splitting on both '\r' and '\n' turns "\r\n" into an empty piece. Empty
 					// pieces are skipped, so each non-empty line becomes its own text box.
-					string[] array = item.Value.Split(new char[2] { '\r', '\n' });
-					if (array == null || array.Length == 0)
+					string[] lines = piece.Value.Split(new char[2] { '\r', '\n' });
+					if (lines == null || lines.Length == 0)
 					{
 						break;
 					}
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < lines.Length; i++)
 					{
-						if (string.IsNullOrEmpty(array[i]))
+						if (string.IsNullOrEmpty(lines[i]))
 						{
 							continue;
 						}
-						shape = AddRectText(array[i], newLeft, newTop, width, height);
+						shape = AddRectText(lines[i], newLeft, newTop, width, height);
 						if (shape != null)
 						{
 							shape.TextFrame.WordWrap = MsoTriState.msoTrue;
@@ -2213,150 +2213,150 @@ namespace Rain.Problem
 					{
 						break;
 					}
-					result = Convert.ToInt32(item.Value);
-					if (!htmlRes.TableRectData.TryGetValue(result, out var value3))
+					index = Convert.ToInt32(piece.Value);
+					if (!htmlRes.TableRectData.TryGetValue(index, out var rows))
 					{
 						break;
 					}
-					int count = value3.Count;
-					int num = 0;
-					List<float> list2 = new List<float>();
-					List<float> list3 = new List<float>();
-					string text = "";
+					int count = rows.Count;
+					int columnCount = 0;
+					List<float> rowHeights = new List<float>();
+					List<float> columnWidths = new List<float>();
+					string tableText = "";
 					for (int j = 0; j < count; j++)
 					{
-						List<Rain.CellInfo> mRow = value3[j];
-						if (mRow.Count > num)
+						List<Rain.CellInfo> mRow = rows[j];
+						if (mRow.Count > columnCount)
 						{
-							num = mRow.Count;
+							columnCount = mRow.Count;
 						}
 						for (int k = 0; k < mRow.Count; k++)
 						{
 							if (!string.IsNullOrEmpty(mRow[k].content) && mRow[k].content.Contains("#Img:"))
 							{
-								List<KeyValuePair<string, string>> list4 = TagSpliter.SplitText2MagWPair(mRow[k].content);
+								List<KeyValuePair<string, string>> cellPieces = TagSpliter.SplitText2MagWPair(mRow[k].content);
 								StringBuilder stringBuilder = new StringBuilder();
-								for (int l = 0; l < list4.Count; l++)
+								for (int l = 0; l < cellPieces.Count; l++)
 								{
-									switch (list4[l].Key)
+									switch (cellPieces[l].Key)
 									{
 									case "Img":
 									{
-										int result2 = Convert.ToInt32(list4[l].Value);
-										if (htmlRes.ImagePath.TryGetValue(result2, out var value4) && !string.IsNullOrWhiteSpace(value4.path) && File.Exists(value4.path))
+										int imageIndex = Convert.ToInt32(cellPieces[l].Value);
+										if (htmlRes.ImagePath.TryGetValue(imageIndex, out var cellImage) && !string.IsNullOrWhiteSpace(cellImage.path) && File.Exists(cellImage.path))
 										{
 											// Images in a cell are kept as "#Img:n#" markers only
 											// when their file exists. Markers for missing files
 											// are left out of the cell text.
-											stringBuilder.Append(string.Format("#Img:{0}#", list4[l].Value));
+											stringBuilder.Append(string.Format("#Img:{0}#", cellPieces[l].Value));
 										}
 										break;
 									}
 									case "Txt":
-										stringBuilder.Append(list4[l].Value);
+										stringBuilder.Append(cellPieces[l].Value);
 										break;
 									}
 								}
 								mRow[k].content = stringBuilder.ToString();
 							}
-							text += mRow[k].content.Trim();
-							float num2 = 0f;
-							float num3 = 0f;
+							tableText += mRow[k].content.Trim();
+							float cellHeight = 0f;
+							float cellWidth = 0f;
 							// A cell size ending in "px" is read as a number of points. One ending
 							// in "%" is taken as a share of this item's height (or width), and
 							// values at 0 or below, or at 100 or above, use the whole size.
 							// Example: "50%" with height 150 gives 75. A missing size defaults to
 							// 30 high or 150 wide. Any other text goes to Convert.ToSingle and
 							// throws if it is not a number.
-							if (!string.IsNullOrEmpty(value3[j][k].height))
+							if (!string.IsNullOrEmpty(rows[j][k].height))
 							{
-								if (value3[j][k].height.EndsWith("px"))
+								if (rows[j][k].height.EndsWith("px"))
 								{
-									value3[j][k].height = value3[j][k].height.Substring(0, value3[j][k].height.Length - 2);
-									num2 = Convert.ToSingle(value3[j][k].height);
+									rows[j][k].height = rows[j][k].height.Substring(0, rows[j][k].height.Length - 2);
+									cellHeight = Convert.ToSingle(rows[j][k].height);
 								}
-								else if (value3[j][k].height.EndsWith("%"))
+								else if (rows[j][k].height.EndsWith("%"))
 								{
-									value3[j][k].height = value3[j][k].height.Substring(0, value3[j][k].height.Length - 1);
-									num2 = Convert.ToSingle(value3[j][k].height);
-									if (num2 >= 100f || num2 <= 0f)
+									rows[j][k].height = rows[j][k].height.Substring(0, rows[j][k].height.Length - 1);
+									cellHeight = Convert.ToSingle(rows[j][k].height);
+									if (cellHeight >= 100f || cellHeight <= 0f)
 									{
-										num2 = height;
+										cellHeight = height;
 									}
 									else
 									{
-										num2 = num2 * height / 100f;
+										cellHeight = cellHeight * height / 100f;
 									}
 									// The computed value is written back to the cell without its
 									// unit, so a later read of the same cell data parses it as a
 									// plain number.
-									value3[j][k].height = num2.ToString();
+									rows[j][k].height = cellHeight.ToString();
 								}
 								else
 								{
-									num2 = Convert.ToSingle(value3[j][k].height);
+									cellHeight = Convert.ToSingle(rows[j][k].height);
 								}
 							}
 							else
 							{
-								num2 = 30f;
+								cellHeight = 30f;
 							}
-							if (!string.IsNullOrEmpty(value3[j][k].width))
+							if (!string.IsNullOrEmpty(rows[j][k].width))
 							{
-								if (value3[j][k].width.EndsWith("px"))
+								if (rows[j][k].width.EndsWith("px"))
 								{
-									value3[j][k].width = value3[j][k].width.Substring(0, value3[j][k].width.Length - 2);
-									num3 = Convert.ToSingle(value3[j][k].width);
+									rows[j][k].width = rows[j][k].width.Substring(0, rows[j][k].width.Length - 2);
+									cellWidth = Convert.ToSingle(rows[j][k].width);
 								}
-								else if (value3[j][k].width.EndsWith("%"))
+								else if (rows[j][k].width.EndsWith("%"))
 								{
-									value3[j][k].width = value3[j][k].width.Substring(0, value3[j][k].width.Length - 1);
-									num3 = Convert.ToSingle(value3[j][k].width);
-									if (num3 >= 100f || num3 <= 0f)
+									rows[j][k].width = rows[j][k].width.Substring(0, rows[j][k].width.Length - 1);
+									cellWidth = Convert.ToSingle(rows[j][k].width);
+									if (cellWidth >= 100f || cellWidth <= 0f)
 									{
-										num3 = width;
+										cellWidth = width;
 									}
 									else
 									{
-										num3 = num3 * width / 100f;
+										cellWidth = cellWidth * width / 100f;
 									}
-									value3[j][k].width = num3.ToString();
+									rows[j][k].width = cellWidth.ToString();
 								}
 								else
 								{
-									num3 = Convert.ToSingle(value3[j][k].width);
+									cellWidth = Convert.ToSingle(rows[j][k].width);
 								}
 							}
 							else
 							{
-								num3 = 150f;
+								cellWidth = 150f;
 							}
 							// Row heights take the largest cell in each row and column widths the
 							// largest cell in each column. Rows with fewer cells only count toward
 							// the columns they have, and the column count is the widest row.
-							if (list2.Count <= j)
+							if (rowHeights.Count <= j)
 							{
-								list2.Add(num2);
+								rowHeights.Add(cellHeight);
 							}
-							else if (num2 > list2[j])
+							else if (cellHeight > rowHeights[j])
 							{
-								list2[j] = num2;
+								rowHeights[j] = cellHeight;
 							}
-							if (list3.Count <= k)
+							if (columnWidths.Count <= k)
 							{
-								list3.Add(num3);
+								columnWidths.Add(cellWidth);
 							}
-							else if (num3 > list3[k])
+							else if (cellWidth > columnWidths[k])
 							{
-								list3[k] = num3;
+								columnWidths[k] = cellWidth;
 							}
 						}
 					}
 					shape = null;
 					// A table whose cells hold only whitespace is not created.
-					if (!string.IsNullOrWhiteSpace(text))
+					if (!string.IsNullOrWhiteSpace(tableText))
 					{
-						shape = AddTable(htmlRes, result, count, num, newLeft, newTop, list2, list3);
+						shape = AddTable(htmlRes, index, count, columnCount, newLeft, newTop, rowHeights, columnWidths);
 						if (shape != null)
 						{
 							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
@@ -2450,7 +2450,7 @@ namespace Rain.Problem
 		/// lowest bottom edge it placed. Text boxes are shrunk a point at a time until they fit
 		/// designH and lineH, but never below MinFontSize. Pictures are scaled toward the row
 		/// height. If a later shape needed a smaller font than the earlier ones, the whole list is
-		/// laid out a second time (num9 goes 0 to 1 to 2) so every shape uses the same size. An
+		/// laid out a second time (layoutPass goes 0 to 1 to 2) so every shape uses the same size. An
 		/// empty or null list returns top unchanged.
 		/// </summary>
 		public virtual float RelocateShapes(List<Shape> shapeList, float lineH, ref float fontSize, float designH, float designW, float left, float top, List<int> newLineShapeIndexes = null)
@@ -2459,206 +2459,206 @@ namespace Rain.Problem
 			{
 				return top;
 			}
-			float num = left;
-			float num2 = lineH;
-			float num3 = 0f;
+			float nextLeft = left;
+			float rowHeight = lineH;
+			float lowestBottom = 0f;
 			foreach (Shape shape in shapeList)
 			{
-				if (num3 < shape.Top + shape.Height)
+				if (lowestBottom < shape.Top + shape.Height)
 				{
-					num3 = shape.Top + shape.Height;
+					lowestBottom = shape.Top + shape.Height;
 				}
 			}
-			// num4 is the height the shapes take up now, capped at designH. The block is then
-			// centred vertically: with top 100, designH 300 and num4 120, the first row starts at
+			// blockHeight is the height the shapes take up now, capped at designH. The block is then
+			// centred vertically: with top 100, designH 300 and blockHeight 120, the first row starts at
 			// 100 + (300 - 120) / 2 = 190.
-			float num4 = num3 - top;
-			if (num4 > designH)
+			float blockHeight = lowestBottom - top;
+			if (blockHeight > designH)
 			{
-				num4 = designH;
+				blockHeight = designH;
 			}
-			float num5 = top + (designH - num4) / 2f;
-			float num6 = num5;
+			float textRowTop = top + (designH - blockHeight) / 2f;
+			float shapeRowTop = textRowTop;
 			// A single shape may use up to 80% of designH as its row height. With more than one
 			// shape, each row is limited to lineH.
-			float num7 = designH * 0.8f;
+			float maxPictureHeight = designH * 0.8f;
 			if (shapeList.Count > 1)
 			{
-				num7 = lineH;
+				maxPictureHeight = lineH;
 			}
-			float num8 = num5;
-			bool flag = false;
-			int num9 = 0;
-			int num10 = 0;
-			while (num10 < shapeList.Count)
+			float bottom = textRowTop;
+			bool alignRight = false;
+			int layoutPass = 0;
+			int i = 0;
+			while (i < shapeList.Count)
 			{
-				if (shapeList[num10].Height > 0f && shapeList[num10].Width > 0f)
+				if (shapeList[i].Height > 0f && shapeList[i].Width > 0f)
 				{
 					// Pictures (shapes without text) shorter than 0.75 × lineH are scaled up to
 					// that height, keeping their ratio. With lineH 50, a 20 × 30 picture becomes
 					// 37.5 high and 56.25 wide.
-					if (shapeList[num10].Height < lineH * 0.75f && shapeList[num10].TextFrame.HasText == MsoTriState.msoFalse)
+					if (shapeList[i].Height < lineH * 0.75f && shapeList[i].TextFrame.HasText == MsoTriState.msoFalse)
 					{
-						float num11 = lineH * 0.75f / shapeList[num10].Height;
-						float num12 = shapeList[num10].Width * num11;
-						shapeList[num10].Height = lineH * 0.75f;
-						shapeList[num10].Width = num12;
+						float scale = lineH * 0.75f / shapeList[i].Height;
+						float newWidth = shapeList[i].Width * scale;
+						shapeList[i].Height = lineH * 0.75f;
+						shapeList[i].Width = newWidth;
 					}
-					flag = false;
-					if (shapeList[num10].TextFrame.HasText == MsoTriState.msoTrue && !string.IsNullOrEmpty(shapeList[num10].TextFrame.TextRange.Text))
+					alignRight = false;
+					if (shapeList[i].TextFrame.HasText == MsoTriState.msoTrue && !string.IsNullOrEmpty(shapeList[i].TextFrame.TextRange.Text))
 					{
-						if (shapeList[num10].Width > designW)
+						if (shapeList[i].Width > designW)
 						{
-							shapeList[num10].Width = designW;
+							shapeList[i].Width = designW;
 						}
 						// Shrinking only starts while the font is above MinFontSize. The first
 						// text box that needs shrinking sets the shared fontSize, and later boxes
 						// larger than it by more than half a point are brought down to it first.
-						if ((shapeList[num10].TextFrame.TextRange.BoundHeight > designH || shapeList[num10].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH) && shapeList[num10].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+						if ((shapeList[i].TextFrame.TextRange.BoundHeight > designH || shapeList[i].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH) && shapeList[i].TextFrame.TextRange.Font.Size > (float)MinFontSize)
 						{
 							if (fontSize < 0f)
 							{
-								fontSize = shapeList[num10].TextFrame.TextRange.Font.Size;
+								fontSize = shapeList[i].TextFrame.TextRange.Font.Size;
 							}
-							else if (shapeList[num10].TextFrame.TextRange.Font.Size - fontSize > 0.5f)
+							else if (shapeList[i].TextFrame.TextRange.Font.Size - fontSize > 0.5f)
 							{
-								shapeList[num10].TextFrame.TextRange.Font.Size = fontSize;
+								shapeList[i].TextFrame.TextRange.Font.Size = fontSize;
 							}
-							if (shapeList[num10].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+							if (shapeList[i].TextFrame.TextRange.Font.Size > (float)MinFontSize)
 							{
 								// Each pass takes one point off the font. The loop stops once the
 								// text fits or the size reaches MinFontSize, so it always ends.
-								while (shapeList[num10].TextFrame.TextRange.BoundHeight > designH || shapeList[num10].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH)
+								while (shapeList[i].TextFrame.TextRange.BoundHeight > designH || shapeList[i].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH)
 								{
-									shapeList[num10].TextFrame.TextRange.Font.Size -= 1f;
-									if (shapeList[num10].TextFrame.TextRange.Font.Size <= (float)MinFontSize)
+									shapeList[i].TextFrame.TextRange.Font.Size -= 1f;
+									if (shapeList[i].TextFrame.TextRange.Font.Size <= (float)MinFontSize)
 									{
 										break;
 									}
 								}
-								float num14 = shapeList[num10].TextFrame.TextRange.BoundWidth + shapeList[num10].TextFrame.MarginLeft + shapeList[num10].TextFrame.MarginRight;
-								if (shapeList[num10].Width > num14)
+								float fittedWidth = shapeList[i].TextFrame.TextRange.BoundWidth + shapeList[i].TextFrame.MarginLeft + shapeList[i].TextFrame.MarginRight;
+								if (shapeList[i].Width > fittedWidth)
 								{
-									shapeList[num10].Width = num14;
+									shapeList[i].Width = fittedWidth;
 								}
 								// If this box had to go smaller than the shared size after earlier
-								// shapes were already placed, num9 = 1 asks for a second pass at
+								// shapes were already placed, layoutPass = 1 asks for a second pass at
 								// the new size.
-								if (fontSize - shapeList[num10].TextFrame.TextRange.Font.Size > 0.5f)
+								if (fontSize - shapeList[i].TextFrame.TextRange.Font.Size > 0.5f)
 								{
-									fontSize = shapeList[num10].TextFrame.TextRange.Font.Size;
-									if (num10 > 0)
+									fontSize = shapeList[i].TextFrame.TextRange.Font.Size;
+									if (i > 0)
 									{
-										num9 = 1;
+										layoutPass = 1;
 									}
 								}
 							}
 						}
 					}
-					else if (shapeList[num10].Height > num7 && shapeList[num10].Type != MsoShapeType.msoTable && num9 < 2)
+					else if (shapeList[i].Height > maxPictureHeight && shapeList[i].Type != MsoShapeType.msoTable && layoutPass < 2)
 					{
-						if (shapeList[num10].Height > designH)
+						if (shapeList[i].Height > designH)
 						{
-							float num16 = shapeList[num10].Width * designH / shapeList[num10].Height;
-							shapeList[num10].Height = designH;
-							shapeList[num10].Width = num16;
+							float newWidth = shapeList[i].Width * designH / shapeList[i].Height;
+							shapeList[i].Height = designH;
+							shapeList[i].Width = newWidth;
 						}
-						else if (shapeList[num10].Height > num7 * 2f)
+						else if (shapeList[i].Height > maxPictureHeight * 2f)
 						{
-							float num17 = shapeList[num10].Height * 0.8f;
-							float num18 = shapeList[num10].Width * 0.8f;
-							shapeList[num10].Height = num17;
-							shapeList[num10].Width = num18;
+							float newHeight = shapeList[i].Height * 0.8f;
+							float newWidth = shapeList[i].Width * 0.8f;
+							shapeList[i].Height = newHeight;
+							shapeList[i].Width = newWidth;
 							// In a multiple-choice body, a last picture that is not wide (ratio
 							// under 2:1) and comes after other shapes is moved to the right edge
 							// of its own row. The check on left < pageWidth leaves the off-slide
 							// remark board out of this.
-							if (left < pageWidth && this is MultipleChoice && num10 > 0 && num10 == shapeList.Count - 1 && num18 / num17 < 2f)
+							if (left < pageWidth && this is MultipleChoice && i > 0 && i == shapeList.Count - 1 && newWidth / newHeight < 2f)
 							{
-								flag = true;
+								alignRight = true;
 							}
 						}
 						else
 						{
-							float num19 = shapeList[num10].Width * num7 / shapeList[num10].Height;
-							shapeList[num10].Height = num7;
-							shapeList[num10].Width = num19;
+							float newWidth = shapeList[i].Width * maxPictureHeight / shapeList[i].Height;
+							shapeList[i].Height = maxPictureHeight;
+							shapeList[i].Width = newWidth;
 						}
 					}
 					// Start a new row when the shape was marked as the start of a source line, or
 					// when it would run past left + designW. The first shape in a row never wraps,
 					// so a shape wider than designW still gets placed.
-					if (num > left && ((newLineShapeIndexes != null && newLineShapeIndexes.Contains(num10)) || num + shapeList[num10].Width > left + designW))
+					if (nextLeft > left && ((newLineShapeIndexes != null && newLineShapeIndexes.Contains(i)) || nextLeft + shapeList[i].Width > left + designW))
 					{
-						num = left;
-						num5 += num2;
-						num6 += num2;
-						num2 = lineH;
+						nextLeft = left;
+						textRowTop += rowHeight;
+						shapeRowTop += rowHeight;
+						rowHeight = lineH;
 					}
 					// The right-alignment only applies when the picture opens a row. If it follows
 					// other shapes on the same row, it is dropped.
-					if (flag && num - left > 0.5)
+					if (alignRight && nextLeft - left > 0.5)
 					{
-						flag = false;
+						alignRight = false;
 					}
-					// Text boxes and other shapes keep separate row tops (num5 and num6). They
+					// Text boxes and other shapes keep separate row tops (textRowTop and shapeRowTop). They
 					// start out equal and always advance by the same amount.
-					if (shapeList[num10].TextFrame.HasText == MsoTriState.msoTrue)
+					if (shapeList[i].TextFrame.HasText == MsoTriState.msoTrue)
 					{
-						shapeList[num10].Left = num;
-						shapeList[num10].Top = num5;
+						shapeList[i].Left = nextLeft;
+						shapeList[i].Top = textRowTop;
 					}
 					else
 					{
-						shapeList[num10].Left = num;
-						shapeList[num10].Top = num6;
+						shapeList[i].Left = nextLeft;
+						shapeList[i].Top = shapeRowTop;
 					}
-					if (shapeList[num10].Height > num2)
+					if (shapeList[i].Height > rowHeight)
 					{
-						num2 = shapeList[num10].Height;
+						rowHeight = shapeList[i].Height;
 					}
-					num += shapeList[num10].Width;
+					nextLeft += shapeList[i].Width;
 					// Reaching the right edge exactly also closes the row, so the next shape
 					// starts at left.
-					if (num >= left + designW)
+					if (nextLeft >= left + designW)
 					{
-						num = left;
-						num5 += num2;
-						num6 += num2;
-						num2 = lineH;
+						nextLeft = left;
+						textRowTop += rowHeight;
+						shapeRowTop += rowHeight;
+						rowHeight = lineH;
 					}
-					else if (flag)
+					else if (alignRight)
 					{
 						// Moves the shape right by the space left in the row, which puts it flush
 						// with the right edge, and then closes the row.
-						shapeList[num10].Left = shapeList[num10].Left + (left + designW - num);
-						num = left;
-						num5 += num2;
-						num6 += num2;
-						num2 = lineH;
+						shapeList[i].Left = shapeList[i].Left + (left + designW - nextLeft);
+						nextLeft = left;
+						textRowTop += rowHeight;
+						shapeRowTop += rowHeight;
+						rowHeight = lineH;
 					}
-					if (num8 < shapeList[num10].Top + shapeList[num10].Height)
+					if (bottom < shapeList[i].Top + shapeList[i].Height)
 					{
-						num8 = shapeList[num10].Top + shapeList[num10].Height;
+						bottom = shapeList[i].Top + shapeList[i].Height;
 					}
-					// At the end of the first pass, if num9 was set to 1, reset every running
-					// value and lay the list out again from index 0. num9 = 2 makes sure this
+					// At the end of the first pass, if layoutPass was set to 1, reset every running
+					// value and lay the list out again from index 0. layoutPass = 2 makes sure this
 					// happens only once.
-					if (num10 >= shapeList.Count - 1 && num9 == 1)
+					if (i >= shapeList.Count - 1 && layoutPass == 1)
 					{
-						num9 = 2;
-						num10 = 0;
-						num = left;
-						num5 = top + (designH - num4) / 2f;
-						num6 = num5;
-						num2 = lineH;
-						num8 = num5;
+						layoutPass = 2;
+						i = 0;
+						nextLeft = left;
+						textRowTop = top + (designH - blockHeight) / 2f;
+						shapeRowTop = textRowTop;
+						rowHeight = lineH;
+						bottom = textRowTop;
 						continue;
 					}
 				}
-				num10++;
+				i++;
 			}
-			return num8;
+			return bottom;
 		}
 
 		[HandleProcessCorruptedStateExceptions]
@@ -2721,21 +2721,21 @@ namespace Rain.Problem
 			shape.TextFrame.TextRange.Text = "";
 			TextRange textRange = shape.TextFrame.TextRange;
 			TagSpliter tagSpliter = new TagSpliter();
-			List<KeyValuePair<string, string>> list = tagSpliter.Split2(text);
-			for (int i = 0; i < list.Count; i++)
+			List<KeyValuePair<string, string>> pieces = tagSpliter.Split2(text);
+			for (int i = 0; i < pieces.Count; i++)
 			{
-				TextRange textRange2 = textRange.InsertAfter(list[i].Value);
-				switch (list[i].Key)
+				TextRange pieceRange = textRange.InsertAfter(pieces[i].Value);
+				switch (pieces[i].Key)
 				{
 				case "<sub>":
-					textRange2.Font.Subscript = MsoTriState.msoTrue;
+					pieceRange.Font.Subscript = MsoTriState.msoTrue;
 					break;
 				case "<sup>":
-					textRange2.Font.Superscript = MsoTriState.msoTrue;
+					pieceRange.Font.Superscript = MsoTriState.msoTrue;
 					break;
 				default:
-					textRange2.Font.Subscript = MsoTriState.msoFalse;
-					textRange2.Font.Superscript = MsoTriState.msoFalse;
+					pieceRange.Font.Subscript = MsoTriState.msoFalse;
+					pieceRange.Font.Superscript = MsoTriState.msoFalse;
 					break;
 				}
 			}
@@ -2744,24 +2744,24 @@ namespace Rain.Problem
 
 		public Shape AddTable(PaperGenerateTool.HtmlParseResult htmlRes, int ID, int nRs, int nCs, float left, float top, List<float> rowH, List<float> colW)
 		{
-			List<List<PaperGenerateTool.CellInfo>> list = htmlRes.TableRectData[ID];
-			float num = 0f;
-			float num2 = 0f;
+			List<List<PaperGenerateTool.CellInfo>> rows = htmlRes.TableRectData[ID];
+			float tableHeight = 0f;
+			float tableWidth = 0f;
 			for (int i = 0; i < rowH.Count; i++)
 			{
-				num += rowH[i];
+				tableHeight += rowH[i];
 			}
 			for (int j = 0; j < colW.Count; j++)
 			{
-				num2 += colW[j];
+				tableWidth += colW[j];
 			}
-			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, num2, num);
+			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, tableWidth, tableHeight);
 			Microsoft.Office.Interop.PowerPoint.Table table = shape.Table;
 			// The table style is applied before the sizes are set, and the sizes are then set
 			// again so the style does not change the total size.
 			table.ApplyStyle("{5940675A-B579-460E-94D1-54222C63F5DA}", true);
-			shape.Height = num;
-			shape.Width = num2;
+			shape.Height = tableHeight;
+			shape.Width = tableWidth;
 			for (int k = 0; k < nRs; k++)
 			{
 				for (int l = 0; l < nCs; l++)
@@ -2772,60 +2772,60 @@ namespace Rain.Problem
 					table.Rows[k + 1].Height = rowH[k];
 					table.Columns[l + 1].Width = colW[l];
 					Cell cell = table.Cell(k + 1, l + 1);
-					if (k >= list.Count || l >= list[k].Count || string.IsNullOrEmpty(list[k][l].content))
+					if (k >= rows.Count || l >= rows[k].Count || string.IsNullOrEmpty(rows[k][l].content))
 					{
 						continue;
 					}
-					string text = list[k][l].content.Trim();
-					if (string.IsNullOrEmpty(text))
+					string cellText = rows[k][l].content.Trim();
+					if (string.IsNullOrEmpty(cellText))
 					{
 						continue;
 					}
-					List<KeyValuePair<string, string>> list2 = TagSpliter.SplitText2MagWPair(text);
+					List<KeyValuePair<string, string>> cellPieces = TagSpliter.SplitText2MagWPair(cellText);
 					StringBuilder stringBuilder = new StringBuilder();
-					for (int m = 0; m < list2.Count; m++)
+					for (int m = 0; m < cellPieces.Count; m++)
 					{
-						float top2;
-						switch (list2[m].Key)
+						float cellTop;
+						switch (cellPieces[m].Key)
 						{
 						case "Img":
 						{
-							int result = Convert.ToInt32(list2[m].Value);
-							if (!htmlRes.ImagePath.ContainsKey(result))
+							int imageIndex = Convert.ToInt32(cellPieces[m].Value);
+							if (!htmlRes.ImagePath.ContainsKey(imageIndex))
 							{
 								break;
 							}
-							PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[result];
+							PaperGenerateTool.ImageInfo imageInfo = htmlRes.ImagePath[imageIndex];
 							// Finds the cell's top-left corner by adding up the widths of the
 							// columns before it and the heights of the rows before it. The picture
 							// is then placed there as a separate shape over the table.
-							float left2 = shape.Left;
-							top2 = shape.Top;
+							float cellLeft = shape.Left;
+							cellTop = shape.Top;
 							for (int n = 0; n < l; n++)
 							{
-								left2 += table.Columns[n + 1].Width;
+								cellLeft += table.Columns[n + 1].Width;
 							}
-							for (int num3 = 0; num3 < k; num3++)
+							for (int row = 0; row < k; row++)
 							{
-								top2 += table.Rows[num3 + 1].Height;
+								cellTop += table.Rows[row + 1].Height;
 							}
-							float num4 = Convert.ToSingle(imageInfo.height);
-							float num5 = Convert.ToSingle(imageInfo.width);
-							if (num4 > rowH[k])
+							float imageHeight = Convert.ToSingle(imageInfo.height);
+							float imageWidth = Convert.ToSingle(imageInfo.width);
+							if (imageHeight > rowH[k])
 							{
 								// These discard statements have no effect: the picture keeps its
 								// own size even when it is larger than the cell.
 								_ = rowH[k];
 							}
-							if (num5 > colW[l])
+							if (imageWidth > colW[l])
 							{
 								_ = colW[l];
 							}
-							AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, left2, top2, num5, num4);
+							AddPic(Rain.Globals.Ribbons.RainRibbon.TempDir + "\\" + imageInfo.src, cellLeft, cellTop, imageWidth, imageHeight);
 							break;
 						}
 						case "Txt":
-							stringBuilder.Append(list2[m].Value);
+							stringBuilder.Append(cellPieces[m].Value);
 							break;
 						}
 					}
@@ -2839,7 +2839,7 @@ namespace Rain.Problem
 					}
 					// The width is set again after each cell because changing a column width can
 					// change the table's total width.
-					shape.Width = num2;
+					shape.Width = tableWidth;
 				}
 			}
 			return shape;
@@ -2847,22 +2847,22 @@ namespace Rain.Problem
 
 		public Shape AddTable(Rain.HtmlParseResult htmlRes, int ID, int nRs, int nCs, float left, float top, List<float> rowH, List<float> colW)
 		{
-			List<List<Rain.CellInfo>> list = htmlRes.TableRectData[ID];
-			float num = 0f;
-			float num2 = 0f;
+			List<List<Rain.CellInfo>> rows = htmlRes.TableRectData[ID];
+			float tableHeight = 0f;
+			float tableWidth = 0f;
 			for (int i = 0; i < rowH.Count; i++)
 			{
-				num += rowH[i];
+				tableHeight += rowH[i];
 			}
 			for (int j = 0; j < colW.Count; j++)
 			{
-				num2 += colW[j];
+				tableWidth += colW[j];
 			}
-			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, num2, num);
+			Shape shape = problemSlide.Shapes.AddTable(nRs, nCs, left, top, tableWidth, tableHeight);
 			Microsoft.Office.Interop.PowerPoint.Table table = shape.Table;
 			table.ApplyStyle("{5940675A-B579-460E-94D1-54222C63F5DA}", true);
-			shape.Height = num;
-			shape.Width = num2;
+			shape.Height = tableHeight;
+			shape.Width = tableWidth;
 			for (int k = 0; k < nRs; k++)
 			{
 				for (int l = 0; l < nCs; l++)
@@ -2870,47 +2870,47 @@ namespace Rain.Problem
 					table.Rows[k + 1].Height = rowH[k];
 					table.Columns[l + 1].Width = colW[l];
 					Cell cell = table.Cell(k + 1, l + 1);
-					if (k >= list.Count || l >= list[k].Count || string.IsNullOrEmpty(list[k][l].content))
+					if (k >= rows.Count || l >= rows[k].Count || string.IsNullOrEmpty(rows[k][l].content))
 					{
 						continue;
 					}
-					string text = list[k][l].content.Trim();
-					if (string.IsNullOrEmpty(text))
+					string cellText = rows[k][l].content.Trim();
+					if (string.IsNullOrEmpty(cellText))
 					{
 						continue;
 					}
-					List<KeyValuePair<string, string>> list2 = TagSpliter.SplitText2MagWPair(text);
+					List<KeyValuePair<string, string>> cellPieces = TagSpliter.SplitText2MagWPair(cellText);
 					StringBuilder stringBuilder = new StringBuilder();
-					for (int m = 0; m < list2.Count; m++)
+					for (int m = 0; m < cellPieces.Count; m++)
 					{
-						float top2;
-						switch (list2[m].Key)
+						float cellTop;
+						switch (cellPieces[m].Key)
 						{
 						case "Img":
 						{
-							int result = Convert.ToInt32(list2[m].Value);
-							if (!htmlRes.ImagePath.ContainsKey(result))
+							int imageIndex = Convert.ToInt32(cellPieces[m].Value);
+							if (!htmlRes.ImagePath.ContainsKey(imageIndex))
 							{
 								break;
 							}
-							Rain.ImageInfo imageInfo = htmlRes.ImagePath[result];
-							float left2 = shape.Left;
-							top2 = shape.Top;
+							Rain.ImageInfo imageInfo = htmlRes.ImagePath[imageIndex];
+							float cellLeft = shape.Left;
+							cellTop = shape.Top;
 							for (int n = 0; n < l; n++)
 							{
-								left2 += table.Columns[n + 1].Width;
+								cellLeft += table.Columns[n + 1].Width;
 							}
-							for (int num3 = 0; num3 < k; num3++)
+							for (int row = 0; row < k; row++)
 							{
-								top2 += table.Rows[num3 + 1].Height;
+								cellTop += table.Rows[row + 1].Height;
 							}
-							float num4 = Rain.Utils.ConvertToSingle(imageInfo.height);
-							float num5 = Rain.Utils.ConvertToSingle(imageInfo.width);
-							if (num4 > rowH[k])
+							float imageHeight = Rain.Utils.ConvertToSingle(imageInfo.height);
+							float imageWidth = Rain.Utils.ConvertToSingle(imageInfo.width);
+							if (imageHeight > rowH[k])
 							{
 								_ = rowH[k];
 							}
-							if (num5 > colW[l])
+							if (imageWidth > colW[l])
 							{
 								_ = colW[l];
 							}
@@ -2922,7 +2922,7 @@ namespace Rain.Problem
 							break;
 						}
 						case "Txt":
-							stringBuilder.Append(list2[m].Value);
+							stringBuilder.Append(cellPieces[m].Value);
 							break;
 						}
 					}
@@ -2934,7 +2934,7 @@ namespace Rain.Problem
 					{
 						cell.Shape.TextFrame.TextRange.Text = stringBuilder.ToString();
 					}
-					shape.Width = num2;
+					shape.Width = tableWidth;
 				}
 			}
 			return shape;
@@ -2990,17 +2990,17 @@ namespace Rain.Problem
 				for (int i = 1; i <= problemSlide.Shapes.Count; i++)
 				{
 					float left = problemSlide.Shapes[i].Left;
-					float num = problemSlide.Shapes[i].Left + problemSlide.Shapes[i].Width;
+					float right = problemSlide.Shapes[i].Left + problemSlide.Shapes[i].Width;
 					float top = problemSlide.Shapes[i].Top;
-					float num2 = problemSlide.Shapes[i].Top + problemSlide.Shapes[i].Height;
-					float left2 = RemarkBoard.Left;
-					float num3 = RemarkBoard.Left + RemarkBoard.Width;
-					float top2 = RemarkBoard.Top;
-					float num4 = RemarkBoard.Top + RemarkBoard.Height;
+					float bottom = problemSlide.Shapes[i].Top + problemSlide.Shapes[i].Height;
+					float boardLeft = RemarkBoard.Left;
+					float boardRight = RemarkBoard.Left + RemarkBoard.Width;
+					float boardTop = RemarkBoard.Top;
+					float boardBottom = RemarkBoard.Top + RemarkBoard.Height;
 					// Uses the same rectangle overlap test as GetRemarkShapes: every shape
 					// touching the board, including its title, tip and body, is shown or hidden
 					// with it.
-					if (left < num3 && num > left2 && top < num4 && num2 > top2)
+					if (left < boardRight && right > boardLeft && top < boardBottom && bottom > boardTop)
 					{
 						if (visible)
 						{
@@ -3124,13 +3124,13 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num = 16316406;
+				int titleBackColor = 16316406;
 				if (RemarkTitleBackShape == null)
 				{
 					RemarkTitleBackShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, remarkLeft + 1f, 1f, RemarkBoard.Width - 2f, 50f);
 					RemarkTitleBackShape.Fill.Visible = MsoTriState.msoTrue;
 					RemarkTitleBackShape.Fill.Solid();
-					RemarkTitleBackShape.Fill.ForeColor.RGB = num;
+					RemarkTitleBackShape.Fill.ForeColor.RGB = titleBackColor;
 					RemarkTitleBackShape.Line.Visible = MsoTriState.msoFalse;
 					RemarkTitleBackShape.Name = "RemarkBack";
 					PPTTagUtils.SetShapeTag(RemarkTitleBackShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
@@ -3150,9 +3150,9 @@ namespace Rain.Problem
 					{
 						RemarkTitleBackShape.Fill.Solid();
 					}
-					if (RemarkTitleBackShape.Fill.ForeColor.RGB != num)
+					if (RemarkTitleBackShape.Fill.ForeColor.RGB != titleBackColor)
 					{
-						RemarkTitleBackShape.Fill.ForeColor.RGB = num;
+						RemarkTitleBackShape.Fill.ForeColor.RGB = titleBackColor;
 					}
 					if (RemarkTitleBackShape.Line.Visible != 0)
 					{
@@ -3165,13 +3165,13 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num2 = 16031331;
+				int remarkBlockColor = 16031331;
 				if (RemarkBlockShape == null)
 				{
 					RemarkBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, remarkLeft + 1f + 0f, 1f, 15f, 50f);
 					RemarkBlockShape.Fill.Visible = MsoTriState.msoTrue;
 					RemarkBlockShape.Fill.Solid();
-					RemarkBlockShape.Fill.ForeColor.RGB = num2;
+					RemarkBlockShape.Fill.ForeColor.RGB = remarkBlockColor;
 					RemarkBlockShape.Line.Visible = MsoTriState.msoFalse;
 					RemarkBlockShape.Name = "RemarkBlock";
 					PPTTagUtils.SetShapeTag(RemarkBlockShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
@@ -3191,9 +3191,9 @@ namespace Rain.Problem
 					{
 						RemarkBlockShape.Fill.Solid();
 					}
-					if (RemarkBlockShape.Fill.ForeColor.RGB != num2)
+					if (RemarkBlockShape.Fill.ForeColor.RGB != remarkBlockColor)
 					{
-						RemarkBlockShape.Fill.ForeColor.RGB = num2;
+						RemarkBlockShape.Fill.ForeColor.RGB = remarkBlockColor;
 					}
 					if (RemarkBlockShape.Line.Visible != 0)
 					{
@@ -3210,7 +3210,7 @@ namespace Rain.Problem
 			}
 			try
 			{
-				int num3 = 0;
+				int remarkTitleColor = 0;
 				if (RemarkTitleShape == null)
 				{
 					RemarkTitleShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, remarkLeft + 20f, 0f, 150f, 50f);
@@ -3219,7 +3219,7 @@ namespace Rain.Problem
 					RemarkTitleShape.Name = "RemarkTitleText";
 					setTips(RemarkTitleShape, RainData.Properties.Resources.String_RAINPROBLEM_REMARKTITLE, 18f);
 					RemarkTitleShape.TextFrame.WordWrap = MsoTriState.msoFalse;
-					RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = num3;
+					RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = remarkTitleColor;
 					PPTTagUtils.SetShapeTag(RemarkTitleShape, PPTTagUtils.PROBLEM_REMARK_TITLE, "ProblemRemarkBoardTitle", base.IsRainCourseware);
 				}
 				else
@@ -3243,9 +3243,9 @@ namespace Rain.Problem
 					{
 						RemarkTitleShape.TextFrame.TextRange.Text = RainData.Properties.Resources.String_RAINPROBLEM_REMARKTITLE;
 					}
-					if (RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB != num3)
+					if (RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB != remarkTitleColor)
 					{
-						RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = num3;
+						RemarkTitleShape.TextFrame.TextRange.Font.Color.RGB = remarkTitleColor;
 					}
 				}
 				if (RemarkTitleBackShape != null && RemarkTitleShape.ZOrderPosition <= RemarkTitleBackShape.ZOrderPosition)
@@ -3264,11 +3264,11 @@ namespace Rain.Problem
 				}
 				if (RemarkGroupShape == null)
 				{
-					List<string> list = new List<string> { "RemarkBack", "RemarkBlock", "RemarkTitleText" };
+					List<string> partNames = new List<string> { "RemarkBack", "RemarkBlock", "RemarkTitleText" };
 					Rain.Globals.ThisAddIn.SkipProcessingSelection = true;
 					try
 					{
-						ShapeRange shapeRange = problemSlide.Shapes.Range(list.ToArray());
+						ShapeRange shapeRange = problemSlide.Shapes.Range(partNames.ToArray());
 						// Grouping happens only when at least one title part was found by name.
 						if (shapeRange.Count > 0)
 						{
@@ -3327,7 +3327,7 @@ namespace Rain.Problem
 			{
 				if (shape.Type == MsoShapeType.msoGroup)
 				{
-					bool flag = false;
+					bool isRemarkTitleGroup = false;
 					try
 					{
 						// Only groups tagged as the remark title are searched inside. Other groups
@@ -3336,13 +3336,13 @@ namespace Rain.Problem
 						if (string.Equals(PPTTagUtils.GetShapeTag(shape, PPTTagUtils.PROBLEM_REMARK_TITLE), "ProblemRemarkBoardTitle"))
 						{
 							RemarkGroupShape = shape;
-							flag = true;
+							isRemarkTitleGroup = true;
 						}
 					}
 					catch
 					{
 					}
-					if (flag)
+					if (isRemarkTitleGroup)
 					{
 						foreach (Shape groupItem in shape.GroupItems)
 						{
@@ -3397,7 +3397,7 @@ namespace Rain.Problem
 			}
 			if (RemarkBoard != null)
 			{
-				List<Shape> list = new List<Shape>();
+				List<Shape> remarkShapes = new List<Shape>();
 				for (int j = 1; j <= problemSlide.Shapes.Count; j++)
 				{
 					string shapeTag = PPTTagUtils.GetShapeTag(problemSlide.Shapes[j], PPTTagUtils.PROBLEM_REMARK_TITLE);
@@ -3409,16 +3409,16 @@ namespace Rain.Problem
 					if (!(shapeTag == "ProblemRemarkBoard"))
 					{
 						float left = problemSlide.Shapes[j].Left;
-						float num = problemSlide.Shapes[j].Left + problemSlide.Shapes[j].Width;
+						float right = problemSlide.Shapes[j].Left + problemSlide.Shapes[j].Width;
 						float top = problemSlide.Shapes[j].Top;
-						float num2 = problemSlide.Shapes[j].Top + problemSlide.Shapes[j].Height;
-						float left2 = RemarkBoard.Left;
-						float num3 = RemarkBoard.Left + RemarkBoard.Width;
-						float top2 = RemarkBoard.Top;
-						float num4 = RemarkBoard.Top + RemarkBoard.Height;
-						if (left < num3 && num > left2 && top < num4 && num2 > top2)
+						float bottom = problemSlide.Shapes[j].Top + problemSlide.Shapes[j].Height;
+						float boardLeft = RemarkBoard.Left;
+						float boardRight = RemarkBoard.Left + RemarkBoard.Width;
+						float boardTop = RemarkBoard.Top;
+						float boardBottom = RemarkBoard.Top + RemarkBoard.Height;
+						if (left < boardRight && right > boardLeft && top < boardBottom && bottom > boardTop)
 						{
-							list.Add(problemSlide.Shapes[j]);
+							remarkShapes.Add(problemSlide.Shapes[j]);
 						}
 					}
 				}
@@ -3426,16 +3426,16 @@ namespace Rain.Problem
 				// that overlaps it, apart from the title and tip parts, is moved by the same
 				// offset so the remark content stays where it was on the board.
 				remarkLeft = pres.PageSetup.SlideWidth + remarkMargin;
-				float num5 = RemarkBoard.Left - remarkLeft;
-				float num6 = RemarkBoard.Top;
-				RemarkBoard.Left = RemarkBoard.Left - num5;
-				RemarkBoard.Top = RemarkBoard.Top - num6;
-				for (int k = 0; k < list.Count; k++)
+				float offsetX = RemarkBoard.Left - remarkLeft;
+				float offsetY = RemarkBoard.Top;
+				RemarkBoard.Left = RemarkBoard.Left - offsetX;
+				RemarkBoard.Top = RemarkBoard.Top - offsetY;
+				for (int k = 0; k < remarkShapes.Count; k++)
 				{
 					try
 					{
-						list[k].Left = list[k].Left - num5;
-						list[k].Top = list[k].Top - num6;
+						remarkShapes[k].Left = remarkShapes[k].Left - offsetX;
+						remarkShapes[k].Top = remarkShapes[k].Top - offsetY;
 						continue;
 					}
 					catch
@@ -3443,7 +3443,7 @@ namespace Rain.Problem
 						continue;
 					}
 				}
-				return list;
+				return remarkShapes;
 			}
 			return null;
 		}
@@ -3466,8 +3466,8 @@ namespace Rain.Problem
 		{
 			if (RemarkShapes != null && !string.IsNullOrEmpty(shapeId))
 			{
-				int result = 0;
-				if (int.TryParse(shapeId, out result) && RemarkShapes.ContainsKey(result))
+				int id = 0;
+				if (int.TryParse(shapeId, out id) && RemarkShapes.ContainsKey(id))
 				{
 					return true;
 				}
@@ -3479,10 +3479,10 @@ namespace Rain.Problem
 		{
 			if (RemarkShapes != null && !string.IsNullOrEmpty(shapeId))
 			{
-				int result = 0;
-				if (int.TryParse(shapeId, out result) && RemarkShapes.ContainsKey(result))
+				int id = 0;
+				if (int.TryParse(shapeId, out id) && RemarkShapes.ContainsKey(id))
 				{
-					return RemarkShapes[result];
+					return RemarkShapes[id];
 				}
 			}
 			return null;
@@ -3509,19 +3509,19 @@ namespace Rain.Problem
 				for (int i = 0; i < remarkShapes.Count; i++)
 				{
 					Shape shape = remarkShapes[i];
-					Rain.PPTalk.Shape shape2 = new Rain.PPTalk.Shape(shape, null, false);
+					Rain.PPTalk.Shape richShape = new Rain.PPTalk.Shape(shape, null, false);
 					try
 					{
 						if (shape.TextFrame.HasText == MsoTriState.msoTrue && shape.Type == MsoShapeType.msoTextBox && shape.TextFrame.TextRange != null && shape.TextFrame.TextRange.Font.Name != "Cambria Math" && shape.TextFrame.TextRange.Font.Name != null)
 						{
 							float fontSize = 0f;
-							List<Rain.PPTalk.Paragraph> paragraph = Rain.HtmlUtils.GetParagraph(shape.TextFrame.TextRange, shape2, ref fontSize, false);
+							List<Rain.PPTalk.Paragraph> paragraph = Rain.HtmlUtils.GetParagraph(shape.TextFrame.TextRange, richShape, ref fontSize, false);
 							if (paragraph != null && paragraph.Count > 0)
 							{
-								shape2.Paragraphs = paragraph;
+								richShape.Paragraphs = paragraph;
 							}
-							shape2.FontSize = fontSize;
-							shape2.Text = shape.TextFrame.TextRange.Text;
+							richShape.FontSize = fontSize;
+							richShape.Text = shape.TextFrame.TextRange.Text;
 						}
 					}
 					catch
@@ -3530,18 +3530,18 @@ namespace Rain.Problem
 					// The rich board grows downward to hold any shape that reaches below its
 					// current height, measured before the shape is moved to board-relative
 					// coordinates.
-					if (shape2.Top + shape2.Height > RemarkRich.Height)
+					if (richShape.Top + richShape.Height > RemarkRich.Height)
 					{
-						RemarkRich.Height = shape2.Top + shape2.Height;
+						RemarkRich.Height = richShape.Top + richShape.Height;
 					}
 					// Remark shape positions are turned into board-relative values: remarkLeft is
 					// subtracted from the left and 50 (the title strip height) from the top.
-					shape2.Left = shape2.Left - remarkLeft;
-					shape2.Top = shape2.Top - 50f;
-					(RemarkRich as Rain.PPTalk.RemarkRichBoard).Shapes.Add(shape2);
+					richShape.Left = richShape.Left - remarkLeft;
+					richShape.Top = richShape.Top - 50f;
+					(RemarkRich as Rain.PPTalk.RemarkRichBoard).Shapes.Add(richShape);
 					// Keys are the shape IDs. A second shape with the same ID makes Add throw and
 					// ends the loop.
-					RemarkShapes.Add(shape2.ID, shape2);
+					RemarkShapes.Add(richShape.ID, richShape);
 				}
 			}
 			return remarkShapes;
@@ -3663,30 +3663,30 @@ namespace Rain.Problem
 		{
 			try
 			{
-				float num;
+				float markerLength;
 				// The marker is a quarter of the width on landscape slides and a third on portrait
 				// ones, with a height of a third of that: on a 960-wide slide, 240 × 80.
 				if (slide.CustomLayout.Height > slide.CustomLayout.Width)
 				{
-					num = slide.CustomLayout.Width / 3f;
+					markerLength = slide.CustomLayout.Width / 3f;
 				}
 				else
 				{
-					num = slide.CustomLayout.Width / 4f;
+					markerLength = slide.CustomLayout.Width / 4f;
 				}
-				float num2 = num / 3f;
+				float markerThickness = markerLength / 3f;
 				Shape shape = null;
-				bool flag = false;
+				bool rotated = false;
 				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
 				{
-					// WPP draws the manual-input shape rotated 270°. The offset num3 shifts it so
+					// WPP draws the manual-input shape rotated 270°. The offset rotationOffset shifts it so
 					// that after rotation it covers the same top-right area.
-					float num3 = (num - num2) / 2f;
+					float rotationOffset = (markerLength - markerThickness) / 2f;
 					try
 					{
-						shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeFlowchartManualInput, slide.CustomLayout.Width - num2 - num3, 0f - num3, num2, num);
+						shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeFlowchartManualInput, slide.CustomLayout.Width - markerThickness - rotationOffset, 0f - rotationOffset, markerThickness, markerLength);
 						shape.Rotation = 270f;
-						flag = true;
+						rotated = true;
 					}
 					catch (Exception ex)
 					{
@@ -3697,45 +3697,45 @@ namespace Rain.Problem
 				{
 					try
 					{
-						float num4 = slide.CustomLayout.Width - num;
-						float left = 0f;
-						float num5 = slide.CustomLayout.Width;
-						float num6 = num2;
-						// 1.732 is √3. The bottom-left node is moved num2 / √3 to the right, which
+						float leftX = slide.CustomLayout.Width - markerLength;
+						float topY = 0f;
+						float rightX = slide.CustomLayout.Width;
+						float bottomY = markerThickness;
+						// 1.732 is √3. The bottom-left node is moved markerThickness / √3 to the right, which
 						// gives a 60° slanted left edge. The text margin uses the same amount so
 						// the text clears the slant.
-						float num7 = num4 + num2 / 1.732f;
-						FreeformBuilder freeformBuilder = slide.Shapes.BuildFreeform(MsoEditingType.msoEditingAuto, num4, left);
-						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num5, left);
-						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num5, num6);
-						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, num7, num6);
+						float bottomLeftX = leftX + markerThickness / 1.732f;
+						FreeformBuilder freeformBuilder = slide.Shapes.BuildFreeform(MsoEditingType.msoEditingAuto, leftX, topY);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, rightX, topY);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, rightX, bottomY);
+						freeformBuilder.AddNodes(MsoSegmentType.msoSegmentLine, MsoEditingType.msoEditingAuto, bottomLeftX, bottomY);
 						shape = freeformBuilder.ConvertToShape();
-						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - num + num2 / 1.732f, num2);
+						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - markerLength + markerThickness / 1.732f, markerThickness);
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						Rain.Globals.ThisAddIn.log("PowerPoint 2007 builds Freeform failed. " + ex2.ToString(), LogLevel.ERROR);
+						Rain.Globals.ThisAddIn.log("PowerPoint 2007 builds Freeform failed. " + ex.ToString(), LogLevel.ERROR);
 					}
 				}
 				if (shape == null)
 				{
-					shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, slide.CustomLayout.Width - num, 0f, num, num2);
+					shape = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, slide.CustomLayout.Width - markerLength, 0f, markerLength, markerThickness);
 					try
 					{
 						// An autoshape rectangle may have no editable nodes. Failure is only
 						// logged and the plain rectangle is kept.
-						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - num + num2 / 1.732f, num2);
+						shape.Nodes.SetPosition(4, slide.CustomLayout.Width - markerLength + markerThickness / 1.732f, markerThickness);
 					}
-					catch (Exception ex3)
+					catch (Exception ex)
 					{
-						Rain.Globals.ThisAddIn.log("msoShapeRectangle edits Nodes failed. " + ex3.ToString(), LogLevel.ERROR);
+						Rain.Globals.ThisAddIn.log("msoShapeRectangle edits Nodes failed. " + ex.ToString(), LogLevel.ERROR);
 					}
 				}
 				shape.TextFrame.AutoSize = PpAutoSize.ppAutoSizeNone;
 				shape.TextFrame.TextRange.Text = RainData.Properties.Resources.String_RAINPROBLEM_IMPORT_ERRORTIPSHAPE_TEXT;
 				shape.TextFrame.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorCenter;
 				shape.TextFrame.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
-				if (flag)
+				if (rotated)
 				{
 					shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationDownward;
 					shape.TextFrame.MarginTop = 0f;
@@ -3744,7 +3744,7 @@ namespace Rain.Problem
 				else
 				{
 					shape.TextFrame.Orientation = MsoTextOrientation.msoTextOrientationHorizontal;
-					shape.TextFrame.MarginLeft = num2 / 1.732f;
+					shape.TextFrame.MarginLeft = markerThickness / 1.732f;
 					shape.TextFrame.MarginTop = 0f;
 				}
 				shape.TextFrame.MarginRight = 0f;
@@ -3754,15 +3754,15 @@ namespace Rain.Problem
 				shape.Fill.ForeColor.RGB = 255;
 				shape.Line.Visible = MsoTriState.msoFalse;
 				shape.TextFrame.TextRange.Font.Color.RGB = 16777215;
-				shape.TextFrame.TextRange.Font.Size = num2 / 2f;
+				shape.TextFrame.TextRange.Font.Size = markerThickness / 2f;
 				shape.TextFrame.TextRange.Font.Name = "Microsoft Yahei";
 				shape.TextFrame.TextRange.Font.NameAscii = "Microsoft Yahei";
 				shape.TextFrame.TextRange.Font.NameOther = "Microsoft Yahei";
 				shape.TextFrame.TextRange.Font.NameFarEast = "Microsoft Yahei";
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				Rain.Globals.ThisAddIn.log("AddExportExceptionShape Failed. " + ex4.ToString(), LogLevel.ERROR);
+				Rain.Globals.ThisAddIn.log("AddExportExceptionShape Failed. " + ex.ToString(), LogLevel.ERROR);
 			}
 		}
 
@@ -3816,7 +3816,7 @@ namespace Rain.Problem
 			{
 				if (shape.Type == MsoShapeType.msoGroup)
 				{
-					bool flag = false;
+					bool isTypeMarker = false;
 					if (tag == "ProblemTypeMarker")
 					{
 						try
@@ -3828,7 +3828,7 @@ namespace Rain.Problem
 									result = new List<Shape>();
 								}
 								result.Add(shape);
-								flag = true;
+								isTypeMarker = true;
 							}
 						}
 						catch
@@ -3837,7 +3837,7 @@ namespace Rain.Problem
 					}
 					// Groups with more than 50 items are not searched unless they are themselves
 					// the type marker, which keeps large groups from being walked.
-					if (!flag && shape.GroupItems.Count > 50)
+					if (!isTypeMarker && shape.GroupItems.Count > 50)
 					{
 						return;
 					}
