@@ -420,7 +420,7 @@ namespace Rain.Problem
 			remarkMargin = 30f;
 			itemsTop = new List<float>();
 			itemCount = 4;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			if (afterSlide != null)
 			{
 				pres = afterSlide.Parent as Presentation;
@@ -441,7 +441,7 @@ namespace Rain.Problem
 			remarkMargin = 30f;
 			itemsTop = new List<float>();
 			itemCount = 4;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			if (afterSlide != null)
 			{
 				pres = afterSlide.Parent as Presentation;
@@ -462,7 +462,7 @@ namespace Rain.Problem
 			remarkMargin = 30f;
 			itemsTop = new List<float>();
 			itemCount = 4;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			if (afterSlide != null)
 			{
 				pres = afterSlide.Parent as Presentation;
@@ -483,7 +483,7 @@ namespace Rain.Problem
 			remarkMargin = 30f;
 			itemsTop = new List<float>();
 			itemCount = 4;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			if (afterSlide != null)
 			{
 				pres = afterSlide.Parent as Presentation;
@@ -503,7 +503,7 @@ namespace Rain.Problem
 			remarkMargin = 30f;
 			itemsTop = new List<float>();
 			itemCount = 4;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			if (afterSlide != null)
 			{
 				pres = afterSlide.Parent as Presentation;
@@ -525,7 +525,7 @@ namespace Rain.Problem
 
 		protected int itemCount = 4;
 
-		private float itemH = 50f;
+		private float itemH = ITEMH_DEFAULT;
 
 		public PPTProblem(Slide slide, bool strict)
 			: base(1f, 0)
@@ -1025,7 +1025,7 @@ namespace Rain.Problem
 					// The picture is placed 10 points from the slide's right edge at a fixed size
 					// of 112 × 40. AddPicture is called with the first flag false, so the file is
 					// embedded in the slide rather than linked.
-					SettingShape = problemSlide.Shapes.AddPicture(problemSettingsPicturePath, MsoTriState.msoFalse, MsoTriState.msoTrue, problemSlide.CustomLayout.Width - 112f - 10f, 5f, 112f, 40f);
+					SettingShape = problemSlide.Shapes.AddPicture(problemSettingsPicturePath, MsoTriState.msoFalse, MsoTriState.msoTrue, problemSlide.CustomLayout.Width - SETTINGPIC_WIDTH - SETTINGPIC_RIGHT, SETTINGPIC_TOP, SETTINGPIC_WIDTH, SETTINGPIC_HEIGHT);
 					try
 					{
 						if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
@@ -1053,7 +1053,7 @@ namespace Rain.Problem
 				{
 					AddSetting();
 				}
-				else if (SettingShape.Width != 112f || SettingShape.Height != 40f || SettingShape.Rotation != 0f)
+				else if (SettingShape.Width != SETTINGPIC_WIDTH || SettingShape.Height != SETTINGPIC_HEIGHT || SettingShape.Rotation != 0f)
 				{
 					SettingShape.Delete();
 					SettingShape = null;
@@ -1073,7 +1073,7 @@ namespace Rain.Problem
 					catch
 					{
 					}
-					RelocateShape(SettingShape, problemSlide.CustomLayout.Width - 112f - 10f, 5f, 112f, 40f);
+					RelocateShape(SettingShape, problemSlide.CustomLayout.Width - SETTINGPIC_WIDTH - SETTINGPIC_RIGHT, SETTINGPIC_TOP, SETTINGPIC_WIDTH, SETTINGPIC_HEIGHT);
 				}
 				// The setting picture must sit above the type banner group so it can still be
 				// clicked.
@@ -1089,7 +1089,7 @@ namespace Rain.Problem
 
 		public override void AddTipShape(string tip)
 		{
-			TipShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 90f, TIPTEXT_TOP, 180f, 40f);
+			TipShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, TIPTEXT_LEFT, TIPTEXT_TOP, TIPTEXT_WIDTH, TIPTEXT_HEIGHT);
 			try
 			{
 				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
@@ -1118,7 +1118,7 @@ namespace Rain.Problem
 		public override void ResetTipShape()
 		{
 			string tip = TipShapeText;
-			float tipLeft = 90f;
+			float tipLeft = TIPTEXT_LEFT;
 			try
 			{
 				if (TypeTextShape != null)
@@ -1563,7 +1563,7 @@ namespace Rain.Problem
 				int titleBackColor = 16316406;
 				if (TitleBackgroundShape == null)
 				{
-					TitleBackgroundShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, problemSlide.CustomLayout.Width, 50f);
+					TitleBackgroundShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, TITLEBACKGROUND_LEFT, TITLEBACKGROUND_TOP, problemSlide.CustomLayout.Width, TITLEBACKGROUND_HEIGHT);
 					TitleBackgroundShape.Fill.Visible = MsoTriState.msoTrue;
 					TitleBackgroundShape.Fill.Solid();
 					TitleBackgroundShape.Fill.ForeColor.RGB = titleBackColor;
@@ -1604,7 +1604,7 @@ namespace Rain.Problem
 				int typeBlockColor = 16031331;
 				if (TypeBlockShape == null)
 				{
-					TypeBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0f, 0f, 15f, 50f);
+					TypeBlockShape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, TYPEBLOCK_LEFT, TYPEBLOCK_TOP, TYPEBLOCK_WIDTH, TYPEBLOCK_HEIGHT);
 					TypeBlockShape.Fill.Visible = MsoTriState.msoTrue;
 					TypeBlockShape.Fill.Solid();
 					TypeBlockShape.Fill.ForeColor.RGB = typeBlockColor;
@@ -1649,7 +1649,7 @@ namespace Rain.Problem
 				int typeTextColor = 0;
 				if (TypeTextShape == null)
 				{
-					TypeTextShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 20f, 0f, 150f, 50f);
+					TypeTextShape = problemSlide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, TYPETEXT_LEFT, TYPETEXT_TOP, TYPETEXT_WIDTH, TYPETEXT_HEIGHT);
 					TypeTextShape.Fill.Visible = MsoTriState.msoFalse;
 					TypeTextShape.Line.Visible = MsoTriState.msoFalse;
 					TypeTextShape.Name = "TypeText";
@@ -1899,7 +1899,7 @@ namespace Rain.Problem
 			List<KeyValuePair<string, string>> pieces = TagSpliter.SplitText2MagWPair(content.Trim());
 			newLeft = left;
 			newTop = top;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			List<Shape> shapes = new List<Shape>();
 			foreach (KeyValuePair<string, string> piece in pieces)
 			{
@@ -2027,8 +2027,8 @@ namespace Rain.Problem
 							tableText += cells[j].content.Trim();
 							// Cell sizes here are bare numbers; missing ones default to 30 high or
 							// 150 wide. Text that is not a number makes Convert.ToSingle throw.
-							float cellHeight = (string.IsNullOrEmpty(rows[i][j].height) ? 30f : Convert.ToSingle(rows[i][j].height));
-							float cellWidth = (string.IsNullOrEmpty(rows[i][j].width) ? 150f : Convert.ToSingle(rows[i][j].width));
+							float cellHeight = (string.IsNullOrEmpty(rows[i][j].height) ? cellDefaultHeight : Convert.ToSingle(rows[i][j].height));
+							float cellWidth = (string.IsNullOrEmpty(rows[i][j].width) ? cellDefaultWidth : Convert.ToSingle(rows[i][j].width));
 							if (rowHeights.Count <= i)
 							{
 								rowHeights.Add(cellHeight);
@@ -2115,7 +2115,7 @@ namespace Rain.Problem
 			List<KeyValuePair<string, string>> pieces = TagSpliter.SplitText2MagWPair(content.Trim());
 			newLeft = left;
 			newTop = top;
-			itemH = 50f;
+			itemH = ITEMH_DEFAULT;
 			List<Shape> shapes = new List<Shape>();
 			List<int> newLineIndexes = new List<int>();
 			foreach (KeyValuePair<string, string> piece in pieces)
@@ -2299,7 +2299,7 @@ namespace Rain.Problem
 							}
 							else
 							{
-								cellHeight = 30f;
+								cellHeight = cellDefaultHeight;
 							}
 							if (!string.IsNullOrEmpty(rows[j][k].width))
 							{
@@ -2329,7 +2329,7 @@ namespace Rain.Problem
 							}
 							else
 							{
-								cellWidth = 150f;
+								cellWidth = cellDefaultWidth;
 							}
 							// Row heights take the largest cell in each row and column widths the
 							// largest cell in each column. Rows with fewer cells only count toward
@@ -2437,7 +2437,7 @@ namespace Rain.Problem
 			{
 				newLeft = designLeft;
 				newTop += itemH;
-				itemH = 50f;
+				itemH = ITEMH_DEFAULT;
 			}
 			else if (shapeHeight > itemH)
 			{
