@@ -351,7 +351,7 @@ namespace Rain
             // save board config
             try
             {
-                bool flag = false;
+                bool settingsChanged = false;
                 if (Globals.ThisAddIn.LocalConfig.BoardConfig.PotBtnType_Display != _tempLocalConfig.BoardConfig.PotBtnType_Display)
                 {
                     Globals.ThisAddIn.LocalConfig.BoardConfig.PotBtnType_Display = _tempLocalConfig.BoardConfig.PotBtnType_Display;
@@ -361,7 +361,7 @@ namespace Rain
                         if (value != Properties.Settings.Default.BOARDSETTING_BTNTYPE)
                         {
                             Properties.Settings.Default.BOARDSETTING_BTNTYPE = value;
-                            flag = true;
+                            settingsChanged = true;
                         }
                     }
                 }
@@ -375,7 +375,7 @@ namespace Rain
                         if (value != Properties.Settings.Default.BOARDSETTING_DIRECTION)
                         {
                             Properties.Settings.Default.BOARDSETTING_DIRECTION = value;
-                            flag = true;
+                            settingsChanged = true;
                         }
                     }
                 }
@@ -389,7 +389,7 @@ namespace Rain
                         if (value != Properties.Settings.Default.BOARDSETTING_ERASERTHRESHOLD)
                         {
                             Properties.Settings.Default.BOARDSETTING_ERASERTHRESHOLD = value;
-                            flag = true;
+                            settingsChanged = true;
                         }
                     }
                 }
@@ -403,12 +403,12 @@ namespace Rain
                         if (value != Properties.Settings.Default.BOARDSETTING_PENSIZE)
                         {
                             Properties.Settings.Default.BOARDSETTING_PENSIZE = value;
-                            flag = true;
+                            settingsChanged = true;
                         }
                     }
                 }
 
-                if (flag)
+                if (settingsChanged)
                 {
                     Properties.Settings.Default.Save();
                 }
@@ -544,36 +544,36 @@ namespace Rain
         {
             try
             {
-                bool flag = false;
+                bool settingsChanged = false;
                 string value = Globals.ThisAddIn.LocalConfig.BoardConfig.PotBtnType_Display.ToString();
                 if (value != Properties.Settings.Default.BOARDSETTING_BTNTYPE)
                 {
                     Properties.Settings.Default.BOARDSETTING_BTNTYPE = value;
-                    flag = true;
+                    settingsChanged = true;
                 }
 
                 value = Globals.ThisAddIn.LocalConfig.BoardConfig.PotFrameAngle_Display.ToString();
                 if (value != Properties.Settings.Default.BOARDSETTING_DIRECTION)
                 {
                     Properties.Settings.Default.BOARDSETTING_DIRECTION = value;
-                    flag = true;
+                    settingsChanged = true;
                 }
 
                 value = Globals.ThisAddIn.LocalConfig.BoardConfig.PotEraserThreshold_Display.ToString();
                 if (value != Properties.Settings.Default.BOARDSETTING_ERASERTHRESHOLD)
                 {
                     Properties.Settings.Default.BOARDSETTING_ERASERTHRESHOLD = value;
-                    flag = true;
+                    settingsChanged = true;
                 }
 
                 value = Globals.ThisAddIn.LocalConfig.BoardConfig.PotPenSize_Display.ToString();
                 if (value != Properties.Settings.Default.BOARDSETTING_PENSIZE)
                 {
                     Properties.Settings.Default.BOARDSETTING_PENSIZE = value;
-                    flag = true;
+                    settingsChanged = true;
                 }
 
-                if (flag)
+                if (settingsChanged)
                 {
                     Properties.Settings.Default.Save();
                 }

@@ -36,48 +36,48 @@ namespace Rain
         {
             // This is set even when neither path starts an update.
             _rainUpdating = true;
-            bool flag = false;
+            bool updaterStarted = false;
             string installPath = RegistryHelpers.GetInstallPath(null);
             if (!string.IsNullOrEmpty(installPath))
             {
-                string text = Path.Combine(installPath, "Update");
-                if (Directory.Exists(text) && File.Exists(Path.Combine(text, "RainClassroomUpdate.exe")))
+                string updateDir = Path.Combine(installPath, "Update");
+                if (Directory.Exists(updateDir) && File.Exists(Path.Combine(updateDir, "RainClassroomUpdate.exe")))
                 {
                     // The updater is copied from the install folder into a temp folder and run
                     // from there. The copy is overwritten on each run.
-                    string text2 = Path.Combine(Path.GetTempPath(), "RainClassroom", "Update");
+                    string updaterPath = Path.Combine(Path.GetTempPath(), "RainClassroom", "Update");
                     try
                     {
                         // Failure to create the folder is ignored here. The File.Exists check
                         // below decides whether the copied updater can be run.
-                        if (!Directory.Exists(text2))
+                        if (!Directory.Exists(updaterPath))
                         {
-                            Directory.CreateDirectory(text2);
+                            Directory.CreateDirectory(updaterPath);
                         }
                     }
                     catch { }
                     // Files that already exist in the temp folder are overwritten, so a stale copy
                     // from an earlier run is replaced.
-                    RainUtils.Utils.Copy(text, text2, true);
-                    text2 = Path.Combine(text2, "RainClassroomUpdate.exe");
-                    if (File.Exists(text2))
+                    RainUtils.Utils.Copy(updateDir, updaterPath, true);
+                    updaterPath = Path.Combine(updaterPath, "RainClassroomUpdate.exe");
+                    if (File.Exists(updaterPath))
                     {
                         // Arguments in order: culture name, user id, Office version flag, config
                         // index. They are separated by spaces, so none of them may contain spaces.
-                        Process.Start(text2, string.Format("{0} {1} {2} {3}", new object[]
+                        Process.Start(updaterPath, string.Format("{0} {1} {2} {3}", new object[]
                         {
                             ResourcesManager.CurrentUsedCultureName,
                             Globals.ThisAddIn.ActiveUser.UserIdInt,
                             Globals.ThisAddIn.GetOfficeVersionFlag(),
                             Config.CONFIG_INDEX
                         }));
-                        flag = true;
+                        updaterStarted = true;
                     }
                 }
             }
             // This is the fallback when there is no install path, no updater, or nothing was
             // started. It opens the download page for the current product version in the browser.
-            if (!flag && ActiveUser.Stable != null && !string.IsNullOrEmpty(ActiveUser.Stable.DownloadURL))
+            if (!updaterStarted && ActiveUser.Stable != null && !string.IsNullOrEmpty(ActiveUser.Stable.DownloadURL))
             {
                 // Spaces are encoded as "+" in the query value, for example "3.0 beta" becomes
                 // "3.0+beta".
@@ -146,7 +146,7 @@ namespace Rain
                                                             // release service for a download.
                                                             if (_newKwaiVersion.ElderThan(_curKwaiVersion))
                                                             {
-                                                                bool flag = false;
+                                                                bool resolved = false;
                                                                 // Obtains app_id and access_token for the release
                                                                 // service. The 8000 is passed as the call's timeout
                                                                 // value.
@@ -175,7 +175,7 @@ namespace Rain
                                                                                 // Queries the external release API by passing its
                                                                                 // base URL explicitly. The installed version is sent
                                                                                 // so the service can answer relative to it.
-                                                                                CallRet callRet2 = Utils.GetJSON(
+                                                                                CallRet releaseCallRet = Utils.GetJSON(
                                                                                     string.Format(
                                                                                         "/openapi/sdk/live/releaseInfo?appVer={0}&productName={1}&platform={2}&app_id={3}&access_token={4}",
                                                                                         _curKwaiVersion,
@@ -187,10 +187,10 @@ namespace Rain
                                                                                     Globals.ThisAddIn.ActiveUser.Cookie,
                                                                                     8000,
                                                                                     0, 0, null, baseUrl);
-                                                                                if (callRet2.OK)
+                                                                                if (releaseCallRet.OK)
                                                                                 {
                                                                                     ThisAddIn.KwaiVersionRet kwaiVersionRet = new ThisAddIn.KwaiVersionRet();
-                                                                                    JsonConvert.PopulateObject(callRet2.Response, kwaiVersionRet);
+                                                                                    JsonConvert.PopulateObject(releaseCallRet.Response, kwaiVersionRet);
                                                                                     // A result of 0 with a non-empty downloadUrl is
                                                                                     // required before the server's entry is replaced
                                                                                     // with the release service's version, URL and notes.
@@ -200,7 +200,7 @@ namespace Rain
                                                                                         _newKwaiVersion.ChangeLog = kwaiVersionRet.content.message;
                                                                                         _newKwaiVersion.DownloadURL = kwaiVersionRet.content.downloadUrl;
                                                                                         _newKwaiVersion.Version = kwaiVersionRet.content.version;
-                                                                                        flag = true;
+                                                                                        resolved = true;
                                                                                     }
                                                                                 }
                                                                             }
@@ -213,7 +213,7 @@ namespace Rain
                                                                 // the entry is reset to the installed version with
                                                                 // an empty URL and empty notes. That way it no
                                                                 // longer looks newer than what is installed.
-                                                                if (!flag)
+                                                                if (!resolved)
                                                                 {
                                                                     _newKwaiVersion.ChangeLog = "";
                                                                     _newKwaiVersion.DownloadURL = "";
@@ -288,32 +288,32 @@ namespace Rain
                                 _kwaiUpdateEventHandler = WinApi.CreateEvent(IntPtr.Zero, false, false, KwaiUpdateEventName);
                                 if (_kwaiUpdateEventHandler != IntPtr.Zero)
                                 {
-                                    IntPtr intPtr = IntPtr.Zero;
+                                    IntPtr mappingHandle = IntPtr.Zero;
                                     try
                                     {
                                         // A named memory block of 1,000,000 bytes that is passed
                                         // to the updater by name through the -m argument. Only the
                                         // first 1024 bytes are mapped for reading below, so the
                                         // header plus the reply must fit in that space.
-                                        intPtr = WinApi.CreateFileMapping(IntPtr.Zero, IntPtr.Zero, 134217732, 0, 1000000, KwaiUpdateMemName);
-                                        if (intPtr != IntPtr.Zero)
+                                        mappingHandle = WinApi.CreateFileMapping(IntPtr.Zero, IntPtr.Zero, 134217732, 0, 1000000, KwaiUpdateMemName);
+                                        if (mappingHandle != IntPtr.Zero)
                                         {
-                                            bool flag = false;
+                                            bool createdNew = false;
                                             try
                                             {
-                                                // initiallyOwned is requested, and the flag reports
+                                                // initiallyOwned is requested, and createdNew reports
                                                 // whether this process created the mutex. The update
                                                 // runs only when it did, which keeps a second run
                                                 // from starting while another updater still holds
                                                 // the same named mutex.
-                                                _kwaiUpdateMutex = new Mutex(true, KwaiUpdateMutexName, out flag);
-                                                if (_kwaiUpdateMutex != null && flag)
+                                                _kwaiUpdateMutex = new Mutex(true, KwaiUpdateMutexName, out createdNew);
+                                                if (_kwaiUpdateMutex != null && createdNew)
                                                 {
                                                     // Ownership is given up straight away so the
                                                     // launched updater can lock the mutex while it
                                                     // writes its reply.
                                                     _kwaiUpdateMutex.ReleaseMutex();
-                                                    string str = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RainClassroomLive\\");
+                                                    string dataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RainClassroomLive\\");
                                                     // The download URL and the change log are quoted and
                                                     // have their inner quotes escaped. The data folder is
                                                     // quoted, with its trailing backslash doubled so it
@@ -324,7 +324,7 @@ namespace Rain
                                                             string.Format(" -d \"{0}\" -c {1} -n {2} -r \"{3}\" -a \"{4}\" -m \"{5}\"",
                                                                 EscapeArgument(_newKwaiVersion.DownloadURL), _curKwaiVersion,
                                                                 _newKwaiVersion.Version, EscapeArgument(_newKwaiVersion.ChangeLog),
-                                                                str + "\\", KwaiUpdateMemName))
+                                                                dataDirectory + "\\", KwaiUpdateMemName))
                                                     {
                                                         UseShellExecute = true
                                                     });
@@ -339,12 +339,12 @@ namespace Rain
                                                     // wait and cleared after it.
                                                     WinApi.WaitForSingleObject(_kwaiUpdateEventHandler, -1);
                                                     _kwaiUpdateWaiting = false;
-                                                    IntPtr intPtr2 = IntPtr.Zero;
-                                                    string text = null;
+                                                    IntPtr view = IntPtr.Zero;
+                                                    string json = null;
                                                     try
                                                     {
-                                                        intPtr2 = WinApi.MapViewOfFile(intPtr, 4, 0, 0, new IntPtr(1024));
-                                                        if (intPtr2 != IntPtr.Zero)
+                                                        view = WinApi.MapViewOfFile(mappingHandle, 4, 0, 0, new IntPtr(1024));
+                                                        if (view != IntPtr.Zero)
                                                         {
                                                             // This loop only ends once a non-empty reply has
                                                             // been read. A header length of zero, or text that
@@ -363,20 +363,20 @@ namespace Rain
                                                                     }
                                                                     try
                                                                     {
-                                                                        byte[] array = new byte[16];
-                                                                        Marshal.Copy(intPtr2, array, 0, 16);
+                                                                        byte[] header = new byte[16];
+                                                                        Marshal.Copy(view, header, 0, 16);
                                                                         // The length of the reply is read big-endian from
                                                                         // bytes 4 and 5 of the 16-byte header, so it can
                                                                         // never exceed 65535. For example, 0x01 and 0x2C
                                                                         // give 256 + 44 = 300 bytes of UTF-8 text, starting
                                                                         // right after the header.
-                                                                        ushort num = Convert.ToUInt16((int)((array[4] << 8) + array[5]));
-                                                                        if (num > 0)
+                                                                        ushort length = Convert.ToUInt16((int)((header[4] << 8) + header[5]));
+                                                                        if (length > 0)
                                                                         {
-                                                                            byte[] array2 = new byte[(int)num];
-                                                                            Marshal.Copy((IntPtr)((long)intPtr2 + 16L), array2, 0, (int)num);
-                                                                            text = Encoding.UTF8.GetString(array2);
-                                                                            if (!string.IsNullOrEmpty(text))
+                                                                            byte[] payload = new byte[(int)length];
+                                                                            Marshal.Copy((IntPtr)((long)view + 16L), payload, 0, (int)length);
+                                                                            json = Encoding.UTF8.GetString(payload);
+                                                                            if (!string.IsNullOrEmpty(json))
                                                                             {
                                                                                 break;
                                                                             }
@@ -404,10 +404,10 @@ namespace Rain
                                                     {
                                                         try
                                                         {
-                                                            if (intPtr2 != IntPtr.Zero)
+                                                            if (view != IntPtr.Zero)
                                                             {
-                                                                WinApi.UnmapViewOfFile(intPtr2);
-                                                                WinApi.CloseHandle(intPtr2);
+                                                                WinApi.UnmapViewOfFile(view);
+                                                                WinApi.CloseHandle(view);
                                                             }
                                                         }
                                                         catch { }
@@ -417,12 +417,12 @@ namespace Rain
                                                     // is one, otherwise "failure". Text that cannot be
                                                     // parsed also counts as "failure". The outcome is
                                                     // left in _kwaiUpdateResult for other code to read.
-                                                    if (!string.IsNullOrEmpty(text))
+                                                    if (!string.IsNullOrEmpty(json))
                                                     {
                                                         ThisAddIn.SharedMemData sharedMemData = new ThisAddIn.SharedMemData();
                                                         try
                                                         {
-                                                            JsonConvert.PopulateObject(text, sharedMemData);
+                                                            JsonConvert.PopulateObject(json, sharedMemData);
                                                             if (sharedMemData.result == 0)
                                                             {
                                                                 _kwaiUpdateResult = "success";
@@ -454,7 +454,7 @@ namespace Rain
                                                     // Close and dispose only a mutex this process
                                                     // created. The field is cleared in either case so
                                                     // later code never touches a stale handle.
-                                                    if (flag)
+                                                    if (createdNew)
                                                     {
                                                         try
                                                         {
@@ -474,14 +474,14 @@ namespace Rain
                                     }
                                     finally
                                     {
-                                        if (intPtr != IntPtr.Zero)
+                                        if (mappingHandle != IntPtr.Zero)
                                         {
                                             try
                                             {
-                                                WinApi.CloseHandle(intPtr);
+                                                WinApi.CloseHandle(mappingHandle);
                                             }
                                             catch { }
-                                            intPtr = IntPtr.Zero;
+                                            mappingHandle = IntPtr.Zero;
                                         }
                                     }
                                 }
@@ -774,17 +774,17 @@ namespace Rain
             if (SlideShowWnd != null)
             {
                 SlideShowWnd.NeedResetFocusForSlideShowWnd = true;
-                int num = -1;
+                int foregroundHwnd = -1;
                 try
                 {
-                    num = WndUtils.GetCurrentHWND();
+                    foregroundHwnd = WndUtils.GetCurrentHWND();
                 }
                 catch { }
                 // If the current foreground window is already the one held by SlideShowWnd, nothing
-                // needs to be done. If the lookup fails, num stays -1 and the check is skipped.
-                if (num > 0)
+                // needs to be done. If the lookup fails, foregroundHwnd stays -1 and the check is skipped.
+                if (foregroundHwnd > 0)
                 {
-                    if (num == SlideShowWnd.Hwnd)
+                    if (foregroundHwnd == SlideShowWnd.Hwnd)
                     {
                         return;
                     }
@@ -794,7 +794,7 @@ namespace Rain
                 {
                     if (SlideShowWnd.SlideShowWnd != null)
                     {
-                        if (SlideShowWnd.SlideShowWnd.HWND == num)
+                        if (SlideShowWnd.SlideShowWnd.HWND == foregroundHwnd)
                         {
                             Dispatcher.Invoke(delegate ()
                             {

@@ -429,20 +429,20 @@ namespace Rain
             }
         }
 
-        private void FindAfterSlide(ref int num)
+        private void FindAfterSlide(ref int afterSlideIndex)
         {
             try
             {
                 afterSlide = Globals.ThisAddIn.Application.ActiveWindow.View.Slide as Slide;
-                num = afterSlide.SlideIndex;
+                afterSlideIndex = afterSlide.SlideIndex;
                 Clipboard.Clear();
             }
             catch
             {
-                num = Globals.ThisAddIn.Application.ActivePresentation.Slides.Count - 1;
-                if (num > 0)
+                afterSlideIndex = Globals.ThisAddIn.Application.ActivePresentation.Slides.Count - 1;
+                if (afterSlideIndex > 0)
                 {
-                    afterSlide = Globals.ThisAddIn.Application.ActivePresentation.Slides[num];
+                    afterSlide = Globals.ThisAddIn.Application.ActivePresentation.Slides[afterSlideIndex];
                 }
                 else
                 {
@@ -463,7 +463,7 @@ namespace Rain
             }
         }
 
-        private void AddQuestionSlide(Rain.PaperGenerateTool.Question q, ref int qIndex, ref int num, List<string> exMsg)
+        private void AddQuestionSlide(Rain.PaperGenerateTool.Question q, ref int qIndex, ref int afterSlideIndex, List<string> exMsg)
         {
             try
             {
@@ -477,14 +477,14 @@ namespace Rain
                         qIndex++;
                         newProblem = new Rain.Problem.MultipleChoiceSA(afterSlide, q, clipboardSlide);
                         afterSlide = newProblem.ProblemSlide as Slide;
-                        num++;
+                        afterSlideIndex++;
                         break;
                     case Rain.PaperGenerateTool.QUESTION_TYPE.MULTIPLE_CHOICE:
                         q.Title = qIndex.ToString() + ". " + q.Title;
                         qIndex++;
                         newProblem = new Rain.Problem.MultipleChoiceMA(afterSlide, q, clipboardSlide);
                         afterSlide = newProblem.ProblemSlide as Slide;
-                        num++;
+                        afterSlideIndex++;
                         break;
                     case Rain.PaperGenerateTool.QUESTION_TYPE.MEDIATYPE:
                     case Rain.PaperGenerateTool.QUESTION_TYPE.APPLICATIONTYPE:
@@ -492,7 +492,7 @@ namespace Rain
                         {
                             infoSlide = new Rain.Problem.InfoSlide(afterSlide, q, clipboardSlide);
                             afterSlide = infoSlide.InfomationSlide;
-                            num++;
+                            afterSlideIndex++;
                         }
                         break;
                 }

@@ -339,8 +339,8 @@ namespace Rain.Problem
                         {
                             try
                             {
-                                var num = Convert.ToInt32(blankNum[0]);
-                                if (num != backup) // 序号出现问题
+                                var markerNum = Convert.ToInt32(blankNum[0]);
+                                if (markerNum != backup) // 序号出现问题
                                 {
                                     needRebuild = true;
                                 }
@@ -429,11 +429,11 @@ namespace Rain.Problem
                         {
                             try
                             {
-                                var num = Convert.ToInt32(blankNum[0]);
+                                var markerNum = Convert.ToInt32(blankNum[0]);
                                 //需要检测
                                 //空位排布顺序发生过变化，不需要更改Tag
                                 //是空位个数 或者打乱顺序，重新排列
-                                if (num != shapeBackup) // 序号出现问题
+                                if (markerNum != shapeBackup) // 序号出现问题
                                 {
                                     needRebuild = true;
                                 }
@@ -441,7 +441,7 @@ namespace Rain.Problem
                                 // The saved blank is matched by the number written in the text,
                                 // not by position. Its answers therefore follow the marker even if
                                 // markers were reordered.
-                                var blankInfo = BlankMarked(origin, num);
+                                var blankInfo = BlankMarked(origin, markerNum);
                                 //选项组已经被初始化,同时顺序中没有发生变化
                                 if (blankInfo != null && !needRebuild)
                                 {
@@ -466,7 +466,7 @@ namespace Rain.Problem
                                     BlankInfo newBlank = new BlankInfo();
                                     // A blank with no saved data keeps the number from the text,
                                     // but gets one empty answer so it counts as unanswered.
-                                    newBlank.Num = num;
+                                    newBlank.Num = markerNum;
                                     newBlank.Answers.Add("");
                                     BlankDic[shape.Id].Add(newBlank);
                                     shapeBackup++;
@@ -618,7 +618,7 @@ namespace Rain.Problem
         {
             BlankDic.Clear();
             int i = 0;
-            List<BlankInfo> list = new List<BlankInfo>();
+            List<BlankInfo> shapeBlanks = new List<BlankInfo>();
             for (int index = 1; index < problemSlide.Shapes.Count + 1; index++)
             {
                 if (problemSlide.Shapes[index].TextFrame.HasText == MsoTriState.msoTrue)  //2019-05-21 用Textbox Shape 报异常
@@ -628,7 +628,7 @@ namespace Rain.Problem
                     {
                         if (tagResult == "ProblemBody")
                         {
-                            list.Clear();
+                            shapeBlanks.Clear();
                             // A body with no '#' is left untouched and gets no BlankDic entry.
                             string[] shapeAnswers = problemSlide.Shapes[index].TextFrame.TextRange.Text.Split('#');
                             if (shapeAnswers.Length > 1)
@@ -679,7 +679,7 @@ namespace Rain.Problem
 
                                         // `i` is not reset per shape; blanks are consumed in slide
                                         // shape order.
-                                        list.Add(Blanks[i]);
+                                        shapeBlanks.Add(Blanks[i]);
                                         i++;
                                     }
                                     else
@@ -722,10 +722,10 @@ namespace Rain.Problem
                                 }
                             }
 
-                            if (list.Count > 0)
+                            if (shapeBlanks.Count > 0)
                             {
-                                // A copy is stored because `list` is reused for the next shape.
-                                BlankDic.Add(problemSlide.Shapes[index].Id, new List<BlankInfo>(list));
+                                // A copy is stored because `shapeBlanks` is reused for the next shape.
+                                BlankDic.Add(problemSlide.Shapes[index].Id, new List<BlankInfo>(shapeBlanks));
                             }
                         }
                     }
@@ -741,7 +741,7 @@ namespace Rain.Problem
         private void SetBlanks(string keyWord)
         {
             BlankDic.Clear();
-            List<BlankInfo> list = new List<BlankInfo>();
+            List<BlankInfo> shapeBlanks = new List<BlankInfo>();
             for (int index = 1; index < problemSlide.Shapes.Count + 1; index++)
             {
                 if (problemSlide.Shapes[index].TextFrame.HasText == MsoTriState.msoTrue)  //用Textbox Shape 报异常
@@ -750,7 +750,7 @@ namespace Rain.Problem
 
                     if (!string.IsNullOrEmpty(tag) && tag == "ProblemBody")
                     {
-                        list.Clear();
+                        shapeBlanks.Clear();
                         string[] shapeAnswers = problemSlide.Shapes[index].TextFrame.TextRange.Text.Split(new string[] { Resources.String_RAINPROBLEM_BLANK_LEFT + keyWord }, StringSplitOptions.None);
                         if (shapeAnswers.Length > 1)
                         {
@@ -770,23 +770,23 @@ namespace Rain.Problem
                                         // 改变上面过来的split额外增加的右括号，因为上面增加的是带左右括号的keyword，所以右侧不用补充右括号
                                         var strBuilder = new StringBuilder();
 
-                                        int num = 0;
+                                        int markerNum = 0;
                                         try
                                         {
                                             // An unparsable number becomes 0, which falls outside
                                             // the range check and is kept as plain text.
-                                            num = Convert.ToInt32(tempText[0]);
+                                            markerNum = Convert.ToInt32(tempText[0]);
                                         }
                                         catch
                                         {
-                                            num = 0;
+                                            markerNum = 0;
                                         }
                                         // Only numbers from 1 to Blanks.Count link to a blank.
                                         // Others, e.g. 0 or a number above the count, are written
                                         // back unchanged and uncoloured.
-                                        if (num > 0 && num <= Blanks.Count)
+                                        if (markerNum > 0 && markerNum <= Blanks.Count)
                                         {
-                                            list.Add(Blanks[num - 1]);
+                                            shapeBlanks.Add(Blanks[markerNum - 1]);
 
                                             //insert blank before adding any normal content    // 还原 空位 -> 左右括弧合并文字
                                             if (problemSlide.Shapes[index].TextFrame.TextRange.Text != null)
@@ -913,9 +913,9 @@ namespace Rain.Problem
                             }
                         }
 
-                        if (list.Count > 0)
+                        if (shapeBlanks.Count > 0)
                         {
-                            BlankDic.Add(problemSlide.Shapes[index].Id, new List<BlankInfo>(list));
+                            BlankDic.Add(problemSlide.Shapes[index].Id, new List<BlankInfo>(shapeBlanks));
                         }
                     }
                 }

@@ -411,10 +411,10 @@ namespace Rain.Problem
         private void ItemScore_ValueChanged(object sender, EventArgs e)
         {
             NumericUpDown ItemScore = sender as NumericUpDown;
-            int num = Convert.ToInt32(ItemScore.Tag) - 1;
-            if (num >= 0 && num < this.Problem.Blanks.Count)
+            int blankIndex = Convert.ToInt32(ItemScore.Tag) - 1;
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count)
             {
-                this.Problem.Blanks[num].Score = (float)ItemScore.Value;
+                this.Problem.Blanks[blankIndex].Score = (float)ItemScore.Value;
                 this.Problem.Score = 0;
                 for (int i = 0; i < this.Problem.Blanks.Count; i++)
                 {
@@ -429,10 +429,10 @@ namespace Rain.Problem
         private void CaseSensitive_CheckedChanged(object sender, EventArgs e)
         {
             CheckBox cb = sender as CheckBox;
-            int num = Convert.ToInt32(cb.Tag) - 1;
-            if (num >= 0 && num < this.Problem.Blanks.Count)
+            int blankIndex = Convert.ToInt32(cb.Tag) - 1;
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count)
             {
-                this.Problem.Blanks[num].CaseSensitive = cb.Checked;
+                this.Problem.Blanks[blankIndex].CaseSensitive = cb.Checked;
                 Rain.PPTTagUtils.SetSlideTag(this.Problem.ProblemSlide as Slide, "ProblemBlank",
                     Newtonsoft.Json.JsonConvert.SerializeObject(this.Problem.Blanks, FillBlank.JLocalBlankInfosSetting));
             }
@@ -441,10 +441,10 @@ namespace Rain.Problem
         private void FuzzyMatch_CheckedChanged(object sender, EventArgs e)
         {
             CheckBox cb = sender as CheckBox;
-            int num = Convert.ToInt32(cb.Tag) - 1;
-            if (num >= 0 && num < this.Problem.Blanks.Count)
+            int blankIndex = Convert.ToInt32(cb.Tag) - 1;
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count)
             {
-                this.Problem.Blanks[num].FuzzyMatch = cb.Checked;
+                this.Problem.Blanks[blankIndex].FuzzyMatch = cb.Checked;
                 Rain.PPTTagUtils.SetSlideTag(this.Problem.ProblemSlide as Slide, "ProblemBlank",
                     Newtonsoft.Json.JsonConvert.SerializeObject(this.Problem.Blanks, FillBlank.JLocalBlankInfosSetting));
             }
@@ -477,19 +477,19 @@ namespace Rain.Problem
                 return;
             }
             string[] nums = (tb.Tag as string).Split(new char[] { '#' });
-            int num = Convert.ToInt32(nums[0]) - 1;
+            int blankIndex = Convert.ToInt32(nums[0]) - 1;
             int ansNum = Convert.ToInt32(nums[1]) - 1;
-            if (num >= 0 && num < this.Problem.Blanks.Count)
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count)
             {
-                if (ansNum >= 0 && ansNum < this.Problem.Blanks[num].Answers.Count)
+                if (ansNum >= 0 && ansNum < this.Problem.Blanks[blankIndex].Answers.Count)
                 {
-                    this.Problem.Blanks[num].Answers[ansNum] = tb.Text.Trim();
+                    this.Problem.Blanks[blankIndex].Answers[ansNum] = tb.Text.Trim();
                 }
                 else
                 {
                     // Reached only when the answer index is past the list, e.g. after the list was
                     // changed elsewhere.
-                    this.Problem.Blanks[num].Answers.Insert(ansNum, tb.Text.Trim());
+                    this.Problem.Blanks[blankIndex].Answers.Insert(ansNum, tb.Text.Trim());
                 }
                 this.Problem.ResetAnswerWarning();
             }
@@ -505,11 +505,11 @@ namespace Rain.Problem
         private void RemoveAnswerBtn_Click(object sender, EventArgs e)
         {
             string[] nums = (sender as Button).Tag.ToString().Split(new char[] { '#' });
-            int num = Convert.ToInt32(nums[0]) - 1;
+            int blankIndex = Convert.ToInt32(nums[0]) - 1;
             int ansNum = Convert.ToInt32(nums[1]) - 1;
-            if (num >= 0 && num < this.Problem.Blanks.Count && ansNum >= 0 && ansNum < this.Problem.Blanks[num].Answers.Count)
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count && ansNum >= 0 && ansNum < this.Problem.Blanks[blankIndex].Answers.Count)
             {
-                this.Problem.Blanks[num].Answers.RemoveAt(ansNum);
+                this.Problem.Blanks[blankIndex].Answers.RemoveAt(ansNum);
                 numAns--;
             }
             parentWin.ResizePanel();
@@ -520,13 +520,13 @@ namespace Rain.Problem
         private void AddAnswerBtn_Click(object sender, EventArgs e)
         {
             string[] nums = (sender as Button).Tag.ToString().Split(new char[] { '#' });
-            int num = Convert.ToInt32(nums[0]) - 1;
+            int blankIndex = Convert.ToInt32(nums[0]) - 1;
             int ansNum = Convert.ToInt32(nums[1]) - 1;
             // The bounds check only confirms that the clicked row still exists; the new empty
             // answer always goes at the end.
-            if (num >= 0 && num < this.Problem.Blanks.Count && ansNum >= 0 && ansNum < this.Problem.Blanks[num].Answers.Count)
+            if (blankIndex >= 0 && blankIndex < this.Problem.Blanks.Count && ansNum >= 0 && ansNum < this.Problem.Blanks[blankIndex].Answers.Count)
             {
-                this.Problem.Blanks[num].Answers.Add("");
+                this.Problem.Blanks[blankIndex].Answers.Add("");
                 numAns++;
             }
             parentWin.ResizePanel();

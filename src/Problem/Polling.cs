@@ -365,22 +365,22 @@ namespace Rain.Problem
 
         public override void ResetTipShape()
         {
-            string num = "";
+            string tipNumber = "";
             if (TipShape != null && !String.IsNullOrEmpty(TipShape.TextFrame.TextRange.Text))
             {
                 string prefix = "", suffix = "";
-                Rain.Utils.ExtraFirstNum(TipShape.TextFrame.TextRange.Text, ref prefix, ref num, ref suffix);
+                Rain.Utils.ExtraFirstNum(TipShape.TextFrame.TextRange.Text, ref prefix, ref tipNumber, ref suffix);
             }
             // A number found in the tip text wins over the stored count. The answer string takes
             // the raw digits even when they parse to zero or do not parse, but the count changes
             // only for values above 0.
-            if (!String.IsNullOrEmpty(num))
+            if (!String.IsNullOrEmpty(tipNumber))
             {
-                _Answer = num;
-                int result;
-                if (Int32.TryParse(num, out result) && result > 0)
+                _Answer = tipNumber;
+                int count;
+                if (Int32.TryParse(tipNumber, out count) && count > 0)
                 {
-                    _pollingCount = result;
+                    _pollingCount = count;
                 }
             }
             else
