@@ -99,7 +99,7 @@ namespace Rain
                 // If the login prompt ends without a login, the user is sent back to the first
                 // tab, so a locked panel is never left on screen.
                 if (!Globals.ThisAddIn.IsLogin)
-                    tabControl_Settings.SelectedIndex = 0;
+                    tabControl_Settings.SelectedIndex = GENERAL_TABINDEX;
             }
 
             // Recorded last, so the next change compares against the tab actually shown, including

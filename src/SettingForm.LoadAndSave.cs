@@ -72,7 +72,7 @@ namespace Rain
                 {
                     if (tabControl_Settings.SelectedIndex == BOARD_TABINDEX)
                     {
-                        tabControl_Settings.SelectedIndex = 0;
+                        tabControl_Settings.SelectedIndex = GENERAL_TABINDEX;
                     }
 
                     tabControl_Settings.TabPages.Remove(this.tabPage_Board);
@@ -150,7 +150,7 @@ namespace Rain
             panel_SlidesResolution.Enabled = false;
 
             tabControl_Settings.SelectedIndexChanged -= new EventHandler(this.tabControl_Settings_SelectedIndexChanged);
-            tabControl_Settings.SelectedIndex = 0;
+            tabControl_Settings.SelectedIndex = GENERAL_TABINDEX;
             tabControl_Settings.SelectedIndexChanged += new EventHandler(this.tabControl_Settings_SelectedIndexChanged);
         }
 
