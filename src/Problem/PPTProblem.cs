@@ -563,7 +563,7 @@ namespace Rain.Problem
 			// 354.375 and 421.875.
 			for (int i = 1; i < itemCount; i++)
 			{
-				itemsTop.Add(itemsTop[i - 1] + pageHeight / (float)(itemCount * 2));
+				itemsTop.Add(itemsTop[i - 1] + pageHeight / (itemCount * 2));
 			}
 			// diam is the smaller of 80% of the item height and 80% of the left margin: min(40.5,
 			// 153.6) = 40.5 on a 960 × 540 slide.
@@ -915,7 +915,7 @@ namespace Rain.Problem
 			// The submit button sits one item step below the last item, is 3 × diam wide and 0.8 ×
 			// diam high, and ends diam short of the body's right edge. On 960 × 540 that puts it
 			// at left 702, top 489.375, size 121.5 × 32.4.
-			Shape shape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRoundedRectangle, bodyLeft + bodyWidth - 4f * diam, itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2), 3f * diam, diam * 0.8f);
+			Shape shape = problemSlide.Shapes.AddShape(MsoAutoShapeType.msoShapeRoundedRectangle, bodyLeft + bodyWidth - 4f * diam, itemsTop[itemCount - 1] + pageHeight / (itemCount * 2), 3f * diam, diam * 0.8f);
 			try
 			{
 				if (Rain.Globals.ThisAddIn.AppVersion == Rain.ThisAddIn.ApplicationVersion.WPP)
@@ -1943,7 +1943,7 @@ namespace Rain.Problem
 							// width instead of widening the box.
 							shape.Width = shape.TextFrame.TextRange.BoundWidth + shape.TextFrame.MarginLeft + shape.TextFrame.MarginRight;
 							shape.Height = shape.TextFrame.TextRange.BoundHeight + shape.TextFrame.MarginTop + shape.TextFrame.MarginBottom;
-							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							AssertNewLeftTop(shape.Width, shape.Height, left, top);
 							shape.Left = newLeft;
 							shape.Top = newTop;
 							// Office RGB values store red in the low byte and blue in the high
@@ -2053,7 +2053,7 @@ namespace Rain.Problem
 						shape = AddTable(htmlRes, index, count, columnCount, newLeft, newTop, rowHeights, columnWidths);
 						if (shape != null)
 						{
-							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							AssertNewLeftTop(shape.Width, shape.Height, left, top);
 							shape.Left = newLeft;
 							shape.Top = newTop;
 							newLeft += shape.Width;
@@ -2081,7 +2081,7 @@ namespace Rain.Problem
 			// The taller area is used only when the first shape is already taller than height.
 			if (this is SubjectiveQuestion && shapes.Count > 0 && shapes[0].Height > height)
 			{
-				designH = itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2) - top;
+				designH = itemsTop[itemCount - 1] + pageHeight / (itemCount * 2) - top;
 			}
 			if (!string.IsNullOrEmpty(Type))
 			{
@@ -2097,13 +2097,13 @@ namespace Rain.Problem
 					bottom = RelocateShapes(shapes, lineH, ref fontSize, designH, width, left, top, null);
 					// fontSize is still -1 when no text needed shrinking, so only a size that has
 					// been set and has reached MinFontSize stops the loop here.
-					if (!(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > (float)MinFontSize)))
+					if (!(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > MinFontSize)))
 					{
 						break;
 					}
 					lineH *= 0.8f;
 				}
-				while (lineH >= (float)MinLineHeight);
+				while (lineH >= MinLineHeight);
 				// Spreads the shapes so the vertical gaps between them are equal within top to top
 				// + designH, using the bottom from the last layout round.
 				Rain.PpUtils.MakeVerticalSpacingEqual(shapes, bottom, top, designH);
@@ -2184,7 +2184,7 @@ namespace Rain.Problem
 							}
 							// The first line of each Txt piece wraps only by width or height.
 							// Every later line is forced onto a new line.
-							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top, i > 0);
+							AssertNewLeftTop(shape.Width, shape.Height, left, top, i > 0);
 							shape.Left = newLeft;
 							shape.Top = newTop;
 							shape.TextFrame.TextRange.Font.Color.RGB = -16777216 | (fontColor.B << 16) | (fontColor.G << 8) | fontColor.R;
@@ -2359,7 +2359,7 @@ namespace Rain.Problem
 						shape = AddTable(htmlRes, index, count, columnCount, newLeft, newTop, rowHeights, columnWidths);
 						if (shape != null)
 						{
-							AssertNewLeftTop(Convert.ToSingle(shape.Width), Convert.ToSingle(shape.Height), left, top);
+							AssertNewLeftTop(shape.Width, shape.Height, left, top);
 							shape.Left = newLeft;
 							shape.Top = newTop;
 							newLeft += shape.Width;
@@ -2397,7 +2397,7 @@ namespace Rain.Problem
 			}
 			else if (this is SubjectiveQuestion && shapes.Count > 0)
 			{
-				designH = itemsTop[itemCount - 1] + pageHeight / (float)(itemCount * 2) - top;
+				designH = itemsTop[itemCount - 1] + pageHeight / (itemCount * 2) - top;
 			}
 			if (!string.IsNullOrEmpty(Type))
 			{
@@ -2412,13 +2412,13 @@ namespace Rain.Problem
 					// As in the other overload, but this version also stops once a round no longer
 					// lowers the bottom edge (lastBottom <= bottom), since shrinking lineH further
 					// gains nothing.
-					if ((lastBottom > top && lastBottom <= bottom) || !(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > (float)MinFontSize)))
+					if ((lastBottom > top && lastBottom <= bottom) || !(bottom > top + designH) || (!(fontSize < 0f) && !(fontSize > MinFontSize)))
 					{
 						break;
 					}
 					lineH *= 0.8f;
 				}
-				while (lineH >= (float)MinLineHeight);
+				while (lineH >= MinLineHeight);
 				Rain.PpUtils.MakeVerticalSpacingEqual(shapes, bottom, top, designH);
 			}
 		}
@@ -2514,7 +2514,7 @@ namespace Rain.Problem
 						// Shrinking only starts while the font is above MinFontSize. The first
 						// text box that needs shrinking sets the shared fontSize, and later boxes
 						// larger than it by more than half a point are brought down to it first.
-						if ((shapeList[i].TextFrame.TextRange.BoundHeight > designH || shapeList[i].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH) && shapeList[i].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+						if ((shapeList[i].TextFrame.TextRange.BoundHeight > designH || shapeList[i].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH) && shapeList[i].TextFrame.TextRange.Font.Size > MinFontSize)
 						{
 							if (fontSize < 0f)
 							{
@@ -2524,14 +2524,14 @@ namespace Rain.Problem
 							{
 								shapeList[i].TextFrame.TextRange.Font.Size = fontSize;
 							}
-							if (shapeList[i].TextFrame.TextRange.Font.Size > (float)MinFontSize)
+							if (shapeList[i].TextFrame.TextRange.Font.Size > MinFontSize)
 							{
 								// Each pass takes one point off the font. The loop stops once the
 								// text fits or the size reaches MinFontSize, so it always ends.
 								while (shapeList[i].TextFrame.TextRange.BoundHeight > designH || shapeList[i].TextFrame.TextRange.Characters(1, 1).BoundHeight > lineH)
 								{
 									shapeList[i].TextFrame.TextRange.Font.Size -= 1f;
-									if (shapeList[i].TextFrame.TextRange.Font.Size <= (float)MinFontSize)
+									if (shapeList[i].TextFrame.TextRange.Font.Size <= MinFontSize)
 									{
 										break;
 									}
