@@ -370,11 +370,11 @@ namespace Rain
                                                                         // never exceed 65535. For example, 0x01 and 0x2C
                                                                         // give 256 + 44 = 300 bytes of UTF-8 text, starting
                                                                         // right after the header.
-                                                                        ushort length = Convert.ToUInt16((int)((header[4] << 8) + header[5]));
+                                                                        ushort length = Convert.ToUInt16((header[4] << 8) + header[5]);
                                                                         if (length > 0)
                                                                         {
-                                                                            byte[] payload = new byte[(int)length];
-                                                                            Marshal.Copy((IntPtr)((long)view + 16L), payload, 0, (int)length);
+                                                                            byte[] payload = new byte[length];
+                                                                            Marshal.Copy((IntPtr)((long)view + 16L), payload, 0, length);
                                                                             json = Encoding.UTF8.GetString(payload);
                                                                             if (!string.IsNullOrEmpty(json))
                                                                             {
