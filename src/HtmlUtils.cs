@@ -79,7 +79,7 @@ namespace Rain
         /// Returns null for a null range or a character that can't be read. Position length + 1
         /// from GetParagraphHtml lands here.
         /// </summary>
-        private static Microsoft.Office.Core.TextRange2 GetCharTextRange2(Microsoft.Office.Core.TextRange2 textRange, int num)
+        private static Microsoft.Office.Core.TextRange2 GetCharTextRange2(Microsoft.Office.Core.TextRange2 textRange, int position)
         {
             if (textRange == null)
             {
@@ -89,7 +89,7 @@ namespace Rain
             Microsoft.Office.Core.TextRange2 textRange2 = null;
             try
             {
-               textRange2 = textRange.Characters[num, 1];
+               textRange2 = textRange.Characters[position, 1];
             }
             catch
             {
@@ -214,13 +214,13 @@ namespace Rain
                             BulletFormat bulletFormat = null;
                             if (string.IsNullOrEmpty(paragraph.Text.TrimEnd(new char[] { '\r' })))
                             {
-                                bool flag = true;
+                                bool noVisibleBullet = true;
                                 try
                                 {
                                     bulletFormat = paragraph.ParagraphFormat.Bullet;
                                     if ((bulletFormat != null) && (bulletFormat.Visible == Microsoft.Office.Core.MsoTriState.msoTrue))
                                     {
-                                        flag = false;
+                                        noVisibleBullet = false;
                                     }
                                 }
                                 catch
@@ -230,7 +230,7 @@ namespace Rain
                                 // An empty paragraph without a visible bullet produces no entry.
                                 // It also breaks any running numbering, so the next numbered list
                                 // starts again from its StartValue.
-                                if (flag)
+                                if (noVisibleBullet)
                                 {
                                     startValue = -1;
                                     style = -1;
@@ -306,8 +306,8 @@ namespace Rain
                                         }
 
                                         paragraph2.BulletFont = font;
-                                        bool? nullable = paragraph2.IsNumber = new bool?(bulletFormat.Type == Microsoft.Office.Interop.PowerPoint.PpBulletType.ppBulletNumbered);
-                                        if (nullable.HasValue && nullable.Value)
+                                        bool? isNumber = paragraph2.IsNumber = new bool?(bulletFormat.Type == Microsoft.Office.Interop.PowerPoint.PpBulletType.ppBulletNumbered);
+                                        if (isNumber.HasValue && isNumber.Value)
                                         {
                                             // Numbering continues across paragraphs while the
                                             // bullet style stays the same. A new style, or an
@@ -328,9 +328,9 @@ namespace Rain
                                         if((type==PpBulletType.ppBulletUnnumbered) && (textRangeLines[0].Characters(1, 1).Text == "\u0007" || textRangeLines[0].Characters(1, 1).Text == "••"))
                                             paragraph2.Character = bulletFormat.Character = 8226;
 
-                                        float num6 = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : (3 * textRangeLines[0].BoundLeft - 2 * shape.Left);
+                                        float firstLineLeft = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : (3 * textRangeLines[0].BoundLeft - 2 * shape.Left);
 
-                                        trimWidth = num6 - Math.Abs(shape.Left) - font.Size;
+                                        trimWidth = firstLineLeft - Math.Abs(shape.Left) - font.Size;
                                         Bound bound = new Bound
                                         {
                                             FontSize = new float?(font.Size),
@@ -352,10 +352,10 @@ namespace Rain
                                     }
                                 }
 
-                                float num8 = 0f;
+                                float bulletExtraWidth = 0f;
                                 // For WPP, the first character is duplicated in front of itself.
                                 // Its measured width minus the width of the copy, now at position
-                                // 2, gives num8, the extra width the bullet adds to the first
+                                // 2, gives bulletExtraWidth, the extra width the bullet adds to the first
                                 // character. The inserted copy is then deleted, so the text ends
                                 // up unchanged.
                                 if ((appVersion == ThisAddIn.ApplicationVersion.WPP) && trimLineFirst)
@@ -363,14 +363,14 @@ namespace Rain
                                     TextRange range = textRangeLines[0].Characters(1, 1);
                                     TextRange range3 = textRangeLines[0].InsertBefore(range.Text);
                                     range = textRangeLines[0].Characters(2, 1);
-                                    num8 = textRangeLines[0].Characters(1, 1).BoundWidth - range.BoundWidth;
+                                    bulletExtraWidth = textRangeLines[0].Characters(1, 1).BoundWidth - range.BoundWidth;
                                     range3.Characters(1, 1).Delete();
                                 }
 
                                 Bound bound2 = new Bound
                                 {
-                                    Left = (appVersion == ThisAddIn.ApplicationVersion.WPP) ? ((textRange.BoundLeft - shape.Left) + num8) : (textRange.BoundLeft - shape.Left),
-                                    Width = (appVersion == ThisAddIn.ApplicationVersion.WPP) ? (textRange.BoundWidth - num8) : textRange.BoundWidth,
+                                    Left = (appVersion == ThisAddIn.ApplicationVersion.WPP) ? ((textRange.BoundLeft - shape.Left) + bulletExtraWidth) : (textRange.BoundLeft - shape.Left),
+                                    Width = (appVersion == ThisAddIn.ApplicationVersion.WPP) ? (textRange.BoundWidth - bulletExtraWidth) : textRange.BoundWidth,
                                     Height = textRange.BoundHeight
                                 };
                                 // A measured width below 1 point falls back to the full shape
@@ -392,7 +392,7 @@ namespace Rain
                                 paragraph2.Bound = bound2;
                                 
                                 shape.FontSize = new float?(fontSize);
-                                List<Line> list = new List<Line>();
+                                List<Line> lines = new List<Line>();
                                 List<Microsoft.Office.Core.TextRange2> textRangeLines2 = GetTextRangeLines2(pTextRange2, textRangeLines);
                                 string textAlign = null;
                                 Microsoft.Office.Interop.PowerPoint.TextRange oTR = null;
@@ -421,8 +421,8 @@ namespace Rain
                                         return;
                                     }
 
-                                    Line item = new Line();
-                                    item.Bound = new Bound
+                                    Line line = new Line();
+                                    line.Bound = new Bound
                                     {
                                         Left = oTR.BoundLeft - textRange.BoundLeft,
                                         Top = oTR.BoundTop - textRange.BoundTop,
@@ -432,28 +432,28 @@ namespace Rain
                                     // A measured width below 1 point is replaced with the
                                     // paragraph width so an empty or collapsed line still gets a
                                     // usable box.
-                                    if (item.Bound.Width < 1f)
+                                    if (line.Bound.Width < 1f)
                                     {
-                                        item.Bound.Width = paragraph2.Bound.Width;
+                                        line.Bound.Width = paragraph2.Bound.Width;
                                     }
 
                                     if (!string.IsNullOrEmpty(textAlign))
                                     {
-                                        item.TextAlign = textAlign;
+                                        line.TextAlign = textAlign;
                                     }
 
                                     if ((texts != null) && (texts.Count > 0))
                                     {
-                                        item.Texts = texts;
+                                        line.Texts = texts;
                                     }
 
-                                    item.Html = parHtml;
-                                    list.Add(item);
+                                    line.Html = parHtml;
+                                    lines.Add(line);
                                 }
 
-                                if (list.Count > 0)
+                                if (lines.Count > 0)
                                 {
-                                    paragraph2.Lines = list;
+                                    paragraph2.Lines = lines;
                                 }
 
                                 if (paragraph2.Character.HasValue)
@@ -534,66 +534,66 @@ namespace Rain
         {
             if (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP)
             {
-                Dictionary<int, KeyValuePair<int, int>> dictionary = new Dictionary<int, KeyValuePair<int, int>>();
-                int num = 1;
+                Dictionary<int, KeyValuePair<int, int>> wppLineRanges = new Dictionary<int, KeyValuePair<int, int>>();
+                int wppParagraphCount = 1;
                 // This counts the paragraphs by widening the range until it covers the whole text.
                 // Trailing carriage returns are ignored so the final paragraph mark doesn't affect
                 // the comparison.
-                while (textRange.Paragraphs(1, num).Text.TrimEnd(new char[] { '\r' }).Length != textRange.Text.TrimEnd(new char[] { '\r' }).Length)
+                while (textRange.Paragraphs(1, wppParagraphCount).Text.TrimEnd(new char[] { '\r' }).Length != textRange.Text.TrimEnd(new char[] { '\r' }).Length)
                 {
-                    num++;
+                    wppParagraphCount++;
                 }
 
-                int num2 = 1;
-                for (int i = 1; i <= num; i++)
+                int wppFirstLine = 1;
+                for (int i = 1; i <= wppParagraphCount; i++)
                 {
                     TextRange range = textRange.Paragraphs(i, 1);
-                    int num4 = 1;
-                    // Lines are added from num2 until their combined length equals the paragraph
+                    int lineCount = 1;
+                    // Lines are added from wppFirstLine until their combined length equals the paragraph
                     // length. If this takes more than 100 lines, no match is assumed and null is
                     // returned, so the caller produces no paragraphs.
-                    while (range.Text.Trim(new char[] { '\r' }).Length != textRange.Lines(num2, num4).Text.Trim(new char[] { '\r' }).Length)
+                    while (range.Text.Trim(new char[] { '\r' }).Length != textRange.Lines(wppFirstLine, lineCount).Text.Trim(new char[] { '\r' }).Length)
                     {
-                        num4++;
-                        if (num4 > 100)
+                        lineCount++;
+                        if (lineCount > 100)
                         {
                             return null;
                         }
                     }
 
-                    KeyValuePair<int, int> pair = new KeyValuePair<int, int>(num2, num4);
-                    dictionary[i] = pair;
-                    num2 += num4;
+                    KeyValuePair<int, int> pair = new KeyValuePair<int, int>(wppFirstLine, lineCount);
+                    wppLineRanges[i] = pair;
+                    wppFirstLine += lineCount;
                 }
 
-                return dictionary;
+                return wppLineRanges;
             }
 
-            Dictionary<int, KeyValuePair<int, int>> dictionary2 = new Dictionary<int, KeyValuePair<int, int>>();
-            int num5 = 1;
-            while (textRange.Paragraphs(1, num5).Text.Length != textRange.Text.Length)
+            Dictionary<int, KeyValuePair<int, int>> lineRanges = new Dictionary<int, KeyValuePair<int, int>>();
+            int paragraphCount = 1;
+            while (textRange.Paragraphs(1, paragraphCount).Text.Length != textRange.Text.Length)
             {
-                num5++;
+                paragraphCount++;
             }
 
-            int num6 = 1;
-            for (int j = 1; j <= num5; j++)
+            int firstLine = 1;
+            for (int j = 1; j <= paragraphCount; j++)
             {
                 TextRange range2 = textRange.Paragraphs(j, 1);
-                int num8 = 1;
-                // This loop has no upper bound. It ends only when a run of lines starting at num6
+                int lineCount = 1;
+                // This loop has no upper bound. It ends only when a run of lines starting at firstLine
                 // has exactly the paragraph's text length.
-                while (range2.Text.Length != textRange.Lines(num6, num8).Text.Length)
+                while (range2.Text.Length != textRange.Lines(firstLine, lineCount).Text.Length)
                 {
-                    num8++;
+                    lineCount++;
                 }
 
-                KeyValuePair<int, int> pair2 = new KeyValuePair<int, int>(num6, num8);
-                dictionary2[j] = pair2;
-                num6 += num8;
+                KeyValuePair<int, int> pair2 = new KeyValuePair<int, int>(firstLine, lineCount);
+                lineRanges[j] = pair2;
+                firstLine += lineCount;
             }
 
-            return dictionary2;
+            return lineRanges;
         }
 
         /// <summary>
@@ -607,19 +607,19 @@ namespace Rain
                 return false;
             }
 
-            bool flag = false;
+            bool hasStrike = false;
             try
             {
                 if (textRange != null)
                 {
-                    flag = (textRange.Font.StrikeThrough == MsoTriState.msoTrue) || (textRange.Font.DoubleStrikeThrough == Microsoft.Office.Core.MsoTriState.msoTrue);
+                    hasStrike = (textRange.Font.StrikeThrough == MsoTriState.msoTrue) || (textRange.Font.DoubleStrikeThrough == Microsoft.Office.Core.MsoTriState.msoTrue);
                 }
             }
             catch
             {
             }
 
-            return flag;
+            return hasStrike;
         }
 
         /// <summary>
@@ -705,10 +705,10 @@ namespace Rain
                 texts = new List<TextInfo>();
             }
 
-            TextInfo item = null;
+            TextInfo textInfo = null;
             int start = 1;
             int end = 1;
-            List<FontEx> list = new List<FontEx>();
+            List<FontEx> runFonts = new List<FontEx>();
             StringBuilder sbHtml = new StringBuilder();
             int length = textRange.Text.Length;
             // The loop runs one step past the last character, to length + 1, so the final run of
@@ -818,25 +818,25 @@ namespace Rain
                     }
                 }
 
-                if (list.Count == 0)
+                if (runFonts.Count == 0)
                 {
-                    list.Add(newChar);
+                    runFonts.Add(newChar);
                 }
-                else if (!list[list.Count - 1].Equals(newChar) || (i == (length + 1)))
+                else if (!runFonts[runFonts.Count - 1].Equals(newChar) || (i == (length + 1)))
                 {
-                    item = null;
+                    textInfo = null;
                     end = i;
                     var cSeg = textRange.Characters(start, end - start);
-                    GenerateParagraphHtml(ref sbHtml, cSeg, list[list.Count - 1], ref standardFontSize, ref item);
-                    if ((item != null) && !string.IsNullOrEmpty(item.Text))
+                    GenerateParagraphHtml(ref sbHtml, cSeg, runFonts[runFonts.Count - 1], ref standardFontSize, ref textInfo);
+                    if ((textInfo != null) && !string.IsNullOrEmpty(textInfo.Text))
                     {
-                        texts.Add(item);
+                        texts.Add(textInfo);
                     }
                 }
 
-                if ((list.Count > 0) && !list[list.Count - 1].Equals(newChar))
+                if ((runFonts.Count > 0) && !runFonts[runFonts.Count - 1].Equals(newChar))
                 {
-                    list.Add(newChar);
+                    runFonts.Add(newChar);
                     start = i;
                 }
 
@@ -948,28 +948,28 @@ namespace Rain
             StringBuilder builder = new StringBuilder();
             if (sbHtml.Length == 0)
             {
-                string str3;
+                string textAlign;
                 switch (tr.ParagraphFormat.Alignment)
                 {
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignCenter:
-                        str3 = "center";
+                        textAlign = "center";
                         break;
 
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignRight:
-                        str3 = "right";
+                        textAlign = "right";
                         break;
 
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignJustify:
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignJustifyLow:
-                        str3 = "justify";
+                        textAlign = "justify";
                         break;
 
                     default:
-                        str3 = "left";
+                        textAlign = "left";
                         break;
                 }
 
-                sbHtml.AppendLine(string.Format("<p style='text-align:{0};'>", str3));
+                sbHtml.AppendLine(string.Format("<p style='text-align:{0};'>", textAlign));
             }
 
             if (!string.IsNullOrEmpty(tr.Text))
@@ -1019,28 +1019,28 @@ namespace Rain
             StringBuilder builder = new StringBuilder();
             if (sbHtml.Length == 0)
             {
-                string str3;
+                string textAlign;
                 switch (tr.ParagraphFormat.Alignment)
                 {
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignCenter:
-                        str3 = "center";
+                        textAlign = "center";
                         break;
 
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignRight:
-                        str3 = "right";
+                        textAlign = "right";
                         break;
 
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignJustify:
                     case Microsoft.Office.Interop.PowerPoint.PpParagraphAlignment.ppAlignJustifyLow:
-                        str3 = "justify";
+                        textAlign = "justify";
                         break;
 
                     default:
-                        str3 = "left";
+                        textAlign = "left";
                         break;
                 }
 
-                sbHtml.AppendLine(string.Format("<p style='text-align:{0};'>", str3));
+                sbHtml.AppendLine(string.Format("<p style='text-align:{0};'>", textAlign));
             }
 
             if (!string.IsNullOrEmpty(tr.Text))
@@ -1161,14 +1161,14 @@ namespace Rain
             for (int i = 0; i < text.Length; i++)
             {
                 string str = text[i].ToString();
-                string str2 = HttpUtility.HtmlEncode(str);
-                if (str2.StartsWith("&#"))
+                string encoded = HttpUtility.HtmlEncode(str);
+                if (encoded.StartsWith("&#"))
                 {
                     // The code of a single UTF-16 unit is read back from its "&#N;" form.
-                    int result = Convert.ToInt32(str2.Replace("&#", "").Replace(";", ""));
-                    if ((((result >= 0xd800) && (result <= 0xdbff)) || ((result >= 0xdc00) && (result <= 0xdfff))) || ((result >= 0xe000) && (result <= 0xf7ff)))
+                    int code = Convert.ToInt32(encoded.Replace("&#", "").Replace(";", ""));
+                    if ((((code >= 0xd800) && (code <= 0xdbff)) || ((code >= 0xdc00) && (code <= 0xdfff))) || ((code >= 0xe000) && (code <= 0xf7ff)))
                     {
-                        builder.Append(str2);
+                        builder.Append(encoded);
                         continue;
                     }
 
@@ -1176,7 +1176,7 @@ namespace Rain
                     continue;
                 }
 
-                builder.Append(str2);
+                builder.Append(encoded);
             }
 
             return builder.ToString();

@@ -146,30 +146,30 @@ namespace Rain
 
                             var slide = presPart.GetPartById(relId) as SlidePart;
 
-                            StringBuilder s1 = new StringBuilder(); 
+                            StringBuilder signature = new StringBuilder(); 
 
-                            var v1 = slide.SlideLayoutPart.GetStream();
-                            s1.Append("SlideLayoutHash:" + Utils.ComputeHash(Utils.StreamToBytes(v1)));
+                            var layoutStream = slide.SlideLayoutPart.GetStream();
+                            signature.Append("SlideLayoutHash:" + Utils.ComputeHash(Utils.StreamToBytes(layoutStream)));
 
-                            var v2 = slide.SlideLayoutPart.SlideMasterPart.GetStream();
-                            s1.Append(",SlideMasterHash:" + Utils.ComputeHash(Utils.StreamToBytes(v2)));
+                            var masterStream = slide.SlideLayoutPart.SlideMasterPart.GetStream();
+                            signature.Append(",SlideMasterHash:" + Utils.ComputeHash(Utils.StreamToBytes(masterStream)));
 
-                            s1.Append(",ImageHash:");
+                            signature.Append(",ImageHash:");
 
                             // Image hashes are appended without separators, in the order the part
                             // enumerates them.
                             foreach (var imagepart in slide.ImageParts)
                             {
-                                var v21 = imagepart.GetStream();
-                                s1.Append(Utils.ComputeHash(Utils.StreamToBytes(v21)));
+                                var imageStream = imagepart.GetStream();
+                                signature.Append(Utils.ComputeHash(Utils.StreamToBytes(imageStream)));
                             }
 
-                            s1.Append(",SlideXML:" + slide.Slide.OuterXml);
+                            signature.Append(",SlideXML:" + slide.Slide.OuterXml);
 
-                            Globals.ThisAddIn.log(s1.ToString(), Definations.LogLevel.Debug);
+                            Globals.ThisAddIn.log(signature.ToString(), Definations.LogLevel.Debug);
 
 
-                            string hash1 = Utils.ComputeHash(Encoding.UTF8.GetBytes(s1.ToString()));
+                            string hash1 = Utils.ComputeHash(Encoding.UTF8.GetBytes(signature.ToString()));
 
                             Globals.ThisAddIn.log(hash1, Definations.LogLevel.Debug);
                         }
@@ -420,13 +420,13 @@ namespace Rain
                         }
 
 
-                        bool? _f0 = null;
+                        bool? coverWasOk = null;
                         if (!string.IsNullOrEmpty(slide.Cover))
                         {
-                            _f0 = !slide.Cover.StartsWith("rain://error");
+                            coverWasOk = !slide.Cover.StartsWith("rain://error");
                         }
 
-                        if (!_f0.HasValue || !_f0.Value)
+                        if (!coverWasOk.HasValue || !coverWasOk.Value)
                         {
                             if (string.IsNullOrEmpty(slide.CoverLocalPath) || !System.IO.File.Exists(slide.CoverLocalPath))
                             {
@@ -554,7 +554,7 @@ namespace Rain
                                     // success after an earlier error marker lowers it. A first
                                     // failure raises it, and a repeated failure leaves it
                                     // unchanged.
-                                    if (_f0.HasValue)
+                                    if (coverWasOk.HasValue)
                                     {
                                         presentation.ErrCount--;
                                     }
@@ -564,7 +564,7 @@ namespace Rain
                                 {
                                     slide.Cover = "rain://error/upload-error";
                                     slide.UpToDate = false;
-                                    if (!_f0.HasValue)
+                                    if (!coverWasOk.HasValue)
                                     {
                                         presentation.ErrCount++;
                                     }
@@ -587,7 +587,7 @@ namespace Rain
                             {
                                 slide.Cover = "rain://error/export-error";
                                 slide.UpToDate = false;
-                                if (!_f0.HasValue)
+                                if (!coverWasOk.HasValue)
                                 {
                                     presentation.ErrCount++;
                                 }
@@ -595,7 +595,7 @@ namespace Rain
 
                             // CoverRemain drops only on a slide's first attempt, so retries of
                             // errored covers are not counted twice.
-                            if (!_f0.HasValue)
+                            if (!coverWasOk.HasValue)
                             {
                                 presentation.CoverRemain--;
                             }
@@ -640,17 +640,17 @@ namespace Rain
                     && null != Globals.ThisAddIn.ActivePres
                     && !string.IsNullOrEmpty(Globals.ThisAddIn.ActivePres.PresentationId))
                 {
-                    bool b0 = true;
+                    bool allSlidesHaveIds = true;
                     foreach (Lesson.Slide slide in Globals.ThisAddIn.ActivePres.Slides)
                     {
                         if (string.IsNullOrEmpty(slide.SlideId) || null == slide.Problem || string.IsNullOrEmpty(slide.Problem.ProblemID))
                         {
-                            b0 = false;
+                            allSlidesHaveIds = false;
                             break;
                         }
                     }
 
-                    if (b0)
+                    if (allSlidesHaveIds)
                     {
                         if (!Globals.ThisAddIn.ActivePres.DataCompleted)
                         {

@@ -15,20 +15,20 @@ namespace Rain
 			// then index list[0..2].
 			if (text.Contains(foreTag) && text.Contains(rearTag))
 			{
-				int num = text.IndexOf(foreTag);
+				int foreIndex = text.IndexOf(foreTag);
 				// Uses the first closing tag, so nested tags of the same kind are not matched as
 				// pairs.
-				int num2 = text.IndexOf(rearTag);
-				string item = text.Substring(0, num);
-				list.Add(item);
-				num += foreTag.Length;
+				int rearIndex = text.IndexOf(rearTag);
+				string before = text.Substring(0, foreIndex);
+				list.Add(before);
+				foreIndex += foreTag.Length;
 				// Needs the closing tag after the opening one; "a</sub>b<sub>c" makes the length
 				// negative and Substring throws.
-				string item2 = text.Substring(num, num2 - num);
-				list.Add(item2);
-				num2 += rearTag.Length;
-				string item3 = text.Substring(num2, text.Length - num2);
-				list.Add(item3);
+				string inner = text.Substring(foreIndex, rearIndex - foreIndex);
+				list.Add(inner);
+				rearIndex += rearTag.Length;
+				string after = text.Substring(rearIndex, text.Length - rearIndex);
+				list.Add(after);
 			}
 			return list;
 		}
@@ -134,14 +134,14 @@ namespace Rain
 		public static List<KeyValuePair<string, string>> SplitText2MagWPair(string text)
 		{
 			List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
-			string[] array = text.Split('#');
-			for (int i = 0; i < array.Length; i++)
+			string[] parts = text.Split('#');
+			for (int i = 0; i < parts.Length; i++)
 			{
-				string[] typeID = GetTypeID(array[i]);
+				string[] typeID = GetTypeID(parts[i]);
 				if (typeID != null && typeID.Length >= 2)
 				{
-					KeyValuePair<string, string> item = new KeyValuePair<string, string>(typeID[0], typeID[1].Trim());
-					list.Add(item);
+					KeyValuePair<string, string> pair = new KeyValuePair<string, string>(typeID[0], typeID[1].Trim());
+					list.Add(pair);
 					continue;
 				}
 				int index = list.Count - 1;
@@ -149,31 +149,31 @@ namespace Rain
 				{
 					// A '#' with no typed segment before it stays in the text: for "a#b", "a" is
 					// skipped as the first part and "#b" is added.
-					KeyValuePair<string, string> item2 = new KeyValuePair<string, string>("Txt", "#" + array[i].TrimEnd());
-					list.Add(item2);
+					KeyValuePair<string, string> pair = new KeyValuePair<string, string>("Txt", "#" + parts[i].TrimEnd());
+					list.Add(pair);
 					continue;
 				}
 				if (index >= 0 && list[index].Key == "Txt")
 				{
-					string text2 = "#" + array[i].TrimEnd();
+					string continuation = "#" + parts[i].TrimEnd();
 					// Puts back the spaces the previous part ended with, since Trim and TrimEnd
 					// drop them: for "x #y", "x" then " #y" gives "x #y".
-					for (int num = array[i - 1].Length - 1; num >= 0; num--)
+					for (int j = parts[i - 1].Length - 1; j >= 0; j--)
 					{
-						if (array[i - 1][num] != ' ')
+						if (parts[i - 1][j] != ' ')
 						{
 							break;
 						}
-						text2 = " " + text2;
+						continuation = " " + continuation;
 					}
-					list[index] = new KeyValuePair<string, string>("Txt", list[index].Value + text2);
+					list[index] = new KeyValuePair<string, string>("Txt", list[index].Value + continuation);
 				}
-				else if (!string.IsNullOrEmpty(array[i]))
+				else if (!string.IsNullOrEmpty(parts[i]))
 				{
-					KeyValuePair<string, string> item3 = new KeyValuePair<string, string>("Txt", array[i].Trim());
-					if (!string.IsNullOrEmpty(item3.Value))
+					KeyValuePair<string, string> pair = new KeyValuePair<string, string>("Txt", parts[i].Trim());
+					if (!string.IsNullOrEmpty(pair.Value))
 					{
-						list.Add(item3);
+						list.Add(pair);
 					}
 				}
 			}

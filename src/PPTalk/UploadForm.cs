@@ -1086,16 +1086,16 @@ namespace Rain.PPTalk
         /// missing property, null value or type mismatch leaves the target unchanged. isString
         /// stores the value as text, for example an enum name.
         /// </summary>
-        private void SetProperty<T1, T2>(T1 obj1, T2 obj2, string property, bool isString = false)
+        private void SetProperty<T1, T2>(T1 source, T2 target, string property, bool isString = false)
         {
-            object obj = null;
+            object value = null;
             try
             {
-                obj = typeof(T1).GetProperty(property).GetValue(obj1, null);
-                PropertyInfo p2 = typeof(T2).GetProperty(property);
+                value = typeof(T1).GetProperty(property).GetValue(source, null);
+                PropertyInfo targetProperty = typeof(T2).GetProperty(property);
                 if (isString)
-                    obj = obj.ToString();
-                p2.SetValue(obj2, obj, null);
+                    value = value.ToString();
+                targetProperty.SetValue(target, value, null);
             }
             catch { }
         }
@@ -1625,16 +1625,16 @@ namespace Rain.PPTalk
             #endregion
         }
 
-        private ColorFormat GetColorFormat(Microsoft.Office.Interop.PowerPoint.ColorFormat obj1)
+        private ColorFormat GetColorFormat(Microsoft.Office.Interop.PowerPoint.ColorFormat pptColor)
         {
-            ColorFormat obj2 = new ColorFormat();
-            SetProperty(obj1, obj2, "RGB");
-            SetProperty(obj1, obj2, "Type", true);
-            SetProperty(obj1, obj2, "SchemeColor", true);
-            SetProperty(obj1, obj2, "TintAndShade");
-            SetProperty(obj1, obj2, "Brightness");
-            SetProperty(obj1, obj2, "ObjectThemeColor", true);
-            return obj2;
+            ColorFormat color = new ColorFormat();
+            SetProperty(pptColor, color, "RGB");
+            SetProperty(pptColor, color, "Type", true);
+            SetProperty(pptColor, color, "SchemeColor", true);
+            SetProperty(pptColor, color, "TintAndShade");
+            SetProperty(pptColor, color, "Brightness");
+            SetProperty(pptColor, color, "ObjectThemeColor", true);
+            return color;
         }
 
         private void cardsWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -501,15 +501,15 @@ namespace Rain.PaperGenerateTool {
                 patternList.Add(pattern);
             }
             //寻找起始位置
-            bool flag = false;
+            bool startFound = false;
             for (int i = 0; i < slist.Count; i++)
             {
                 MatchCollection mc = Regex.Matches(slist[i], pattern);
                 // Only the first line that matches is recorded. startPos is cleared and refilled
                 // only when a list is supplied.
-                if (mc.Count > 0 && (mc.Count > 0) && !flag)
+                if (mc.Count > 0 && (mc.Count > 0) && !startFound)
                 {
-                    flag = true;
+                    startFound = true;
                     if (startPos != null)
                     {
                         startPos.Clear();
@@ -519,46 +519,46 @@ namespace Rain.PaperGenerateTool {
                 }
             }
             string s = AgressStrListToString(slist, 0, slist.Count);
-            MatchCollection mc1 = Regex.Matches(s, pattern);//连接到一起
+            MatchCollection matches = Regex.Matches(s, pattern);//连接到一起
             string joined_str = CombineStringArrayToSingle(config.REGEX_OPTION_TAG);
             string del_s = string.Format("[^{0}]", joined_str);
             // Each option's content is the text between its match and the next match. The last
             // option takes everything to the end of the string.
-            for (int i = 0; i < mc1.Count - 1; i++)
+            for (int i = 0; i < matches.Count - 1; i++)
             {
-                int buf_length = mc1[i + 1].Index - mc1[i].Index - mc1[i].Length;
-                QueOption qo = new QueOption("", "");
+                int buf_length = matches[i + 1].Index - matches[i].Index - matches[i].Length;
+                QueOption option = new QueOption("", "");
                 // The title keeps only option-tag characters. title_pre keeps the rest of the
                 // match, such as a bracket or dot.
-                qo.title = Regex.Replace(s.Substring(mc1[i].Index, mc1[i].Length), del_s, "");
-                string title_pre = Regex.Replace(s.Substring(mc1[i].Index, mc1[i].Length), string.Format("[{0}]", joined_str), "");
+                option.title = Regex.Replace(s.Substring(matches[i].Index, matches[i].Length), del_s, "");
+                string title_pre = Regex.Replace(s.Substring(matches[i].Index, matches[i].Length), string.Format("[{0}]", joined_str), "");
                 title_pre = title_pre.Trim();
-                qo.content = s.Substring(mc1[i].Index + mc1[i].Length, buf_length);
-                qo.content = qo.content.Trim();
+                option.content = s.Substring(matches[i].Index + matches[i].Length, buf_length);
+                option.content = option.content.Trim();
                 //如果选项的标题不是完美符合的，把前半部分加入到content里面
                 if (all_empty)
                 {
                     // When no clean suffix was found, the characters matched after the tag belong
                     // to the content. They are put back in front of it.
-                    qo.content = title_pre + qo.content;
+                    option.content = title_pre + option.content;
                 }
 
-                re.Add(qo);
+                re.Add(option);
             }
-            if (mc1.Count > 0)
+            if (matches.Count > 0)
             {
-                int buf_length = s.Length - mc1[mc1.Count - 1].Index - mc1[mc1.Count - 1].Length;
-                QueOption qo = new QueOption("", "");
-                qo.title = Regex.Replace(s.Substring(mc1[mc1.Count - 1].Index, mc1[mc1.Count - 1].Length), del_s, "");
-                string title_pre = Regex.Replace(s.Substring(mc1[mc1.Count - 1].Index, mc1[mc1.Count - 1].Length), string.Format("[{0}]", joined_str), "");
+                int buf_length = s.Length - matches[matches.Count - 1].Index - matches[matches.Count - 1].Length;
+                QueOption option = new QueOption("", "");
+                option.title = Regex.Replace(s.Substring(matches[matches.Count - 1].Index, matches[matches.Count - 1].Length), del_s, "");
+                string title_pre = Regex.Replace(s.Substring(matches[matches.Count - 1].Index, matches[matches.Count - 1].Length), string.Format("[{0}]", joined_str), "");
                 title_pre = title_pre.Trim();
-                qo.content = s.Substring(mc1[mc1.Count - 1].Index + mc1[mc1.Count - 1].Length, buf_length);
-                qo.content = qo.content.Trim();
+                option.content = s.Substring(matches[matches.Count - 1].Index + matches[matches.Count - 1].Length, buf_length);
+                option.content = option.content.Trim();
                 if (all_empty)
                 {
-                    qo.content = title_pre + qo.content;
+                    option.content = title_pre + option.content;
                 }
-                re.Add(qo);
+                re.Add(option);
             }
             return re;
         }
@@ -732,18 +732,18 @@ namespace Rain.PaperGenerateTool {
         private string GetSubStrByPatternArray(string s, string[] patterns, bool printLog = false)
         {
             Regex rgx = null;
-            bool flag = false;
+            bool matched = false;
             foreach (string pattern in patterns)
             {
                 Regex buf_rgx = new Regex(pattern);
                 if (buf_rgx.IsMatch(s))
                 {
                     rgx = buf_rgx;
-                    flag = true;
+                    matched = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!matched)
             {
                 return "";
             }
@@ -762,18 +762,18 @@ namespace Rain.PaperGenerateTool {
         {
             List<string> re = new List<string>();
             string buf_rgx = "";
-            bool flag = false;
+            bool matched = false;
             foreach (string pattern in patterns)
             {
                 Regex buf_rgx2 = new Regex(pattern);
                 if (buf_rgx2.IsMatch(s))
                 {
                     buf_rgx = pattern;
-                    flag = true;
+                    matched = true;
                     break;
                 }
             }
-            if (flag)
+            if (matched)
             {
                 MatchCollection ms = Regex.Matches(s, buf_rgx);
                 foreach (Match m in ms)
@@ -824,11 +824,11 @@ namespace Rain.PaperGenerateTool {
             //如果只有一个中文字符，那么转换
             if (buf_str2.Length > 1)//十几的情况开始需要翻译
             {
-                int s1 = 1;
+                int tens = 1;
                 //如果第二位可以找到置换，就使用置换，否则使用默认的1
                 if (ZH_TO_NUM.ContainsKey(buf_str2.Substring(1, 1)))
                 {
-                    buf_str2 = (s1.ToString() + ZH_TO_NUM[buf_str2.Substring(1, 1)]).ToString();
+                    buf_str2 = (tens.ToString() + ZH_TO_NUM[buf_str2.Substring(1, 1)]).ToString();
                 }
             }
             else if (ZH_TO_NUM.ContainsKey(buf_str2))
@@ -845,15 +845,15 @@ namespace Rain.PaperGenerateTool {
             if (que != null && Regex.IsMatch(buf_str, @"[a-zA-Z]+"))
             {
                 Match m = Regex.Match(s, @"[a-zA-Z]+");
-                string s2 = s.Substring(m.Index, m.Length);
-                bool flag = true;
-                for (int i = 0; i < s2.Length; i++)
+                string letters = s.Substring(m.Index, m.Length);
+                bool allInOptions = true;
+                for (int i = 0; i < letters.Length; i++)
                 {
-                    flag = flag && AnswerInOptionTitle(s2[i], que.Options);
+                    allInOptions = allInOptions && AnswerInOptionTitle(letters[i], que.Options);
                 }
-                if (flag && que != null)
+                if (allInOptions && que != null)
                 {
-                    que.Answer += s2;
+                    que.Answer += letters;
                 }
             }
             return res;
@@ -905,17 +905,17 @@ namespace Rain.PaperGenerateTool {
                 }
                 List<string> buf_ans_list = GetSubStrListByPatternArray(s1, ops);
                  List<string>s_list=new List<string>();
-                bool flag=false;
+                bool anyMatchesFirstPattern=false;
                 foreach(string k in buf_ans_list){
                     // When some answer candidate matches the first in-title pattern, only those
                     // candidates are used and the others are ignored.
                     if(Regex.IsMatch(k,config.REGEX_ANSWER_IN_MAINTITLE[0]))//存在粘连放的情况
                     {
-                        flag=true;
+                        anyMatchesFirstPattern=true;
                         s_list.Add(k);
                     }
                 }
-                List<string> use_s_list=flag?s_list:buf_ans_list;
+                List<string> use_s_list=anyMatchesFirstPattern?s_list:buf_ans_list;
                 //拼接正则式
                 string pp = @"(";
                 for (int i = 0; i < config.REGEX_OPTION_TAG.Length - 1; i++)
