@@ -110,7 +110,7 @@ namespace Rain
             for (int i = occurrence; i < occurrence + kv.Value; i++)
             {
                 var line = textRange.Lines(i);
-                if (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP)
+                if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
                 {
                     var lineText = line.Text?.TrimEnd('\r');
                     if (lineText?.Contains('\r') == true)
@@ -170,7 +170,7 @@ namespace Rain
         [HandleProcessCorruptedStateExceptions]
         private static void GetParagraph(Microsoft.Office.Interop.PowerPoint.TextRange textRange, Microsoft.Office.Interop.PowerPoint.Shape pptShape, ShapeBase shape, ref float fontSize, ref List<Paragraph> paraList, bool textFirst)
         {
-            ThisAddIn.ApplicationVersion appVersion = (ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion;
+            ThisAddIn.ApplicationVersion appVersion = Globals.ThisAddIn.AppVersion;
             // With textFirst set, a missing TextFrame2 doesn't stop processing. Strike, shadow and
             // highlight are then simply left unset.
             Microsoft.Office.Core.TextRange2 pTextRange2 = GetTextRange2(pptShape);
@@ -328,14 +328,14 @@ namespace Rain
                                         if((type==PpBulletType.ppBulletUnnumbered) && (textRangeLines[0].Characters(1, 1).Text == "\u0007" || textRangeLines[0].Characters(1, 1).Text == "••"))
                                             paragraph2.Character = bulletFormat.Character = 8226;
 
-                                        float firstLineLeft = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : (3 * textRangeLines[0].BoundLeft - 2 * shape.Left);
+                                        float firstLineLeft = (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : (3 * textRangeLines[0].BoundLeft - 2 * shape.Left);
 
                                         trimWidth = firstLineLeft - Math.Abs(shape.Left) - font.Size;
                                         Bound bound = new Bound
                                         {
                                             FontSize = new float?(font.Size),
-                                            Left = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : trimWidth,
-                                            Width = (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].Characters(1, 1).BoundWidth - font.Size) : (trimWidth - textRangeLines[0].BoundLeft),
+                                            Left = (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].BoundLeft - shape.Left) : trimWidth,
+                                            Width = (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP) ? (textRangeLines[0].Characters(1, 1).BoundWidth - font.Size) : (trimWidth - textRangeLines[0].BoundLeft),
                                             Height = textRangeLines[0].BoundHeight
                                         };
                                         if (paraList.Count == 0)
@@ -532,7 +532,7 @@ namespace Rain
         /// </summary>
         internal static Dictionary<int, KeyValuePair<int, int>> GetParagraphLineHash(Microsoft.Office.Interop.PowerPoint.TextRange textRange)
         {
-            if (((ThisAddIn.ApplicationVersion)Globals.ThisAddIn.AppVersion) == ThisAddIn.ApplicationVersion.WPP)
+            if (Globals.ThisAddIn.AppVersion == ThisAddIn.ApplicationVersion.WPP)
             {
                 Dictionary<int, KeyValuePair<int, int>> wppLineRanges = new Dictionary<int, KeyValuePair<int, int>>();
                 int wppParagraphCount = 1;
