@@ -828,7 +828,7 @@ namespace Rain.PaperGenerateTool {
                 //如果第二位可以找到置换，就使用置换，否则使用默认的1
                 if (ZH_TO_NUM.ContainsKey(buf_str2.Substring(1, 1)))
                 {
-                    buf_str2 = (tens.ToString() + ZH_TO_NUM[buf_str2.Substring(1, 1)]).ToString();
+                    buf_str2 = tens.ToString() + ZH_TO_NUM[buf_str2.Substring(1, 1)];
                 }
             }
             else if (ZH_TO_NUM.ContainsKey(buf_str2))
