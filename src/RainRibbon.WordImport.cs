@@ -224,7 +224,14 @@ namespace Rain {
             open.RestoreDirectory = true;
             if (open.ShowDialog() == DialogResult.OK) {
                 filepath = open.FileName.ToString();
-                ReadMsWord2Html(filepath);
+                // As the import button: the import runs once the progress window is up and
+                // reports to it.
+                ImportRF = new ProblemImport.ImportResForm();
+                ImportRF.Shown += (s, a) => ShowImportResult2(filepath, true);
+                Globals.ThisAddIn.HasForm = true;
+                ImportRF.ShowDialog();
+                Globals.ThisAddIn.HasForm = false;
+                ImportRF = null;
             }
         }
         

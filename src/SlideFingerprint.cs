@@ -570,7 +570,7 @@ namespace Rain
                                     }
 
                                     // On upload failure the slide normally stays at the head of
-                                    // the queue and is retried at once by continue. When all
+                                    // the queue and is retried after 5 seconds by continue. When all
                                     // providers are ignored, the worker waits 5 seconds and then
                                     // drops the slide with its error marker.
                                     if (Config.Upload_AreAllProvidersIgnored)
@@ -579,6 +579,7 @@ namespace Rain
                                     }
                                     else
                                     {
+                                        Thread.Sleep(5000);
                                         continue;
                                     }
                                 }

@@ -703,7 +703,7 @@ namespace Rain
                                                 // cannot succeed, so the worker pauses 5 s and moves
                                                 // to the next slide. Otherwise `continue` leaves
                                                 // slideIndex unchanged and the same slide is tried
-                                                // again straight away.
+                                                // again after the same pause.
                                                 if (Conf.Config.Upload_AreAllProvidersIgnored)
                                                 {
                                                     Thread.Sleep(5000);
@@ -713,6 +713,7 @@ namespace Rain
                                                     // slideIndex is not advanced and CoverRemain is not
                                                     // decremented here, so the same slide is retried on
                                                     // the next pass of the inner loop.
+                                                    Thread.Sleep(5000);
                                                     continue;
                                                 }
                                             }
@@ -1188,6 +1189,7 @@ namespace Rain
                                                 // `continue` skips RemoveAt, so the same index stays
                                                 // at the queue front and is retried. The lock is
                                                 // released by the finally block first.
+                                                Thread.Sleep(5000);
                                                 continue;
                                             }
                                         }
@@ -1747,6 +1749,7 @@ namespace Rain
                                                     // slideIndex is unchanged, so the same slide is
                                                     // reprocessed while the lock is released and taken
                                                     // again.
+                                                    Thread.Sleep(5000);
                                                     continue;
                                                 }
                                             }
@@ -1813,6 +1816,7 @@ namespace Rain
                                                 }
                                                 else
                                                 {
+                                                    Thread.Sleep(5000);
                                                     continue;
                                                 }
                                             }
@@ -1874,6 +1878,7 @@ namespace Rain
                                                 }
                                                 else
                                                 {
+                                                    Thread.Sleep(5000);
                                                     continue;
                                                 }
                                             }
@@ -2041,6 +2046,7 @@ namespace Rain
                                             }
                                             else
                                             {
+                                                Thread.Sleep(5000);
                                                 continue;
                                             }
                                         }

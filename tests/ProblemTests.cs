@@ -42,11 +42,11 @@ namespace Rain.Tests
             .Where(s => s.Tags["RainProblem"] == "ProblemBullet").Select(s => s.TextFrame.TextRange.Text + "=" + s.Tags["RainBullet"]).ToArray();
 
         // Imports the file after slide 1, choosing it in the open-file dialog as a user does; the
-        // result window's count of imported questions.
-        private string Import(string file)
+        // result window's count of imported questions. The import button starts it, or start.
+        private string Import(string file, System.Action start = null)
         {
             addIn.Run(() => addIn.Pres.Slides[1].Select());
-            addIn.Click("ImportBtn");
+            if (start == null) addIn.Click("ImportBtn"); else addIn.Post(start);
             AddInFixture.WaitFor(() => addIn.Run(FileDialog) != null, "the open-file dialog");
             addIn.Run(() =>
             {
@@ -130,6 +130,27 @@ namespace Rain.Tests
             string file = System.IO.Path.GetTempFileName() + ".htm";
             System.IO.File.WriteAllText(file, "<html><body><p>一、单选题</p><p>1.下列哪个是<b>偶数</b><!-- x -->（ ）</p><p>A.1</p><p>B.2</p><p>答案：B</p></body></html>");
             Assert.StartsWith(string.Format(Resources.String_RAINPROBLEM_IMPORT_RESULTMSG_PROBLEMIMPORTEDCOUNTFORMAT, 1), Import(file));
+        }
+
+        [Fact]
+        public void OpenMsWordImportsTheChosenFile()
+        {
+            string file = System.IO.Path.GetTempFileName() + ".txt";
+            System.IO.File.WriteAllText(file, "一、单选题\n1.下列哪个是偶数（ ）\nA.1\nB.2\n答案：B\n");
+            Assert.StartsWith(string.Format(Resources.String_RAINPROBLEM_IMPORT_RESULTMSG_PROBLEMIMPORTEDCOUNTFORMAT, 1), Import(file, () => addIn.Ribbons.OfType<RainRibbon>().Single().OpenMsWord()));
+        }
+
+        // Word's HTML gives each table cell its width.
+        [Fact]
+        public void WordImportGivesATableItsCellsWidths()
+        {
+            string file = System.IO.Path.GetTempFileName() + ".htm";
+            System.IO.File.WriteAllText(file, "<html><body><p>一、单选题</p><p>1.下表中哪个是偶数（ ）</p><table><tr><td width=\"200\">1</td><td width=\"100\">2</td></tr></table><p>A.1</p><p>B.2</p><p>答案：B</p></body></html>");
+            int count = addIn.Run(() => addIn.Pres.Slides.Count);
+            Import(file);
+            float[] widths = addIn.Run(() => Enumerable.Range(2, addIn.Pres.Slides.Count - count).SelectMany(i => addIn.Pres.Slides[i].Shapes.Cast<PowerPoint.Shape>())
+                .Single(x => x.HasTable == MsoTriState.msoTrue).Table.Columns.Cast<PowerPoint.Column>().Select(c => c.Width).ToArray());
+            Assert.True(widths[0] > widths[1], string.Join(",", widths));
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Microsoft.Office.Interop.PowerPoint;
@@ -485,8 +485,11 @@ namespace Rain.Lesson
                             if (this.shadow != null || (this.fill != null && this.fill.Visible) || (this.line != null && this.line.Visible))
                             {
                                 // With text plus a fill, line or shadow, only the decoration goes
-                                // into the image; the text is cut away, so the style fields are
-                                // cleared because they are now in the PNG.
+                                // into the image; the text is cut away from a pasted copy of the
+                                // shape (the PNG picture has no text frame), so the style fields
+                                // are cleared because they are now in the PNG.
+                                tmpShape.Delete();
+                                tmpShape = PPTSlide.Shapes.Paste()[1];
                                 tmpShape.TextFrame.TextRange.Cut();
                                 tmpShape.Export(path, PpShapeFormat.ppShapeFormatPNG, 0, 0, PpExportMode.ppRelativeToSlide);
 

@@ -1890,10 +1890,10 @@ namespace Rain.PPTalk
                         else
                         {
                             // Unless all providers are ignored, a failed upload retries the same
-                            // item immediately, because uploadIndex is not advanced.
+                            // item after 5 s, because uploadIndex is not advanced.
+                            Thread.Sleep(5000);
                             if (!Conf.Config.Upload_AreAllProvidersIgnored)
                                 continue;
-                            Thread.Sleep(5000);
                             uploadErrCount++;
                             // Each failure waits 5 s. The run fails at 5 or more errors if
                             // successes are more than half the error count, or in any case after
@@ -1931,9 +1931,9 @@ namespace Rain.PPTalk
                             }
                             else
                             {
+                                Thread.Sleep(5000);
                                 if (!Conf.Config.Upload_AreAllProvidersIgnored)
                                     continue;
-                                Thread.Sleep(5000);
                             }
                         }
                     }
@@ -2000,9 +2000,9 @@ namespace Rain.PPTalk
                     }
                     if (ignorable)
                     {
+                        Thread.Sleep(5000);
                         if (!Conf.Config.Upload_AreAllProvidersIgnored)
                             continue;
-                        Thread.Sleep(5000);
                     }
                     // The temporary export directory is removed before posting. A rerun gets a new
                     // one.

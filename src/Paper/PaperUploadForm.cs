@@ -989,12 +989,12 @@ namespace Rain.Paper
                         }
                         else
                         {
-                            // While any upload provider is still usable the item is retried at
-                            // once, because continue skips uploadIndex++; only when all providers
-                            // are ignored does the error count and back-off apply.
+                            // While any upload provider is still usable the item is retried after
+                            // 5 s, because continue skips uploadIndex++; only when all providers
+                            // are ignored does the error count apply.
+                            Thread.Sleep(5000);
                             if (!Rain.Conf.Config.Upload_AreAllProvidersIgnored) continue;
 
-                            Thread.Sleep(5000);
                             this.uploadErrCount++;
                             // Failure rule: give up at 5 or more errors when errors are fewer than
                             // twice the successes, or at more than 10 errors. For example, 5

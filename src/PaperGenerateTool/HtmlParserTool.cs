@@ -340,10 +340,10 @@ D</span><span style='font-family:宋体'>：</span><span lang=EN-US>CH≡CH</spa
                     foreach(var node in td.Value)
                     {
                         var e = node as IElement;
-                        // Replaces each td with a new empty td that holds only its flat text. Cell
-                        // attributes such as width and height are lost, so ParseTableToRect reads
-                        // them empty.
+                        // Replaces each td with a new td that holds only its flat text and keeps
+                        // the cell's attributes, so ParseTableToRect reads its width and height.
                         var tNode = doc.CreateElement(e.LocalName);
+                        foreach (var attr in e.Attributes) tNode.SetAttribute(attr.Name, attr.Value);
                         tNode.TextContent = td.Key;
                         node.ParentElement.ReplaceChild(tNode, e);
                     }
