@@ -570,9 +570,9 @@ namespace Rain
                                     }
 
                                     // On upload failure the slide normally stays at the head of
-                                    // the queue and is retried after 5 seconds by continue. When all
-                                    // providers are ignored, the worker waits 5 seconds and then
-                                    // drops the slide with its error marker.
+                                    // the queue and is retried by continue after 5 seconds. When
+                                    // all providers are ignored, the worker waits 5 seconds and
+                                    // then drops the slide with its error marker.
                                     if (Config.Upload_AreAllProvidersIgnored)
                                     {
                                         Thread.Sleep(5000);
